@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Torritix.Command.Warranty.Data;
+
+namespace Torritix.Command.Warranty.Api
+{
+    /// <summary>
+    /// Despite the name, this keeps entitlements that already ended within the past 30 days. With
+    /// now at day 40, it keeps end dates from day 10 up to just before day 40.
+    /// </summary>
+    public class WarrantyExpiringInThirtyDaysFilter : IDcwAssetFilter
+    {
+        public List<DcwAsset> Filter(IEnumerable<DcwAsset> assets)
+        {
+            var externalFilteredAssets = new List<DcwAsset>();
+
+            foreach (var asset in assets)
+            {
+                // DateTime.Now is read again for each entitlement, so the window can shift
+                // slightly during a long run. Entries with a null end date are excluded.
+                var filteredEntitlements = asset.Entitlements.Where(ent => ent.EndDate >= DateTime.Now.AddDays(-30) && ent.EndDate < DateTime.Now).ToList();
+
+                var asset_new = asset;
+                asset_new.Entitlements = filteredEntitlements;
+
+                // Machines with no entitlement in the window are omitted.
+                if (asset_new.Entitlements.Count > 0)
+                {
+                    externalFilteredAssets.Add(asset_new);
+                }
+            }
+
+            return externalFilteredAssets;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Torritix.CommonFramework.Download
+{
+    /// <summary>
+    /// Implicit values from 0; reordering changes any stored or compared number.
+    /// </summary>
+    public enum Protocol
+    {
+        SMB,
+        FTP,
+        HTTPS
+    }
+}

@@ -1,0 +1,14 @@
+namespace Torritix.CommonFramework.Services
+{
+    /// <summary>
+    /// ServiceNotFound and Unknown are separate from Stopped, so a missing service is not reported
+    /// as stopped.
+    /// </summary>
+    public enum ServiceState
+    {
+        Running,
+        Stopped,
+        ServiceNotFound,
+        Unknown
+    };
+}

@@ -1,0 +1,16 @@
+namespace Torritix.Command.vProOutOfBand.Core
+{
+    /// <summary>
+    /// Report status
+    /// </summary>
+    public enum ReportRetrievalStatusType
+    {
+        /// <summary>
+        /// Success is 0, the default for an unset status.
+        /// </summary>
+        Success,
+        NoClientDataFound,
+        SucceededWithErrors,
+        Error
+    }
+}

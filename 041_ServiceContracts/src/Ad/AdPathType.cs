@@ -1,0 +1,6 @@
+namespace ServiceContracts.Ad {
+    public enum AdPathType {
+        Domain,
+        Computer,
+    }
+}

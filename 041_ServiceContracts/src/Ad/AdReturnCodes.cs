@@ -1,0 +1,10 @@
+namespace ServiceContracts.Ad {
+    /// <summary>
+    /// Every IAdService call returns one of these. Query results come back through out parameters.
+    /// </summary>
+    public enum AdReturnCodes {
+        Success,
+        Error,
+        NotImplemented,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ServiceContracts.Cert {
+    public enum CertReturnCodes {
+        Success,
+        Error,
+        NotImplemented,
+        AlreadyExists,
+        DoesNotExist
+    }
+}

@@ -1,0 +1,8 @@
+namespace ServiceContracts.Firewall {
+    public enum FirewallReturnCodes {
+        Success,
+        Error,
+        NotImplemented,
+        Ruledoesnotexist
+    }
+}

@@ -1,0 +1,5 @@
+namespace ServiceContracts.Rcs {
+    public struct AddRcsPermissionsData {
+        public string RcsDomainAndUserName { get; set; }
+    }
+}

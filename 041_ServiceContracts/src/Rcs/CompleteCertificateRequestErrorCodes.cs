@@ -1,0 +1,9 @@
+namespace ServiceContracts.Rcs {
+    /// <summary>
+    /// CertificateChainError separates chain failures from all other failures.
+    /// </summary>
+    public enum CompleteCertificateRequestErrorCodes {
+        GeneralError,
+        CertificateChainError
+    }
+}

@@ -1,0 +1,15 @@
+namespace Torritix.ConfigMgr.SoftwareGalleryApi
+{
+    /// <summary>
+    /// The status of a download
+    /// </summary>
+    public enum DownloadStatus
+    {
+        /// <summary>
+        /// Running is the default value. There is no Unknown member.
+        /// </summary>
+        Running,
+        Success,
+        Failure
+    };
+}
