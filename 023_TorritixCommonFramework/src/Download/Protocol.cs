@@ -7,6 +7,7 @@ namespace Torritix.CommonFramework.Download
     {
         SMB,
         FTP,
-        HTTPS
+        HTTPS,
+        FTPPASSTHROUGH
     }
 }

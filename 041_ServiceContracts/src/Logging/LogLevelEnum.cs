@@ -6,8 +6,41 @@ namespace ServiceContracts.Logging {
         /// <summary>
         /// Ordered by verbosity. DEBUG is the most detailed.
         /// </summary>
-        NONE,
-        NORMAL,
-        DEBUG
+        NONE = 0,
+        None = NONE,
+
+        Error = 1,
+        ERROR = Error,
+        error = Error,
+        Exception = Error,
+
+        Warning = 2,
+        WARNING = Warning,
+        WARN = Warning,
+
+        NORMAL = 3,
+        Normal = NORMAL,
+        LOGLEVEL_NORMAL = NORMAL,
+        Info = NORMAL,
+        INFO = NORMAL,
+        info = NORMAL,
+        Information = NORMAL,
+        INFORMATION = NORMAL,
+        MajorInfo = NORMAL,
+        Event = NORMAL,
+        Req = NORMAL,
+        Common_Terse = NORMAL,
+
+        DEBUG = 4,
+        Debug = DEBUG,
+        Verbose = DEBUG,
+        Vrb = DEBUG,
+        Detailed = DEBUG,
+        Detail = DEBUG,
+        Method = DEBUG,
+        Trace = DEBUG,
+        TRACE = DEBUG,
+        trace = DEBUG,
+        INTERNAL = DEBUG
     }
 }
