@@ -26,7 +26,7 @@ namespace Intel.Manageability.Cim.Typed
         /// </summary>
         public CIM_PolicyInSystem(string xml)
             :
-            base(null)
+            base((IWSManClient)null)
         {
             Deserialize(xml);
         }

@@ -26,7 +26,7 @@ namespace Intel.Manageability.Cim.Typed
         /// </summary>
         public CIM_PolicyRuleInSystem(string xml)
             :
-            base(null)
+            base((IWSManClient)null)
         {
             // No client is passed to the base, so this instance holds only what the XML supplies.
             Deserialize(xml);

@@ -1,0 +1,213 @@
+using System;
+using System.Globalization;
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+
+using Intel.Manageability.WSManagement;
+using Intel.Manageability.Cim;
+
+namespace Intel.Manageability.Cim.Typed
+{
+	/// <summary>
+	/// A log of records. InstanceID is the key.
+	/// </summary>
+	[Serializable()]
+	[XmlType(Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_Log")]
+	[XmlRoot(ElementName = "CIM_Log", Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_Log", IsNullable = false)]
+	public class CIM_Log : CIM_ManagedElement
+	{
+		/// <remarks>
+		/// Empty constructor required for serialization/deserialization purposes.
+		/// </remarks>
+		public CIM_Log() : base()
+		{
+		}
+		/// <summary>
+		/// Use this constructor to create an instance from XML
+		/// </summary>
+		/// <param name="xml">The class represented as XML</param>
+		public CIM_Log(string xml) : base((IWSManClient)null)
+		{
+			this.Deserialize(xml);
+		}
+		/// <summary>
+		/// Use this constructor to the CIM class with a WsmanClient instance
+		/// </summary>
+		/// <param name="client">Needed for the Get/Put operations</param>
+		public CIM_Log(IWSManClient client) : base(client)
+		{
+		}
+		/// <summary>
+		/// Remove the InstanceID property from the instance
+		/// </summary>
+		public override void RemoveInstanceID()
+		{
+			RemoveField("InstanceID");
+		}
+		/// <summary>
+		/// Check if property InstanceID exists in the instance
+		/// </summary>
+		public override bool InstanceIDExist
+		{
+			get
+			{
+				return ContainsField("InstanceID");
+			}
+		}
+		/// <summary>
+		/// Setter for InstanceID property
+		/// </summary>
+		[CimFieldAttribute(true, true)]
+		public override string InstanceID
+		{
+			get
+			{
+				return GetField("InstanceID")[0];
+			}
+			set
+			{
+				SetOrAddField("InstanceID", value);
+			}
+		}
+		/// <summary>
+		/// Remove the MaxNumberOfRecords property from the instance
+		/// </summary>
+		public virtual void RemoveMaxNumberOfRecords()
+		{
+			RemoveField("MaxNumberOfRecords");
+		}
+		/// <summary>
+		/// Check if property MaxNumberOfRecords exists in the instance
+		/// </summary>
+		public virtual bool MaxNumberOfRecordsExist
+		{
+			get
+			{
+				return ContainsField("MaxNumberOfRecords");
+			}
+		}
+		/// <summary>
+		/// Setter for MaxNumberOfRecords property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual ulong MaxNumberOfRecords
+		{
+			get
+			{
+				return UInt64.Parse(this["MaxNumberOfRecords"][0], CultureInfo.InvariantCulture);
+			}
+			set
+			{
+				SetOrAddField("MaxNumberOfRecords", value.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Remove the CurrentNumberOfRecords property from the instance
+		/// </summary>
+		public virtual void RemoveCurrentNumberOfRecords()
+		{
+			RemoveField("CurrentNumberOfRecords");
+		}
+		/// <summary>
+		/// Check if property CurrentNumberOfRecords exists in the instance
+		/// </summary>
+		public virtual bool CurrentNumberOfRecordsExist
+		{
+			get
+			{
+				return ContainsField("CurrentNumberOfRecords");
+			}
+		}
+		/// <summary>
+		/// Setter for CurrentNumberOfRecords property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual ulong CurrentNumberOfRecords
+		{
+			get
+			{
+				return UInt64.Parse(this["CurrentNumberOfRecords"][0], CultureInfo.InvariantCulture);
+			}
+			set
+			{
+				SetOrAddField("CurrentNumberOfRecords", value.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Remove the EnabledState property from the instance
+		/// </summary>
+		public virtual void RemoveEnabledState()
+		{
+			RemoveField("EnabledState");
+		}
+		/// <summary>
+		/// Check if property EnabledState exists in the instance
+		/// </summary>
+		public virtual bool EnabledStateExist
+		{
+			get
+			{
+				return ContainsField("EnabledState");
+			}
+		}
+		/// <summary>
+		/// Setter for EnabledState property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual ushort EnabledState
+		{
+			get
+			{
+				return UInt16.Parse(this["EnabledState"][0], CultureInfo.InvariantCulture);
+			}
+			set
+			{
+				SetOrAddField("EnabledState", value.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Enumerate instances of CIM_Log class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <param name="cimKeys">Keys for selecting the instances</param>
+		/// <returns>Collection of CIM_Log objects</returns>
+		public new static Collection<CIM_Log> Enumerate(IWSManClient client, CimBase.CimKeys cimKeys)
+		{
+			return new Collection<CIM_Log>(Enumerate<CIM_Log>(client, cimKeys));
+		}
+		/// <summary>
+		/// Enumerate instances of CIM_Log class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <returns>Collection of CIM_Log objects</returns>
+		public new static Collection<CIM_Log> Enumerate(IWSManClient client)
+		{
+			return new Collection<CIM_Log>(Enumerate<CIM_Log>(client));
+		}
+		/// <summary>
+		/// Delete the instances of CIM_Log class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		public new static void Delete(IWSManClient client)
+		{
+			Delete<CIM_Log>(client);
+		}
+		/// <summary>
+		/// Represents the keys of the CIM_Log class.
+		/// </summary>
+		public new class CimKeys : CIM_ManagedElement.CimKeys
+		{
+			public virtual string InstanceID
+			{
+				get
+				{
+					return GetKey("InstanceID");
+				}
+				set
+				{
+					SetOrAddKey("InstanceID", value);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,278 @@
+using System;
+using System.Globalization;
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+
+using Intel.Manageability.WSManagement;
+using Intel.Manageability.Cim;
+
+namespace Intel.Manageability.Cim.Typed
+{
+	/// <summary>
+	/// A device realized in hardware. The four naming fields together are the key.
+	/// </summary>
+	[Serializable()]
+	[XmlType(Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_LogicalDevice")]
+	[XmlRoot(ElementName = "CIM_LogicalDevice", Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_LogicalDevice", IsNullable = false)]
+	public class CIM_LogicalDevice : CIM_ManagedElement
+	{
+		/// <remarks>
+		/// Empty constructor required for serialization/deserialization purposes.
+		/// </remarks>
+		public CIM_LogicalDevice() : base()
+		{
+		}
+		/// <summary>
+		/// Use this constructor to create an instance from XML
+		/// </summary>
+		/// <param name="xml">The class represented as XML</param>
+		public CIM_LogicalDevice(string xml) : base((IWSManClient)null)
+		{
+			this.Deserialize(xml);
+		}
+		/// <summary>
+		/// Use this constructor to the CIM class with a WsmanClient instance
+		/// </summary>
+		/// <param name="client">Needed for the Get/Put operations</param>
+		public CIM_LogicalDevice(IWSManClient client) : base(client)
+		{
+		}
+		/// <summary>
+		/// Remove the CreationClassName property from the instance
+		/// </summary>
+		public virtual void RemoveCreationClassName()
+		{
+			RemoveField("CreationClassName");
+		}
+		/// <summary>
+		/// Check if property CreationClassName exists in the instance
+		/// </summary>
+		public virtual bool CreationClassNameExist
+		{
+			get
+			{
+				return ContainsField("CreationClassName");
+			}
+		}
+		/// <summary>
+		/// Setter for CreationClassName property
+		/// </summary>
+		[CimFieldAttribute(true, true)]
+		public virtual string CreationClassName
+		{
+			get
+			{
+				return GetField("CreationClassName")[0];
+			}
+			set
+			{
+				SetOrAddField("CreationClassName", value);
+			}
+		}
+		/// <summary>
+		/// Remove the DeviceID property from the instance
+		/// </summary>
+		public virtual void RemoveDeviceID()
+		{
+			RemoveField("DeviceID");
+		}
+		/// <summary>
+		/// Check if property DeviceID exists in the instance
+		/// </summary>
+		public virtual bool DeviceIDExist
+		{
+			get
+			{
+				return ContainsField("DeviceID");
+			}
+		}
+		/// <summary>
+		/// Setter for DeviceID property
+		/// </summary>
+		[CimFieldAttribute(true, true)]
+		public virtual string DeviceID
+		{
+			get
+			{
+				return GetField("DeviceID")[0];
+			}
+			set
+			{
+				SetOrAddField("DeviceID", value);
+			}
+		}
+		/// <summary>
+		/// Remove the SystemCreationClassName property from the instance
+		/// </summary>
+		public virtual void RemoveSystemCreationClassName()
+		{
+			RemoveField("SystemCreationClassName");
+		}
+		/// <summary>
+		/// Check if property SystemCreationClassName exists in the instance
+		/// </summary>
+		public virtual bool SystemCreationClassNameExist
+		{
+			get
+			{
+				return ContainsField("SystemCreationClassName");
+			}
+		}
+		/// <summary>
+		/// Setter for SystemCreationClassName property
+		/// </summary>
+		[CimFieldAttribute(true, true)]
+		public virtual string SystemCreationClassName
+		{
+			get
+			{
+				return GetField("SystemCreationClassName")[0];
+			}
+			set
+			{
+				SetOrAddField("SystemCreationClassName", value);
+			}
+		}
+		/// <summary>
+		/// Remove the SystemName property from the instance
+		/// </summary>
+		public virtual void RemoveSystemName()
+		{
+			RemoveField("SystemName");
+		}
+		/// <summary>
+		/// Check if property SystemName exists in the instance
+		/// </summary>
+		public virtual bool SystemNameExist
+		{
+			get
+			{
+				return ContainsField("SystemName");
+			}
+		}
+		/// <summary>
+		/// Setter for SystemName property
+		/// </summary>
+		[CimFieldAttribute(true, true)]
+		public virtual string SystemName
+		{
+			get
+			{
+				return GetField("SystemName")[0];
+			}
+			set
+			{
+				SetOrAddField("SystemName", value);
+			}
+		}
+		/// <summary>
+		/// Remove the EnabledState property from the instance
+		/// </summary>
+		public virtual void RemoveEnabledState()
+		{
+			RemoveField("EnabledState");
+		}
+		/// <summary>
+		/// Check if property EnabledState exists in the instance
+		/// </summary>
+		public virtual bool EnabledStateExist
+		{
+			get
+			{
+				return ContainsField("EnabledState");
+			}
+		}
+		/// <summary>
+		/// Setter for EnabledState property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual ushort EnabledState
+		{
+			get
+			{
+				return UInt16.Parse(this["EnabledState"][0], CultureInfo.InvariantCulture);
+			}
+			set
+			{
+				SetOrAddField("EnabledState", value.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Enumerate instances of CIM_LogicalDevice class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <param name="cimKeys">Keys for selecting the instances</param>
+		/// <returns>Collection of CIM_LogicalDevice objects</returns>
+		public new static Collection<CIM_LogicalDevice> Enumerate(IWSManClient client, CimBase.CimKeys cimKeys)
+		{
+			return new Collection<CIM_LogicalDevice>(Enumerate<CIM_LogicalDevice>(client, cimKeys));
+		}
+		/// <summary>
+		/// Enumerate instances of CIM_LogicalDevice class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <returns>Collection of CIM_LogicalDevice objects</returns>
+		public new static Collection<CIM_LogicalDevice> Enumerate(IWSManClient client)
+		{
+			return new Collection<CIM_LogicalDevice>(Enumerate<CIM_LogicalDevice>(client));
+		}
+		/// <summary>
+		/// Delete the instances of CIM_LogicalDevice class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		public new static void Delete(IWSManClient client)
+		{
+			Delete<CIM_LogicalDevice>(client);
+		}
+		/// <summary>
+		/// Represents the keys of the CIM_LogicalDevice class.
+		/// </summary>
+		public new class CimKeys : CIM_ManagedElement.CimKeys
+		{
+			public virtual string CreationClassName
+			{
+				get
+				{
+					return GetKey("CreationClassName");
+				}
+				set
+				{
+					SetOrAddKey("CreationClassName", value);
+				}
+			}
+			public virtual string DeviceID
+			{
+				get
+				{
+					return GetKey("DeviceID");
+				}
+				set
+				{
+					SetOrAddKey("DeviceID", value);
+				}
+			}
+			public virtual string SystemCreationClassName
+			{
+				get
+				{
+					return GetKey("SystemCreationClassName");
+				}
+				set
+				{
+					SetOrAddKey("SystemCreationClassName", value);
+				}
+			}
+			public virtual string SystemName
+			{
+				get
+				{
+					return GetKey("SystemName");
+				}
+				set
+				{
+					SetOrAddKey("SystemName", value);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Globalization;
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+
+using Intel.Manageability.WSManagement;
+using Intel.Manageability.Cim;
+
+namespace Intel.Manageability.Cim.Typed
+{
+	/// <summary>
+	/// A piece of software or firmware (for example "AMT FW Core Version"). InstanceID
+	/// is the key.
+	/// </summary>
+	[Serializable()]
+	[XmlType(Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_SoftwareIdentity")]
+	[XmlRoot(ElementName = "CIM_SoftwareIdentity", Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_SoftwareIdentity", IsNullable = false)]
+	public class CIM_SoftwareIdentity : CIM_ManagedElement
+	{
+		/// <remarks>
+		/// Empty constructor required for serialization/deserialization purposes.
+		/// </remarks>
+		public CIM_SoftwareIdentity() : base()
+		{
+		}
+		/// <summary>
+		/// Use this constructor to create an instance from XML
+		/// </summary>
+		/// <param name="xml">The class represented as XML</param>
+		public CIM_SoftwareIdentity(string xml) : base((IWSManClient)null)
+		{
+			this.Deserialize(xml);
+		}
+		/// <summary>
+		/// Use this constructor to the CIM class with a WsmanClient instance
+		/// </summary>
+		/// <param name="client">Needed for the Get/Put operations</param>
+		public CIM_SoftwareIdentity(IWSManClient client) : base(client)
+		{
+		}
+		/// <summary>
+		/// Remove the InstanceID property from the instance
+		/// </summary>
+		public override void RemoveInstanceID()
+		{
+			RemoveField("InstanceID");
+		}
+		/// <summary>
+		/// Check if property InstanceID exists in the instance
+		/// </summary>
+		public override bool InstanceIDExist
+		{
+			get
+			{
+				return ContainsField("InstanceID");
+			}
+		}
+		/// <summary>
+		/// Setter for InstanceID property
+		/// </summary>
+		[CimFieldAttribute(true, true)]
+		public override string InstanceID
+		{
+			get
+			{
+				return GetField("InstanceID")[0];
+			}
+			set
+			{
+				SetOrAddField("InstanceID", value);
+			}
+		}
+		/// <summary>
+		/// Remove the VersionString property from the instance
+		/// </summary>
+		public virtual void RemoveVersionString()
+		{
+			RemoveField("VersionString");
+		}
+		/// <summary>
+		/// Check if property VersionString exists in the instance
+		/// </summary>
+		public virtual bool VersionStringExist
+		{
+			get
+			{
+				return ContainsField("VersionString");
+			}
+		}
+		/// <summary>
+		/// Setter for VersionString property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual string VersionString
+		{
+			get
+			{
+				return GetField("VersionString")[0];
+			}
+			set
+			{
+				SetOrAddField("VersionString", value);
+			}
+		}
+		/// <summary>
+		/// Enumerate instances of CIM_SoftwareIdentity class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <param name="cimKeys">Keys for selecting the instances</param>
+		/// <returns>Collection of CIM_SoftwareIdentity objects</returns>
+		public new static Collection<CIM_SoftwareIdentity> Enumerate(IWSManClient client, CimBase.CimKeys cimKeys)
+		{
+			return new Collection<CIM_SoftwareIdentity>(Enumerate<CIM_SoftwareIdentity>(client, cimKeys));
+		}
+		/// <summary>
+		/// Enumerate instances of CIM_SoftwareIdentity class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <returns>Collection of CIM_SoftwareIdentity objects</returns>
+		public new static Collection<CIM_SoftwareIdentity> Enumerate(IWSManClient client)
+		{
+			return new Collection<CIM_SoftwareIdentity>(Enumerate<CIM_SoftwareIdentity>(client));
+		}
+		/// <summary>
+		/// Delete the instances of CIM_SoftwareIdentity class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		public new static void Delete(IWSManClient client)
+		{
+			Delete<CIM_SoftwareIdentity>(client);
+		}
+		/// <summary>
+		/// Represents the keys of the CIM_SoftwareIdentity class.
+		/// </summary>
+		public new class CimKeys : CIM_ManagedElement.CimKeys
+		{
+			public virtual string InstanceID
+			{
+				get
+				{
+					return GetKey("InstanceID");
+				}
+				set
+				{
+					SetOrAddKey("InstanceID", value);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Globalization;
+using System.Collections.ObjectModel;
+using System.Xml.Serialization;
+
+using Intel.Manageability.WSManagement;
+using Intel.Manageability.Cim;
+
+namespace Intel.Manageability.Cim.Typed
+{
+	/// <summary>
+	/// The KVM redirection settings. EnabledByMEBx tells whether KVM is enabled in the
+	/// MEBx.
+	/// </summary>
+	[Serializable()]
+	[XmlType(Namespace = "http://intel.com/wbem/wscim/1/ips-schema/1/IPS_KVMRedirectionSettingData")]
+	[XmlRoot(ElementName = "IPS_KVMRedirectionSettingData", Namespace = "http://intel.com/wbem/wscim/1/ips-schema/1/IPS_KVMRedirectionSettingData", IsNullable = false)]
+	public class IPS_KVMRedirectionSettingData : CIM_SettingData
+	{
+		/// <remarks>
+		/// Empty constructor required for serialization/deserialization purposes.
+		/// </remarks>
+		public IPS_KVMRedirectionSettingData() : base()
+		{
+		}
+		/// <summary>
+		/// Use this constructor to create an instance from XML
+		/// </summary>
+		/// <param name="xml">The class represented as XML</param>
+		public IPS_KVMRedirectionSettingData(string xml) : base((IWSManClient)null)
+		{
+			this.Deserialize(xml);
+		}
+		/// <summary>
+		/// Use this constructor to the CIM class with a WsmanClient instance
+		/// </summary>
+		/// <param name="client">Needed for the Get/Put operations</param>
+		public IPS_KVMRedirectionSettingData(IWSManClient client) : base(client)
+		{
+		}
+		/// <summary>
+		/// Remove the EnabledByMEBx property from the instance
+		/// </summary>
+		public virtual void RemoveEnabledByMEBx()
+		{
+			RemoveField("EnabledByMEBx");
+		}
+		/// <summary>
+		/// Check if property EnabledByMEBx exists in the instance
+		/// </summary>
+		public virtual bool EnabledByMEBxExist
+		{
+			get
+			{
+				return ContainsField("EnabledByMEBx");
+			}
+		}
+		/// <summary>
+		/// Setter for EnabledByMEBx property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual bool EnabledByMEBx
+		{
+			get
+			{
+				return Boolean.Parse(this["EnabledByMEBx"][0]);
+			}
+			set
+			{
+				SetOrAddField("EnabledByMEBx", value.ToString().ToLower(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Remove the Is5900PortEnabled property from the instance
+		/// </summary>
+		public virtual void RemoveIs5900PortEnabled()
+		{
+			RemoveField("Is5900PortEnabled");
+		}
+		/// <summary>
+		/// Check if property Is5900PortEnabled exists in the instance
+		/// </summary>
+		public virtual bool Is5900PortEnabledExist
+		{
+			get
+			{
+				return ContainsField("Is5900PortEnabled");
+			}
+		}
+		/// <summary>
+		/// Setter for Is5900PortEnabled property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual bool Is5900PortEnabled
+		{
+			get
+			{
+				return Boolean.Parse(this["Is5900PortEnabled"][0]);
+			}
+			set
+			{
+				SetOrAddField("Is5900PortEnabled", value.ToString().ToLower(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Remove the OptInPolicy property from the instance
+		/// </summary>
+		public virtual void RemoveOptInPolicy()
+		{
+			RemoveField("OptInPolicy");
+		}
+		/// <summary>
+		/// Check if property OptInPolicy exists in the instance
+		/// </summary>
+		public virtual bool OptInPolicyExist
+		{
+			get
+			{
+				return ContainsField("OptInPolicy");
+			}
+		}
+		/// <summary>
+		/// Setter for OptInPolicy property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual bool OptInPolicy
+		{
+			get
+			{
+				return Boolean.Parse(this["OptInPolicy"][0]);
+			}
+			set
+			{
+				SetOrAddField("OptInPolicy", value.ToString().ToLower(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Remove the SessionTimeout property from the instance
+		/// </summary>
+		public virtual void RemoveSessionTimeout()
+		{
+			RemoveField("SessionTimeout");
+		}
+		/// <summary>
+		/// Check if property SessionTimeout exists in the instance
+		/// </summary>
+		public virtual bool SessionTimeoutExist
+		{
+			get
+			{
+				return ContainsField("SessionTimeout");
+			}
+		}
+		/// <summary>
+		/// Setter for SessionTimeout property
+		/// </summary>
+		[CimFieldAttribute(false, false)]
+		public virtual ushort SessionTimeout
+		{
+			get
+			{
+				return UInt16.Parse(this["SessionTimeout"][0], CultureInfo.InvariantCulture);
+			}
+			set
+			{
+				SetOrAddField("SessionTimeout", value.ToString(CultureInfo.InvariantCulture));
+			}
+		}
+		/// <summary>
+		/// Enumerate instances of IPS_KVMRedirectionSettingData class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <param name="cimKeys">Keys for selecting the instances</param>
+		/// <returns>Collection of IPS_KVMRedirectionSettingData objects</returns>
+		public new static Collection<IPS_KVMRedirectionSettingData> Enumerate(IWSManClient client, CimBase.CimKeys cimKeys)
+		{
+			return new Collection<IPS_KVMRedirectionSettingData>(Enumerate<IPS_KVMRedirectionSettingData>(client, cimKeys));
+		}
+		/// <summary>
+		/// Enumerate instances of IPS_KVMRedirectionSettingData class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		/// <returns>Collection of IPS_KVMRedirectionSettingData objects</returns>
+		public new static Collection<IPS_KVMRedirectionSettingData> Enumerate(IWSManClient client)
+		{
+			return new Collection<IPS_KVMRedirectionSettingData>(Enumerate<IPS_KVMRedirectionSettingData>(client));
+		}
+		/// <summary>
+		/// Delete the instances of IPS_KVMRedirectionSettingData class at an endpoint.
+		/// </summary>
+		/// <param name="client">WS-Management client</param>
+		public new static void Delete(IWSManClient client)
+		{
+			Delete<IPS_KVMRedirectionSettingData>(client);
+		}
+		/// <summary>
+		/// Represents the keys of the IPS_KVMRedirectionSettingData class.
+		/// </summary>
+		public new class CimKeys : CIM_SettingData.CimKeys
+		{
+		}
+	}
+}
