@@ -44,7 +44,7 @@ namespace Intel.Manageability.Cim
             var map = new Dictionary<string, string>();
             foreach (var p in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                var field = (CimFieldAttribute)p.GetCustomAttributes(typeof(CimFieldAttribute), true).FirstOrDefault();
+                var field = (CimFieldAttribute)Attribute.GetCustomAttribute(p, typeof(CimFieldAttribute), true);
                 if (field != null && field.IsKey && ContainsField(p.Name) && GetField(p.Name).Length > 0) map[p.Name] = GetField(p.Name)[0];
             }
             return map;
