@@ -76,6 +76,5 @@ namespace AmtDevice
             return r;
         }
 
-        public override string ToString() => ClassName + "(" + string.Join(",", Selectors.Select(s => s.Key + "=" + s.Value)) + ")";
     }
 }

@@ -10,8 +10,7 @@ namespace AmtDevice
     /// <summary>An instance as the device returns it: its XML and its endpoint reference.</summary>
     public sealed class DeviceItem
     {
-        internal DeviceItem(CimInstance inst) { ClassName = inst.ClassName; Xml = inst.ToXml(); Epr = inst.Reference().ToXml(); }
-        public string ClassName { get; }
+        internal DeviceItem(CimInstance inst) { Xml = inst.ToXml(); Epr = inst.Reference().ToXml(); }
         public string Xml { get; }
         public string Epr { get; }
     }
@@ -23,6 +22,8 @@ namespace AmtDevice
         internal Device(string host, Dictionary<string, string> parents) { Host = host; this.parents = parents; }
 
         public string Host { get; }
+        public string User { get; internal set; }
+        public string Password { get; internal set; }
         public List<CimInstance> Instances { get; } = new List<CimInstance>();
         /// <summary>WS-Eventing subscriptions recorded on the device (listener address, filter, sender id...).</summary>
         public List<Dictionary<string, string>> Subscriptions { get; } = new List<Dictionary<string, string>>();

@@ -1,5 +1,5 @@
 // Stands in for an Intel AMT device: the extrinsic CIM methods the device runs (power, boot order, boot
-// role, BIOS attributes, power scheme, time, system defense timeout). Each changes the device's state and
+// role, BIOS attributes, power scheme, time, system defense timeout, remote access). Each changes the device's state and
 // answers with the return codes of the CIM method (0 completed, 1 not supported, 2 unknown error,
 // 4 invalid reference / failed, 5 invalid parameter).
 using System;
@@ -29,13 +29,16 @@ namespace AmtDevice
                     output.Set("Ta0", ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds).ToString());
                     rc = 0; break;
                 case "SetHighAccuracyTimeSynch":
-                    rc = input.Value("Ta0") == null || input.Value("Tm1") == null || input.Value("Tm2") == null ? 5u : 0u;
-                    if (rc == 0) { target.Set("LastTimeSync", input.Value("Tm2")); Changed = true; }
-                    break;
-                case "EnableLocalTimeSync": target.Set("LocalTimeSyncEnabled", "1"); Changed = true; rc = 0; break;
+                    rc = input.Value("Ta0") == null || input.Value("Tm1") == null || input.Value("Tm2") == null ? 5u : 0u; break;
+                case "EnableLocalTimeSync":
+                    target.Set("LocalTimeSyncEnabled", string.Equals(input.Value("Enable"), "true", StringComparison.OrdinalIgnoreCase) ? "1" : "2");
+                    Changed = true; rc = 0; break;
                 case "GetTimeout": output.Set("Timeout", target.Value("Timeout") ?? "0"); rc = 0; break;
                 case "SetTimeout": target.Set("Timeout", input.Value("Timeout") ?? "0"); Changed = true; rc = 0; break;
                 case "UpdateStatistics": rc = 0; break;
+                case "AddMpServer": rc = AddMpServer(target, input, output); break;
+                case "AddRemoteAccessPolicyRule": rc = AddRemoteAccessPolicyRule(target, input, output); break;
+                case "CloseRemoteAccessConnection": rc = 0; break;
                 default: throw new WsmanFault("ActionNotSupported", "The device has no method " + method + " on " + target.ClassName);
             }
             output.Properties.Insert(0, new KeyValuePair<string, List<object>>("ReturnValue", new List<object> { rc.ToString() }));
@@ -116,7 +119,7 @@ namespace AmtDevice
         /// </summary>
         uint ChangeBootOrder(CimInstance config, CimInstance input)
         {
-            var sources = (input["Source"] ?? new List<object>()).Select(v => Resolve(v as CimRef ?? (CimRef.LooksLikeXml(v as string) ? CimRef.Parse((string)v) : null))).ToList();
+            var sources = (input["Source"] ?? new List<object>()).Select(v => Resolve(RefValue(v))).ToList();
             if (sources.Any(s => s == null)) return 4;
             var links = Associations("CIM_OrderedComponent", "GroupComponent", config);
             if (sources.Any(s => !links.Any(l => Other(l, "PartComponent") == s))) return 4;
@@ -136,7 +139,7 @@ namespace AmtDevice
         /// </summary>
         uint SetBootConfigRole(CimInstance input)
         {
-            var setting = Resolve(input["BootConfigSetting"]?.Select(v => v as CimRef ?? (CimRef.LooksLikeXml(v as string) ? CimRef.Parse((string)v) : null)).FirstOrDefault());
+            var setting = Resolve(input["BootConfigSetting"]?.Select(RefValue).FirstOrDefault());
             if (setting == null) return 4;
             string role = input.Value("Role");
             if (role != "0" && role != "1" && role != "2") return 5;
@@ -166,6 +169,63 @@ namespace AmtDevice
             if (possible != null && possible.Count > 0 && !possible.Contains(value)) return 5;
             attr.Set("PendingValue", value);
             Changed = true;
+            return 0;
+        }
+
+        static CimRef RefValue(object v) => v as CimRef ?? (CimRef.LooksLikeXml(v as string) ? CimRef.Parse((string)v) : null);
+
+        /// <summary>
+        /// AMT_RemoteAccessService.AddMpServer: creates the AMT_ManagementPresenceRemoteSAP for the MPS at
+        /// AccessInfo:Port and returns it as MpServer; without AccessInfo the parameters are invalid (5).
+        /// </summary>
+        uint AddMpServer(CimInstance service, CimInstance input, CimInstance output)
+        {
+            if (string.IsNullOrEmpty(input.Value("AccessInfo"))) return 5;
+            var sap = new CimInstance("AMT_ManagementPresenceRemoteSAP");
+            int n = Instances.Count(i => i.ClassName == sap.ClassName);
+            sap.Set("CreationClassName", sap.ClassName);
+            sap.Set("Name", "Intel(r) AMT:Management Presence Server " + n);
+            sap.Set("SystemCreationClassName", service.Value("SystemCreationClassName") ?? "CIM_ComputerSystem");
+            sap.Set("SystemName", service.Value("SystemName") ?? "Intel(r) AMT");
+            foreach (var name in new[] { "AccessInfo", "InfoFormat", "Port", "AuthMethod", "Username", "CN" })
+                if (input.Value(name) != null) sap.Set(name, input.Value(name));
+            sap.Keys.AddRange(new[] { "CreationClassName", "Name", "SystemCreationClassName", "SystemName" });
+            output.Set("MpServer", Add(sap));
+            return 0;
+        }
+
+        /// <summary>
+        /// AMT_RemoteAccessService.AddRemoteAccessPolicyRule: creates the AMT_RemoteAccessPolicyRule for the
+        /// Trigger (0 user initiated, 1 alert, 2 periodic) and links it to each MpServer and InternalMpServer;
+        /// an MPS that does not exist is an invalid reference (4).
+        /// </summary>
+        uint AddRemoteAccessPolicyRule(CimInstance service, CimInstance input, CimInstance output)
+        {
+            var servers = (input["MpServer"] ?? new List<object>()).Select(v => Resolve(RefValue(v))).ToList();
+            var internals = (input["InternalMpServer"] ?? new List<object>()).Select(v => Resolve(RefValue(v))).ToList();
+            if (servers.Concat(internals).Any(s => s == null)) return 4;
+            string[] names = { "User Initiated", "Alert", "Periodic" };
+            int trigger;
+            if (!int.TryParse(input.Value("Trigger"), out trigger) || trigger < 0 || trigger >= names.Length) return 5;
+            var rule = new CimInstance("AMT_RemoteAccessPolicyRule");
+            rule.Set("CreationClassName", rule.ClassName);
+            rule.Set("PolicyRuleName", names[trigger]);
+            rule.Set("SystemCreationClassName", service.Value("SystemCreationClassName") ?? "CIM_ComputerSystem");
+            rule.Set("SystemName", service.Value("SystemName") ?? "Intel(r) AMT");
+            rule.Set("Trigger", trigger.ToString());
+            foreach (var name in new[] { "TunnelLifeTime", "ExtendedData" })
+                if (input.Value(name) != null) rule.Set(name, input.Value(name));
+            rule.Keys.AddRange(new[] { "CreationClassName", "PolicyRuleName", "SystemCreationClassName", "SystemName" });
+            var reference = Add(rule);
+            foreach (var server in servers.Concat(internals))
+            {
+                var link = new CimInstance("AMT_RemoteAccessPolicyAppliesToMPS");
+                link.Set("PolicySet", reference);
+                link.Set("ManagedElement", server.Reference());
+                link.Set("MpsType", internals.Contains(server) ? "1" : "0");
+                Add(link);
+            }
+            output.Set("PolicyRule", reference);
             return 0;
         }
     }

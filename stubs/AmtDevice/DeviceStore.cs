@@ -23,6 +23,18 @@ namespace AmtDevice
         /// </summary>
         public static T Run<T>(string host, string user, string password, Func<Device, T> action)
         {
+            return Open(host, device =>
+            {
+                if (device.User != user || device.Password != password) throw new AccessDeniedException(host);
+                return action(device);
+            });
+        }
+
+        /// <summary>The device's state as the device itself sees it (no login), for the alerts it sends.</summary>
+        public static Device Read(string host) => Open(host, d => d);
+
+        static T Open<T>(string host, Func<Device, T> action)
+        {
             lock (Sync)
             {
                 string path = FilePath;
@@ -31,8 +43,6 @@ namespace AmtDevice
                 JArray devices = root["devices"] as JArray ?? new JArray();
                 JObject entry = devices.OfType<JObject>().FirstOrDefault(d => string.Equals((string)d["host"], Host(host), StringComparison.OrdinalIgnoreCase));
                 if (entry == null) throw new DeviceUnreachableException(host);
-                if ((string)entry["user"] != user || (string)entry["password"] != password) throw new AccessDeniedException(host);
-
                 var device = Read(entry, parents);
                 T result = action(device);
                 if (device.Changed)
@@ -42,11 +52,6 @@ namespace AmtDevice
                 }
                 return result;
             }
-        }
-
-        public static void Run(string host, string user, string password, Action<Device> action)
-        {
-            Run<object>(host, user, password, d => { action(d); return null; });
         }
 
         /// <summary>The host part of a name, an address or a URL such as http://host:16992/wsman.</summary>
@@ -60,7 +65,7 @@ namespace AmtDevice
 
         static Device Read(JObject entry, Dictionary<string, string> parents)
         {
-            var device = new Device((string)entry["host"], parents);
+            var device = new Device((string)entry["host"], parents) { User = (string)entry["user"], Password = (string)entry["password"] };
             foreach (JObject i in (entry["instances"] as JArray ?? new JArray()).OfType<JObject>())
             {
                 var inst = new CimInstance((string)i["class"]);

@@ -144,6 +144,23 @@ namespace Amt.Tests
             Assert.Equal(2023, record.CreationTimeStamp.Years);
         }
 
+        [Fact]
+        public void AddMpServerAndPolicyRuleCreateTheInstancesTheyReturn()
+        {
+            var client = Client();
+            var service = AMT_RemoteAccessService.Enumerate(client).Single();
+            CimReference server, rule, missing = new CimReference("MpServer", service.XmlNamespace, "http://intel.com/wbem/wscim/1/amt-schema/1/AMT_ManagementPresenceRemoteSAP",
+                new[] { new System.Collections.Generic.KeyValuePair<string, string>("Name", "none") });
+
+            Assert.Equal(0u, service.AddMpServer("mps.lab.test", 201, 4433, 2, null, "mps", "secret", null, out server));
+            Assert.Equal(4u, service.AddRemoteAccessPolicyRule(1, 300, null, new[] { missing }, null, out rule));
+            Assert.Equal(0u, service.AddRemoteAccessPolicyRule(1, 300, null, new[] { server }, null, out rule));
+
+            var link = AMT_RemoteAccessPolicyAppliesToMPS.Enumerate(client).Single();
+            Assert.Equal(server.Serialize(false), link.ManagedElement.Serialize(false));
+            Assert.Equal(rule.Serialize(false), link.PolicySet.Serialize(false));
+        }
+
         [Theory]
         [InlineData("unknown-pc.lab.test", "P@ssw0rd", "Unable to connect to the remote server")]
         [InlineData(HostName, "wrong", "401")]
