@@ -2,5 +2,6 @@ namespace ServiceContracts.Ad {
     public enum AdPathType {
         Domain,
         Computer,
+        Machine = Computer,
     }
 }

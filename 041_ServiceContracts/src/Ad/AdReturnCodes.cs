@@ -6,5 +6,7 @@ namespace ServiceContracts.Ad {
         Success,
         Error,
         NotImplemented,
+        OperationSucceeded = Success,
+        AdAccessError = Error,
     }
 }

@@ -4,6 +4,9 @@ namespace ServiceContracts.Cert {
         Error,
         NotImplemented,
         AlreadyExists,
-        DoesNotExist
+        DoesNotExist,
+        Ok = Success,
+        OperationSucceeded = Success,
+        NotOk = Error
     }
 }

@@ -3,6 +3,8 @@ namespace ServiceContracts.Firewall {
         Success,
         Error,
         NotImplemented,
-        Ruledoesnotexist
+        Ruledoesnotexist,
+        SUCCESS = Success,
+        ERROR = Error
     }
 }

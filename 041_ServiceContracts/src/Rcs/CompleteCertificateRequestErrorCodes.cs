@@ -4,6 +4,9 @@ namespace ServiceContracts.Rcs {
     /// </summary>
     public enum CompleteCertificateRequestErrorCodes {
         GeneralError,
-        CertificateChainError
+        CertificateChainError,
+        BrokenCertificateChain = CertificateChainError,
+        NoValidCertificateChain = CertificateChainError,
+        NoError
     }
 }

@@ -11,7 +11,13 @@ namespace ServiceContracts.Rcs
     {
         Success,
         Error,
-        NotImplemented
+        NotImplemented,
+        Successful = Success,
+        SUCCESSFUL = Success,
+        OperationSucceeded = Success,
+        Unsuccessful = Error,
+        Invalid = Error,
+        ErrorCondition = Error
     }
     
     /// <summary>

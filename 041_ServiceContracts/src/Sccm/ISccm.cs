@@ -87,7 +87,12 @@ namespace ServiceContracts.Sccm
     {
         Success,
         Error,
-        NotImplemented
+        NotImplemented,
+        SUCCESS = Success,
+        OK = Success,
+        Failure = Error,
+        FAILED = Error,
+        InvalidArgumentError = Error
     }
 
     /// <summary>
@@ -254,7 +259,10 @@ namespace ServiceContracts.Sccm
     public enum ApplicationPublicationState
     {
         Published,
-        Expired
+        Expired,
+        Unretired = Published,
+        Retired = Expired,
+        EXPIRED = Expired
     }
 
     /// <summary>
