@@ -1,0 +1,47 @@
+// Stands in for System.Data.SqlServerCe.SqlCeEngine (SQL Server Compact 4.0): creates the database
+// file named by a connection string, here an empty SQLite file.
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public sealed class SqlCeEngine : IDisposable
+    {
+        public SqlCeEngine(string connectionString)
+        {
+            LocalConnectionString = connectionString;
+        }
+
+        public string LocalConnectionString { get; set; }
+
+        /// <summary>
+        /// Creates the file; like SQL CE it fails when the file exists or its folder does not.
+        /// </summary>
+        public void CreateDatabase()
+        {
+            string path = SqlCeConnection.FilePath(LocalConnectionString);
+            if (File.Exists(path))
+            {
+                throw new SqlCeException(SqlCeException.FileAlreadyExists, "The database file already exists. [ Data Source = " + path + " ]");
+            }
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
+            {
+                throw new SqlCeException(SqlCeException.FileNotFound, "The path is not valid. Check the directory for the database. [ Path = " + path + " ]");
+            }
+            using (SqliteConnection connection = new SqliteConnection(SqlCeConnection.SqliteConnectionString(path, false)))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    // Writes the file header, so the new file is a database from the start.
+                    command.CommandText = "PRAGMA user_version = 1";
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
