@@ -11,7 +11,8 @@ namespace Torritix.Command.vProOutOfBand.Defs
         /// </summary>
         DCIS = 0,
         DCIV = 1,
-        KACE = 2
+        KACE = 2,
+        Own = 3
     }
 
     /// <summary>
@@ -35,7 +36,27 @@ namespace Torritix.Command.vProOutOfBand.Defs
         PwdLowerCaseRqd = 448,
         PwdUpperCaseRqd = 449,
         PwdDigitRqd = 450,
-        PwdSpecialCharRqd = 451
+        PwdSpecialCharRqd = 451,
+        AdminPasswordCurrent = 500,
+        AdminPasswordNew = 501,
+        SystemPasswordCurrent = 502,
+        SystemPasswordNew = 503,
+        DCIM_SD_Object = 504,
+        SHARED_FQDN = 505,
+        NEW_MEBX_PASSWORD = 506,
+        EXTERNAL_CERTIFICATE = 507,
+        AdminPassword = AdministratorPassword,
+        SetupPwd = AdministratorPassword,
+        NewAdminPassword = AdminPasswordNew,
+        NewSystemPassword = SystemPasswordNew,
+        MinAdminPasswordLength = AdminPswdMinLength,
+        MaxAdminPasswordLength = AdminPswdMaxLength,
+        MinSystemPasswordLength = SysPswdMinLength,
+        MaxSystemPasswordLength = SysPswdMaxLength,
+        MinimumPasswordLength = PwdMinLen,
+        PwdMode = StrongPassword,
+        WipeHddReadWrite = RemoteWipeAllInternalDrives,
+        AttributeBootOrderView = BootList
     }
 
     /// <summary>
@@ -645,7 +666,8 @@ namespace Torritix.Command.vProOutOfBand.Defs
         Unarmed = 1,
         Armed = 2,
         Complete = 3,
-        Error = 4
+        Error = 4,
+        Disabled = 5
     }
 
 }

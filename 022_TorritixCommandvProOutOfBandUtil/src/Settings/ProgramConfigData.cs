@@ -353,8 +353,6 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
                 {
                     var registry = new SystemRegistry(__registryView);
                     var registryValue = registry.GetRegValue(keyPath, valueName, null);
-                    registry.DeleteRegKey(REGISTY_KEY_PATH_REMOTEPROVISIONING);
-                    registry.DeleteRegKey(REGISTRY_KEY_PATH_BELRELIA);
                     if (registryValue != null)
                     {
                         result = registryValue;
@@ -610,11 +608,11 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
         {
             get
             {
-               return GetBoolFromRegistryOrDefault(REGISTRY_VALUE_IS_EMA_CLIENT_DISCOVERY_SET_UP, DEFAULT_IS_CLIENT_DISCOVERY_SET_UP);
+               return GetBoolFromRegistryOrDefault(REGISTRY_VALUE_IS_CLIENT_DISCOVERY_SET_UP, DEFAULT_IS_CLIENT_DISCOVERY_SET_UP);
            }
            set
            {
-               SetDwordValueInRegistry(REGISTRY_VALUE_IS_EMA_CLIENT_DISCOVERY_SET_UP, Convert.ToInt32(value));
+               SetDwordValueInRegistry(REGISTRY_VALUE_IS_CLIENT_DISCOVERY_SET_UP, Convert.ToInt32(value));
            }
         }
 
