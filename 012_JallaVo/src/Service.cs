@@ -34,16 +34,15 @@ public enum ServiceState
 public struct ServiceStatus
 {
     /// <summary>
-    /// Declared as long, which is 8 bytes in C#, while the native fields are 32-bit values; any
-    /// change here alters how the structure is marshalled.
+    /// The native fields are 32-bit values (DWORD).
     /// </summary>
-    public long dwServiceType;
+    public int dwServiceType;
     public ServiceState dwCurrentState;
-    public long dwControlsAccepted;
-    public long dwWin32ExitCode;
-    public long dwServiceSpecificExitCode;
-    public long dwCheckPoint;
-    public long dwWaitHint;
+    public int dwControlsAccepted;
+    public int dwWin32ExitCode;
+    public int dwServiceSpecificExitCode;
+    public int dwCheckPoint;
+    public int dwWaitHint;
 };
 
 #endregion

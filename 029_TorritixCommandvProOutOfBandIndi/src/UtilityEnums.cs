@@ -94,7 +94,8 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
         OperationReady,
         SettingsChanged,
         BlockListChanged,
-        UnsubscribeAll
+        UnsubscribeAll,
+        BlocklistChanged = BlockListChanged
     }
     /// <summary>
     /// Cast from stored integers, so existing numbers must stay as they are.
@@ -103,6 +104,7 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
     {
         None = 0,
         Stop = 1,
+        Stopped = Stop
     };
     /// <summary>
     /// Starts at 1; a stored 0 does not match any named member.
@@ -129,7 +131,9 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
     {
         FQDN = 1,
         IP = 2,
-        UUID = 3
+        UUID = 3,
+        Current_Address = IP,
+        None = 0
     };
     /// <summary>
     /// Numbers are cast directly from stored status records, so changing them changes how existing
@@ -142,6 +146,10 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
         PendingRetry = 2,
         Success = 3,
         Failure = 4,
-        Stopped = 5
+        Stopped = 5,
+        Queued = Ready,
+        InProgress = Processing,
+        RetryPending = PendingRetry,
+        Escalation = Failure
     };
 }

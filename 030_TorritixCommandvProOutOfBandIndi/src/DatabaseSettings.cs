@@ -69,6 +69,8 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
             internal set
             { 
                 _databaseFolder = value;
+                _configurationConnectionString = null;
+                _indicationsConnectionsString = null;
             }
         }
 
@@ -76,8 +78,7 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
         {
             get
             {
-                // Built once from the folder at first read; a later folder change does not alter
-                // an already built string.
+                // Built from the folder at first read and again after the folder changes.
                 if(string.IsNullOrWhiteSpace(_configurationConnectionString))
                 {
                     _configurationConnectionString = String.Format(CONNECTION_STRING_FORMAT,

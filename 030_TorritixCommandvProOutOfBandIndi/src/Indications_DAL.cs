@@ -190,7 +190,11 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
         /// <summary>
         /// The subscription has been stopped
         /// </summary>
-        Stopped = 5
+        Stopped = 5,
+        Pending = Ready,
+        InProgress = Processing,
+        Retry = PendingRetry,
+        Failed = Failure
     };
 
     /// <summary>

@@ -5,6 +5,8 @@ using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.Linq;
 using System.Text;
+using OperationTypeEnum = Torritix.Command.vProOutOfBand.Indications.DataAccess.OperationTypes;
+using StatusTypeEnum = Torritix.Command.vProOutOfBand.Indications.DataAccess.StatusTypes;
 
 namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
 {

@@ -334,6 +334,48 @@ namespace BriteBex
 			return retVal;
 		}
 
+		/// <summary>
+		/// Requeues every Subscribe status, whatever its state, as an Unsubscribe for unsubscribe all
+		/// </summary>
+		/// <returns>number of statuses requeued</returns>
+		private int HandleSubscribeCaseForUnsubscribeAll()
+		{
+			int retval = 0;
+			long startIndex = 0;
+			int rowCount = MaxQueueSize;
+			bool done = false;
+
+			while (!done)
+			{
+
+				List<Torritix.Command.vProOutOfBand.Indications.API.StatusObject> statusObjectList = _IndicationsAPI.GetStatusByStatusType(startIndex, rowCount, Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.Queued, Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.InProgress, Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.RetryPending, Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.Success, Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.Escalation, Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.Stopped);
+
+				if (statusObjectList != null && statusObjectList.Count > 0)
+				{
+
+					foreach (Torritix.Command.vProOutOfBand.Indications.API.StatusObject statusObject in statusObjectList)
+					{
+						if (statusObject.Operation == Torritix.Command.vProOutOfBand.Indications.API.OperationTypes.Subscribe)
+						{
+							retval++;
+							statusObject.Operation = Torritix.Command.vProOutOfBand.Indications.API.OperationTypes.Unsubscribe;
+							statusObject.Status = Torritix.Command.vProOutOfBand.Indications.API.StatusTypes.Queued;
+							statusObject.RetriesToday = 0;
+							statusObject.DaysRetried = 0;
+							statusObject.TimeStamp = DateTime.Now;
+							SaveStatus(statusObject);
+						}
+					}
+					startIndex = statusObjectList.Last().StatusId;
+				}
+				else
+				{
+					done = true;
+				}
+			}
+			return retval;
+		}
+
 		private int HandleUnSubscribeCaseForUnsubscribeAll()
 		{
 			int retval = 0;
@@ -1236,7 +1278,7 @@ namespace BriteBex
 
 				Torritix.Command.vProOutOfBand.Indications.API.EventObject eventObject =
 				//DO NOT REMOVE deap copy of strings, as these strings are disposable in nature..
-				new Torritix.Command.vProOutOfBand.Indications.API.EventObject(string.Copy(e.EventData.MessageID), string.Copy(e.EventData.MessageDescription), string.Copy(e.Sender), (Torritix.Command.vProOutOfBand.Indications.API.AlertTypes)e.EventData.AlertType,
+				new Torritix.Command.vProOutOfBand.Indications.API.EventObject(string.Copy(e.EventData.MessageID), string.Copy(e.EventData.MessageDescription), string.Copy(e.Sender), (Torritix.Command.vProOutOfBand.Indications.API.EventAlertTypes)e.EventData.AlertType,
 					Torritix.Command.vProOutOfBand.Indications.API.EventSeverityTypes.Information, e.EventData.IndicationTime);
 
 				WSCallbackData cbData = new WSCallbackData();
@@ -1421,31 +1463,31 @@ namespace BriteBex
 
 			SystemRegistry regObject = new SystemRegistry();
 			string regPath = GetInstallRegPath();
-			IndicationsDatabaseLocation = regObject.GetRegValue(regPath, "IndicationsDatabaseLocation") as string;
+			IndicationsDatabaseLocation = regObject.GetRegValue(regPath, "IndicationsDatabaseLocation", null) as string;
 
 			if (IndicationsDatabaseLocation != null)
 			{
 				PerfDatabaseLocation = IndicationsDatabaseLocation.Remove(IndicationsDatabaseLocation.LastIndexOf('\\') + 1);
 			}
 
-			LogLocation = regObject.GetRegValue(regPath, "LogLocation") as string;
+			LogLocation = regObject.GetRegValue(regPath, "LogLocation", null) as string;
 			PerfDatabaseLocation += "Perf";
 
 			_IndicationsAPI = new Torritix.Command.vProOutOfBand.Indications.API.IndicationsAPI(IndicationsDatabaseLocation);
 			int logFileSize = (int)regObject.GetRegValue(regPath + @"\LogSize");
-			Log.LogLevel = (LogLevelEnum)Enum.Parse(typeof(LogLevelEnum), regObject.GetRegValue(regPath, "LogLevel") as string, true);
+			Log.LogLevel = (LogLevelEnum)Enum.Parse(typeof(LogLevelEnum), regObject.GetRegValue(regPath, "LogLevel", null) as string, true);
 			if (Log.LogLevel == LogLevelEnum.Normal)
 				Log.LogLevel = LogLevelEnum.Error;
-			Log.LogFileName = regObject.GetRegValue(regPath, "LogFile") as string;
+			Log.LogFileName = regObject.GetRegValue(regPath, "LogFile", null) as string;
 			Log.LogLocation = LogLocation;
 			Log.LogFileSize = logFileSize * 1024 * 1024;
 
 			GetAppSettings();
 
-			MPSHostAddress = regObject.GetRegValue(regPath, "MPSHostAddress") as string;
-			Int32.TryParse(regObject.GetRegValue(regPath, "MPSPort") as string, out MPSPort);
-			MPSUserName = regObject.GetRegValue(regPath, "MPSUserName") as string;
-			MPSUserInfo = regObject.GetRegValue(regPath, "MPSUserInfo") as string;
+			MPSHostAddress = regObject.GetRegValue(regPath, "MPSHostAddress", null) as string;
+			Int32.TryParse(regObject.GetRegValue(regPath, "MPSPort", null) as string, out MPSPort);
+			MPSUserName = regObject.GetRegValue(regPath, "MPSUserName", null) as string;
+			MPSUserInfo = regObject.GetRegValue(regPath, "MPSUserInfo", null) as string;
 
 			GetDigestUserCredential();
 			SetMinThread(MinThreadCount);
