@@ -24,6 +24,27 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         [Description("Diskette Drive")]
         DisketteDrive = 5,
 
+        // The names the callers use for the devices above.
+        [Description("Undefined")]
+        None = Undefined,
+        [Description("Internal HDD (IRRT)")]
+        InternalHdd = InternalHDD,
+        [Description("Internal HDD (IRRT)")]
+        HardDrive = InternalHDD,
+        [Description("CD/DVD/CD-RW Drive")]
+        CdDvd = CdDvdDrive,
+        [Description("Onboard NIC")]
+        OnboardNic = OnboardNIC,
+        [Description("Onboard NIC")]
+        Nic = OnboardNIC,
+        [Description("USB Storage Device")]
+        UsbStorageDevice = USBDevice,
+        [Description("USB Storage Device")]
+        Usb = USBDevice,
+        [Description("Diskette Drive")]
+        FloppyDiskDrive = DisketteDrive,
+        [Description("Diskette Drive")]
+        Diskette = DisketteDrive,
     }
 
 }

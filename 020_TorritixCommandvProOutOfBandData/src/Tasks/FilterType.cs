@@ -12,7 +12,10 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         TaskType = 1,
         Status,
         Client,
-        ScheduledTime
+        ScheduledTime,
+        // The names the callers use: the status, and the time a task falls due by.
+        DisplayStatus = Status,
+        DueDateTime = ScheduledTime
     }
 
 }

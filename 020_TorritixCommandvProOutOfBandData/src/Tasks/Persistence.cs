@@ -12,5 +12,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         Undefined = 0,
         OneTime = 1,
         Permanent = 2,
+        PERSIST_NEXT_BOOT = OneTime,
     }
 }

@@ -13,7 +13,18 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         AMTPowerOff = 2,
         GracefulShutdown = 3,
         GracefulRestart = 4,
-        GetSystemPowerState = 5
+        GetSystemPowerState = 5,
 
+        // The names the callers use for the commands above.
+        PowerOn = AMTPowerOn,
+        ON = AMTPowerOn,
+        PowerOff = AMTPowerOff,
+        OFF_HARD = AMTPowerOff,
+        Shutdown = GracefulShutdown,
+        SHUTDOWN = GracefulShutdown,
+        Restart = GracefulRestart,
+        REBOOT = GracefulRestart,
+        GetPwrState = GetSystemPowerState,
+        GET = GetSystemPowerState
     }
 }

@@ -26,6 +26,19 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         [Description("Canceled")]
         Canceled = 12,
         [Description("Aborted")]
-        Aborted = 13
+        Aborted = 13,
+        [Description("Power State Failed")]
+        PowerStateFailed = 14,
+        // The names the callers use for the statuses above.
+        [Description("Pending")]
+        NotStarted = Pending,
+        [Description("Running")]
+        Executing = Running,
+        [Description("Completed")]
+        Completed = Completed_NoErrors,
+        [Description("Completed w/Errors")]
+        CompletedWithErrors = Completed_WithErrors,
+        [Description("Aborted")]
+        CompletedWithFatalErrors = Aborted
     }
 }

@@ -47,5 +47,10 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
 
         RetrieveHDD = 12,
 
+        // The names the callers use for the types above.
+        RetrieveHddStatus = RetrieveHDD,
+        [Description("Wipe Hard Drive")]
+        Schedule = WipeHDD,
+        Retrieve = RetrieveHDD,
     }
 }

@@ -1,0 +1,2 @@
+// Namespaces the files import that declare nothing.
+namespace Torritix.CommonFramework.Data { }
