@@ -73,6 +73,13 @@ namespace Torritix.Command.vProOutOfBand.Defs
         None,
         KVM,
         All,
+        // The names the callers use for the members above.
+        NoConcentRequired = None,
+        OPTIN_NOT_REQUIRED = None,
+        ConcentRequiredForKvm = KVM,
+        OPTIN_REQUIRED = KVM,
+        ConcentRequiredForAll = All,
+        NOTIFICATION_REQUIRED = All,
     }
 
     #endregion

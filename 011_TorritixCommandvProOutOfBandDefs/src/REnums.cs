@@ -331,7 +331,183 @@ namespace Torritix.Command.vProOutOfBand.Defs
         VideoProcessor = 500,
         RiscVrv32 = 512,
         RiscVrv64 = 513,
-        RiscVrv128 = 514
+        RiscVrv128 = 514,
+        // The names the callers use for the members above.
+        Type83026 = x8086,
+        Type80286 = x80286,
+        Intel386Processor = x80386,
+        Intel486Processor = x80486,
+        Type8087 = x8087,
+        Type80287 = x80287,
+        Type80387 = x80387,
+        Type80487 = x80487,
+        IntelPentiumProcessor = Pentium,
+        PentiumProProcessor = PentiumPro,
+        PentiumIIProcessor = Pentium2,
+        PentiumProcessorWithMmxTechnology = PentiumMmx,
+        IntelCeleronProcessor = Celeron,
+        PentiumIIXeonProcessor = Pentium2Xeon,
+        PentiumIIIProcessor = Pentium3,
+        IntelCeleronMProcessor = CeleronM,
+        IntelPentium4HTProcessor = Pentium4Ht,
+        AmdDuronProcessorFamily = Duron,
+        K62 = K6_2,
+        K63 = K6_3,
+        AmdAthlonProcessorFamily = AthlonFamily,
+        Amd29000Family = Amd2900Family,
+        K62Plus = K6_2Plus,
+        PowerPCFamily = PowerPcFamily,
+        PowerPC601 = PowerPc601,
+        PowerPC603 = PowerPc603,
+        PowerPC603Plus = PowerPc603Plus,
+        PowerPC604 = PowerPc604,
+        PowerPC620 = PowerPc620,
+        PowerPCX704 = PowerPcX704,
+        PowerPC750 = PowerPc750,
+        IntelCoreDuoProcessor = CoreDuo,
+        IntelCoreDuoMobileProcessor = CoreDuoM,
+        IntelCoreSoloMobileProcessor = CoreSoloM,
+        IntelAtomProcessor = Atom,
+        IntelCoreMProcessor = M,
+        IntelCorem3Processor = M3,
+        IntelCorem5Processor = M5,
+        IntelCorem7Processor = M7,
+        AmdTurionIIUltraDualCoreMobileMProcessorFamily = Turion2UltraM,
+        AmdTurionIIDualCoreMobileMProcessorFamily = Turion2DualM,
+        AmdAthlonIIDualCoreMProcessorFamily = Athlon2DualM,
+        AmdOpteron6100SeriesProcessor = Opteron6100,
+        AmdOpteron4100SeriesProcessor = Opteron4100,
+        AmdOpteron6200SeriesProcessor = Opteron6200,
+        AmdOpteron4200SeriesProcessor = Opteron4200,
+        AmdFxSeriesProcessor = FX,
+        AmdCSeriesProcessor = CSeries,
+        AmdESeriesProcessor = ESeries,
+        AmdASeriesProcessor = ASeries,
+        AmdGSeriesProcessor = GSeries,
+        AmdZSeriesProcessor = ZSeries,
+        AmdRSeriesProcessor = RSeries,
+        AmdOpteron4300SeriesProcessor = Opteron4300,
+        AmdOpteron6300SeriesProcessor = Opteron6300,
+        AmdOpteron3300SeriesProcessor = Opteron3300,
+        AmdFirePro = FirePro,
+        SparcFamily = SparkFamily,
+        SuperSparc = SuperSPARC,
+        MicroSparcII = MicroSPARC2,
+        MicroSparcIIep = MicroSPARC2ep,
+        UltraSparc = UltraSPARC,
+        UltraSparcII = UltraSPARC2,
+        UltraSparcIIi = UltraSPARC2i,
+        UltraSparcIII = UltraSPARC3,
+        UltraSparcIIIi = UltraSPARC3i,
+        Family68040 = x68040Family,
+        Family68xxx = x68xxx,
+        Family68000 = x68000,
+        Family68010 = x68010,
+        Family68020 = x68020,
+        Family68030 = x68030,
+        AmdAthlonThreeForward2 = AthlonX4Family,
+        AmdOpteronOneThousand = OpteronX1000,
+        AmdOpteronTwoThousand = OpteronX2000,
+        AmdOpteronThreeThousand = OpteronX3000,
+        AmdOpteronA = OpteronA,
+        ZenProcessor = Zen,
+        CrusoeTM5000 = TM5000Family,
+        CrusoeTM3000 = TM3000Family,
+        EfficeonTM8000 = TM8000Family,
+        ItaniumProcessor = Itanium,
+        AmdAthlon64Processor = Athlon64Family,
+        AmdOpteronProcessorFamily = OpteronFamily,
+        AmdSempronProcessorFamily = SempronFamily,
+        AmdTurion64MobileTechnology = Turion64,
+        DualCoreAMDOpteronProcessorFamily = OpteronDualCoreFamily,
+        AmdAthlon64X2DualCoreProcessorFamily = Athlon64X2DualCoreFamily,
+        AmdTurion64X2MobileTechnology = Turion64X2M,
+        Quad_CoreAMDOpteronProcessorFamily = OpteronQuadCoreFamily,
+        Third_GenerationAMDOpteronProcessorFamily = Gen3OpteronFamily,
+        AmdPhenomFxQuadCoreProcessorFamily = PhenomFxFamily,
+        AmdPhenomX4QuadCoreProcessorFamily = PhenomX4Family,
+        AmdPhenomX2DualCoreProcessorFamily = PhenomX2Family,
+        AmdAthlonX2DualCoreProcessorFamily = AthlonX2Family,
+        QuadCoreIntelXeonProcessor3200Series = Xeon3200,
+        DualCoreIntelXeonProcessor3000Series = Xeon3000,
+        QuadCoreIntelXeonProcessor5300Series = Xeon5300,
+        DualCoreIntelXeonProcessor5100Series = Xeon5100,
+        DualCoreIntelXeonProcessor5000Series = Xeon5000,
+        DualCoreIntelXeonProcessorLv = XeonLV,
+        DualCoreIntelXeonProcessorUlv = XeonULV,
+        DualCoreIntelXeonProcessor7100Series = Xeon7100,
+        QuadCoreIntelXeonProcessor5400Series = Xeon5400,
+        QuadCoreIntelXeonProcessor = XeonQuadCore,
+        DualCoreIntelXeonProcessor5200Series = Xeon5200,
+        DualCoreIntelXeonProcessor7200Series = Xeon7200,
+        QuadCoreIntelXeonProcessor7300Series = Xeon7300,
+        QuadCoreIntelXeonProcessor7400Series = Xeon7400,
+        MultiCoreIntelXeonProcessor7400Series = Xeon7400MultiCore,
+        PentiumIiiXeonProcessor = Pentium3Xeon,
+        PentiumIiiProcessorWithIntelSpeedStepTechnology = Pentium3Speedstep,
+        Pentium4Processor = Pentium4,
+        IntelXeonProcessor = Xeon,
+        AS400Family = AS400,
+        IntelXeonProcessorMP = XeonMP,
+        AmdAthlonXpProcessorFamily = AthlonXpFamily,
+        AmdAthlonMpProcessorFamily = AthlonMpFamily,
+        IntelItanium2Processor = Itanium2,
+        IntelPentiumMProcessor = PentiumM,
+        IntelCeleronDProcessor = CeleronD,
+        IntelPentiumDProcessor = PentiumD,
+        IntelPentiumProcessorExtremeEdition = PentiumExtreme,
+        IntelCoreSoloProcessor = CoreSolo,
+        IntelCore2DuoProcessor = Core2Duo,
+        IntelCore2SoloProcessor = Core2Solo,
+        IntelCore2ExtremeProcessor = Core2Extreme,
+        IntelCore2QuadProcessor = Core2Quad,
+        IntelCore2ExtremeMobileProcessor = Core2ExtremeM,
+        IntelCore2DuoMobileProcessor = Core2DuoM,
+        IntelCore2SoloMobileProcessor = Core2SoloM,
+        IntelCorei7Processor = Corei7,
+        DualCoreIntelCeleronProcessor = CeleronDualCore,
+        G4 = Esa390G4,
+        G5 = Esa390G5,
+        ZArchitectureBase = zArchBase,
+        IntelCorei5Processor = Corei5,
+        IntelCorei3Processor = Corei3,
+        IntelCorei9Processor = Corei9,
+        ViaC7mProcessorFamily = ViaC7MFamily,
+        ViaC7DProcessorFamily = ViaC7DFamily,
+        ViaC7ProcessorFamily = ViaC7Family,
+        ViaEdenProcessorFamily = ViaEdenFamily,
+        MultiCoreIntelXeonProcessor = XeonMultiCore,
+        DualCoreIntelXeonProcessor3xxxSeries = XeonDualCore3xxx,
+        QuadCoreIntelXeonProcessor3xxxSeries = XeonQuadCore3xxx,
+        ViaNanoProcessorFamily = ViaNanoFamily,
+        DualCoreIntelXeonProcessor5xxxSeries = XeonDualCore5xxx,
+        QuadCoreIntelXeonProcessor5xxxSeries = XeonQuadCore5xxx,
+        DualCoreIntelXeonProcessor7xxxSeries = XeonDualCore7xxx,
+        QuadCoreIntelXeonProcessor7xxxSeries = XeonQuadCore7xxx,
+        MultiCoreIntelXeonProcessor7xxxSeries = XeonMultiCore7xxx,
+        MultiCoreIntelXeonProcessor3400Series = XeonMultiCore3400,
+        AmdOpteron3000SeriesProcessor = Opteron3000,
+        AmdSemproniiProcessor = Sempron2,
+        EmbeddedAmdOpteronQuadCoreProcessorFamily = OpteronEmbedded,
+        AmdPhenomTripleCoreProcessorFamily = PhenomTriCoreFamily,
+        AmdTurionUltraDualCoreMobileProcessorFamily = TurionUltraDualCoreMFamily,
+        AmdTurionDualCoreMobileProcessorFamily = TurionDualCoreMFamily,
+        AmdAthlonDualCoreProcessorFamily = AthlonDualCoreFamily,
+        AmdSemproniSiProcessorFamily = SempronSiFamily,
+        AmdPhenomiiProcessorFamily = Phenom2Family,
+        AmdAthloniiProcessorFamily = Athlon2Family,
+        SixCoreAmdOpteronProcessorFamily = OpteronSixCoreFamily,
+        AmdSemproniiMProcessorFamily = SempronMFamily,
+        Sh3 = SH3,
+        Sh4 = SH4,
+        ARMv7 = ArmV7,
+        ARMv8 = ArmV8,
+        ARM = Arm,
+        Type83026_9012 = Sixx86,
+        MII = Mii,
+        RiscVRV32 = RiscVrv32,
+        RiscVRV64 = RiscVrv64,
+        RiscVRV128 = RiscVrv128
     }
 
     public enum DatabaseConnectionStatus
@@ -341,7 +517,14 @@ namespace Torritix.Command.vProOutOfBand.Defs
         StringIsNullOrEmpty,
         InvalidDbConnectionString,
         SqlConnectionFailed,
-        PermissionsFailed
+        PermissionsFailed,
+        // The names the callers use for the members above.
+        NoIssues = Success,
+        UnknownError = GeneralError,
+        DatabaseConnectionStringIsNullOrEmpty = StringIsNullOrEmpty,
+        DatabaseConnectionStringBuilderInvalidFormatException = InvalidDbConnectionString,
+        SqlConnectionCannotConnectToDbError = SqlConnectionFailed,
+        SqlConnectionAccessDeniedDueToPermissionsIssueError = PermissionsFailed
     }
 
     /// <summary>
@@ -387,14 +570,23 @@ namespace Torritix.Command.vProOutOfBand.Defs
         Unknown,
         SHA1,
         SHA256,
-        SHA384
+        SHA384,
+        // The names the callers use for the members above.
+        UNDEFINED = Unknown,
+        Sha1 = SHA1,
+        Sha256 = SHA256,
+        Sha384 = SHA384
     }
 
     public enum KACESettingsName
     {
         KaceServerName,
         KaceUserName,
-        KacePassword
+        KacePassword,
+        // The names the callers use for the members above.
+        Server = KaceServerName,
+        Username = KaceUserName,
+        Password = KacePassword
     }
 
     /// <summary>
@@ -411,14 +603,35 @@ namespace Torritix.Command.vProOutOfBand.Defs
         Tablet = 6,
         Convertible = 7,
         Detachable = 8,
-        Laptop = 9
+        Laptop = 9,
+        // The names the callers use for the members above, and chassis kinds not listed above.
+        AllInOne = AllinOne,
+        DESKTOP = Desktop,
+        ALL_IN_ONE = AllinOne,
+        NOTEBOOK = Notebook,
+        SUBNOTEBOOK = Notebook,
+        PORTABLE = Laptop,
+        MOBILE = Laptop,
+        TABLET = Tablet,
+        DETACHABLEPC = Detachable,
+        EMBEDDED = 10,
+        DOCKING = 11,
+        DOCKING_INTERFACE = DOCKING,
+        ALLINONEDOCK = 12,
+        HANDHELD_DEVICE = 13,
+        NOTEBOOK_ALL_IN_ONE = 14
     }
 
     public enum ManagementType
     {
         Unknown,
         Standard,
-        AMT
+        AMT,
+        // The names the callers use for the members above.
+        NONE = Unknown,
+        STANDARD = Standard,
+        ENTERPRISE = AMT,
+        LAN = AMT
     }
 
     /// <summary>
@@ -458,7 +671,37 @@ namespace Torritix.Command.vProOutOfBand.Defs
         HBM = 32,
         HBM2 = 33,
         DDR5 = 34,
-        LPDDR5 = 35
+        LPDDR5 = 35,
+        // The names the callers use for the members above.
+        Bram = BRAM,
+        Cdram = CDRAM,
+        Ddr = DDR,
+        Ddr2 = DDR2,
+        Ddr3 = DDR3,
+        Ddr4 = DDR4,
+        Ddr5 = DDR5,
+        Dram = DRAM,
+        Edram = EDRAM,
+        Eeprom = EEPROM,
+        Eprom = EPROM,
+        Fbd2 = FBD2,
+        FbDimm = DDR2_FBDIMM,
+        Feprom = FEPROM,
+        Hbm = HBM,
+        Hbm2 = HBM2,
+        Ram = RAM,
+        Rdram = RDRAM,
+        Rom = ROM,
+        Sgram = SGRAM,
+        Sdram = SDRAM,
+        Sram = SRAM,
+        ThreeDram = ThreeDRAM,
+        Vram = VRAM,
+        LpDdr = LPDDR,
+        LpDdr2 = LPDDR2,
+        LpDdr3 = LPDDR3,
+        LpDdr4 = LPDDR4,
+        LpDdr5 = LPDDR5
     }
 
     public enum NetworkLinkTech
@@ -474,7 +717,13 @@ namespace Torritix.Command.vProOutOfBand.Defs
         FrameRelay = 8,
         Infrared = 9,
         Bluetooth = 10,
-        Wifi = 11
+        Wifi = 11,
+        // The names the callers use for the members above.
+        AsynchTransferMode = ATM,
+        FcFiberChannel = FC,
+        FddiFiberDistributedDataInterface = FDDI,
+        InfinibandLink = IB,
+        TokenRingNetwork = TokenRing
     }
 
     /// <summary>
@@ -510,7 +759,16 @@ namespace Torritix.Command.vProOutOfBand.Defs
         PSK,
         PKI,
         HostBased,
-        Admin
+        Admin,
+        // The names the callers use for the members above.
+        Pki = PKI,
+        Psk = PSK,
+        HostBasedSetupAccessControl = HostBased,
+        TLS = PKI,
+        TLSPSK = PSK,
+        ManualConfig = Manual,
+        ClientConfig = HostBased,
+        AdminControl = Admin
     }
 
     public enum BelreLiaCreateConfigMgrObjectsReturnCodes
@@ -520,14 +778,28 @@ namespace Torritix.Command.vProOutOfBand.Defs
         CreatePackageError,
         CreateDiscoverTaskSequenceError,
         CreateConfigureTaskSequenceError,
-        CreateUnconfigureTaskSequenceError
+        CreateUnconfigureTaskSequenceError,
+        // The names the callers use for the members above.
+        CreateObjectsException = ExceptionEncountered,
+        GeneralFailure = ExceptionEncountered,
+        CreateAcuConfigPackageFailed = CreatePackageError,
+        PackageCreationFailure = CreatePackageError,
+        CreateDiscoverClientTaskSequenceFailed = CreateDiscoverTaskSequenceError,
+        DiscoverTaskSequenceCreationFailure = CreateDiscoverTaskSequenceError,
+        CreateConfigureClientFailed = CreateConfigureTaskSequenceError,
+        ConfigureTaskSequenceCreationFailure = CreateConfigureTaskSequenceError,
+        CreateUnconfigureClientFailed = CreateUnconfigureTaskSequenceError,
+        UnconfigureTaskSequenceCreationFailure = CreateUnconfigureTaskSequenceError
     }
 
     public enum BelreLiaUpgradeIntelScsSoftwareReturnCodes
     {
         Success,
         GeneralError,
-        BadPassword
+        BadPassword,
+        // The names the callers use for the members above.
+        GeneralFailure = GeneralError,
+        BadPasswordFailure = BadPassword
     }
 
     public enum BelreLiaUpgradeScsDemoModeTypes
@@ -535,13 +807,20 @@ namespace Torritix.Command.vProOutOfBand.Defs
         DemoModeDisabled,
         ForceBothToSucceed,
         ForceUpgradeScsToFail,
-        ForceCreateConfigMgrObjectsToFail
+        ForceCreateConfigMgrObjectsToFail,
+        // The names the callers use for the members above.
+        NoDemoMode = DemoModeDisabled,
+        Disabled = DemoModeDisabled,
+        DemoUpgradeScsFailureBadPassword = ForceUpgradeScsToFail,
+        DemoUpgradeScsSuccessCreateObjectsFailureDemo = ForceCreateConfigMgrObjectsToFail
     }
 
     public enum RemoteProvisioningApiReturnCodes
     {
         Success,
-        Error
+        Error,
+        // The names the callers use for the members above.
+        GeneralFailure = Error
     }
 
     public enum RemoteProvisioningApplyStatus
@@ -549,7 +828,9 @@ namespace Torritix.Command.vProOutOfBand.Defs
         NotApplied,
         SuccessfullyApplied,
         GeneralError,
-        SectionError
+        SectionError,
+        // The names the callers use for the members above.
+        Success = SuccessfullyApplied
     }
 
     public enum RemoteProvisioningSCSZipProcessingReturnCodes
@@ -568,7 +849,22 @@ namespace Torritix.Command.vProOutOfBand.Defs
         UnableToParseProductVersion,
         InvalidVersion,
         BinaryFileNotSigned,
-        UnableToCopyToOutputFolder
+        UnableToCopyToOutputFolder,
+        // The names the callers use for the members above.
+        ScsZipPathIsNull = ZipPathIsEmpty,
+        ScsZipFileDoesNotExist = ZipPathNotFound,
+        TempExtractFolderIsNull = ExtractFolderPathInvalid,
+        OutputFolderPathIsNull = OutputFolderPathInvalid,
+        GeneralException = ZipExtractionFailed,
+        NotAllRequiredFilesFound = MissingFileInZip,
+        ConfiguratorMsiNotFoundInScsZip = MissingACUConfigInstallerMsiFileInZip,
+        ErrorExtractingFilesFromtheConfiguratorMsi = MsiFileExtractionFailed,
+        ConfiguratorExeFileNotFoundInScsZip = MissingACUConfigExeFileInMsi,
+        ErrorEncounteredWhileTryingToCreateOutputDir = CannotCreateOutputFolder,
+        ErrorEncounteredWhileTryingToParseMsiProdVer = UnableToParseProductVersion,
+        ScsBinaryFileProdVerAreOlderThanMsiScsFile = InvalidVersion,
+        MSIFileSignatureVerificationFailed = BinaryFileNotSigned,
+        ErrorEncounteredWhileTryingToCopyFileToOutputDir = UnableToCopyToOutputFolder
     }
 
     public enum RemoteProvisioningSection
@@ -579,7 +875,14 @@ namespace Torritix.Command.vProOutOfBand.Defs
         RcsInstallation,
         AmtProvCertImport,
         AmtProfileCreation,
-        ConfigMgrIntegration
+        ConfigMgrIntegration,
+        // The names the callers use for the members above.
+        AdIntegrationSection = AdIntegration,
+        CaIntegrationSection = CaIntegration,
+        RcsInstallationSection = RcsInstallation,
+        AmtProvCertImportSection = AmtProvCertImport,
+        AmtProfileCreationSection = AmtProfileCreation,
+        ConfigMgrIntegrationSection = ConfigMgrIntegration
     }
 
     /// <summary>
@@ -589,6 +892,9 @@ namespace Torritix.Command.vProOutOfBand.Defs
     {
         Executing,
         Completed,
+        // The names the callers use for the members above.
+        Starting = Executing,
+        Finished = Completed
     }
 
     public enum RemoteProvisioningSectionStatus
@@ -596,7 +902,11 @@ namespace Torritix.Command.vProOutOfBand.Defs
         NotApplied,
         SuccessfullyApplied,
         GeneralError,
-        StepError
+        StepError,
+        // The names the callers use for the members above.
+        Applied = SuccessfullyApplied,
+        Enabled = SuccessfullyApplied,
+        Error = GeneralError
     }
 
     /// <summary>
@@ -620,7 +930,14 @@ namespace Torritix.Command.vProOutOfBand.Defs
         AddSelfSignedAmtProvisioningCertificate,
         AddRcsProfile,
         UpdateAmtConnectionCredentials,
-        CreateTaskSequences
+        CreateTaskSequences,
+        // The names the callers use for the members above.
+        CreateAmtComputersOuStep = CreateAmtComputersOrganizationalUnit,
+        AddAmtAdministratorsToLocalAdministrators = AddAmtAdministratorsToLocalAdmins,
+        CreateWebServerCertificateTemplateInCa = CaWebCertificateCreationStep,
+        AddPermissionsForRcsAdminOnRcsWmiNamespace = AddPermissionsForRscAdminOnRcsWmiNamespace,
+        CreatePackageAndTaskSequencesIfNecessary = CreatePackageAndTaskSequenceIfNecessary,
+        ImportCertificates = ImportCertificatesStep
     }
 
     public enum ReportType
@@ -631,7 +948,10 @@ namespace Torritix.Command.vProOutOfBand.Defs
         IntelManageability = 1,
         Provisioning,
         BattHealth,
-        HardwareInventory
+        HardwareInventory,
+        // The names the callers use for the members above.
+        BatteryHealth = BattHealth,
+        OobManageability = IntelManageability
     }
 
     public enum SetupFileVersionType
@@ -647,7 +967,10 @@ namespace Torritix.Command.vProOutOfBand.Defs
         Success,
         ClientConnectionError,
         ClientUnavailable,
-        UnknownError
+        UnknownError,
+        // The names the callers use for the members above.
+        CheckClientConnectionError = ClientConnectionError,
+        CheckClientAvailabilityError = ClientUnavailable
     }
 
     public enum TaskMode

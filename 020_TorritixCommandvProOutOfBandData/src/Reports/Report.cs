@@ -17,7 +17,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Reports
             IntelManageability = 1,
             Provisioning,
             BatteryHealth,
-            HardwareInventory
+            HardwareInventory,
+            IntelManageabilityGeneralData = IntelManageability
         };
 
         #endregion
