@@ -877,10 +877,16 @@ namespace BriteBex
 		{
 			Log.Write(LogLevelEnum.Normal, "IPTF", "PipeName = {0}", Torritix.Command.vProOutOfBand.Indications.API.IndicationsIPCClient.PipeName);
 
-			PipeAccessRule pipeAccessRule = new PipeAccessRule("Users", PipeAccessRights.ReadWrite, AccessControlType.Allow);
+			// Pipe access rules are Windows' own; elsewhere the pipe is made without them.
+			bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+			PipeSecurity pipeSecurity = null;
+			if (windows)
+			{
+				PipeAccessRule pipeAccessRule = new PipeAccessRule("Users", PipeAccessRights.ReadWrite, AccessControlType.Allow);
 
-			PipeSecurity pipeSecurity = new PipeSecurity();
-			pipeSecurity.AddAccessRule(pipeAccessRule);
+				pipeSecurity = new PipeSecurity();
+				pipeSecurity.AddAccessRule(pipeAccessRule);
+			}
 
 			while (true)
 			{
@@ -894,10 +900,11 @@ namespace BriteBex
 					1, // Output buffer.
 					pipeSecurity, // Pipe access rights.
 					HandleInheritability.None, // Cannot be inheritted by child processes.
-					PipeAccessRights.ChangePermissions); // Additional access rights
+					windows ? PipeAccessRights.ChangePermissions : 0); // Additional access rights
 
 				// Bind pipeAccessRule to pipe stream
-				pipeStream.SetAccessControl(pipeSecurity);
+				if (windows)
+					pipeStream.SetAccessControl(pipeSecurity);
 
 				// Wait for a connection
 				Log.Write(LogLevelEnum.Normal, "DAS", "wait for connection");
