@@ -307,7 +307,7 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
                 throw new ArgumentNullException("description");
             }
             // A save counts as successful only when at least one row was affected.
-            return BlockListDataAccessor.SaveBlockList(messageId, description) > 0;
+            return BlockListChanged(BlockListDataAccessor.SaveBlockList(messageId, description) > 0);
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
             }
             // Unlike the string overload, the message id and description are not checked for null
             // or whitespace here.
-            return BlockListDataAccessor.SaveBlockList(eventToBlockList.MessageId, eventToBlockList.Description) > 0;
+            return BlockListChanged(BlockListDataAccessor.SaveBlockList(eventToBlockList.MessageId, eventToBlockList.Description) > 0);
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
             {
                 throw new ArgumentNullException("messageId");
             }
-            return BlockListDataAccessor.RemoveFromBlockList(messageId) > 0;
+            return BlockListChanged(BlockListDataAccessor.RemoveFromBlockList(messageId) > 0);
         }
 
         /// <summary>
@@ -346,7 +346,19 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
         /// <returns></returns>
         public bool RemoveAllEntriesFromBlockList()
         {
-            return BlockListDataAccessor.RemoveAllEntriesFromBlockList() > 0;
+            return BlockListChanged(BlockListDataAccessor.RemoveAllEntriesFromBlockList() > 0);
+        }
+
+        /// <summary>
+        /// Tells the listener over IPC that the block list changed, when it did
+        /// </summary>
+        private bool BlockListChanged(bool changed)
+        {
+            if (changed)
+            {
+                IndicationsIPCClient.SendMessage(IPCMessages.BlockListChanged, null);
+            }
+            return changed;
         }
 
         /// <summary>
