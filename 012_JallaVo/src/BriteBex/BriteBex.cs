@@ -818,7 +818,7 @@ namespace BriteBex
 					{
 						Log.Write(LogLevelEnum.Error, "ONEA", "Block listed Message received,  SenderID: {0}, MessageID: {1}, Message: {2} \n",
 							cbData.EventObject.Sender, cbData.EventObject.MessageId, cbData.EventObject.Description);
-						break;
+						continue;
 					}
 
 					if (logSaveEventMessage)
