@@ -69,8 +69,6 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
             internal set
             { 
                 _databaseFolder = value;
-                _configurationConnectionString = null;
-                _indicationsConnectionsString = null;
             }
         }
 
@@ -78,7 +76,8 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
         {
             get
             {
-                // Built from the folder at first read and again after the folder changes.
+                // Built once from the folder at first read; a later folder change does not alter
+                // an already built string.
                 if(string.IsNullOrWhiteSpace(_configurationConnectionString))
                 {
                     _configurationConnectionString = String.Format(CONNECTION_STRING_FORMAT,
