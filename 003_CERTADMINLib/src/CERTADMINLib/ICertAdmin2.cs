@@ -9,6 +9,7 @@ namespace CERTADMINLib
     /// exactly as declared, because calls are bound by them.
     /// </summary>
     [ComImport, Guid("F7C3AC41-B8CE-4FB4-AA58-3D1DC0E36B39"), TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ICertAdmin2 : ICertAdmin
     {
         [DispId(0x60030001)]
