@@ -55,9 +55,8 @@ namespace CERTENROLLLib
             bool machine = _context != X509CertificateEnrollmentContext.ContextUser;
             foreach (X509Certificate2 certificate in certificates)
             {
-                foreach (string containerName in KeyIndex.Read(machine))
+                foreach (CX509PrivateKey key in KeyIndex.Read(machine))
                 {
-                    var key = new CX509PrivateKey { ContainerName = containerName, MachineContext = machine };
                     RSACryptoServiceProvider rsa;
                     try
                     {
@@ -73,7 +72,7 @@ namespace CERTENROLLLib
                         continue;
                     }
                     CheckChain(certificate, certificates);
-                    certificate.PrivateKey = rsa;
+                    AttachPrivateKey(certificate, rsa, machine);
                     var store = new X509Store(StoreName.My, machine ? StoreLocation.LocalMachine : StoreLocation.CurrentUser);
                     store.Open(OpenFlags.ReadWrite);
                     store.Add(certificate);
@@ -82,6 +81,29 @@ namespace CERTENROLLLib
                 }
             }
             throw new COMException("No request matches the certificate response.", CRYPT_E_NOT_FOUND);
+        }
+
+        private static void AttachPrivateKey(X509Certificate2 certificate, RSACryptoServiceProvider rsa, bool machine)
+        {
+            try
+            {
+                certificate.PrivateKey = rsa;
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono's certificate stores find a certificate's key in the container named after
+                // the certificate hash.
+                var parameters = new CspParameters
+                {
+                    KeyContainerName = BitConverter.ToString(certificate.GetCertHash()).Replace("-", string.Empty),
+                    Flags = machine ? CspProviderFlags.UseMachineKeyStore : CspProviderFlags.NoFlags
+                };
+                using (var copy = new RSACryptoServiceProvider(parameters))
+                {
+                    copy.ImportParameters(rsa.ExportParameters(true));
+                    copy.PersistKeyInCsp = true;
+                }
+            }
         }
 
         private static void CheckChain(X509Certificate2 certificate, X509Certificate2Collection response)

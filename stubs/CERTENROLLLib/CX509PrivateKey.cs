@@ -43,7 +43,7 @@ namespace CERTENROLLLib
             {
                 rsa.PersistKeyInCsp = true;
             }
-            KeyIndex.Add(MachineContext, ContainerName);
+            KeyIndex.Add(this);
             Existing = true;
         }
 
@@ -60,7 +60,7 @@ namespace CERTENROLLLib
                 rsa.PersistKeyInCsp = false;
                 rsa.Clear();
             }
-            KeyIndex.Remove(MachineContext, ContainerName);
+            KeyIndex.Remove(this);
             Existing = false;
         }
 
@@ -127,7 +127,8 @@ namespace CERTENROLLLib
 
     /// <summary>
     /// The containers this library made, per key store, so a certificate response can be paired
-    /// with its key (the provider itself does not list its containers).
+    /// with its key (the provider itself does not list its containers). One line per key:
+    /// container name, provider name and key spec.
     /// </summary>
     internal static class KeyIndex
     {
@@ -137,27 +138,40 @@ namespace CERTENROLLLib
             return Path.Combine(root, "CERTENROLLLib", "containers.txt");
         }
 
-        public static IEnumerable<string> Read(bool machineContext)
+        public static IEnumerable<CX509PrivateKey> Read(bool machineContext)
         {
             string path = FilePath(machineContext);
-            return File.Exists(path) ? File.ReadAllLines(path).Where(l => l.Length > 0).ToList() : new List<string>();
+            var keys = new List<CX509PrivateKey>();
+            foreach (string[] fields in File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('\t')).Where(f => f.Length == 3) : Enumerable.Empty<string[]>())
+            {
+                var csp = new CCspInformation();
+                csp.InitializeFromName(fields[1]);
+                keys.Add(new CX509PrivateKey
+                {
+                    ContainerName = fields[0],
+                    MachineContext = machineContext,
+                    CspInformations = new CCspInformations { csp },
+                    KeySpec = (X509KeySpec)Enum.Parse(typeof(X509KeySpec), fields[2])
+                });
+            }
+            return keys;
         }
 
-        public static void Add(bool machineContext, string containerName)
+        public static void Add(CX509PrivateKey key)
         {
-            Write(machineContext, Read(machineContext).Where(n => n != containerName).Concat(new[] { containerName }));
+            Write(key.MachineContext, Read(key.MachineContext).Where(k => k.ContainerName != key.ContainerName).Concat(new[] { key }));
         }
 
-        public static void Remove(bool machineContext, string containerName)
+        public static void Remove(CX509PrivateKey key)
         {
-            Write(machineContext, Read(machineContext).Where(n => n != containerName));
+            Write(key.MachineContext, Read(key.MachineContext).Where(k => k.ContainerName != key.ContainerName));
         }
 
-        private static void Write(bool machineContext, IEnumerable<string> names)
+        private static void Write(bool machineContext, IEnumerable<CX509PrivateKey> keys)
         {
             string path = FilePath(machineContext);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllLines(path, names.ToArray());
+            File.WriteAllLines(path, keys.Select(k => string.Join("\t", k.ContainerName, k.CspInformations?.FirstOrDefault()?.Name, k.KeySpec)).ToArray());
         }
     }
 }
