@@ -11,12 +11,12 @@ namespace AdminToolkit
     {
         public void Log(LogLevelEnum level, Exception exception, string prefix)
         {
-            Torritix.CommonFramework.Logging.Log.Write(level, exception, prefix);
+            Torritix.CommonFramework.Logging.Log.Write((Torritix.CommonFramework.Logging.LogLevelEnum)level, exception, prefix);
         }
 
         public void Log(LogLevelEnum level, string prefix, string message)
         {
-            Torritix.CommonFramework.Logging.Log.Write(level, prefix, message);
+            Torritix.CommonFramework.Logging.Log.Write((Torritix.CommonFramework.Logging.LogLevelEnum)level, prefix, message);
         }
     }
 

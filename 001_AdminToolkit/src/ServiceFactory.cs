@@ -42,7 +42,7 @@ namespace AdminToolkit
             // cached between calls.
             return new CertificateService
             (
-                validator: CreateCertificateValidatorService(),
+                certificateValidator: CreateCertificateValidatorService(),
                 securityService: CreateSecurityService(),
                 logger: CreateLogger(),
                 signedBinaryChecker: new SignedBinaryChecker()
@@ -80,9 +80,9 @@ namespace AdminToolkit
             (
                 certificateService: CreateCertificateService(),
                 tlsProfileService: CreateTlsProfileService(),
-                intelInstaller: new IntelSCSInstaller
+                scsInstaller: new IntelSCSInstaller
                 (
-                    databaseParser: new DatabaseToolOutputParser(),
+                    databaseToolOutputParser: new DatabaseToolOutputParser(),
                     logger: CreateLogger(),
                     signedBinaryChecker: new SignedBinaryChecker()
                 ),

@@ -21,6 +21,14 @@ namespace Torritix.Command.vProOutOfBand.ClientDiscovery
         FailedToCreateProvisionedNotCompliantCollection,
         FailedToCreateAcuConfigPackage,
         FailedToCreateDiscoverClientTaskSequence,
+        NoErrors = Success,
+        UnknownError = GenericError,
+        ConfigMgrExtendHardwareInventoryFailed = FailedToExtendHardwareInventory,
+        CreateConfigMgrCollection2KvmFailed = FailedToCreateCapableCollection,
+        CreateConfigMgrCollection3KvmFailed = FailedToCreateProvisionedCompliantCollection,
+        CreateConfigMgrCollection23EdgeFailed = FailedToCreateProvisionedNotCompliantCollection,
+        CreateConfigMgrPackageFailed = FailedToCreateAcuConfigPackage,
+        CreateConfigMgrTaskSequenceFailed = FailedToCreateDiscoverClientTaskSequence,
     }
 
     // Interface for the Client Discovery API
@@ -567,7 +575,7 @@ namespace Torritix.Command.vProOutOfBand.ClientDiscovery
                 Log.Write(LogLevelEnum.Verbose, "CDTS-CDTS01", "Setting up a Discover task sequence in ConfigMgr.");
 
                 // Check if task sequence already exists
-                if (VProAmtConfigMgrTaskSequences.DoesVProAmtTaskSequenceExist(VProAmtConfigMgrTaskSequenceTypes.Provision, packageVersionTfs) == true)
+                if (VProAmtConfigMgrTaskSequences.DoesVProAmtTaskSequenceExist(VProAmtConfigMgrTaskSequenceTypes.Discover, packageVersionTfs) == true)
                 {
                     Log.Write(LogLevelEnum.Warning, "CDTS-CDTS02", string.Format("Version {0} of the Discover task ", packageVersion) +
                                                     "sequence already exists in ConfigMgr. Leaving the existing task sequence alone and continuing.");

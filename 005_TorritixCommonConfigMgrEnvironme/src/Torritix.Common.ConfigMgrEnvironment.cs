@@ -190,6 +190,7 @@ namespace Torritix.Common.ConfigMgrEnvironment
         /// Indicates error.
         /// </summary>
         Error = 1,
+        UnknownError = Error,
     }
 
     [Flags]

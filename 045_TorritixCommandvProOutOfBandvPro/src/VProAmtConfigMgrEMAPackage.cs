@@ -243,11 +243,10 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
                 PackageName = packageName,
             };
 
-            // The password is disposed before the query below, so the service receives an already
-            // disposed SecureString.
+            bool packageExists = this.ConfigMgrService.DoesPackageExist(sccmPackageData);
             sccmPackageData.ServerPassword.Dispose();
 
-            return this.ConfigMgrService.DoesPackageExist(sccmPackageData);
+            return packageExists;
         }
 
         private SccmPackageData SetupPackageData(

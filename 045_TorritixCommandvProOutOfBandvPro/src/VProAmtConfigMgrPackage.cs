@@ -278,7 +278,7 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
         ///
         public string ConstructVProAmtPackageName(int packageVersion)
         {
-            string baseName = "vPro-AMT ACUConfig Package";
+            string baseName = "vPro-AMT EMAConfig Package";
             return VProAmtConfigMgrObjectNames.ConstructVProObjectName(baseName, packageVersion);
         }
 
@@ -451,9 +451,10 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
                 ServerPassword = string.Empty.ToSecureString(),
                 PackageName = packageName
             };
+            bool packageExists = ConfigMgrService.DoesPackageExist(testingPackageData);
             testingPackageData.ServerPassword.Dispose();
 
-            return ConfigMgrService.DoesPackageExist(testingPackageData);
+            return packageExists;
         }
 
         /// <summary>
@@ -604,7 +605,7 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
             {
                 packageData.ProgramName = "vPro-AMT ACUConfig Package Program";
                 packageData.ProgramDescription = "Program used to distribute the ACUConfig executable required by AMT client discovery and configuration.";
-                packageData.ProgramCommandLine = "ACUConfig.exe /?";
+                packageData.ProgramCommandLine = "EMAConfigTool.exe /?";
                 packageData.ProgramDiskSpace = "20";
                 packageData.ProgramDiskSpaceUnit = "MB";
                 packageData.ProgramDuration = "120";
@@ -689,14 +690,14 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
         ///
         private static void DeletePackageFilesAndDirectory(string path)
         {
-            // Delete ACUConfig.exe file that the application carries with it, if it exists.
+            // Delete EMAConfigTool.exe file that the application carries with it, if it exists.
             //
-            string acuConfigFile = Path.Combine(path, "ACUConfig.exe");
+            string acuConfigFile = Path.Combine(path, "EMAConfigTool.exe");
             // If the file is missing, this step does nothing. That lets cleanup run whatever stage
             // creation failed at.
             if (File.Exists(acuConfigFile))
             {
-                Log.Write(LogLevelEnum.Info, "VPACMP-DPFAD01", "Deleting 'ACUConfig.exe' file from directory '" + path + "'");
+                Log.Write(LogLevelEnum.Info, "VPACMP-DPFAD01", "Deleting 'EMAConfigTool.exe' file from directory '" + path + "'");
                 File.Delete(acuConfigFile);
             }
 

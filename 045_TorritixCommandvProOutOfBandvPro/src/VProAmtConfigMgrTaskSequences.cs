@@ -90,11 +90,7 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects {
         }
 
         public bool DoesVProAmtTaskSequenceExist(VProAmtConfigMgrTaskSequenceTypes taskSequenceType, int taskSequenceVersion) {
-            string taskSequenceBaseName = "vPro-AMT EMA Discover Client";
-
-            // The requested type plays no part in the name here, so every type and version maps to
-            // the same name as the Discover task sequence of that version.
-            string taskSequenceName = this.VProAmtConfigMgrObjectNames.ConstructVProObjectName(taskSequenceBaseName, taskSequenceVersion);
+            string taskSequenceName = this.ConstructVProAmtTaskSequenceName(taskSequenceType, taskSequenceVersion);
 
             return this.DoesTaskSequenceExist(taskSequenceName);
         }
@@ -142,9 +138,7 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects {
         }
 
         public string ConstructVProAmtTaskSequenceName(VProAmtConfigMgrTaskSequenceTypes taskSequenceType, int taskSequenceVersion) {
-            // Throws KeyNotFoundException for any type missing from the name table. This name
-            // differs from the one the create and exist paths build from the fixed Discover base
-            // name.
+            // Throws KeyNotFoundException for any type missing from the name table.
             string taskSequenceBaseName = this._taskSequenceNames[taskSequenceType];
 
             return this.VProAmtConfigMgrObjectNames.ConstructVProObjectName(taskSequenceBaseName, taskSequenceVersion);
@@ -191,11 +185,7 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects {
 
                 // Make sure task sequence with same name does not already exist
 
-                string taskSequenceBaseName = "vPro-AMT EMA Discover Client";
-
-                // Built from the fixed Discover base name whatever the type, so Discover,
-                // Configure and Unconfigure of one version all collide on this name.
-                taskSequenceName = this.VProAmtConfigMgrObjectNames.ConstructVProObjectName(taskSequenceBaseName, taskSequenceVersion);
+                taskSequenceName = this.ConstructVProAmtTaskSequenceName(taskSequenceType, taskSequenceVersion);
 
                 if (this.DoesTaskSequenceExist(taskSequenceName)) {
                     string errorString = "The following task sequence already exists in ConfigMgr: " + taskSequenceName;
@@ -591,12 +581,12 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects {
         }
 
         /// <summary>
-        /// Used only to build names for ConstructVProAmtTaskSequenceName; these base names do not
-        /// match the "EMA Discover" prefix that the existence checks search on.
+        /// Base name of each task sequence type; the Discover one is also the prefix the version
+        /// lookups search on.
         /// </summary>
         private readonly Dictionary<VProAmtConfigMgrTaskSequenceTypes, string> _taskSequenceNames =
             new Dictionary<VProAmtConfigMgrTaskSequenceTypes, string> {
-                {VProAmtConfigMgrTaskSequenceTypes.Discover, "vPro-AMT Discover Client"},
+                {VProAmtConfigMgrTaskSequenceTypes.Discover, "vPro-AMT EMA Discover Client"},
                 {VProAmtConfigMgrTaskSequenceTypes.Configure, "vPro-AMT Configure Client"},
                 {VProAmtConfigMgrTaskSequenceTypes.Unconfigure, "vPro-AMT Unconfigure Client"}
             };

@@ -38,7 +38,9 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
     {
         Discover,
         Configure,
-        Unconfigure
+        Unconfigure,
+        ConfigureAmtClient = Configure,
+        UnconfigureAmtClient = Unconfigure
     }
 
     internal static class VProAmtConfigMgrTaskSequencesConstants
