@@ -1,0 +1,54 @@
+// Stand-in for the ConfigMgr console's dialog foundation (AdminUI.DialogFoundation): the form an
+// extension dialog derives from. The console (or its stand-in host) gives it the connection, the
+// form and page data, and calls Initialize before showing it.
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.ConfigurationManagement.ManagementProvider;
+
+namespace Microsoft.ConfigurationManagement.AdminConsole
+{
+    public partial class SmsCustomDialog : Form
+    {
+        /// <summary>The SMS provider connection of the console session.</summary>
+        public ConnectionManagerBase ConnectionManager { get; set; }
+
+        public string Title
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
+
+        public SmsFormData FormData { get; private set; }
+
+        public SmsPageData PageData { get; private set; }
+
+        /// <summary>Called by the console with the extension's assembly and its form and page data.</summary>
+        public virtual bool Initialize(Assembly assembly, SmsFormData formData, SmsPageData pageData)
+        {
+            FormData = formData;
+            PageData = pageData;
+            Initialize();
+            return true;
+        }
+
+        public virtual void Initialize()
+        {
+        }
+    }
+
+    /// <summary>What the console knows of the dialog being opened.</summary>
+    public partial class SmsPageData
+    {
+        public SmsPageData(string dialogId)
+        {
+            DialogId = dialogId;
+        }
+
+        public string DialogId { get; }
+    }
+
+    public partial class SmsFormData
+    {
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for System.Management: an error WMI reports, with its WBEM status code.
+using System;
+
+namespace System.Management
+{
+    public enum ManagementStatus
+    {
+        NoError = 0,
+        Failed = unchecked((int)0x80041001),
+        NotFound = unchecked((int)0x80041002),
+        AccessDenied = unchecked((int)0x80041003),
+        ProviderFailure = unchecked((int)0x80041004),
+        InvalidParameter = unchecked((int)0x80041008),
+        NotSupported = unchecked((int)0x8004100C),
+        InvalidNamespace = unchecked((int)0x8004100E),
+        InvalidClass = unchecked((int)0x80041010),
+        InvalidQuery = unchecked((int)0x80041017),
+        AlreadyExists = unchecked((int)0x80041019),
+        InvalidMethod = unchecked((int)0x8004102E),
+    }
+
+    [Serializable]
+    public partial class ManagementException : SystemException
+    {
+        public ManagementException()
+        {
+        }
+
+        public ManagementException(string message)
+            : base(message)
+        {
+            ErrorCode = ManagementStatus.Failed;
+        }
+
+        public ManagementException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+            ErrorCode = ManagementStatus.Failed;
+        }
+
+        internal ManagementException(ManagementStatus status, string message)
+            : base(message)
+        {
+            ErrorCode = status;
+            HResult = (int)status;
+        }
+
+        public ManagementStatus ErrorCode { get; }
+    }
+}
