@@ -2821,9 +2821,7 @@ namespace SccmServices
                 if (string.IsNullOrWhiteSpace(taskSequenceData.TaskSequenceName))
                 {
                     this._logger.Log(LogLevelEnum.Info, "SS-CCTS01", "Warning: The task sequence name is null.");
-                    // A blank name falls back to the Configure default name, not to the
-                    // Unconfigure default used by CreateUnconfigureTaskSequence.
-                    taskSequenceData.TaskSequenceName = SccmConstants.DefaultConfigureTaskSequenceName;
+                    taskSequenceData.TaskSequenceName = SccmConstants.DefaultUnconfigureTaskSequenceName;
                 }
 
                 if (string.IsNullOrWhiteSpace(taskSequenceData.TaskSequenceDescription))

@@ -715,7 +715,7 @@ namespace SccmServices
 
         /// <exception cref="Exception"/>
         public bool PackageExists(string packageName, PackageType packageType = PackageType.SmsPackage) =>
-            Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.GetFirstPackageByName(_connection, packageName, packageType) != null;
+            Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.GetFirstPackageByName(_connection, packageName, (Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.PackageTypes)packageType) != null;
 
         /// <exception cref="Exception"/>
         public bool DeletePackage(string packageId) =>
@@ -881,7 +881,7 @@ namespace SccmServices
 
             try
             {
-                configMgrPackage = Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.GetFirstPackageByName(_connection, packageName, packageType);
+                configMgrPackage = Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.GetFirstPackageByName(_connection, packageName, (Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.PackageTypes)packageType);
                 if (configMgrPackage != null)
                 {
                     packageID = configMgrPackage[PACKAGE_ID].StringValue;
@@ -896,7 +896,7 @@ namespace SccmServices
 
         /// <exception cref="Exception"/>
         public bool TaskSequenceExists(string packageName, PackageType packageType = PackageType.SmsPackageForOsInstalls) =>
-            Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.GetFirstPackageByName(_connection, packageName, packageType) != null;
+            Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.GetFirstPackageByName(_connection, packageName, (Torritix.SccmIntegration.SccmPrimitives.SccmPrimitives.PackageTypes)packageType) != null;
 
         /// <exception cref="Exception"/>
         public bool DeleteTaskSequence(string taskSequencePackageID) =>

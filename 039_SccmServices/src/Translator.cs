@@ -184,7 +184,7 @@ namespace SccmServices
             rightSide.Add(constantValue);
 
             // Create the variable expression
-            var variableExpression = new Expression(ExpressionOperators.ExpressionOperator.GreaterEquals, rightSide);
+            var variableExpression = new Expression(Microsoft.ConfigurationManagement.DesiredConfigurationManagement.ExpressionOperators.ExpressionOperator.GreaterEquals, rightSide);
 
             // The rule id is a new GUID in "N" format, 32 hex digits with no hyphens, so every
             // call gets a different id.

@@ -470,7 +470,7 @@ namespace Torritix.CommonFramework.Registry
          /// refers to a registry value (true) or a key (false)</param>
          /// <returns>An instance of the RegistryLocation struct containing the
          /// path's hive, parent key, value name, and value path</returns>
-         private RegistryLocation ParseRegPath(string path, bool pathIncludesValue)
+         internal RegistryLocation ParseRegPath(string path, bool pathIncludesValue)
          {
              // A null path throws NullReferenceException from Trim before the ArgumentException
              // check.

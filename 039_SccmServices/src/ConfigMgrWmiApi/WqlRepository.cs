@@ -36,7 +36,7 @@ namespace SccmServices.ConfigMgrWmiApi
                 return null;
             }
 
-            return new ObjectContainerNode(_dataSource).MapIResultToObjectContainerNode(iResult: qr);
+            return new ObjectContainerNode(_dataSource).MapIResultToObjectContainerNode(result: qr);
         }
 
         internal IResultObject FindApplicationInFolderById(Guid id, string folderName)
@@ -72,7 +72,7 @@ namespace SccmServices.ConfigMgrWmiApi
             var q = WqlQueries.FindPackageByName(name);
             var qr = GetFirstOrDefaultResult(query: q);
             var package = new Package(_dataSource);
-            return package.MapIResultToPackage(iResult: qr);
+            return package.MapIResultToPackage(result: qr);
         }
 
         internal List<string> GetListOfPackagesByNameStartsWithSubstring(string name)
@@ -112,7 +112,7 @@ namespace SccmServices.ConfigMgrWmiApi
         {
             var q = WqlQueries.FindContainerItemByKey(key);
             var qr = GetFirstOrDefaultResult(query: q);
-            return new ObjectContainerItem(_dataSource).MapIResultToObjectContainerItem(iResult: qr);
+            return new ObjectContainerItem(_dataSource).MapIResultToObjectContainerItem(result: qr);
 
         }
 
@@ -120,7 +120,7 @@ namespace SccmServices.ConfigMgrWmiApi
         {
             var qr = _dataSource.CreateInstance(wql: WqlQueries.ContainerItem);
             // Returns an unsaved new instance, or null if the provider could not create one.
-            return qr != null ? new ObjectContainerItem(_dataSource).MapIResultToObjectContainerItem(iResult: qr) : null;
+            return qr != null ? new ObjectContainerItem(_dataSource).MapIResultToObjectContainerItem(result: qr) : null;
 
         }
 
@@ -129,7 +129,7 @@ namespace SccmServices.ConfigMgrWmiApi
             var q = WqlQueries.FindTaskSequencePackageByName(taskSequenceName);
             var qr = GetFirstOrDefaultResult(query: q);
             var taskSequencePackage = new TaskSequencePackage(_dataSource);
-            return taskSequencePackage.MapIResultToPackage(iResult: qr);
+            return taskSequencePackage.MapIResultToPackage(result: qr);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace SccmServices.ConfigMgrWmiApi
         {
             var identification = new Identification(_dataSource);
             identification.GetSiteId(out var siteId);
-            _logger.Log(logLevel: LogLevelEnum.Verbose, errorCode: "WR-GUIOCMS01", errorContent: $"GetSiteId returned: {siteId}");
+            _logger.Log(level: LogLevelEnum.Verbose, prefix: "WR-GUIOCMS01", message: $"GetSiteId returned: {siteId}");
             // String has braces i.e. "{guid}"
             return siteId.Replace("{", string.Empty).Replace("}", string.Empty); 
         }
@@ -155,7 +155,7 @@ namespace SccmServices.ConfigMgrWmiApi
             var ciSites = new List<Site>();
             foreach (var siteWmiObject in sites)
             {
-                var cimSite = new Site(_dataSource).MapIResultToSite(wmiObject: siteWmiObject);
+                var cimSite = new Site(_dataSource).MapIResultToSite(result: siteWmiObject);
                 ciSites.Add(item: cimSite);
             }
 
@@ -163,11 +163,11 @@ namespace SccmServices.ConfigMgrWmiApi
             return ciSites.FirstOrDefault(site => site.ServerType == SiteServerType.Primary);
         }
 
-        internal GlobalCondition GetGlobalConditionById(string id)
+        internal CimObjects.GlobalCondition GetGlobalConditionById(string id)
         {
             var q = WqlQueries.GetGlobalConditionById(id);
             var obj = GetFirstOrDefaultResult(query: q);
-            var cimObject = new GlobalCondition(_dataSource);
+            var cimObject = new CimObjects.GlobalCondition(_dataSource);
             return cimObject.ToGlobalCondition(wmiObject: obj);
         }
 
@@ -206,7 +206,7 @@ namespace SccmServices.ConfigMgrWmiApi
             var q = WqlQueries.GetApplicationById(id);
             var obj = GetFirstOrDefaultResult(query: q);
             var translator = new Translator(logger: _logger);
-            return translator.ToSdkApplication(application: obj);
+            return translator.ToSdkApplication(queryResult: obj);
         }
 
         internal List<string> GetAllDistributionPointNames()
@@ -254,9 +254,9 @@ namespace SccmServices.ConfigMgrWmiApi
 
         internal string GetObjectInfoPackageIdByModel(string applicationModel)
         {
-            var q = WqlQueries.GetApplicationPackageIdByModel(modelName: applicationModel);
+            var q = WqlQueries.GetApplicationPackageIdByModel(applicationModel: applicationModel);
             var package = GetFirstOrDefaultResult(query: q);
-            var containerItem = new ObjectContentInfo(_dataSource).MapToObjectContainerItem(iResult: package);
+            var containerItem = new ObjectContentInfo(_dataSource).MapToObjectContainerItem(result: package);
             // Assumes the mapper returns an object even when no row matched.
             return containerItem.PackageId;
         }
@@ -280,7 +280,7 @@ namespace SccmServices.ConfigMgrWmiApi
             else
             {
                 var msg = "Failed to GetResults due to null reference:  queryResults Using Default value of null.";
-                _logger.Log(logLevel: LogLevelEnum.Warning, errorCode: "WR-GGR01", errorContent: $"Error: {msg}");
+                _logger.Log(level: LogLevelEnum.Warning, prefix: "WR-GGR01", message: $"Error: {msg}");
                 return null;
             }
         }

@@ -291,6 +291,14 @@ namespace ServiceContracts.Sccm
         /// Application folders use this type, as PutApplicationInApplicationFolder places items by
         /// application Guid.
         /// </summary>
-        SMS_Application = 6000
+        SMS_Application = 6000,
+        Package = SMS_Package,
+        PackagePackage = SMS_Package,
+        SmsPackage = SMS_Package,
+        TaskSequence = SMS_TaskSequencePackage,
+        TaskSequences = SMS_TaskSequencePackage,
+        SmsTaskSequencePackage = SMS_TaskSequencePackage,
+        ConfigMgrApplication = SMS_Application,
+        APPLICATION_OBJECTS = SMS_Application
     }
 }
