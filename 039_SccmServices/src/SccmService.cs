@@ -182,7 +182,7 @@ namespace SccmServices
 			{
 				this._logger.Log(LogLevelEnum.Error, "SS-GPS02","Error: SmsException encountered while trying to get primary site name.");
 				// For SmsException, only its Details are logged.
-				this._logger.Log(LogLevelEnum.Error, smsEx.Details, "SS-GPS02");
+				this._logger.Log(LogLevelEnum.Error, "SS-GPS02", smsEx.Details);
 				returnCode = SccmReturnCodes.Failure;
 			}
 			catch (Exception ex)

@@ -977,7 +977,7 @@ namespace SccmServices
             catch (Microsoft.ConfigurationManagement.ManagementProvider.SmsException smsException)
             {
                 _logger.Log(LogLevelEnum.Error, "SI-CA02", @"Error: SmsException encountered while trying to create Application PackageID: " + systemsManagementCatalogApplication.Properties.ConfigMgrAppId);
-                _logger.Log(LogLevelEnum.Error, smsException.Details, "SI-CA02");
+                _logger.Log(LogLevelEnum.Error, "SI-CA02", smsException.Details);
                 throw;
             }
             catch (Exception exception)

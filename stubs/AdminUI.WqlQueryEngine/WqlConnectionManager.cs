@@ -112,7 +112,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
                 var path = new ObjectPathParser(objectPath);
                 WmiNamespace ns = PathNamespace(path);
                 WmiObject stored = WmiRepository.Current.Find(ns, path);
-                return stored == null ? null : new WqlResultObject(this, ns, stored.Clone(), false);
+                return stored == null ? null : new WqlResultObject(this, ns, WmiRepository.Current.Complete(ns, stored), false);
             });
         }
 
@@ -235,7 +235,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
                 }
                 WmiNamespace ns = _connection.SiteNamespace();
                 var items = parsed.Execute(WmiRepository.Current, ns)
-                    .Select(o => (IResultObject)new WqlResultObject(_connection, ns, o.Clone(), o.ClassName == "__JOIN"))
+                    .Select(o => (IResultObject)new WqlResultObject(_connection, ns, o.ClassName == "__JOIN" ? o.Clone() : WmiRepository.Current.Complete(ns, o), o.ClassName == "__JOIN"))
                     .ToList();
                 return new WqlQueryResultsObject(items);
             });

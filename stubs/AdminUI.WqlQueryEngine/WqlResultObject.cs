@@ -113,7 +113,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
                 {
                     throw new ManagementException(ManagementStatus.NotFound, "Not found: " + Object.RelativePath(keys));
                 }
-                Object = stored.Clone();
+                Object = WmiRepository.Current.Complete(_namespace, stored);
                 return true;
             });
         }

@@ -13,8 +13,8 @@ using SccmServices.ConfigMgrWmiApi.CimObjects;
 namespace SccmServices.ConfigMgrWmiApi
 {
     /// <summary>
-    /// Owns the connection: Dispose closes it, so callers must not keep using the connection they
-    /// passed in after disposing this repository.
+    /// Works on the connection it is given; the connection stays its owner's (SmsOperations closes
+    /// it), as several repositories share it in one session.
     /// </summary>
     internal class WqlRepository : IDisposable
     {
@@ -295,9 +295,6 @@ namespace SccmServices.ConfigMgrWmiApi
 
         public void Dispose()
         {
-            // Closes the shared connection, which ends every other object that still holds
-            // _dataSource.
-            _dataSource.Close();
         }
     }
 }

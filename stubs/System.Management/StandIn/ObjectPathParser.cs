@@ -78,7 +78,7 @@ namespace System.Management.StandIn
                 char c = path[i];
                 if (c == '"' || c == '\'') quoted = !quoted;
                 if (c == ':' && !quoted) return i;
-                if ((c == '.' || c == '=') && !quoted) return -1;
+                if (c == '=' && !quoted) return -1;
             }
             return -1;
         }

@@ -242,10 +242,7 @@ namespace System.Management.StandIn
             for (string c = className; c != null; c = SuperclassOf(ns, c))
             {
                 WmiClass cls = ns == null ? null : GetClass(ns, c, false);
-                if (cls != null)
-                {
-                    names.InsertRange(0, cls.PropertyTypes.Keys);
-                }
+                names.InsertRange(0, cls != null && cls.PropertyTypes.Count > 0 ? cls.PropertyTypes.Keys : KnownClasses.PropertiesOf(c).Select(p => p.Key));
             }
             foreach (string key in KeysOf(ns, className))
             {
@@ -264,8 +261,24 @@ namespace System.Management.StandIn
                 {
                     return t;
                 }
+                t = KnownClasses.PropertiesOf(c).FirstOrDefault(p => string.Equals(p.Key, property, StringComparison.OrdinalIgnoreCase)).Value;
+                if (t != null)
+                {
+                    return t;
+                }
             }
             return null;
+        }
+
+        /// <summary>A copy of a stored object that also carries the class's properties it lacks (as null), as WMI hands it out.</summary>
+        internal WmiObject Complete(WmiNamespace ns, WmiObject stored)
+        {
+            WmiObject copy = stored.Clone();
+            foreach (string p in DeclaredProperties(ns, stored.ClassName))
+            {
+                copy.Declare(p);
+            }
+            return copy;
         }
 
         internal WmiObject Find(WmiNamespace ns, ObjectPathParser path)

@@ -34,7 +34,7 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
         /// Keeps the misspelling "Anlaysis" in its value. The property name must stay exactly as
         /// written for the lookup to work.
         /// </summary>
-        private const string PropertyTransformAnalysisDate = "TransformAnlaysisDate";
+        private const string PropertyTransformAnalysisDate = "TransformAnalysisDate";
         private const string PropertyTransformReadiness = "TransformReadiness";
         #endregion
 
