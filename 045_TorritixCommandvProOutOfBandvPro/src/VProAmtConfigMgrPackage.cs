@@ -321,6 +321,9 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
                     string errMsg = "The following EMAConfig package already exists in ConfigMgr: " + packageName;
 
                     Log.Write(LogLevelEnum.Error, "VPACMP-CVAP02", "Error: " + errMsg);
+
+                    // The existing package was not created here, so it must not be cleaned up
+                    packageName = string.Empty;
                     throw new CreatePackageException(errMsg);
                 }
 

@@ -12,48 +12,58 @@ using Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects;
 namespace SvcFactory.Tests
 {
     /// <summary>
-    /// A ConfigMgr site on the stand-in provider: a repository file with this machine as the SMS
-    /// provider of site ABC, named by WMI_REPOSITORY, and a working folder for the site share.
+    /// A ConfigMgr site ABC on the stand-in provider: a repository file (named by WMI_REPOSITORY)
+    /// with this machine as the site's SMS provider, the site server's configuration.mof (found
+    /// through the registry) and a working folder in which the site share \\host\sms_ABC lands,
+    /// since a UNC path is a relative path here.
     /// </summary>
     internal sealed class StandInSite : IDisposable
     {
+        private const string SetupKey = @"Software\Microsoft\SMS\Setup";
         private readonly string _previousDirectory = Environment.CurrentDirectory;
 
-        public StandInSite(string primarySiteServer = null, bool withProvider = true)
+        public StandInSite(string primarySiteServer = null, bool withProvider = true, bool withConfigurationMof = true)
         {
             Folder = Path.Combine(Path.GetTempPath(), "svcfactory-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             RepositoryFile = Path.Combine(Folder, "repository.json");
             var provider = new JObject { ["Machine"] = Environment.MachineName, ["SiteCode"] = "ABC", ["ProviderForLocalSite"] = true };
             var site = new JObject { ["SiteCode"] = "ABC", ["SiteName"] = "Test site", ["Type"] = 2, ["ServerName"] = primarySiteServer ?? LocalFqdn };
-            var repository = new JObject
+            File.WriteAllText(RepositoryFile, new JObject
             {
                 ["namespaces"] = new JObject
                 {
                     ["root\\sms"] = new JObject { ["SMS_ProviderLocation"] = new JObject { ["instances"] = new JArray(withProvider ? new[] { provider } : new JObject[0]) } },
                     ["root\\sms\\site_ABC"] = new JObject { ["SMS_Site"] = new JObject { ["instances"] = new JArray(site) } }
                 }
-            };
-            File.WriteAllText(RepositoryFile, repository.ToString());
+            }.ToString());
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", RepositoryFile);
-            // The site share \\server\SMS_ABC is a relative path here, so it lands in this folder.
             Environment.CurrentDirectory = Folder;
-            // The site server's install folder, with the hardware-inventory configuration.mof.
+
             string hinv = Path.Combine(Folder, "SMS", "inboxes\\clifiles.src\\hinv");
             Directory.CreateDirectory(hinv);
-            File.WriteAllText(Path.Combine(hinv, "configuration.mof"), "// Added extensions start\r\n//========================\r\n// Added extensions end\r\n");
-            using (RegistryKey setup = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64).CreateSubKey(@"Software\Microsoft\SMS\Setup"))
+            ConfigurationMof = Path.Combine(hinv, "configuration.mof");
+            File.WriteAllText(ConfigurationMof, "// Added extensions start\r\n//========================\r\n// Added extensions end\r\n");
+            using (RegistryKey setup = Hklm.CreateSubKey(SetupKey))
             {
-                setup.SetValue("Installation Directory", Path.Combine(Folder, "SMS"));
+                if (withConfigurationMof)
+                {
+                    setup.SetValue("Installation Directory", Path.Combine(Folder, "SMS"));
+                }
+                else
+                {
+                    setup.DeleteValue("Installation Directory", false);
+                }
             }
-            Torritix.CommonFramework.Logging.Log.LogLocation = Folder;
-            Torritix.CommonFramework.Logging.Log.LogFileName = "test.log";
-            Torritix.CommonFramework.Logging.Log.LogLevel = Torritix.CommonFramework.Logging.LogLevelEnum.DEBUG;
         }
 
         public string Folder { get; }
 
         public string RepositoryFile { get; }
+
+        public string ConfigurationMof { get; }
+
+        private static RegistryKey Hklm => RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
 
         /// <summary>This machine's name as the primary-site check builds it.</summary>
         public static string LocalFqdn
@@ -66,20 +76,21 @@ namespace SvcFactory.Tests
             }
         }
 
-        /// <summary>Names of the instances of a class in the site namespace.</summary>
+        /// <summary>The sorted names of the instances of a class in the site's namespace.</summary>
         public string[] Names(string className)
         {
-            JToken instances = JObject.Parse(File.ReadAllText(RepositoryFile)).SelectToken($"namespaces['root\\\\sms\\\\site_abc'].{className}.instances")
-                               ?? JObject.Parse(File.ReadAllText(RepositoryFile)).SelectToken($"namespaces['root\\\\sms\\\\site_ABC'].{className}.instances");
-            return instances?.Select(i => (string)(i["Name"] ?? i["ClassName"])).OrderBy(n => n).ToArray() ?? new string[0];
+            JToken instances = JObject.Parse(File.ReadAllText(RepositoryFile))["namespaces"]["root\\sms\\site_ABC"]?[className]?["instances"];
+            return instances?.Select(i => (string)(i["Name"] ?? i["SMSClassID"])).OrderBy(n => n, StringComparer.Ordinal).ToArray() ?? new string[0];
         }
 
-        /// <summary>Writes the EMAConfigTool.exe the application carries, with the given product version.</summary>
-        public static void PutEmaConfigToolBesideApp(string version)
+        /// <summary>The folder the application's support files are taken from.</summary>
+        public static string AppFolder => Path.GetDirectoryName((Assembly.GetEntryAssembly() ?? typeof(VProAmtConfigMgrPackage).Assembly).Location);
+
+        /// <summary>Writes an EMAConfigTool.exe with the given product version into a folder.</summary>
+        public static void PutEmaConfigTool(string version, string folder = null)
         {
-            string folder = Path.GetDirectoryName((Assembly.GetEntryAssembly() ?? typeof(VProAmtConfigMgrPackage).Assembly).Location);
             var name = new AssemblyName("EMAConfigTool") { Version = new Version(version) };
-            AssemblyBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, folder);
+            AssemblyBuilder builder = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, folder ?? AppFolder);
             builder.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyInformationalVersionAttribute).GetConstructor(new[] { typeof(string) }), new object[] { version }));
             builder.DefineDynamicModule("EMAConfigTool.exe", "EMAConfigTool.exe");
             builder.DefineVersionInfoResource();
@@ -90,6 +101,11 @@ namespace SvcFactory.Tests
         {
             Environment.CurrentDirectory = _previousDirectory;
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
+            using (RegistryKey setup = Hklm.CreateSubKey(SetupKey))
+            {
+                setup.DeleteValue("Installation Directory", false);
+            }
+            Directory.Delete(Folder, true);
         }
     }
 }
