@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Torritix.Command.vProOutOfBand.Credentials.API;
 using Torritix.Command.vProOutOfBand.Data.Reports;
 using Torritix.Command.vProOutOfBand.Data.Reports.HardwareInventory;
@@ -11,6 +12,7 @@ using Torritix.Command.vProOutOfBand.Data.Reports.IntelManageability;
 using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Defs;
+using Torritix.Command.vProOutOfBand.GUI;
 using Torritix.Command.vProOutOfBand.Utils.Encryption;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 using ServiceContracts.Security;
@@ -25,7 +27,7 @@ namespace VproData.Tests
     /// The product's storage as the GUI facades (026) and Execution.exe (019) use it, each test on
     /// a SQL CE database of its own, created from nothing under its own %ProgramData%.
     /// </summary>
-    public class StorageTests
+    public partial class StorageTests
     {
         private static readonly string Root = Path.Combine(Path.GetTempPath(), "vprodata-" + Guid.NewGuid().ToString("N"));
 
@@ -173,6 +175,42 @@ namespace VproData.Tests
             Credentials credentials = new CredentialsInformation().GetCredentialInformation();
             Assert.Equal("admin", credentials.MEUserName);
             Assert.Equal("Amt!Pass1", Cryptor.UnprotectPassword(credentials.MEEncryptedPassword));
+        }
+
+        [Fact]
+        public void ATaskForLaterIsRegisteredWithTheTaskSchedulerToRunTheExecutionModule()
+        {
+            DateTime start = DateTime.Now.AddHours(2);
+            ProgramConfigData.TaskSchedulingEnabled = true;
+            try
+            {
+                new Storage(true, true).CreateTask(new QueryHardwareInventory { Description = "inventory", RunNow = false, ScheduledTime = start, Clients = Clients("pc1.test", "pc2.test") });
+            }
+            finally
+            {
+                ProgramConfigData.TaskSchedulingEnabled = false;
+            }
+
+            XNamespace ns = "http://schemas.microsoft.com/windows/2004/02/mit/task";
+            XDocument task = XDocument.Load(Path.Combine(Root, "TaskScheduler", "Torritix", "Command Intel vPro Out of Band", "Task " + start.Ticks + ".xml"));
+            Assert.Equal(start.ToString("yyyy-MM-ddTHH:mm:ss"), (string)task.Descendants(ns + "StartBoundary").Single());
+            Assert.Equal(start.AddSeconds(180).ToString("yyyy-MM-ddTHH:mm:ss"), (string)task.Descendants(ns + "EndBoundary").Single());
+            Assert.Equal("Execution.exe", (string)task.Descendants(ns + "Command").Single());
+            Assert.Equal(ProgramConfigData.ExecutionPath, (string)task.Descendants(ns + "WorkingDirectory").Single());
+        }
+
+        [Fact]
+        public void BothBiosAttributeRegistriesNameEveryAttributeTheExecutorLooksUpById()
+        {
+            foreach (BiosAttributeRegistryXml registry in new[] { ProgramConfigData.BiosAttributeConfig, ProgramConfigData.BiosAttributeConfigChild })
+            {
+                foreach (AttributeIDMap id in Enum.GetValues(typeof(AttributeIDMap)).Cast<AttributeIDMap>().Where(id => id != AttributeIDMap.Unknown))
+                {
+                    Assert.False(string.IsNullOrEmpty(registry.RegistryEntries.Attribute.Find(a => Convert.ToInt32(a.AttributeID) == (int)id)?.AttributeName), id.ToString());
+                }
+                var wipe = registry.RegistryEntries.Attribute.Find(a => Convert.ToInt32(a.AttributeID) == (int)AttributeIDMap.WipeHddReadWrite);
+                Assert.Contains(wipe.AttributeValues, v => v.ValueName == ValueIDMapRemoteWipe.Disabled.ToString());
+            }
         }
 
         [Fact]
