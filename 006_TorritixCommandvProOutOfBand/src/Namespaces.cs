@@ -1,0 +1,2 @@
+// Namespaces that callers import and that hold no type of their own.
+namespace Torritix.Command.vProOutOfBand.CredentialsAPI { }
