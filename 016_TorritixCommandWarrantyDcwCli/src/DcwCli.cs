@@ -13,6 +13,7 @@ using Torritix.Command.Warranty.Data;
 using Torritix.Command.Warranty.DcwSetting;
 using Torritix.Command.Warranty.Storage;
 using Microsoft.VisualBasic.FileIO;
+using ServiceContracts.Security;
 using DcwAssetFilter = Torritix.Command.Warranty.Api.IDcwAssetFilter;
 using DcwWarranty = Torritix.Command.Warranty.Data.DcwWarranty;
 

@@ -7,6 +7,8 @@ namespace Torritix.Command.Warranty.Data
         /// </summary>
         None,
         Failure,
-        Success
+        Success,
+        Error = Failure,
+        Current = Success
     }
 }
