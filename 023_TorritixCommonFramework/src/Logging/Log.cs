@@ -352,6 +352,11 @@ namespace Torritix.CommonFramework.Logging
                         DirectoryUtilities.RemoveBuiltinUsersGroupPermissionsFromDirectory(logPath);
                     }
                 }
+                catch (PlatformNotSupportedException)
+                {
+                    // Mono keeps no Windows ACLs: the entry is written, only the directory
+                    // protection that follows it cannot be applied there.
+                }
                 catch (Exception e)
                 {
                     Console.Write("Error attempting to write to log file: " + logPath + " " + e.ToString());
@@ -457,6 +462,11 @@ namespace Torritix.CommonFramework.Logging
                         DirectoryUtilities.ProtectDirectoryFromInheritance(logPath);
                         DirectoryUtilities.RemoveBuiltinUsersGroupPermissionsFromDirectory(logPath);
                     }
+                }
+                catch (PlatformNotSupportedException)
+                {
+                    // Mono keeps no Windows ACLs: the entry is written, only the directory
+                    // protection that follows it cannot be applied there.
                 }
                 catch (Exception e)
                 {
