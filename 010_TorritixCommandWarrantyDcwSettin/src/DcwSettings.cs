@@ -53,6 +53,8 @@ namespace Torritix.Command.Warranty.DcwSetting
         private const string REGISTRY_VALUE_LOG_FILE_SIZE = "LogFileSize";
         private const string REGISTRY_VALUE_PRODUCT_VERSION = "ProductVersion";
         private const string REGISTRY_VALUE_REQUESTRETRYDELAY = "RequestRetryDelay";
+        private const string REGISTRY_VALUE_WARRANTY_API_BASE_ADDRESS = "WarrantyApiBaseAddress";
+        private const string DEFAULT_WARRANTY_API_BASE_ADDRESS = "https://apigateway.example";
         /// <summary>
         /// Read as milliseconds if the consumer treats it so. It is stored and returned as text
         /// parsed to int.
@@ -166,6 +168,21 @@ namespace Torritix.Command.Warranty.DcwSetting
             set
             {
                 SetStringValueInRegistry(SYSTEM_REGISTRY_KEY_PATH, REGISTRY_VALUE_REQUESTRETRYDELAY, value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Scheme and host (and port) of the warranty web API gateway, without a trailing slash.
+        /// </summary>
+        public static string WarrantyApiBaseAddress
+        {
+            get
+            {
+                return GetStringFromRegistryOrDefault(SYSTEM_REGISTRY_KEY_PATH, REGISTRY_VALUE_WARRANTY_API_BASE_ADDRESS, DEFAULT_WARRANTY_API_BASE_ADDRESS);
+            }
+            set
+            {
+                SetStringValueInRegistry(SYSTEM_REGISTRY_KEY_PATH, REGISTRY_VALUE_WARRANTY_API_BASE_ADDRESS, value);
             }
         }
 

@@ -8,6 +8,7 @@ using System.Net;
 using System.Security;
 using System.Text;
 using Torritix.CommonFramework.Logging;
+using Torritix.Asimov.Warranty.Client;
 using Torritix.Command.Warranty.Api;
 using Torritix.Command.Warranty.Data;
 using Torritix.Command.Warranty.DcwSetting;
@@ -688,6 +689,10 @@ namespace Torritix.Command.Warranty.DcwCli
                 Log.Write(logLevel, e, logCode);
                 throw new UnauthorizedAccessException(errorMessage);
             }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono keeps no Windows ACLs, so there is nothing to probe there.
+            }
         }
 
         /// <summary>
@@ -1095,6 +1100,7 @@ namespace Torritix.Command.Warranty.DcwCli
         /// </summary>
         private static DcwApi GetAppropriateApi()
         {
+            WarrantyClient.BaseAddress = ProgramConfigData.WarrantyApiBaseAddress;
             if (!string.IsNullOrEmpty(Settings.ProxyServer) && string.IsNullOrEmpty(Settings.ProxyUserName) &&
                 Settings.ProxyUserPassword == null)
             {

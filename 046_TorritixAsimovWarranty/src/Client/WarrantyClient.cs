@@ -19,8 +19,12 @@ namespace Torritix.Asimov.Warranty.Client
     /// </summary>
     public class WarrantyClient : IWarrantyClient
     {
-        private const string BaseWarrantyUrlTokenEndPoint = "https://apigateway.example/auth/oauth/v2/token";
-        private const string BaseWarrantyUrlRelease = "https://apigateway.example/PROD/sbil/eapi/v5/";
+        /// <summary>
+        /// Scheme and host of the gateway; the caller sets it from its settings before creating a client.
+        /// </summary>
+        public static string BaseAddress { get; set; } = "https://apigateway.example";
+        private static string BaseWarrantyUrlTokenEndPoint => BaseAddress + "/auth/oauth/v2/token";
+        private static string BaseWarrantyUrlRelease => BaseAddress + "/PROD/sbil/eapi/v5/";
 
         private static readonly string SERVICETAGS_PARAMETER_NAME = "servicetags";
         private static readonly string GRANT_TYPE_PARAMETER_NAME = "grant_type";
@@ -121,7 +125,7 @@ namespace Torritix.Asimov.Warranty.Client
             var clientid = apiKey.Split(';').First();
              var clientSecret = apiKey.Split(';').Last();
 
-            var resourceUrl = "https://apigateway.example/auth/oauth/v2/token";
+            var resourceUrl = BaseWarrantyUrlTokenEndPoint;
 
             // Credentials travel in the query string, not the POST body, so they are not
             // form-encoded.
