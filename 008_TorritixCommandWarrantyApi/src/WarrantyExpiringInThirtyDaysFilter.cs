@@ -6,8 +6,8 @@ using Torritix.Command.Warranty.Data;
 namespace Torritix.Command.Warranty.Api
 {
     /// <summary>
-    /// Despite the name, this keeps entitlements that already ended within the past 30 days. With
-    /// now at day 40, it keeps end dates from day 10 up to just before day 40.
+    /// Keeps entitlements that end within the next 30 days. With now at day 40, it keeps end dates
+    /// from day 40 up to just before day 70.
     /// </summary>
     public class WarrantyExpiringInThirtyDaysFilter : IDcwAssetFilter
     {
@@ -19,7 +19,7 @@ namespace Torritix.Command.Warranty.Api
             {
                 // DateTime.Now is read again for each entitlement, so the window can shift
                 // slightly during a long run. Entries with a null end date are excluded.
-                var filteredEntitlements = asset.Entitlements.Where(ent => ent.EndDate >= DateTime.Now.AddDays(-30) && ent.EndDate < DateTime.Now).ToList();
+                var filteredEntitlements = asset.Entitlements.Where(ent => ent.EndDate >= DateTime.Now && ent.EndDate < DateTime.Now.AddDays(30)).ToList();
 
                 var asset_new = asset;
                 asset_new.Entitlements = filteredEntitlements;

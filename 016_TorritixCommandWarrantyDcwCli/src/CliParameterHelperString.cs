@@ -70,7 +70,7 @@ namespace Torritix.Command.Warranty.DcwCli
 
         private const string ExportFileHelperString = "The full path to a CSV export file. File will contain warranty information after CLI execution"+
                                 "\r\n     " +
-                                "(Default: [ProgramData\\Torritix\\Warranty\\][WarrantyOutput_[yyyyMMddhhmmss].csv)" +
+                                "(Default: [ProgramData\\Torritix\\CommandIntegrationSuite\\][WarrantyOutput_[yyyyMMddhhmmss].csv)" +
                                 "\r\n     " +
                                 "(/E=C:\\ExportFileName.csv) "+
                                 "\r\n     " +

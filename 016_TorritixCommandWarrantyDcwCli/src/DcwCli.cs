@@ -814,7 +814,7 @@ namespace Torritix.Command.Warranty.DcwCli
                 {
                     // When the bad argument list includes the wait switch, the flag is set before
                     // throwing, so the console stays open to show the error.
-                    if (args.Contains("/W") || args.Contains("/w") || args.Contains("Wait"))
+                    if (args.Contains("/W") || args.Contains("/w") || args.Contains("/Wait"))
                     {
                         _wait = true;
                     }
@@ -1011,6 +1011,8 @@ namespace Torritix.Command.Warranty.DcwCli
             using (ISqlDcwStorage sqlDcwStorage = new SqlDcwStorage(sqlSetup))
             {
                 IEnumerable<string> serviceTags = sqlDcwStorage.GetConfigurationManagerServiceTags();
+                // Restore the Catalog to be the Config Manager Database.
+                InputCfgMgrConnectionStringBuilder.InitialCatalog = configMgrDatabaseName;
                 if (!serviceTags.Any())
                 {
                     // An empty result stops the run, because there would be nothing to request
@@ -1061,10 +1063,10 @@ namespace Torritix.Command.Warranty.DcwCli
                 Log.Write(logLevel, ex, logCode);
                 if (ex.InnerException != null)
                 {
-                    Log.Write(logLevel, ex.InnerException.Message, "DC-DWRE05");
+                    Log.Write(logLevel, "DC-DWRE05", ex.InnerException.Message);
                     if (ex.InnerException.InnerException != null)
                     {
-                        Log.Write(logLevel, ex.InnerException.InnerException.Message, "DC-DWRE06");
+                        Log.Write(logLevel, "DC-DWRE06", ex.InnerException.InnerException.Message);
                     }
                 }
 

@@ -149,7 +149,6 @@ namespace Torritix.Command.Warranty.Storage
 
             var dcwEntitlement = new DcwEntitlement();
             var dcwAssets = new List<DcwAsset>();
-            var dcwEntitlements = new List<DcwEntitlement>();
 
             Log.Write(LogLevelEnum.Info, "SS-GSSDW01", "Getting warranty data from DB using filter {0}.", new object[] { filter.ToString() });
 
@@ -163,31 +162,27 @@ namespace Torritix.Command.Warranty.Storage
                 {
                     using (SqlDataReader reader = command.ExecuteReader())
                     {
-                        string currentAsset = string.Empty;
                         while (reader.Read())
                         {
-                            // The same asset and entitlement objects are refilled for each row
-                            // until the tag changes, so any state from the previous row is
-                            // overwritten.
                             MapReaderToDcwAsset(dcwAsset, reader);
                             MapReaderToDcwEntitilement(dcwEntitlement, reader);
                             UpdateDcwEntitlementLastRetrieval(dcwEntitlement, reader);
+                            // The query orders rows by EndDate, not by tag, so each row is
+                            // attached to the asset its tag names; an asset is appended once.
+                            var rowAsset = dcwAssets.Find(asset => asset.ServiceTag == dcwAsset.ServiceTag);
+                            if (rowAsset == null)
+                            {
+                                rowAsset = dcwAsset;
+                                rowAsset.Entitlements = new List<DcwEntitlement>();
+                                dcwAssets.Add(rowAsset);
+                                dcwAsset = new DcwAsset();
+                            }
                             // Outer-join rows for assets with no entitlements give an empty
                             // ENTServiceTag, and these rows are not added as entitlements.
                             if (!string.IsNullOrEmpty(dcwEntitlement.ServiceTag))
                             {
-                                dcwEntitlements.Add(dcwEntitlement);
-                            }
-                            // An asset is appended only when its tag differs from the previous
-                            // row's tag. The query orders rows by EndDate, not by tag.
-                            if (currentAsset != dcwAsset.ServiceTag)
-                            {
-                                dcwAsset.Entitlements = dcwEntitlements;
-                                dcwAssets.Add(dcwAsset);
-                                currentAsset = dcwAsset.ServiceTag;
+                                rowAsset.Entitlements.Add(dcwEntitlement);
                                 dcwEntitlement = new DcwEntitlement();
-                                dcwAsset = new DcwAsset();
-                                dcwEntitlements = new List<DcwEntitlement>();
                             }
                         }
                         dcwWarranty.Assets = dcwAssets;
