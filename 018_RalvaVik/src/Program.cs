@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using RalvaVik.DataAccess.WsmanData;
+using static RalvaVik.DataAccess.WsmanData;
 using RalvaVik.DataAccess;
 using System.Threading;
 
@@ -28,7 +28,7 @@ namespace RalvaVik
 
             // A false result means the arguments could not be parsed; usage is shown and the
             // process exits with code 1 before any delay or scan.
-            if (!CommandLine.Parser.Default.ParseArguments(args, options))
+            if (!(CommandLine.Parser.Default.ParseArguments(() => options, args) is CommandLine.Parsed<Options>))
             {
                 options.GetUsage();
                 Environment.Exit(1);
@@ -46,7 +46,7 @@ namespace RalvaVik
             else if (options.DelayStartInSecs < 0 || options.DelayStartInSecs > 600)
             {
                 Console.WriteLine(string.Format("Invalid delay start value supplied: {0} secs.", options.DelayStartInSecs));
-                options.GetUsage();
+                Console.WriteLine(options.GetUsage());
                 Environment.Exit(1);
             }
 
@@ -55,7 +55,7 @@ namespace RalvaVik
             if (options.DelayTermInSecs < 0 || options.DelayTermInSecs > 600)
             {
                 Console.WriteLine(string.Format("Invalid delay termination value supplied: {0} secs.", options.DelayTermInSecs));
-                options.GetUsage();
+                Console.WriteLine(options.GetUsage());
                 Environment.Exit(1);
             }
 
@@ -170,7 +170,7 @@ namespace RalvaVik
             Console.WriteLine(string.Format("LMS State: {0}", LMSTest.currentLMSState));
             if (writeVerbose)
             {
-                Console.WriteLine("LMS Version: " + OsData.MeiDriverVersion);
+                Console.WriteLine("LMS Version: " + OsData.LMSVersion);
                 Console.WriteLine(string.Format("MicroLMS State: {0}", LMSTest.currentMicroLMSState));
                 Console.WriteLine(string.Format("EHBC Enabled: {0}", VproData.MeDriver.IsEhbcEnabled));
             }

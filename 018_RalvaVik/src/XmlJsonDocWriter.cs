@@ -342,9 +342,9 @@ namespace RalvaVik
         {
             WriteXmlNode(sectionInfo, "Server", String.IsNullOrEmpty(VproData.MeDriver.CIRAStatus.MpsHostname) ? "Not Found" : VproData.MeDriver.CIRAStatus.MpsHostname);
             WriteXmlNode(sectionInfo, "ConnectionStatus",String.IsNullOrEmpty(VproData.MeDriver.CIRAStatus.Status.ToString()) ? "Unknown" : VproData.MeDriver.CIRAStatus.Status.ToString());
-            // True only when the Trigger value's text is exactly "CONNECTED"; any other text,
+            // True only when the Status value's text is exactly "CONNECTED"; any other text,
             // including different casing, gives "False".
-            WriteXmlNode(sectionInfo, "IsCIRAConnected", VproData.MeDriver.CIRAStatus.Trigger.ToString() == "CONNECTED" ?"True" : "False");
+            WriteXmlNode(sectionInfo, "IsCIRAConnected", VproData.MeDriver.CIRAStatus.Status.ToString() == "CONNECTED" ?"True" : "False");
             WriteXmlNode(sectionInfo, "ConnectionTrigger",String.IsNullOrEmpty(VproData.MeDriver.CIRAStatus.Trigger.ToString()) ? "Unknown" : VproData.MeDriver.CIRAStatus.Trigger.ToString());
         }
 

@@ -114,7 +114,7 @@ namespace RalvaVik
                 regKey.SetValue("IsMEDriverInstalled", VproData.MeDriver.IsAmthiConnected ? 1 : 0);
                 regKey.SetValue("MEDriverVersion", OsData.MeiDriverVersion);
                 regKey.SetValue("LMSState", LMSTest.currentLMSState.ToString());
-                regKey.SetValue("LMSVersion", OsData.MeiDriverVersion);
+                regKey.SetValue("LMSVersion", OsData.LMSVersion);
                 regKey.SetValue("MicroLMSState", LMSTest.currentMicroLMSState.ToString());
                 // SetValue(string, object) stores only int as a DWORD. Other types, such as bool
                 // or enum, are written as REG_SZ from their ToString().
@@ -279,7 +279,7 @@ namespace RalvaVik
                 // A null CIRAStatus throws here and is caught below. In that case none of the CIRA
                 // values are written.
                 regKey.SetValue("ConnectionStatus", string.IsNullOrEmpty(VproData.MeDriver.CIRAStatus.Status.ToString()) ? "Unknown" : VproData.MeDriver.CIRAStatus.Status.ToString());
-                regKey.SetValue("IsCIRAConnected", VproData.MeDriver.CIRAStatus.Trigger.ToString() == "CONNECTED" ? 1 : 0);
+                regKey.SetValue("IsCIRAConnected", VproData.MeDriver.CIRAStatus.Status.ToString() == "CONNECTED" ? 1 : 0);
                 regKey.SetValue("ConnectionTrigger", string.IsNullOrEmpty(VproData.MeDriver.CIRAStatus.Trigger.ToString()) ? "Unknown" : VproData.MeDriver.CIRAStatus.Trigger.ToString());
             }
             catch (Exception ex)

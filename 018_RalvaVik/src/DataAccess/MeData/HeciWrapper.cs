@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace RalvaVik.DataAccess.MeData
@@ -169,6 +170,108 @@ namespace RalvaVik.DataAccess.MeData
             }
 
             return HeciWrapper32.HECI_GetHandle();
+        }
+    }
+
+    /// <summary>
+    /// Connection to one ME client through the HECI wrapper library. The protocol classes built on
+    /// it hold MasterLock across each request and its reply.
+    /// </summary>
+    public class HeciWrapper
+    {
+        public enum HeciStatus
+        {
+            NotConnected,
+            Connected
+        }
+
+        /// <summary>
+        /// Status word of an AMTHI reply (offset 12).
+        /// </summary>
+        public enum AMTSTATUS
+        {
+            SUCCESS = 0,
+            INTERNAL_ERROR = 1,
+            NOT_READY = 2
+        }
+
+        private static readonly Dictionary<string, Guid> ClientGuids = new Dictionary<string, Guid>
+        {
+            { "AMTHI", new Guid("12F80028-B4B7-4B2D-ACA8-46E0FF65814C") }
+        };
+
+        public readonly object MasterLock = new object();
+        public HeciStatus Status { get; private set; }
+        public HeciMeInfo MeInfo { get; private set; }
+        public AmthiClientConnection ClientConnect { get; private set; }
+
+        /// <summary>
+        /// Read once from the ME and cached by MeInfo; null when the ME does not answer.
+        /// </summary>
+        public MeCoreVersions Versions
+        {
+            get { return MeInfo.GetVersions(); }
+        }
+
+        public HeciWrapper(string clientName)
+        {
+            MeInfo = new HeciMeInfo(this);
+            ClientConnect = new AmthiClientConnection(this);
+            // HECI_Init answers 0 once the client is connected; any other value, 0xDEAD when the
+            // library cannot be loaded, means there is no such ME client on this machine.
+            Status = HeciWrapperGen.HECI_Init(ClientGuids[clientName].ToByteArray()) == 0 ? HeciStatus.Connected : HeciStatus.NotConnected;
+        }
+
+        /// <summary>
+        /// Returns the number of bytes sent, or -1 without a connection.
+        /// </summary>
+        public int SendHeciMessage(byte[] buffer, int timeout)
+        {
+            if (Status != HeciStatus.Connected) { return -1; }
+            IntPtr native = Marshal.AllocHGlobal(buffer.Length);
+            try
+            {
+                Marshal.Copy(buffer, 0, native, buffer.Length);
+                return HeciWrapperGen.HECI_SendMessage(native, buffer.Length, timeout);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(native);
+            }
+        }
+
+        /// <summary>
+        /// Returns the next reply, or null when none arrives within the timeout.
+        /// </summary>
+        public byte[] ReceiveMessage(int timeout)
+        {
+            if (Status != HeciStatus.Connected) { return null; }
+            int size = (int)HeciWrapperGen.HECI_GetBufferSize();
+            IntPtr native = Marshal.AllocHGlobal(size);
+            try
+            {
+                int received = HeciWrapperGen.HECI_ReceiveMessage(native, size, timeout);
+                if (received <= 0) { return null; }
+                byte[] buffer = new byte[received];
+                Marshal.Copy(native, buffer, 0, received);
+                return buffer;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(native);
+            }
+        }
+
+        /// <summary>
+        /// Sends a request and returns its reply, or null.
+        /// </summary>
+        public byte[] ExecuteCommand(byte[] request, int timeout)
+        {
+            lock (MasterLock)
+            {
+                if (SendHeciMessage(request, timeout) <= 0) { return null; }
+                return ReceiveMessage(timeout);
+            }
         }
     }
 }
