@@ -22,6 +22,8 @@ namespace Ema.Tests
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             start.EnvironmentVariables["HECI_DEVICE_FILE"] = meDevice ? Path.Combine(Dir, "heci-device.txt") : "";
+            start.EnvironmentVariables["WMI_REPOSITORY"] = Path.Combine(Dir, "wmi.json");
+            start.EnvironmentVariables["AMT_DEVICES_FILE"] = Path.Combine(Dir, "amt-devices.json");
             using (Process process = Process.Start(start))
             {
                 string error = process.StandardError.ReadToEndAsync().Result;
