@@ -191,7 +191,6 @@ namespace RalvaVik.DataAccess.MeData
         public enum AMTSTATUS
         {
             SUCCESS = 0,
-            INTERNAL_ERROR = 1,
             NOT_READY = 2
         }
 
