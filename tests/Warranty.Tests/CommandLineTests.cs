@@ -61,6 +61,7 @@ namespace Warranty.Tests
         [InlineData("/I=missing.csv", "File was not found at missing.csv")]
         [InlineData("/i=tags.csv /f=Newest", "An invalid filter option Newest was supplied")]
         [InlineData("/I=tags.csv /Pu=user /Pd=secret", "Missing a ProxyUrl parameter")]
+        [InlineData("/Ics=Server=db1", "A null or empty database was specified for Database keyword")]
         public void BadCommandLinePrintsUsageAndErrorAndFails(string arguments, string error)
         {
             Assert.Equal(1, Run(arguments, out var output));
