@@ -55,7 +55,18 @@ namespace System.Management
             {
                 throw new ManagementException(ManagementStatus.NotFound, "Not found: property " + propertyName);
             }
-            return ToClr(Object[propertyName]);
+            return ToClr(Object[propertyName], CimTypeOf(propertyName));
+        }
+
+        /// <summary>The property's CIM type name where the repository or the provider schema gives it.</summary>
+        internal string CimTypeOf(string propertyName)
+        {
+            lock (WmiRepository.Sync)
+            {
+                WmiRepository repository = WmiRepository.Current;
+                WmiNamespace ns = Object.Namespace == null ? null : repository.GetNamespace(Object.Namespace, false);
+                return repository.CimTypeOf(ns, Object.ClassName, propertyName);
+            }
         }
 
         public void SetPropertyValue(string propertyName, object propertyValue)
@@ -67,20 +78,59 @@ namespace System.Management
 
         public override string ToString() => Object.ToString();
 
-        /// <summary>A repository value as WMI hands it out: numbers as the CIM type stores them, embedded objects as objects.</summary>
-        internal static object ToClr(object value)
+        /// <summary>
+        /// A repository value as WMI hands it out: numbers in the CIM type the class gives (uint32
+        /// where it gives none), arrays typed, embedded objects as objects, dates as DMTF text.
+        /// </summary>
+        internal static object ToClr(object value, string cimType)
         {
+            string type = cimType?.TrimEnd('[', ']').ToLowerInvariant();
             switch (value)
             {
                 case WmiObject o: return new ManagementBaseObject(o);
                 case object[] a:
-                    if (a.Length > 0 && a.All(x => x is string)) return a.Cast<string>().ToArray();
-                    if (a.Length > 0 && a.All(x => x is long)) return a.Select(x => (uint)(long)x).ToArray();
-                    if (a.Length > 0 && a.All(x => x is WmiObject)) return a.Select(x => new ManagementBaseObject((WmiObject)x)).ToArray();
-                    return a.Select(ToClr).ToArray();
-                case long l: return l >= 0 && l <= uint.MaxValue ? (object)(uint)l : l;
+                    object[] items = a.Select(x => ToClr(x, type)).ToArray();
+                    Type element = items.Length > 0 && items.All(x => x != null && x.GetType() == items[0].GetType()) ? items[0].GetType()
+                        : type != null ? Scalar(type) : null;
+                    if (element == null) return items;
+                    Array typed = Array.CreateInstance(element, items.Length);
+                    Array.Copy(items, typed, items.Length);
+                    return typed;
+                case long l:
+                    switch (type)
+                    {
+                        case "uint8": return (byte)l;
+                        case "sint8": return (sbyte)l;
+                        case "uint16": return (ushort)l;
+                        case "sint16": return (short)l;
+                        case "sint32": return (int)l;
+                        case "uint64": return (ulong)l;
+                        case "sint64": return l;
+                        case "real32": return (float)l;
+                        case "real64": return (double)l;
+                        case "char16": return (char)l;
+                    }
+                    return l >= 0 && l <= uint.MaxValue ? (object)(uint)l : l;
             }
             return value;
+        }
+
+        private static Type Scalar(string type)
+        {
+            switch (type)
+            {
+                case "uint8": return typeof(byte);
+                case "uint16": return typeof(ushort);
+                case "sint16": return typeof(short);
+                case "uint32": return typeof(uint);
+                case "sint32": return typeof(int);
+                case "uint64": return typeof(ulong);
+                case "sint64": return typeof(long);
+                case "boolean": return typeof(bool);
+                case "string":
+                case "datetime": return typeof(string);
+            }
+            return null;
         }
     }
 
@@ -98,7 +148,7 @@ namespace System.Management
 
         public object Value
         {
-            get { return ManagementBaseObject.ToClr(_owner.Object[Name]); }
+            get { return ManagementBaseObject.ToClr(_owner.Object[Name], _owner.CimTypeOf(Name)); }
             set { _owner.Object[Name] = value; }
         }
 

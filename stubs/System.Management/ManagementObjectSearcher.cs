@@ -59,7 +59,7 @@ namespace System.Management
                 }
                 foreach (WmiObject obj in query.Execute(WmiRepository.Current, ns))
                 {
-                    items.Add(new ManagementObject(Scope, obj.Clone()));
+                    items.Add(new ManagementObject(Scope, obj.ClassName == "__JOIN" ? obj.Clone() : WmiRepository.Current.Complete(ns, obj)));
                 }
             }
             return new ManagementObjectCollection(items);

@@ -122,6 +122,17 @@ namespace ConfigMgr.Tests
         }
 
         [Fact]
+        public void ImportHWInventoryClass_ImportsTheEmbeddedMofThroughWmi()
+        {
+            var mof = new MofFileData { ServerName = "localhost", SiteCode = "TST" };
+            Assert.False(_service.DoesHWInventoryClassInMofExists(mof));
+
+            Assert.Equal(SccmReturnCodes.Success, _service.ImportHWInventoryClass(mof));
+
+            Assert.True(_service.DoesHWInventoryClassInMofExists(mof));
+        }
+
+        [Fact]
         public void MissingPackage_IsReportedAsAbsent()
         {
             Assert.Equal(SccmReturnCodes.Failure, _service.GetPackageData(_server, "No Such Package", out SccmPackageObjectData data));

@@ -173,7 +173,7 @@ namespace System.Management.StandIn
         /// <summary>Superclass of a class, from the file or the known provider schema.</summary>
         internal string SuperclassOf(WmiNamespace ns, string className)
         {
-            WmiClass cls = GetClass(ns, className, false);
+            WmiClass cls = ns == null ? null : GetClass(ns, className, false);
             if (cls?.Superclass != null)
             {
                 return cls.Superclass;
