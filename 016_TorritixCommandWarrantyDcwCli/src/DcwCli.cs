@@ -8,11 +8,13 @@ using System.Net;
 using System.Security;
 using System.Text;
 using Torritix.CommonFramework.Logging;
+using Torritix.Asimov.Warranty.Client;
 using Torritix.Command.Warranty.Api;
 using Torritix.Command.Warranty.Data;
 using Torritix.Command.Warranty.DcwSetting;
 using Torritix.Command.Warranty.Storage;
 using Microsoft.VisualBasic.FileIO;
+using ServiceContracts.Security;
 using DcwAssetFilter = Torritix.Command.Warranty.Api.IDcwAssetFilter;
 using DcwWarranty = Torritix.Command.Warranty.Data.DcwWarranty;
 
@@ -687,6 +689,10 @@ namespace Torritix.Command.Warranty.DcwCli
                 Log.Write(logLevel, e, logCode);
                 throw new UnauthorizedAccessException(errorMessage);
             }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono keeps no Windows ACLs, so there is nothing to probe there.
+            }
         }
 
         /// <summary>
@@ -808,7 +814,7 @@ namespace Torritix.Command.Warranty.DcwCli
                 {
                     // When the bad argument list includes the wait switch, the flag is set before
                     // throwing, so the console stays open to show the error.
-                    if (args.Contains("/W") || args.Contains("/w") || args.Contains("Wait"))
+                    if (args.Contains("/W") || args.Contains("/w") || args.Contains("/Wait"))
                     {
                         _wait = true;
                     }
@@ -1005,6 +1011,8 @@ namespace Torritix.Command.Warranty.DcwCli
             using (ISqlDcwStorage sqlDcwStorage = new SqlDcwStorage(sqlSetup))
             {
                 IEnumerable<string> serviceTags = sqlDcwStorage.GetConfigurationManagerServiceTags();
+                // Restore the Catalog to be the Config Manager Database.
+                InputCfgMgrConnectionStringBuilder.InitialCatalog = configMgrDatabaseName;
                 if (!serviceTags.Any())
                 {
                     // An empty result stops the run, because there would be nothing to request
@@ -1055,10 +1063,10 @@ namespace Torritix.Command.Warranty.DcwCli
                 Log.Write(logLevel, ex, logCode);
                 if (ex.InnerException != null)
                 {
-                    Log.Write(logLevel, ex.InnerException.Message, "DC-DWRE05");
+                    Log.Write(logLevel, "DC-DWRE05", ex.InnerException.Message);
                     if (ex.InnerException.InnerException != null)
                     {
-                        Log.Write(logLevel, ex.InnerException.InnerException.Message, "DC-DWRE06");
+                        Log.Write(logLevel, "DC-DWRE06", ex.InnerException.InnerException.Message);
                     }
                 }
 
@@ -1094,6 +1102,7 @@ namespace Torritix.Command.Warranty.DcwCli
         /// </summary>
         private static DcwApi GetAppropriateApi()
         {
+            WarrantyClient.BaseAddress = ProgramConfigData.WarrantyApiBaseAddress;
             if (!string.IsNullOrEmpty(Settings.ProxyServer) && string.IsNullOrEmpty(Settings.ProxyUserName) &&
                 Settings.ProxyUserPassword == null)
             {
