@@ -133,6 +133,37 @@ namespace ConfigMgr.Tests
         }
 
         [Fact]
+        public void CreateApplication_FromACatalogEntry_StoresItWithItsRequirements()
+        {
+            var app = new SystemsManagementCatalogApplication
+            {
+                Properties = new CatalogProperties { ConfigMgrAppId = "Application_0b7c", PackageId = "P1", VendorName = "Torritix" },
+                LocalizedProperties = new CatalogLocalizedProperties { Title = "Agent", DisplayTitle = "Agent", Language = "en" },
+                IsInstallable = new InstallableItemApplicabilityRulesIsInstallable { And = new And { Items = new object[0] } },
+                InstallableItem = new CatalogInstallableItem
+                {
+                    OriginFile = new CatalogOriginFile { FileName = "agent.msi", DirectoryPath = "/nonexistent" },
+                    CommandLineInstallerData = new CatalogCommandLineInstallerData { Arguments = "/qn" },
+                    ApplicabilityRules = new InstallableItemApplicabilityRules
+                    {
+                        Metadata = new InstallableItemApplicabilityRulesMetadata { MsiApplicationMetadata = new MsiApplicationMetadata { ProductCode = "{11111111-2222-3333-4444-555555555555}" } },
+                        IsInstallable = new InstallableItemApplicabilityRulesIsInstallable
+                        {
+                            ProductVersion = "2.1",
+                            And = new And { Items = new object[] { new WmiQuery { Namespace = @"root\cimv2", Class = "Win32_Processor", Property = "Name", WhereClause = "Name LIKE '%Intel%'" } } },
+                        },
+                    },
+                },
+            };
+
+            Assert.Equal(SccmReturnCodes.Success, _service.CreateApplication(_server, app));
+
+            Assert.Equal(SccmReturnCodes.Success, _service.GetSccmApplicationStatus(_server, "Application_0b7c", out SccmAppStatus status));
+            Assert.True(status.AppExists);
+            Assert.False(status.IsExpired);
+        }
+
+        [Fact]
         public void MissingPackage_IsReportedAsAbsent()
         {
             Assert.Equal(SccmReturnCodes.Failure, _service.GetPackageData(_server, "No Such Package", out SccmPackageObjectData data));
