@@ -12,7 +12,14 @@ namespace System.Management.StandIn
         internal static WmiObject Parse(string xml)
         {
             var doc = new XmlDocument();
-            doc.LoadXml(xml);
+            try
+            {
+                doc.LoadXml(xml);
+            }
+            catch (XmlException e)
+            {
+                throw new ManagementException(ManagementStatus.InvalidParameter, "The task sequence XML cannot be read: " + e.Message);
+            }
             XmlElement sequence = doc.DocumentElement.Name == "sequence" ? doc.DocumentElement : (XmlElement)doc.SelectSingleNode("//sequence");
             if (sequence == null)
             {
