@@ -63,9 +63,9 @@ public static List<string> GetBootImagesContainingDriver(WqlConnectionManager co
 /// <returns>An IResultObject that represents the folder that was created or already existed, or null on failure</returns>
 public static IResultObject CreateConsoleFolder(WqlConnectionManager connection, string folderName, ContainerItemType objectType, int parentFolderID, string searchXML)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (String.IsNullOrEmpty(folderName)) { throw new ArgumentException("folderName", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (objectType < 0) { throw new ArgumentException("objectType", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (String.IsNullOrEmpty(folderName)) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "folderName"); }
+	if (objectType < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectType"); }
 
 	try
 	{
@@ -166,8 +166,8 @@ public static IResultObject CreateConsoleFolder(WqlConnectionManager connection,
 /// <returns>String containing the name of the folder, or null on failure</returns>
 public static string GetConsoleFolderName(WqlConnectionManager connection, int nodeID)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (nodeID < 0) { throw new ArgumentException("nodeID", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (nodeID < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "nodeID"); }
 
 	try
 	{
@@ -202,9 +202,9 @@ public static string GetConsoleFolderName(WqlConnectionManager connection, int n
 /// <returns>IResultObject with the folder properties if the folder exists, otherwise null</returns>
 public static IResultObject GetFolderByName(WqlConnectionManager connection, string folderName, ContainerItemType objectType, string parentFolderName)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (String.IsNullOrEmpty(folderName)) { throw new ArgumentException("folderName", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (objectType < 0) { throw new ArgumentException("objectType", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (String.IsNullOrEmpty(folderName)) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "folderName"); }
+	if (objectType < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectType"); }
 
 	try
 	{
@@ -254,8 +254,8 @@ public static IResultObject GetFolderByName(WqlConnectionManager connection, str
 /// <returns>IResultObject with the folder properties if the folder exists, otherwise null</returns>
 public static IResultObject GetFolderById(WqlConnectionManager connection, int folderId)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (folderId < 0) { throw new ArgumentException("folderId", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (folderId < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "folderId"); }
 
 	try
 	{
@@ -276,8 +276,8 @@ public static IResultObject GetFolderById(WqlConnectionManager connection, int f
 
 public static int? GetFolderIdForPackage(WqlConnectionManager connection, string packageId)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (String.IsNullOrEmpty(packageId)) { throw new ArgumentException("packageId", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (String.IsNullOrEmpty(packageId)) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "packageId"); }
 
 	try
 	{
@@ -372,9 +372,9 @@ public static IResultObject CreateConsoleFolderItem(WqlConnectionManager connect
 {
 	Log.Write(LogLevelEnum.Info, "IKU-CCFI01", "Now in CreateConsoleFolderItem()");
 
-	if (connection == null) { Log.Write(LogLevelEnum.Error, "IKU-CCFI02", "connection parameter passed in to CreateConsoleFolderitem was null"); throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (String.IsNullOrEmpty(objectID)) { Log.Write(LogLevelEnum.Error, "IKU-CCFI03", "objectID parameter passed in to CreateConsoleFolderitem was null"); throw new ArgumentException("objectID", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (objectType < 0) { Log.Write(LogLevelEnum.Error, "IKU-CCFI04", "objectType parameter passed in to CreateConsoleFolderitem was invalid: [" + objectType + "]"); throw new ArgumentException("objectType", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { Log.Write(LogLevelEnum.Error, "IKU-CCFI02", "connection parameter passed in to CreateConsoleFolderitem was null"); throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (String.IsNullOrEmpty(objectID)) { Log.Write(LogLevelEnum.Error, "IKU-CCFI03", "objectID parameter passed in to CreateConsoleFolderitem was null"); throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectID"); }
+	if (objectType < 0) { Log.Write(LogLevelEnum.Error, "IKU-CCFI04", "objectType parameter passed in to CreateConsoleFolderitem was invalid: [" + objectType + "]"); throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectType"); }
 	// A negative folder ID is clamped to 0, which places the item at the root instead of failing.
 	if (folderID < 0) { folderID = 0; }
 
@@ -490,9 +490,9 @@ public static IResultObject CreateConsoleFolderItem(WqlConnectionManager connect
 /// <returns>An IResultObject that represents the object link that was created, or null on failure</returns>
 public static IResultObject CreateConsoleFolderItem(WqlConnectionManager connection, string objectName, ContainerItemType objectType, string folderName)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (String.IsNullOrEmpty(objectName)) { throw new ArgumentException("objectName", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (objectType < 0) { throw new ArgumentException("objectType", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (String.IsNullOrEmpty(objectName)) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectName"); }
+	if (objectType < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectType"); }
 
 	try
 	{
@@ -543,8 +543,8 @@ public static IResultObject CreateConsoleFolderItem(WqlConnectionManager connect
 /// <returns>True if successfully deleted, otherwise false</returns>
 public static bool DeleteConsoleFolder(WqlConnectionManager connection, int nodeID)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (nodeID < 0) { throw new ArgumentException("nodeID", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (nodeID < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "nodeID"); }
 
 
 	try
@@ -601,9 +601,9 @@ public static bool DeleteConsoleFolder(WqlConnectionManager connection, int node
 /// <returns>True if successfully deleted, otherwise false</returns>
 public static bool DeleteConsoleFolder(WqlConnectionManager connection, string folderName, ContainerItemType objectType, string parentFolderName)
 {
-	if (connection == null) { throw new ArgumentException("connection", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (String.IsNullOrEmpty(folderName)) { throw new ArgumentException("folderName", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
-	if (objectType < 0) { throw new ArgumentException("objectType", Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter); }
+	if (connection == null) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "connection"); }
+	if (String.IsNullOrEmpty(folderName)) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "folderName"); }
+	if (objectType < 0) { throw new ArgumentException(Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.Properties.Resources.Error_InvalidParameter, "objectType"); }
 
 	try
 	{

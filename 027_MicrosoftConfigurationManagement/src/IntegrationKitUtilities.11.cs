@@ -13,7 +13,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
     /// <summary>
     ///     Contains static values and methods widely used across multiple IKU Editors and Assistants
     /// </summary>
-    public class IntegrationKitUtilities
+    public partial class IntegrationKitUtilities
     {
         #region Public Fields
 
@@ -619,7 +619,29 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             /// <summary>
             ///     The OSInstallPackage.
             /// </summary>
-            OSInstallPackage = 259
+            OSInstallPackage = 259,
+
+            /// <summary>
+            ///     The DriverCab_System: driver packages built from driver CABs for the full OS.
+            /// </summary>
+            DriverCab_System,
+
+            /// <summary>
+            ///     The DriverCab_WinPE: driver packages built from driver CABs for WinPE.
+            /// </summary>
+            DriverCab_WinPE,
+
+            /// <summary>
+            ///     The BootImage (a BootImagePackage).
+            /// </summary>
+            BootImage = BootImagePackage,
+
+            /// <summary>
+            ///     The SoftwarePackage, NORMAL and Program (an SWDPackage).
+            /// </summary>
+            SoftwarePackage = SWDPackage,
+            NORMAL = SWDPackage,
+            Program = SWDPackage
         }
 
         /// <summary>

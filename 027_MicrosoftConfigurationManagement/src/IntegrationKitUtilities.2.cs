@@ -25,10 +25,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         {
             //check the parameters
             if (objectName == null)
-                throw new ArgumentException("objectName", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "objectName");
 
             if (string.IsNullOrEmpty(propertyName))
-                throw new ArgumentException("propertyName", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "propertyName");
 
             try
             {
@@ -64,11 +64,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         {
             //check the parameters
             if (itemObject == null)
-                throw new ArgumentException("itemObject", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "itemObject");
             // Only negative enum values are rejected here. A non-negative value that no case
             // handles falls through to the empty-string result.
             if ((int)objectType < 0)
-                throw new ArgumentException("objectType", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "objectType");
 
             try
             {
@@ -325,11 +325,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         {
             //check the parameters
             if (connection == null)
-                throw new ArgumentException("connection", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "connection");
             if (string.IsNullOrEmpty(itemName))
-                throw new ArgumentException("itemName", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "itemName");
             if ((int)objectType < 0)
-                throw new ArgumentException("objectType", Resources.Error_InvalidParameter);
+                throw new ArgumentException(Resources.Error_InvalidParameter, "objectType");
 
             try
             {

@@ -51,10 +51,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                     regHive = HKCR;
                     break;
 
-                // Only the exact uppercase text "HKEY_CURRENT_USERS" maps to HKCU.
-                // "HKEY_CURRENT_USER" falls through to the default and is read from HKLM in the
-                // fallback path.
-                case "HKEY_CURRENT_USERS":
+                case "HKEY_CURRENT_USER":
                     regHive = HKCU;
                     break;
 

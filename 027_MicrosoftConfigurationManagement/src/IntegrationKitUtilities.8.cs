@@ -412,12 +412,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 // returned as null rather than thrown to the caller.
                 if (string.IsNullOrEmpty(categoryName))
                 {
-                    throw new ArgumentException("categoryName", Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Resources.Error_InvalidParameter, "categoryName");
                 }
 
                 if (connection == null)
                 {
-                    throw new ArgumentException("connection", Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Resources.Error_InvalidParameter, "connection");
                 }
 
 
@@ -655,12 +655,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             {
                 if (connection == null)
                 {
-                    throw new ArgumentException("connection", Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Resources.Error_InvalidParameter, "connection");
                 }
 
                 if (string.IsNullOrEmpty(categoryName))
                 {
-                    throw new ArgumentException("categoryName", Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Resources.Error_InvalidParameter, "categoryName");
                 }
 
 

@@ -43,11 +43,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             {
                 if (string.IsNullOrEmpty(categoryName))
                 {
-                    throw new ArgumentException("categoryName", Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Resources.Error_InvalidParameter, "categoryName");
                 }
                 if (driver == null)
                 {
-                    throw new ArgumentException("driver", Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Resources.Error_InvalidParameter, "driver");
                 }
 
                 // The name is placed inside single quotes, so it goes through FixWmiQueryString

@@ -58,40 +58,6 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
         #endregion Variables
 
-        #region Register enum
-        [Flags]
-        public enum RegistryKeyAccess : int
-        {
-            KeyQueryValue = (0x0001),
-            KeySetValue = (0x0002),
-            KeyCreateSubKey = (0x0004),
-            KeyEnumerateSubKeys = (0x0008),
-            KeyNotify = (0x0010),
-            KeyCreateLink = (0x0020)
-        };
-
-        public enum RegistryKeyType
-        {
-            NONE = (0),
-            SZ = (1),
-            EXPAND_SZ = (2),
-            BINARY = (3),
-            DWORD = (4),
-            /// <summary>
-            /// DWORD and DWORD_LITTLE_ENDIAN share value 4, and QWORD and QWORD_LITTLE_ENDIAN share
-            /// 11, so Enum.GetName on either value may return either name.
-            /// </summary>
-            DWORD_LITTLE_ENDIAN = (4),
-            DWORD_BIG_ENDIAN = (5),
-            LINK = (6),
-            MULTI_SZ = (7),
-            RESOURCE_LIST = (8),
-            FULL_RESOURCE_DESCRIPTOR = (9),
-            RESOURCE_REQUIREMENTS_LIST = (10),
-            QWORD = (11),
-            QWORD_LITTLE_ENDIAN = (11)
-        };
-        #endregion Register enum
 
 
 
@@ -802,7 +768,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             {
                 if (itemObject == null)
                 {
-                    throw new ArgumentException("itemObject", Properties.Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Properties.Resources.Error_InvalidParameter, "itemObject");
                 }
 
                 try
@@ -921,12 +887,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         {
             if (objectName == null)
             {
-                throw new ArgumentException("objectName", Properties.Resources.Error_InvalidParameter);
+                throw new ArgumentException(Properties.Resources.Error_InvalidParameter, "objectName");
             }
 
             if (string.IsNullOrEmpty(propertyName))
             {
-                throw new ArgumentException("propertyName", Properties.Resources.Error_InvalidParameter);
+                throw new ArgumentException(Properties.Resources.Error_InvalidParameter, "propertyName");
             }
 
             try
@@ -964,12 +930,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         {
             if (objectName == null)
             {
-                throw new ArgumentException("objectName", Properties.Resources.Error_InvalidParameter);
+                throw new ArgumentException(Properties.Resources.Error_InvalidParameter, "objectName");
             }
 
             if (string.IsNullOrEmpty(propertyName))
             {
-                throw new ArgumentException("propertyName", Properties.Resources.Error_InvalidParameter);
+                throw new ArgumentException(Properties.Resources.Error_InvalidParameter, "propertyName");
             }
 
             try

@@ -32,9 +32,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 throw new ArgumentException("RunExe: Parameter 'exeName' was null when calling RunExe");
             }
 
-            // Null or empty arguments are not an error here. The note is added to stdOutput, but
-            // line 85 assigns stdOutput rather than appending, so this note and the ones below it
-            // are lost once the process starts.
+            // Null or empty arguments are not an error here. The note is added to stdOutput.
             if (string.IsNullOrEmpty(argsLine))
             {
                 stdOutput += "\n\nRunExe: 'argsLine' parameter was null. Running command line without arguments.\n";
@@ -92,7 +90,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                     psInfo.RedirectStandardError = true;
                 }
 
-                stdOutput = "\n\nRunExe: Running command line: " + psInfo.FileName + " " + psInfo.Arguments + "\n";
+                stdOutput += "\n\nRunExe: Running command line: " + psInfo.FileName + " " + psInfo.Arguments + "\n";
 
                 p.StartInfo = psInfo;
                 p.Start();

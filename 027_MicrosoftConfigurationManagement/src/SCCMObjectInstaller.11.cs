@@ -11,7 +11,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 {
     public partial class SccmObjectInstaller
     {
-        public enum                     InstallerReturnValue    { Success, Error, NoDataFound, InvalidParameter, IncompatibleImage, ConnectionInvalid, Exception, Other };
+        public enum                     InstallerReturnValue    { Success, Error, NoDataFound, InvalidParameter, IncompatibleImage, ConnectionInvalid, Exception, Other, InstallationFailure = Error, DriverPackageImported = Success };
         public enum                     NodeType                { None, Folder, Collection, Package, Program, Advertisement, Driver, DriverPackage, DriverCategory, BootImagePackage, OSInstallPackage, OSImagePackage,
                                                                  TaskSequence, TaskSequencePackage, DcmBaseline, DcmConfigurationItem, SoftwareUpdate, Report, Query }
 
@@ -522,7 +522,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 // Input validation
                 //
                 if (itemObject == null)
-                    throw new ArgumentException("itemObject", Properties.Resources.Error_InvalidParameter);
+                    throw new ArgumentException(Properties.Resources.Error_InvalidParameter, "itemObject");
 
                 XmlElement retDoc = this.InstalledComponentsXml.CreateElement("TopElement");
 
