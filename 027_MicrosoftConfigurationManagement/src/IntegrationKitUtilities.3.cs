@@ -891,7 +891,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                             return null;
                         }
                     }
-                    s = value;
+                    return value;
                 }
 
                 // something else went horribly wrong
