@@ -592,7 +592,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             try
             {
                 List<IResultObject> steps = new List<IResultObject>();
-                IResultObject[] rawSteps = taskSequence.GetArrayItems("Steps");
+                List<IResultObject> rawSteps = taskSequence.GetArrayItems("Steps");
                 foreach (IResultObject step in rawSteps)
                 {
                     // A group is added before its children, and its children come from the group's
