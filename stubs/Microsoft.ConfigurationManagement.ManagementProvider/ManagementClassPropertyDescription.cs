@@ -1,6 +1,7 @@
 // Stand-in for the ConfigMgr SDK/console schema (Microsoft.ConfigurationManagement.AdminConsole.Schema):
 // the data type of a property. Flags: a string is VALUE_STRING | VALUE_STRING_SUBTYPE; names the
-// code spells two ways share one value.
+// code spells two ways share one value, declared so that ToString gives the name that callers
+// compare with (Integer, Long, Boolean).
 using System;
 
 namespace Microsoft.ConfigurationManagement.AdminConsole.Schema
@@ -14,12 +15,12 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Schema
             VALUE_STRING = 0x1,
             VALUE_STRING_SUBTYPE = 0x2,
             String = VALUE_STRING | VALUE_STRING_SUBTYPE,
-            Integer = 0x4,
-            Int32 = Integer,
-            Long = 0x8,
-            Int64 = Long,
-            Boolean = 0x10,
-            Bool = Boolean,
+            Int32 = 0x4,
+            Integer = Int32,
+            Int64 = 0x8,
+            Long = Int64,
+            Bool = 0x10,
+            Boolean = Bool,
             DateTime = 0x20,
             InvariantInteger = 0x40,
             InvariantLong = 0x80,
