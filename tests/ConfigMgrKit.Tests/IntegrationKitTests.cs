@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Xml;
 using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
@@ -35,7 +37,7 @@ namespace ConfigMgrKit.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
-            //DBG Directory.Delete(_dir, true);
+            Directory.Delete(_dir, true);
         }
 
         private string WriteConfig(string body)
@@ -75,6 +77,97 @@ namespace ConfigMgrKit.Tests
             string cache = File.ReadAllText(Path.Combine(_dir, SccmObjectInstaller.INSTALLEDCOMPONENTSCACHEFILENAME));
             Assert.Contains("<Folder ID=\"KitFolder\">", cache);
             Assert.Contains(">" + packageId + "</InstanceKey>", cache);
+        }
+        [Fact]
+        public void AnSmsConnectionFailureGivesTheInstallerItsFailureValue()
+        {
+            Registry.SetValue(ConfigMgrKey + @"\AdminUI\Connection", "Server", "cm-without-provider");
+            string config = WriteConfig(@"<Folders><Folder ID=""F"" Action=""Create""><Name>Never</Name><ObjectType>Package</ObjectType></Folder></Folders>");
+
+            string logReturn;
+            int result = new SccmObjectInstaller().InstallComponentsFromXmlFile(config, _dir, out logReturn);
+
+            Assert.Equal(SccmObjectInstaller.SEC_REQUEST_CREATE, result);
+            Assert.StartsWith("\nError!", logReturn);
+            Assert.DoesNotContain("Never", File.ReadAllText(_repository));
+        }
+
+        [Fact]
+        public void TaskSequenceLoadedFromXmlIsSavedInAPackageAndItsStepsReadBack()
+        {
+            var xml = new XmlDocument();
+            xml.LoadXml(@"<SmsTaskSequencePackage><SequenceData><sequence version=""3.00"">
+  <group name=""Prepare""><step type=""SMS_TaskSequence_RunCommandLineAction"" name=""Run tool""><action>tool.exe /s</action></step></group>
+  <step type=""SMS_TaskSequence_RebootAction"" name=""Restart"" /></sequence></SequenceData></SmsTaskSequencePackage>");
+            WqlConnectionManager connection = IntegrationKitUtilities.Connect(Dns.GetHostName(), null, null);
+
+            IResultObject taskSequence = IntegrationKitUtilities.CreateTaskSequenceFromXml(connection, xml);
+            IResultObject package = IntegrationKitUtilities.CreateTaskSequencePackage(connection);
+            package["Name"].StringValue = "Kit deployment";
+            IResultObject saved = IntegrationKitUtilities.AddTaskSequenceToPackage(connection, package, taskSequence);
+
+            Assert.StartsWith("KIT", IntegrationKitUtilities.GetROStringProperty(saved, "PackageID"));
+            IResultObject readBack = IntegrationKitUtilities.GetTaskSequenceFromTSPackage(connection, saved);
+            Assert.Equal(new[] { "Prepare", "Run tool", "Restart" },
+                IntegrationKitUtilities.GetFlatTaskSequenceStepList(readBack).Select(step => step["Name"].StringValue));
+            Assert.Contains("tool.exe /s", IntegrationKitUtilities.ExportTaskSequenceXml(connection, saved).OuterXml);
+        }
+
+        [Fact]
+        public void AdkLocatorTakesTheNewestKitThatTheRegistryNames()
+        {
+            const string roots = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows Kits\Installed Roots";
+            Registry.SetValue(roots, "KitsRoot81", "/kits/8.1/");
+            Registry.SetValue(roots, "KitsRoot10", "/kits/10/");
+            try
+            {
+                var adk = new TorritixIntegrationKitADKUtils();
+                Assert.Equal("/kits/10/", adk.GetADKPath());
+                Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows Kits\Installed Roots", true).DeleteValue("KitsRoot10");
+                Assert.Equal("/kits/8.1/", adk.GetADKPath());
+                Assert.True(adk.AdkIsInstalled());
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows Kits");
+            }
+        }
+
+        [Fact]
+        public void RunExeKeepsItsNotesAheadOfTheProgramOutput()
+        {
+            string output;
+            int exitCode = RunCommandLine.RunExe("/bin/sh", _dir, "-c \"echo from-the-tool; exit 3\"", 0, out output);
+
+            Assert.Equal(3, exitCode);
+            output = output.Replace("\n", " ");
+            Assert.Matches("Running command line: /bin/sh .*from-the-tool.*exit code \\[3\\]", output);
+
+            RunCommandLine.RunExe("/bin/true", null, null, 0, out output);
+            Assert.Contains("'argsLine' parameter was null", output);
+            Assert.Contains("'workingDirectory' parameter was null", output);
+            Assert.Contains("Running command line: /bin/true", output);
+        }
+
+        [Fact]
+        public void AnInvalidArgumentNamesTheParameterAndSaysWhy()
+        {
+            var e = Assert.Throws<ArgumentException>(() => IntegrationKitUtilities.CreateConsoleFolder(null, "Kit Tools", IntegrationKitUtilities.ContainerItemType.Package, 0, null));
+            Assert.Equal("connection", e.ParamName);
+            Assert.StartsWith("The parameter is not valid.", e.Message);
+            Assert.Equal("objectName", Assert.Throws<ArgumentException>(() => IntegrationKitUtilities.GetROStringProperty(null, "Name")).ParamName);
+        }
+
+        [Fact]
+        public void EveryLocalizedOperatorConvertsBackToItsName()
+        {
+            foreach (IntegrationKitUtilities.ConstraintOperator op in Enum.GetValues(typeof(IntegrationKitUtilities.ConstraintOperator)))
+            {
+                if (op == IntegrationKitUtilities.ConstraintOperator.None) continue;
+                string localized = IntegrationKitUtilities.GetLocalizedOperator(op);
+                Assert.False(string.IsNullOrEmpty(localized), op.ToString());
+                Assert.Equal(op.ToString(), IntegrationKitUtilities.ConvertLocalizedOperatorToEnumString(localized));
+            }
         }
     }
 }

@@ -73,7 +73,10 @@ namespace System.Management.StandIn
         private static int FindColon(string path)
         {
             bool quoted = false;
-            for (int i = 0; i < path.Length; i++)
+            // A server part (\\. or \\host.domain) may hold dots; the namespace starts after it.
+            int start = path.StartsWith("\\\\", StringComparison.Ordinal) || path.StartsWith("//", StringComparison.Ordinal)
+                ? Math.Max(path.IndexOfAny(new[] { '\\', '/' }, 2), 0) : 0;
+            for (int i = start; i < path.Length; i++)
             {
                 char c = path[i];
                 if (c == '"' || c == '\'') quoted = !quoted;

@@ -43,7 +43,7 @@ namespace System.Management.StandIn
                     {
                         throw new ManagementException(ManagementStatus.NotFound, "The task sequence package holds no sequence.");
                     }
-                    outParams["ReturnValue"] = TaskSequenceXml.Parse(xml);
+                    outParams["TaskSequence"] = TaskSequenceXml.Parse(xml);
                     break;
                 }
 
