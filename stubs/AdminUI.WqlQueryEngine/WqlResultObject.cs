@@ -317,8 +317,6 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
                 if (cim == "string" || cim == null && v is string) return ManagementClassPropertyDescription.TypeOfData.String;
                 if (cim == "boolean" || cim == null && v is bool) return ManagementClassPropertyDescription.TypeOfData.Boolean;
                 if (cim == "sint64" || cim == "uint64") return ManagementClassPropertyDescription.TypeOfData.Long;
-                if (cim == "sint16" || cim == "uint16" || cim == "uint8" || cim == "sint8") return ManagementClassPropertyDescription.TypeOfData.Int16;
-                if (cim == "uint32") return ManagementClassPropertyDescription.TypeOfData.UInt32;
                 if (cim != null && cim.Contains("int") || cim == null && v is long) return ManagementClassPropertyDescription.TypeOfData.Integer;
                 if (cim != null && cim.StartsWith("real", StringComparison.Ordinal) || v is double) return ManagementClassPropertyDescription.TypeOfData.Real;
                 if (cim == null && v == null) return ManagementClassPropertyDescription.TypeOfData.String;

@@ -96,7 +96,7 @@ namespace ConfigMgr.Tests
             {
                 IResultObject tsPackage = provider.QueryProcessor.ExecuteQuery("SELECT * FROM SMS_TaskSequencePackage WHERE Name = 'Discover AMT'").Single();
                 IResultObject sequence = provider.ExecuteMethod("SMS_TaskSequencePackage", "GetSequence",
-                    new Dictionary<string, object> { { "TaskSequencePackage", tsPackage } }).GetSingleItem("ReturnValue");
+                    new Dictionary<string, object> { { "TaskSequencePackage", tsPackage } }).GetSingleItem("TaskSequence");
                 IResultObject step = sequence.GetArrayItems("Steps").Single();
                 Assert.Equal("Discover Intel AMT", step["Name"].StringValue);
                 Assert.Equal("TST00001", step["PackageID"].StringValue);
