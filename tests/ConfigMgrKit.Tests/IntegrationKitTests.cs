@@ -8,6 +8,7 @@ using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
 using Microsoft.Win32;
+using Torritix.CommonFramework.Logging;
 using Xunit;
 
 namespace ConfigMgrKit.Tests
@@ -30,6 +31,7 @@ namespace ConfigMgrKit.Tests
   ""root\\sms"": { ""SMS_ProviderLocation"": { ""instances"": [ { ""Machine"": """ + Dns.GetHostName() + @""", ""SiteCode"": ""KIT"", ""ProviderForLocalSite"": true } ] } },
   ""root\\sms\\site_KIT"": { ""SMS_Site"": { ""instances"": [ { ""SiteCode"": ""KIT"", ""SiteName"": ""Kit site"", ""Version"": ""5.00.8968.1000"" } ] } } } }");
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", _repository);
+            Log.LogLocation = _dir;
             Registry.SetValue(ConfigMgrKey + @"\AdminUI\Connection", "Server", Dns.GetHostName());
             Registry.SetValue(ConfigMgrKey + @"\Setup", "UI Installation Directory", _dir);
         }
@@ -37,6 +39,7 @@ namespace ConfigMgrKit.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\ConfigMgr10", false);
             Directory.Delete(_dir, true);
         }
 
