@@ -1,14 +1,11 @@
 // Stand-in for the ConfigMgr SDK/console schema (Microsoft.ConfigurationManagement.AdminConsole.Schema):
-// the data type of a property. Flags: a string is VALUE_STRING | VALUE_STRING_SUBTYPE; names the
-// code spells two ways share one value, declared so that ToString gives the name that callers
-// compare with (Integer, Long, Boolean).
-using System;
-
+// the data type of a property. A string is VALUE_STRING | VALUE_STRING_SUBTYPE (tested with
+// HasFlag). Names the code spells two ways share one value; their order is the one under which
+// Mono's ToString gives Integer, Long and Boolean, the names the code compares text with.
 namespace Microsoft.ConfigurationManagement.AdminConsole.Schema
 {
     public partial class ManagementClassPropertyDescription
     {
-        [Flags]
         public enum TypeOfData
         {
             None = 0,
@@ -17,10 +14,10 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Schema
             String = VALUE_STRING | VALUE_STRING_SUBTYPE,
             Int32 = 0x4,
             Integer = Int32,
-            Int64 = 0x8,
-            Long = Int64,
-            Bool = 0x10,
-            Boolean = Bool,
+            Long = 0x8,
+            Int64 = Long,
+            Boolean = 0x10,
+            Bool = Boolean,
             DateTime = 0x20,
             InvariantInteger = 0x40,
             InvariantLong = 0x80,
