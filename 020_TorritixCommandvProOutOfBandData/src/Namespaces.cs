@@ -6,3 +6,4 @@ namespace Torritix.Command.vProOutOfBand.Data.Reports.QuerySystemInformation { }
 namespace Torritix.Command.vProOutOfBand.Data.Settings.Power { }
 namespace Torritix.Command.vProOutOfBand.Data.Storage.Helpers { }
 namespace Torritix.Command.vProOutOfBand.Data.Storage.DAO.Helpers { }
+namespace Torritix.CommonFramework.Exceptions { }
