@@ -5,7 +5,6 @@ using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Indications.API;
 using Torritix.Command.vProOutOfBand.Indications.API.Common;
-using Torritix.Command.vProOutOfBand.Utils.Settings.CommonApiData;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 
 namespace Torritix.Command.vProOutOfBand.Core
@@ -45,7 +44,7 @@ namespace Torritix.Command.vProOutOfBand.Core
                 {
                     // Logs the raw configured value rather than the expanded one, so the log shows
                     // what was actually stored.
-                    Log.Write(LogLevelEnum.WARNING, String.Format("Following registry value either does not exist or is an empty string: {0}", ProgramConfigData.IndicationsDBPath), "CIAPIC-GIA01");
+                    Log.Write(LogLevelEnum.WARNING, "CIAPIC-GIA01", String.Format("Following registry value either does not exist or is an empty string: {0}", ProgramConfigData.IndicationsDBPath));
                     // An empty or missing path still produces an API instance, built with a null
                     // path, rather than failing here.
                     indicationsAPI = new IndicationsAPI(null);
@@ -53,7 +52,7 @@ namespace Torritix.Command.vProOutOfBand.Core
             }
             catch (Exception ex)
             {
-                Log.Write(LogLevelEnum.WARNING, ex.Message, "CIAPIC-GIA02");
+                Log.Write(LogLevelEnum.WARNING, "CIAPIC-GIA02", ex.Message);
                 // Rethrowing the caught object resets its stack trace, so callers see this method
                 // as the origin.
                 throw ex;

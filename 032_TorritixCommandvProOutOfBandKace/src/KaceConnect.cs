@@ -211,10 +211,6 @@ namespace Torritix.Command.vProOutOfBand.KaceUtils
                         exception.Data.Add(EXCEPTION_DATA_KACE_ERROR_CODE, Error.ToString());
                         fatalErrorCallback(exception);
                     }
-                    if (retrievalCompletedCallback != null)
-                    {
-                        retrievalCompletedCallback(true);
-                    }
                     return;
                 }
                 foreach (var machine in inventory.Machines)

@@ -46,8 +46,8 @@ namespace Torritix.Command.vProOutOfBand.Core.Repository
         /// <returns></returns>
         public static Report GetIntelManageabilityReport(ICollection<Client> clients)
         {
-            // ReportType is left unset here, unlike the other report builders.
             var report = new Report();
+            report.ReportType = ReportType.IntelManageability;
             // Every report table is named "HorizontalReport", whatever the report type.
             report.Data = new DataTable("HorizontalReport");
             report.Data.Columns.Add("ServiceTag");
@@ -73,7 +73,7 @@ namespace Torritix.Command.vProOutOfBand.Core.Repository
 
                 // Count() enumerates results once here and the foreach enumerates again, so a
                 // lazily produced sequence does the storage work twice.
-                Log.Write(LogLevelEnum.Debug, "RPOSIT-GMR1: reporting on {0} records ", results.Count().ToString());
+                Log.Write(LogLevelEnum.Debug, "RPOSIT-GMR1", "reporting on {0} records ", results.Count().ToString());
 
                 // The foreach casts every stored item to IntelManageability, so results must hold
                 // only that type or the loop throws InvalidCastException.
@@ -148,7 +148,7 @@ namespace Torritix.Command.vProOutOfBand.Core.Repository
                 var networkAddresses = NetworkAddressFromClients(clients);
                 var results = storage.GetReportContent(StorageReportType.Provisioning, networkAddresses);
 
-                Log.Write(LogLevelEnum.Debug, "RPOSIT-GPR1: reporting on {0} records ", results.Count().ToString());
+                Log.Write(LogLevelEnum.Debug, "RPOSIT-GPR1", "reporting on {0} records ", results.Count().ToString());
 
                 // Each stored item must be a Provisioning, otherwise the cast in the loop throws.
                 foreach (Provisioning res in results)
@@ -218,7 +218,7 @@ namespace Torritix.Command.vProOutOfBand.Core.Repository
                 // The storage type requested must match the cast in the loop below: BatteryHealth
                 // items only.
                 var results = storage.GetReportContent(StorageReportType.BatteryHealth, networkAddresses);
-                Log.Write(LogLevelEnum.Debug, "RPOSIT-GHR1: data records to process: {0} ", results.Count().ToString());
+                Log.Write(LogLevelEnum.Debug, "RPOSIT-GHR1", "data records to process: {0} ", results.Count().ToString());
 
                 foreach (BatteryHealth batteryHealth in results)
                 {
