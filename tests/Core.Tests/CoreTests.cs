@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
+using Microsoft.Win32;
 using ServiceContracts.Security;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.Core.Repository;
@@ -191,6 +192,22 @@ namespace Core.Tests
             new TaskQueue().Save(30, true, 60);
             var queue = new TaskQueue();
             Assert.Equal(new object[] { 30, true, 60 }, new object[] { queue.TaskQueueLimit, queue.IsAutoRefreshEnabled, queue.AutoRefreshPeriod });
+        }
+
+        [Fact]
+        public void IndicationSettingsAreSavedToTheIndicationsDatabaseTheRegistryNames()
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Torritix\CommandIntelvProOutOfBand"))
+            {
+                key.SetValue("IndicationsDatabaseLocation", Path.Combine(Root, "indications"));
+            }
+
+            new IndicationSettings().Save(2, 3, 30, "127.0.0.1", 0, 12);
+
+            var settings = new IndicationSettings();
+            Assert.Equal(new object[] { 2, 3, 30, "127.0.0.1", 12 }, new object[] { settings.RetryDays, settings.RetryPerDay, settings.RetentionDays, settings.IPaddress, settings.PurgeHours });
+            Assert.Equal(65000, settings.PortNumber);
+            Assert.True(Directory.EnumerateFiles(Path.Combine(Root, "indications")).Any());
         }
 
         [Fact]
