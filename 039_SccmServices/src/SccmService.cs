@@ -182,7 +182,7 @@ namespace SccmServices
 			{
 				this._logger.Log(LogLevelEnum.Error, "SS-GPS02","Error: SmsException encountered while trying to get primary site name.");
 				// For SmsException, only its Details are logged.
-				this._logger.Log(LogLevelEnum.Error, smsEx.Details, "SS-GPS02");
+				this._logger.Log(LogLevelEnum.Error, "SS-GPS02", smsEx.Details);
 				returnCode = SccmReturnCodes.Failure;
 			}
 			catch (Exception ex)
@@ -2821,9 +2821,7 @@ namespace SccmServices
                 if (string.IsNullOrWhiteSpace(taskSequenceData.TaskSequenceName))
                 {
                     this._logger.Log(LogLevelEnum.Info, "SS-CCTS01", "Warning: The task sequence name is null.");
-                    // A blank name falls back to the Configure default name, not to the
-                    // Unconfigure default used by CreateUnconfigureTaskSequence.
-                    taskSequenceData.TaskSequenceName = SccmConstants.DefaultConfigureTaskSequenceName;
+                    taskSequenceData.TaskSequenceName = SccmConstants.DefaultUnconfigureTaskSequenceName;
                 }
 
                 if (string.IsNullOrWhiteSpace(taskSequenceData.TaskSequenceDescription))
