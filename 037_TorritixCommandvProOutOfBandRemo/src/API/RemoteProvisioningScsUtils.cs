@@ -1,7 +1,7 @@
 using Torritix.CommonFramework.Logging;
 using Torritix.Command.vProOutOfBand.Defs;
 using Torritix.Command.vProOutOfBand.Utils.Files;
-using Torritix.Asimov.Verification;
+using Torritix.CommonFramework.Download;
 using Ionic.Zip;
 using System;
 using System.Collections.Generic;

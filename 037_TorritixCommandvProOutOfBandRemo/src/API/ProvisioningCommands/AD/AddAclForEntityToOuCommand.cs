@@ -1,5 +1,5 @@
 using System;
-using Torritix.Command.vProOutOfBand.ServiceContracts.Ad;
+using ServiceContracts.Ad;
 
 namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API.ProvisioningCommands.AD
 {

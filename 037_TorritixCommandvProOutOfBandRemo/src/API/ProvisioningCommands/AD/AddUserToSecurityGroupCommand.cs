@@ -1,6 +1,6 @@
 using System;
 using System.Security;
-using Torritix.Command.vProOutOfBand.ServiceContracts.Ad;
+using ServiceContracts.Ad;
 
 namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API.ProvisioningCommands.AD
 {

@@ -1,4 +1,4 @@
-using Torritix.Command.vProOutOfBand.ServiceContracts.Ad;
+using ServiceContracts.Ad;
 using System;
 using System.Security;
 

@@ -1,4 +1,4 @@
-using Torritix.Command.vProOutOfBand.ServiceContracts.Ad;
+using ServiceContracts.Ad;
 using System.Security;
 
 namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API.ProvisioningCommands.AD

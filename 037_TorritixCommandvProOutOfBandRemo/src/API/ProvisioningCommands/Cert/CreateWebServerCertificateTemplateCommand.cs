@@ -1,5 +1,5 @@
 using System;
-using Torritix.Command.vProOutOfBand.ServiceContracts.Cert;
+using ServiceContracts.Cert;
 
 namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API.ProvisioningCommands.Cert
 {
