@@ -510,7 +510,7 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
         private Version Get3PartVersion(string version)
         {
             Version versionNo = null;
-            string[] versionParts = version.Split('.');
+            string[] versionParts = (version ?? string.Empty).Split('.');
             if (versionParts.Length >= 3)
             {
                 version = versionParts[0] + "." + versionParts[1] + "." + versionParts[2];
