@@ -98,7 +98,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
         public static AppModeType AppMode
         {
             [DebuggerStepThrough]
-            get { return Settings.ProgramConfigData.AppModeConfig; }
+            get { return Utils.Settings.ProgramConfigData.AppModeConfig; }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using Microsoft.Win32;
 using System;
+using Torritix.CommonFramework.Registry;
 
 
 namespace Torritix.Command.vProOutOfBand.GUI

@@ -32,7 +32,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
 
             Utils.Logging.Setup(true);
 
-            Log.Write(LogLevelEnum.INTERNAL, "GUI-RE1", "Application instance created");
+            Torritix.CommonFramework.Logging.Log.Write(LogLevelEnum.INTERNAL, "GUI-RE1", "Application instance created");
 
             try
             {
@@ -42,10 +42,10 @@ namespace Torritix.Command.vProOutOfBand.GUI
             }
             catch (Exception ex) 
             {
-                Log.Write(LogLevelEnum.ERROR, ex, "GUI-RE2");
+                Torritix.CommonFramework.Logging.Log.Write(LogLevelEnum.ERROR, ex, "GUI-RE2");
             }
 
-            Log.Write(LogLevelEnum.INTERNAL, "GUI-RE3", "Exit startup");
+            Torritix.CommonFramework.Logging.Log.Write(LogLevelEnum.INTERNAL, "GUI-RE3", "Exit startup");
             // Returning false stops the VisualBasic application model from running its own main
             // form. By this point the WPF App has already run to completion, so startup counts as
             // finished once this method returns.
@@ -55,7 +55,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
         protected override void OnStartupNextInstance(StartupNextInstanceEventArgs eventArgs)
         {
             base.OnStartupNextInstance(eventArgs);
-            Log.Write(LogLevelEnum.INTERNAL, "Activate existing application instance", "GUI-RE4");
+            Torritix.CommonFramework.Logging.Log.Write(LogLevelEnum.INTERNAL, "GUI-RE4", "Activate existing application instance");
             // This runs when a second copy is launched. It brings the existing window to the
             // front, and no new App is created.
             _application.Activate();

@@ -11,6 +11,10 @@ namespace Torritix.Command.vProOutOfBand.Core
         Success,
         NoClientDataFound,
         SucceededWithErrors,
-        Error
+        Error,
+        // The names the GUI (015) uses for the members above.
+        NoDataFound = NoClientDataFound,
+        Warning = SucceededWithErrors,
+        Failure = Error
     }
 }

@@ -104,7 +104,11 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
     {
         None = 0,
         Stop = 1,
-        Stopped = Stop
+        Retrying = 2,
+        Stopped = Stop,
+        // The names the GUI (015) uses: a stop asked for by the user.
+        StopSubscribe = Stop,
+        UserCanceled = Stop
     };
     /// <summary>
     /// Starts at 1; a stored 0 does not match any named member.
@@ -112,7 +116,13 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
     public enum OperationTypes
     {
         Subscribe = 1,
-        Unsubscribe = 2
+        Unsubscribe = 2,
+        // The names the GUI (015) uses. In a subscription's roll-up a completed subscribe leaves it
+        // active, and an unsubscribe is active until every client's status is complete.
+        CreateSubscription = Subscribe,
+        DeleteSubscription = Unsubscribe,
+        Completed = Subscribe,
+        Active = Unsubscribe
     };
     /// <summary>
     /// No explicit values are given, so reordering members changes their numbers.
@@ -125,7 +135,10 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
     public enum QuerySortingOptions
     {
         OldestFirst,
-        NewestFirst
+        NewestFirst,
+        // The names the GUI (015) uses.
+        Ascending = OldestFirst,
+        Descending = NewestFirst
     };
     public enum SenderIdTypes
     {
@@ -150,6 +163,12 @@ namespace Torritix.Command.vProOutOfBand.Indications.API
         Queued = Ready,
         InProgress = Processing,
         RetryPending = PendingRetry,
-        Escalation = Failure
+        Escalation = Failure,
+        // The names the GUI (015) uses: a client being subscribed, waiting for its next try,
+        // failed, or done.
+        Subscribed = Processing,
+        ScheduledUnsubscribed = PendingRetry,
+        IoFailure = Failure,
+        Complete = Success
     };
 }

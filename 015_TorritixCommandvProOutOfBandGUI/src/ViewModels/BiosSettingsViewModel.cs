@@ -83,7 +83,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                                     break;
                                 default:
                                 {
-                                    Log.Write(LogLevelEnum.ERROR, string.Format("Unsupported AttributeType for attribute: {0}", setting.DisplayName), "BSVM-INI001");
+                                    Log.Write(LogLevelEnum.ERROR, "BSVM-INI001", string.Format("Unsupported AttributeType for attribute: {0}", setting.DisplayName));
                                     // This continue applies to the outer foreach, so an
                                     // unsupported item gets no handler and is never added.
                                     continue;

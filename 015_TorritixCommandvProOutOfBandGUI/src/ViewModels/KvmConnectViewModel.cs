@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using System.Windows.Input;
 using Client = Torritix.Command.vProOutOfBand.Data.Tasks.Client;
 using RepositoryFacade = Torritix.Command.vProOutOfBand.Core.Repository.KVMFacade;
-using VideoOutputType = Torritix.Command.vProOutOfBand.Data.Tasks.VideoOutputType;
+using VideoOutputType = Torritix.Command.vProOutOfBand.Defs.VideoOutputType;
 
 namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 {

@@ -45,7 +45,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 // When the registry value is absent, the default of true treats the user as
                 // launching for the first time. If the read throws, IsFirstLaunch keeps its
                 // previous value, which is false unless it was set before.
-                IsFirstLaunch = RegistryPath.ReadValue(RegistryPath.UserInterface.FirstLaunch, defValue: true);
+                IsFirstLaunch = RegistryPath.ReadValue(RegistryPath.UserInterface.FirstLaunch, defval: true);
                 if (IsFirstLaunch)
                 {
                     Log.Write(LogLevelEnum.Detailed, "GUI-MVM-CFLF01", "This is the first launch of the app by the current user.");
@@ -426,7 +426,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     string errorMessage = App.LoadResource<string>("localRpSiteServerCheckError");
                     double popupWidth  = 500;
                     double popupHeight = 260;
-                    App.ShowPopupAlertText(errorMessage, MessageBoxImage.Error, MessageBoxButton.OK, showIntegratedDebugView: false, width: popupWidth, height: popupHeight);
+                    App.ShowPopupAlertText(errorMessage, MessageBoxImage.Error, MessageBoxButton.OK, width: popupWidth, height: popupHeight);
                     Log.Write(LogLevelEnum.Detailed, "GUI-MVM-IRC03", "Error encountered while trying to get the primary site server for remote console. The application encountered an error while trying to get the primary site server for Configuration Manager. It is likely due to a permissions issue. Check that you have the Full Administrator role assigned in Configuration Manager for the current user.");
 
                     // Undo the first-launch and connection-string changes made during startup,
@@ -669,7 +669,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 errorMsg += "\n\n" + String.Format(App.LoadResource<string>("localSeeAppLogFile"));
                 double popupWidth  = 450;
                 double popupHeight = 200;
-                App.ShowPopupAlertText(errorMsg, MessageBoxImage.Error, MessageBoxButton.OK, showIntegratedDebugView: false, width: popupWidth, height: popupHeight);
+                App.ShowPopupAlertText(errorMsg, MessageBoxImage.Error, MessageBoxButton.OK, width: popupWidth, height: popupHeight);
             }
         }
 
@@ -704,7 +704,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 errorMsg += "\n\n" + String.Format(App.LoadResource<string>("localSeeAppLogFile"));
                 double popupWidth  = 450;
                 double popupHeight = 200;
-                App.ShowPopupAlertText(errorMsg, MessageBoxImage.Error, MessageBoxButton.OK, showIntegratedDebugView: false, width: popupWidth, height: popupHeight);
+                App.ShowPopupAlertText(errorMsg, MessageBoxImage.Error, MessageBoxButton.OK, width: popupWidth, height: popupHeight);
             }
         }
 
@@ -824,7 +824,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         private void SetupWindowState()
         {
-            WindowState state = RegistryPath.ReadValue(RegistryPath.UserInterface.WindowState, defValue: DEFAULT_STATE);
+            WindowState state = RegistryPath.ReadValue(RegistryPath.UserInterface.WindowState, defval: DEFAULT_STATE);
             // Only Normal and Maximized are restored. Any other stored state, such as Minimized,
             // opens as Normal, so the app never starts minimized.
             if (state == WindowState.Normal || state == WindowState.Maximized)

@@ -135,7 +135,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 // event is Add, otherwise Update.
                 TaskEventType taskEventType = ((ID == 0) ? TaskEventType.Add : TaskEventType.Update);
 
-                ID = Torritix.Command.vProOutOfBand.Core.Repository.TaskFacade.CreateTask(mgmtTask);
+                ID = Torritix.Command.vProOutOfBand.Core.TaskFacade.CreateTask(mgmtTask);
                 // CreateTask returns 0 when it fails. That case is thrown so it reaches the same
                 // error reporting as an exception.
                 if (ID != 0)

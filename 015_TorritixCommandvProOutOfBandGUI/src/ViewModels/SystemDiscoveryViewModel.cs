@@ -385,7 +385,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         {
             get
             {
-                return Settings.ProgramConfigData.AppModeConfig == AppModeType.KACE;
+                return Utils.Settings.ProgramConfigData.AppModeConfig == AppModeType.KACE;
             }
         }
 

@@ -4,12 +4,10 @@ using Torritix.Command.vProOutOfBand.GUI;
 using Torritix.Command.vProOutOfBand.RemoteProvisioning;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.SCS;
-using Torritix.Command.vProOutOfBand.Log;
 using Torritix.Command.vProOutOfBand.Utils;
 using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Data.SqlTypes;
-using Torritix.Command.vProOutOfBand.Version;
 using Newtonsoft.Json;
 using Torritix.Command.vProOutOfBand.ClientDiscovery;
 

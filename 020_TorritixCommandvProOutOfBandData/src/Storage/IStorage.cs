@@ -253,6 +253,11 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         IEnumerable<SccmSystem> SetSbsSystems(List<DiscoveredSystem> DiscoveredClients);
 
         /// <summary>
+        /// Removes systems from the systems list; returns the list.
+        /// </summary>
+        IEnumerable<SccmSystem> RemoveSbsSystems(List<DiscoveredSystem> DiscoveredClients);
+
+        /// <summary>
         /// This method exports the hash of server certificate to USB drive 
         /// </summary>
         /// <param name="secureCurrentPassword">password secure string</param>

@@ -62,6 +62,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         private const string SQL_SELECT_SCCM_SYSTEMS = "SELECT host_name, domain_name, model, service_tag, os_name FROM v_TORRITIX_AMT_GS_COMPUTER_SYSTEM ORDER BY host_name";
         private const string SQL_UPDATE_SCCM_SYSTEM = "UPDATE v_TORRITIX_AMT_GS_COMPUTER_SYSTEM SET model = @Model, service_tag = @ServiceTag, os_name = @OsName WHERE host_name = @HostName AND domain_name = @DomainName";
         private const string SQL_INSERT_SCCM_SYSTEM = "INSERT INTO v_TORRITIX_AMT_GS_COMPUTER_SYSTEM (host_name, domain_name, model, service_tag, os_name) VALUES (@HostName, @DomainName, @Model, @ServiceTag, @OsName)";
+        private const string SQL_DELETE_SCCM_SYSTEM = "DELETE FROM v_TORRITIX_AMT_GS_COMPUTER_SYSTEM WHERE host_name = @HostName AND domain_name = @DomainName";
 
         private const string SQL_SELECT_VOLUME = "SELECT * FROM Win32_Volume WHERE DriveLetter = '{0}'";
         private const string USB_PROVISIONING_FILE = "setup.bin";
@@ -498,6 +499,29 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             catch (Exception ex)
             {
                 WriteLog(LogLevelEnum.Error, "STORE-SSS01", "Unable to add the discovered systems: {0}", ex.Message);
+            }
+            return GetSccmSystems();
+        }
+
+        /// <summary>
+        /// Removes the given systems from the systems list (system discovery's "clear") and returns
+        /// the list.
+        /// </summary>
+        public IEnumerable<SccmSystem> RemoveSbsSystems(List<DiscoveredSystem> DiscoveredClients)
+        {
+            try
+            {
+                using (DbConnection connection = OpenConnection())
+                {
+                    foreach (DiscoveredSystem system in DiscoveredClients)
+                    {
+                        ExecuteNonQuery(connection, null, SQL_DELETE_SCCM_SYSTEM, "@HostName", system.HostName, "@DomainName", system.Domain ?? string.Empty);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                WriteLog(LogLevelEnum.Error, "STORE-RSS01", "Unable to remove the systems: {0}", ex.Message);
             }
             return GetSccmSystems();
         }

@@ -9,6 +9,8 @@ namespace Torritix.CommonFramework.Services
         Running,
         Stopped,
         ServiceNotFound,
-        Unknown
+        Unknown,
+        // The name the GUI (015) uses for the member above.
+        ServiceStateRunning = Running
     };
 }

@@ -28,7 +28,9 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
     {
         Success,
         Error,
-        DoesNotExist
+        DoesNotExist,
+        // The name the GUI (015) uses for the member above.
+        Failed = Error
     }
 
     public enum DoesPrivateKeyExistReturnCodes
@@ -38,6 +40,8 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
         /// </summary>
         Error,
         PrivateKeyExists,
-        PrivateKeyDoesNotExist
+        PrivateKeyDoesNotExist,
+        // The name the GUI (015) uses for the member above.
+        Failed = Error
     }
 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Torritix.Clarity.MVVM
 {
-    public class ViewModel : INotifyPropertyChanged
+    public partial class ViewModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
     }

@@ -1,0 +1,32 @@
+// Stand-in for Clarity's Torritix.Clarity.MVVM.ViewModel: the change notices the GUI's view-models raise.
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+namespace Torritix.Clarity.MVVM
+{
+    public partial class ViewModel
+    {
+        /// <summary>Tells bindings that the property the expression names (() => Property) changed.</summary>
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property)
+        {
+            MemberExpression member = property.Body as MemberExpression;
+            if (member == null && property.Body is UnaryExpression unary)
+            {
+                member = unary.Operand as MemberExpression;
+            }
+            RaisePropertyChanged(member?.Member.Name);
+        }
+
+        /// <summary>Tells bindings that every property may have changed.</summary>
+        protected void RaiseAllPropertiesChanged()
+        {
+            RaisePropertyChanged(String.Empty);
+        }
+
+        private void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
