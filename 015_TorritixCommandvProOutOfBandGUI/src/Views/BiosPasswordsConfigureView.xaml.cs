@@ -12,5 +12,23 @@ namespace Torritix.Command.vProOutOfBand.GUI.Views
             // Loads the paired XAML; named elements exist only after this.
             InitializeComponent();
         }
+
+        // A PasswordBox gives its password only as a SecureString, so the wizard's password
+        // properties are set from here.
+        private void NewPassword_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (DataContext is ViewModels.BiosPasswordsViewModel viewModel)
+            {
+                viewModel.SecureNewPassword = newPassword.SecurePassword;
+            }
+        }
+
+        private void NewPasswordConfirmation_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (DataContext is ViewModels.BiosPasswordsViewModel viewModel)
+            {
+                viewModel.SecureNewPasswordConfirmation = newPasswordConfirmation.SecurePassword;
+            }
+        }
     }
 }
