@@ -8,6 +8,7 @@ using Torritix.Command.vProOutOfBand.Indications.API.Common;
 using SettingsHelper = Torritix.Command.vProOutOfBand.Indications.API.Common.Settings;
 using Torritix.Command.vProOutOfBand.Indications.API;
 using Torritix.Command.vProOutOfBand.Core.Properties;
+using Torritix.Command.vProOutOfBand.Utils.Settings.CommonApiData;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 using System.Data.SqlClient;
 using Torritix.CommonFramework.Logging;

@@ -5,6 +5,7 @@ using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Indications.API;
 using Torritix.Command.vProOutOfBand.Indications.API.Common;
+using Torritix.Command.vProOutOfBand.Utils.Settings.CommonApiData;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 
 namespace Torritix.Command.vProOutOfBand.Core

@@ -1,2 +1,3 @@
 // Namespaces that this assembly's files import and that hold no type of their own.
 namespace Torritix.Command.vProOutOfBand.Core.Reports { }
+namespace Torritix.Command.vProOutOfBand.Utils.Settings.CommonApiData { }
