@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Microsoft.Win32;
-using Torritix.Command.vProOutOfBand.Utils.Settings;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,9 +37,16 @@ namespace Remote.Tests
         {
             Registry.CurrentUser.DeleteSubKeyTree(UserKey, false);
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Torritix", false);
-            if (Directory.Exists(ProgramConfigData.BelreLiaProgramDataPath))
+            foreach (string entry in Directory.GetFileSystemEntries(Root))
             {
-                Directory.Delete(ProgramConfigData.BelreLiaProgramDataPath, true);
+                if (Directory.Exists(entry) && Path.GetFileName(entry) != "registry")
+                {
+                    Directory.Delete(entry, true);
+                }
+                else if (File.Exists(entry))
+                {
+                    File.Delete(entry);
+                }
             }
         }
     }
