@@ -61,5 +61,23 @@ namespace Remote.Tests
                              api.BelreLiaSettingsAccessor.GetUnconfigureClientTaskSequenceName());
             }
         }
+
+        [Fact]
+        public void AnEndpointGroupGetsItsEmaPackageAndTaskSequences()
+        {
+            using (var site = new StandInSite())
+            {
+                string agent = Directory.CreateDirectory(Path.Combine(site.Folder, "agent")).FullName;
+                File.WriteAllText(Path.Combine(agent, "EmaAgent.exe"), "agent");
+                File.WriteAllText(Path.Combine(agent, "EmaAgent.msh"), "mesh");
+                StandInSite.PutEmaConfigTool("16.0.4.1");
+                var api = new RemoteProvisioningAPI();
+
+                Assert.True(api.EMAPackageCreation("42", "Site1", "Win", agent));
+                Assert.True(api.EMATaskSequenceCreation("42", "Site1", "Win"));
+                Assert.Equal(new[] { "EMA-Site1-Win-Package" }, site.Names("SMS_Package"));
+                Assert.Equal(new[] { "EMA-Site1-Win-Configure", "EMA-Site1-Win-Unconfigure" }, site.Names("SMS_TaskSequencePackage"));
+            }
+        }
     }
 }
