@@ -70,7 +70,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
         /// Firmware version is read first and never affects the result; an empty string is kept
         /// when the lookup finds nothing.
         /// </summary>
-        private static bool querySystemInfo(IWSManClient wsmanClient, SystemInfo systemInfo, Connection connection)
+        internal static bool querySystemInfo(IWSManClient wsmanClient, SystemInfo systemInfo, Connection connection)
         {
             bool result = false;
 

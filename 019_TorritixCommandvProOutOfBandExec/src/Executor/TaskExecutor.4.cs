@@ -8,6 +8,7 @@ using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
 using Torritix.Command.vProOutOfBand.Defs;
 using Torritix.Command.vProOutOfBand.GUI;
+using BiosAttribute = Torritix.Command.vProOutOfBand.GUI.BiosAttribute;
 using Connection = Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Storage = Torritix.Command.vProOutOfBand.Data.Storage;
 

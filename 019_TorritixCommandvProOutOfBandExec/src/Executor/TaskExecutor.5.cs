@@ -14,6 +14,7 @@ using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
 using Torritix.Command.vProOutOfBand.Execution.Security;
 using Torritix.Command.vProOutOfBand.GUI;
+using BiosAttribute = Torritix.Command.vProOutOfBand.GUI.BiosAttribute;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 using Torritix.CommonFramework.Logging;
 

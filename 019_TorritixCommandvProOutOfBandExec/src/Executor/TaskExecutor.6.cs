@@ -7,7 +7,7 @@ using Torritix.Command.vProOutOfBand.Data.Reports.HardwareInventory;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Defs;
-using Torritix.Command.vProOutOfBand.Defs.Constants;
+using static Torritix.Command.vProOutOfBand.Defs.Constants;
 using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
 using Intel.Manageability.Cim;

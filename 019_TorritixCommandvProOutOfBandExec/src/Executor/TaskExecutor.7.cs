@@ -270,7 +270,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 CIM_ComputerSystem.CimKeys cimKeys = new CIM_ComputerSystem.CimKeys();
                 // The enumeration is filtered on the key Name = INTEL_AMT. ElementName then tells
                 // standard manageability apart from AMT.
-                cimKeys.Name = INTEL_AMT;
+                cimKeys.Name = INSTANCE_INTEL_AMT;
                 enumComputerSystem = CIM_ComputerSystem.Enumerate(wsmanClient, cimKeys);
             }
             catch(Exception e)

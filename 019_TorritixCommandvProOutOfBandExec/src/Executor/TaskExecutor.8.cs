@@ -79,7 +79,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor {
             );
             Data.Tasks.TaskResults results = new Data.Tasks.TaskResults(connection.NetworkAddress, Data.Tasks.TaskResultCode.SUCCESS);
 
-            IWSManClient wsmanClient = this.GetWsManClient(connection);
+            IWSManClient wsmanClient = GetWsManClient(connection);
 
             if (wsmanClient != null) {
                 switch (command.PowerCommand) {

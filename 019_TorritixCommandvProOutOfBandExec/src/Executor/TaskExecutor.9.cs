@@ -5,12 +5,12 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
     using Torritix.Command.vProOutOfBand.Data.Tasks;
     using Torritix.Command.vProOutOfBand.Defs;
     using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
-    using Torritix.Command.vProOutOfBand.Execution.Utils;
     using Torritix.CommonFramework.Logging;
     using Torritix.CommonFramework.Logging.Utils;
 #if (!VISTADOTNET2)
     using Intel.Management.Wsman;
 #endif
+    using Intel.Manageability.Cim;
     using Intel.Manageability.Cim.Messages;
     using Intel.Manageability.Cim.Typed;
     using Intel.Manageability.WSManagement;
@@ -435,7 +435,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             Log.Write(LogLevelEnum.DEBUG, "EXECUT-QPN1", "connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString());
             TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.FAIL);
 
-            IWSManClient wsmanClient = this.GetWsManClient(connection);
+            IWSManClient wsmanClient = GetWsManClient(connection);
             if (wsmanClient != null)
             {
                 if (querySystemInfo(wsmanClient, systemInfo, connection))
