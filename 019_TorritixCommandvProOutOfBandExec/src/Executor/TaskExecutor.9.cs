@@ -433,7 +433,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         public TaskResults QueryProvisioning(Connection connection, SystemInfo systemInfo, ProvisioningInfo provisioningInfo)
         {
             Log.Write(LogLevelEnum.DEBUG, "EXECUT-QPN1", "connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString());
-            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.FAIL);
+            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
 
             IWSManClient wsmanClient = GetWsManClient(connection);
             if (wsmanClient != null)
