@@ -44,6 +44,7 @@ namespace Exec.Tests
         readonly string programData = Path.Combine(Root, Guid.NewGuid().ToString("N"));
         public readonly string DevicesFile;
         public readonly IStorage Storage;
+        int created;
 
         /// <param name="devices">The host of each device and the password it takes.</param>
         public Site(params string[] hostAndPassword)
@@ -71,7 +72,7 @@ namespace Exec.Tests
         /// <summary>Creates the task, due now, for the clients.</summary>
         public int Create(Task task, params string[] clients)
         {
-            task.Description = task.TaskType.ToString();
+            task.Description = task.TaskType + " " + (++created);
             task.ScheduledTime = DateTime.Now.AddMinutes(-1);
             task.Clients = clients.Select(c => new Client(c)).ToList();
             return Storage.CreateTask(task);
@@ -106,6 +107,17 @@ namespace Exec.Tests
             JObject doc = JObject.Parse(File.ReadAllText(DevicesFile));
             return doc["devices"].First(d => (string)d["host"] == host)["instances"]
                 .Where(i => (string)i["class"] == className).Select(i => (JObject)i["properties"]).ToList();
+        }
+
+        /// <summary>Sets a property of the instances of a class on the device that match.</summary>
+        public void Change(string host, string className, Func<JObject, bool> where, string property, JToken value)
+        {
+            JObject doc = JObject.Parse(File.ReadAllText(DevicesFile));
+            foreach (JObject instance in doc["devices"].First(d => (string)d["host"] == host)["instances"].Where(i => (string)i["class"] == className).Select(i => (JObject)i["properties"]).Where(where))
+            {
+                instance[property] = value;
+            }
+            File.WriteAllText(DevicesFile, doc.ToString());
         }
 
         public string PowerState(string host) => (string)Instances(host, "CIM_AssociatedPowerManagementService").Single()["PowerState"];

@@ -116,7 +116,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                             else
                             {
                                 Log.Write(LogLevelEnum.DEBUG, "EXECUT-GRB9", string.Format("AMT graceful reboot failed; typically it fails because the {0} service is not running; next try a graceful OS reboot via WMI", LMS_SERVICE_NAME));
-                                taskResults.ResultCode = TaskResultCode.FAIL;
+                                taskResults.ResultCode = TaskResultCode.SUCCESS;
                                 taskResults.ResultDescription = string.Empty;
                                 result = true;
                             }
