@@ -71,6 +71,18 @@ namespace Exec.Tests
         }
 
         [Fact]
+        public void ABiosPasswordTaskTurnsOnStrongPasswords()
+        {
+            Site site = new Site(Pc1);
+            int id = site.Create(new ConfigureBIOSPassword { StrongPasswordSet = true, StrongPassword = true, Reboot = false }, Pc1);
+
+            site.Run();
+
+            Assert.Equal("Enabled", (string)site.Instances(Pc1, "CIM_BIOSAttribute").Single(a => (string)a["AttributeName"] == "StrongPassword")["PendingValue"]);
+            Assert.Equal(TaskResultCode.Successful, site.Storage.GetTaskResults(id, Pc1).ResultCode);
+        }
+
+        [Fact]
         public void AManageabilityTaskChangesThePowerPackageAndTheReportReadsIt()
         {
             Site site = new Site(Pc1);
