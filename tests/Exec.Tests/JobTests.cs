@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Torritix.Command.vProOutOfBand.Data.Reports;
+using Torritix.Command.vProOutOfBand.Data.Reports.BatteryHealth;
 using Torritix.Command.vProOutOfBand.Data.Reports.HardwareInventory;
 using Torritix.Command.vProOutOfBand.Data.Reports.IntelManageability;
 using Torritix.Command.vProOutOfBand.Data.Reports.Provisioning;
@@ -115,6 +116,20 @@ namespace Exec.Tests
             Assert.Equal((3600, 198), (inventory.ColProcessorInfo.Single().ProcessorSpeed, inventory.ColProcessorInfo.Single().ProcessorType));
             Assert.Equal("00-11-22-33-44-55", inventory.ColNetworkDeviceInfo.Single().MacAddress);
             Assert.Equal("Desktop 1000", inventory.SystemInfo.MachineModel);
+            Assert.Equal(TaskResultCode.Successful, site.Storage.GetTaskResults(id, Pc1).ResultCode);
+        }
+
+        [Fact]
+        public void ABatteryTaskStoresTheBatteriesOfANotebook()
+        {
+            Site site = new Site(Pc1);
+            site.Change(Pc1, "CIM_Chassis", c => true, "ChassisPackageType", "10");
+            int id = site.Create(new QueryBatteryHealth(), Pc1);
+
+            site.Run();
+
+            BatteryInfo battery = Report<BatteryHealth>(site, Torritix.Command.vProOutOfBand.Data.Reports.Report.ReportType.BatteryHealth).ColBatteryInfo.Single();
+            Assert.Equal(("Battery 0", 50000, 45000, 80), (battery.DeviceID, battery.DesignCapacity, battery.FullChargeCapacity, battery.ChargeRemaining));
             Assert.Equal(TaskResultCode.Successful, site.Storage.GetTaskResults(id, Pc1).ResultCode);
         }
 
