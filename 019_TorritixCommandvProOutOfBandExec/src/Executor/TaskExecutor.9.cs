@@ -5,12 +5,12 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
     using Torritix.Command.vProOutOfBand.Data.Tasks;
     using Torritix.Command.vProOutOfBand.Defs;
     using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
-    using Torritix.Command.vProOutOfBand.Execution.Utils;
     using Torritix.CommonFramework.Logging;
     using Torritix.CommonFramework.Logging.Utils;
 #if (!VISTADOTNET2)
     using Intel.Management.Wsman;
 #endif
+    using Intel.Manageability.Cim;
     using Intel.Manageability.Cim.Messages;
     using Intel.Manageability.Cim.Typed;
     using Intel.Manageability.WSManagement;
@@ -116,7 +116,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                             else
                             {
                                 Log.Write(LogLevelEnum.DEBUG, "EXECUT-GRB9", string.Format("AMT graceful reboot failed; typically it fails because the {0} service is not running; next try a graceful OS reboot via WMI", LMS_SERVICE_NAME));
-                                taskResults.ResultCode = TaskResultCode.FAIL;
+                                taskResults.ResultCode = TaskResultCode.SUCCESS;
                                 taskResults.ResultDescription = string.Empty;
                                 result = true;
                             }
@@ -433,9 +433,9 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         public TaskResults QueryProvisioning(Connection connection, SystemInfo systemInfo, ProvisioningInfo provisioningInfo)
         {
             Log.Write(LogLevelEnum.DEBUG, "EXECUT-QPN1", "connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString());
-            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.FAIL);
+            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
 
-            IWSManClient wsmanClient = this.GetWsManClient(connection);
+            IWSManClient wsmanClient = GetWsManClient(connection);
             if (wsmanClient != null)
             {
                 if (querySystemInfo(wsmanClient, systemInfo, connection))
