@@ -31,6 +31,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         private Version _versionOfScsInstallerMsiFile = new Version(0, 0, 0);
         private List<string> _certificationAuthorities = new List<string>();
         private bool _isApplying;
+        private bool _isScsInstalled;
         private string _applyMessage = string.Empty;
         private MessageBoxImage _applyMessageType = MessageBoxImage.Information;
         private RpUpgradeScsViewModel _upgradeScs;
@@ -185,6 +186,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 RemoteProvisioningViewModel.LogRemoteConsoleMessage();
             }
             LoadDataFields();
+            LoadSystemData();
             RaiseAllPropertiesChanged();
         }
 
@@ -208,7 +210,19 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 AmtProfileName.SetValue(settings.AmtProfileName ?? string.Empty);
                 LoadPathToScsDownloadPackageFileDataField();
                 LoadTaskSequenceDataFields();
+            }
+            catch (Exception ex)
+            {
+                MainViewModel.ApplicationError(ex, "GUI-RPCVM01", ApplicationErrorType.Error, false);
+            }
+        }
 
+        /// <summary>Asks the system for the Intel SCS version installed and the domain's CAs.</summary>
+        private void LoadSystemData()
+        {
+            try
+            {
+                _isScsInstalled = _rpAPI.IsIntelScsInstalled();
                 VersionOfScsInstalled = _rpAPI.GetVersionOfIntelScsInstalled(out Version installed) && installed != null ? installed : new Version(0, 0, 0);
 
                 if (_rpAPI.GetCertificateAuthoritiesList(out List<string> caList) == RemoteProvisioningApiReturnCodes.Success && caList != null)
@@ -218,7 +232,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             }
             catch (Exception ex)
             {
-                MainViewModel.ApplicationError(ex, "GUI-RPCVM01", ApplicationErrorType.Error, false);
+                MainViewModel.ApplicationError(ex, "GUI-RPCVM08", ApplicationErrorType.Error, false);
             }
         }
 
@@ -399,7 +413,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         /// <summary>Upgrades the installed Intel SCS from a newer download package.</summary>
         public ICommand UpgradeScsCommand
         {
-            get { return _upgradeScsCmd ?? (_upgradeScsCmd = new DelegateCommand(DoUpgradeScs, () => IsLicensed && !IsApplying && _rpAPI.IsIntelScsInstalled())); }
+            get { return _upgradeScsCmd ?? (_upgradeScsCmd = new DelegateCommand(DoUpgradeScs, () => IsLicensed && !IsApplying && _isScsInstalled)); }
         }
 
         private void DoUpgradeScs()

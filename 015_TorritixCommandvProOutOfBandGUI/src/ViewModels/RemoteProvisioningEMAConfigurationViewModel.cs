@@ -155,7 +155,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             set
             {
                 _selectedIndex = value;
-                this.RaisePropertyChanged(() => this._selectedIndex);
+                this.RaisePropertyChanged(() => this.SelectedIndex);
             }
         }
        
@@ -186,7 +186,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             private set
             {
                 _tenants = value;
-                this.RaisePropertyChanged(() => this._tenants);
+                this.RaisePropertyChanged(() => this.Tenants);
             }
         }
         
@@ -200,7 +200,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             set
             {
                 _isFetchInProgress = value;
-                this.RaisePropertyChanged(() => this._isFetchInProgress);
+                this.RaisePropertyChanged(() => this.IsFetchInProgress);
             }
         }
         #endregion
@@ -218,7 +218,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             private set
             {
                 _tenantAdmins = value;
-                this.RaisePropertyChanged(() => this._tenantAdmins);
+                this.RaisePropertyChanged(() => this.TenantAdmins);
             }
         }
 
