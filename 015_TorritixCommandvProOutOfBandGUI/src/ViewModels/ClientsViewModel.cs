@@ -28,11 +28,31 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         private DelegateCommand _removeCmd;
         private DelegateCommand _searchCmd;
 
-        public ClientsViewModel()
+        // The client lists alive (held weakly: the task queue makes a wizard, with its client list,
+        // for every task it shows).
+        private static readonly List<WeakReference<ClientsViewModel>> Instances = new List<WeakReference<ClientsViewModel>>();
+
+        static ClientsViewModel()
         {
             // The available systems follow the database: a discovery that adds or removes
             // systems tells every client list.
-            MainViewModel.OnClientsChanged += (sender, e) => LoadAvailableList();
+            MainViewModel.OnClientsChanged += (sender, e) =>
+            {
+                Instances.RemoveAll(reference => !reference.TryGetTarget(out ClientsViewModel alive));
+                foreach (WeakReference<ClientsViewModel> reference in Instances.ToList())
+                {
+                    if (reference.TryGetTarget(out ClientsViewModel clients))
+                    {
+                        clients.LoadAvailableList();
+                    }
+                }
+            };
+        }
+
+        public ClientsViewModel()
+        {
+            Instances.RemoveAll(reference => !reference.TryGetTarget(out ClientsViewModel alive));
+            Instances.Add(new WeakReference<ClientsViewModel>(this));
         }
 
         /// <summary>
