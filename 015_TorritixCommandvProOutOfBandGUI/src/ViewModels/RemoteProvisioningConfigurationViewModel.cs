@@ -181,10 +181,6 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         public void RefreshView()
         {
             RefreshLicenseStatus();
-            if (MainViewModel.IsRemoteConsole())
-            {
-                RemoteProvisioningViewModel.LogRemoteConsoleMessage();
-            }
             LoadDataFields();
             LoadSystemData();
             RaiseAllPropertiesChanged();
