@@ -9,7 +9,7 @@ namespace WindowsInstaller
         msiOpenDatabaseModeTransact = 1
     }
 
-    public interface Installer
+    public partial interface Installer
     {
         Database OpenDatabase(string databasePath, object openMode);
         Record CreateRecord(int count);
@@ -27,7 +27,7 @@ namespace WindowsInstaller
         void Close();
     }
 
-    public interface Record
+    public partial interface Record
     {
         string this[int field] { get; set; }
     }
