@@ -112,7 +112,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
         {
             Log.Write(LogLevelEnum.Debug, "MsiInfo.UnInstallMsi", "Entering");
 
-            string CommandParams = " /qn /x \"" + MsiPath;
+            string CommandParams = " /qn /x \"" + MsiPath + "\"";
 
             int exitCode = ExecuteCommand("msiexec.exe", CommandParams);
 

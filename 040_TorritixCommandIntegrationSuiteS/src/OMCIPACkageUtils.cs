@@ -86,14 +86,14 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
                 {
                     var result = archive.Entries.FirstOrDefault(x => x.FullName.Equals(packageXML, StringComparison.OrdinalIgnoreCase));
                     var mofFile = archive.Entries.FirstOrDefault(x => x.FullName.Equals(mofFileName, StringComparison.OrdinalIgnoreCase));
-                    StreamReader reader = new StreamReader(mofFile.Open());
-                    string mofFileContent = String.Empty;
-                    mofFileContent = reader.ReadToEnd();
 
-                    // The MOF file is read whether or not import was requested. It is only pushed
-                    // to the server when the user checked the import option.
+                    // The MOF file is read and pushed to the server only when the user checked the
+                    // import option.
                     if (MofFileImportCheckedStatus)
                     {
+                        StreamReader reader = new StreamReader(mofFile.Open());
+                        string mofFileContent = String.Empty;
+                        mofFileContent = reader.ReadToEnd();
                         Log.Write(LogLevelEnum.Debug, "SUTILS-PIF_HII01", "Mof File received for Hardware Inventory");
                         
                         // ImportHardwareInventory returns "Success" or "false" as strings. Only

@@ -81,7 +81,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
         /// Get the value specified by subkey name and key name.
         /// </summary>
         /// <typeparam name="T">Generic type.</typeparam>
-        /// <param name="subKeyName">Subkey to read from, reading from CurrentUser registries.</param>
+        /// <param name="subKeyName">Subkey to read from, reading from LocalMachine registries.</param>
         /// <param name="keyName">Registry key name.</param>
         /// <param name="valueNotFound">If the valName is not found, this is the value returned.</param>
         /// <returns>Value found.</returns>
@@ -91,9 +91,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
             object retVal = valueNotFound;
             if (typeof(T) == typeof(string))
             {
-                // Despite the method name, this reads from the current user hive, not the local
-                // machine hive.
-                using (RegistryKey tmpKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKeyName))
+                using (RegistryKey tmpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKeyName))
                 {
                     if (tmpKey == null)
                     {
@@ -108,7 +106,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
             }
             else if (typeof(T) == typeof(Int32))
             {
-                using (RegistryKey tmpKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKeyName))
+                using (RegistryKey tmpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKeyName))
                 {
                     if (tmpKey == null)
                     {
