@@ -214,7 +214,7 @@ namespace Torritix.CommandIntegrationSuite.FenveDex.Dialogs
                 return;
             }
 
-            LogUtils.LogConnectionInfo(ConnectionManager);
+            LogUtils.LogConnectionInfo((Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager)ConnectionManager);
 
             InitializeFormData();
         }

@@ -6,7 +6,7 @@ namespace Torritix.CommandIntegrationSuite.FenveDex.Dialogs
     /// Adds nothing to the console's custom dialog base; results content and layout come entirely
     /// from that base or from callers.
     /// </summary>
-    public class TorritixSmsResultsDialog : SmsCustomDialog
+    public partial class TorritixSmsResultsDialog : SmsCustomDialog
     {
         public TorritixSmsResultsDialog()
         {
