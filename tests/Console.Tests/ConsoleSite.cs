@@ -21,6 +21,9 @@ namespace Console.Tests
         public string Share => Path.Combine(Dir, @"\\" + Server + @"\SMS_TST\OSD\lib\Packages\Deployment\Torritix\Client");
         public string Output { get; private set; }
 
+        /// <summary>Whether the host runs with the test run's Mono path mapping (MONO_IOMAP).</summary>
+        public bool MapPaths { get; set; } = true;
+
         public ConsoleSite(string extraClasses = "")
         {
             Directory.CreateDirectory(Share);
@@ -67,6 +70,12 @@ namespace Console.Tests
             start.EnvironmentVariables["WMI_REPOSITORY"] = Repository;
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(Dir, "registry");
             start.EnvironmentVariables["HOME"] = Path.Combine(Dir, "home");
+            if (!MapPaths)
+            {
+                // Mono's path mapping turns \\server\share into a UNC path that some file calls
+                // refuse; without it the share is one folder of that name.
+                start.EnvironmentVariables.Remove("MONO_IOMAP");
+            }
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
@@ -85,7 +94,9 @@ namespace Console.Tests
 
         public void Dispose()
         {
-            Directory.Delete(Dir, true);
+            // Folders with backslashes in their names are not all removed by Directory.Delete
+            // under Mono's path mapping.
+            Process.Start("rm", "-rf \"" + Dir + "\"").WaitForExit();
         }
     }
 }

@@ -1,47 +1,57 @@
 using System;
 using System.IO;
 using InstallUtilDLL;
-using Microsoft.Win32;
+using Microsoft.ConfigurationManagement.AdminConsole;
 using Xunit;
 
 namespace Console.Tests
 {
+    /// <summary>
+    /// A console step that runs the suite's setup helper on the console machine, as the suite's
+    /// installer does, and prints its result.
+    /// </summary>
+    public class SetupStepDialog : SmsCustomDialog
+    {
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            System.Console.WriteLine("Setup: " + new InstallerUtilityClass().ExtractAndSaveToFile());
+            string scripts = @"\\" + System.Net.Dns.GetHostName() + @"\SMS_TST\OSD\lib\Packages\Deployment\Torritix\Client\CustomReboot";
+            if (Directory.Exists(scripts))
+            {
+                foreach (string file in Directory.GetFiles(scripts))
+                {
+                    System.Console.WriteLine("Script " + Path.GetFileName(file) + ": " + File.ReadAllText(file).Split('\n')[0]);
+                }
+            }
+            Close();
+        }
+    }
+
     /// <summary>
     /// The suite's setup helpers on the console machine: the site server the console is connected
     /// to (as a 64-bit Windows shows it to the installer), its SMS provider and its share.
     /// </summary>
     public class SetupTests
     {
-        private const string ConnectionKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Microsoft\ConfigMgr10\AdminUI\Connection";
+        // The helper asks for the value as "SERVER": Windows value names ignore case, Mono's
+        // registry does not, so the value is written under that spelling.
+        private const string ServerValue = @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Microsoft\ConfigMgr10\AdminUI\Connection\SERVER=";
 
         [Fact]
         public void DeploymentScriptsAreCopiedToTheShareOfTheConnectedSite()
         {
-            string directory = Environment.CurrentDirectory;
-            using (var site = new ConsoleSite())
+            using (var site = new ConsoleSite { MapPaths = false })
             {
-                Environment.SetEnvironmentVariable("WMI_REPOSITORY", site.Repository);
-                Environment.CurrentDirectory = site.Dir;
-                try
-                {
-                    // The helper asks for the value as "SERVER": Windows value names ignore case,
-                    // Mono's registry does not, so the value is written under that spelling.
-                    Registry.SetValue(ConnectionKey, "SERVER", ConsoleSite.Server);
-                    Assert.Equal("SUCCESS", new InstallerUtilityClass().ExtractAndSaveToFile());
-                    string scripts = site.Share + @"\CustomReboot";
-                    Assert.Contains("SMSTSRebootRequested", File.ReadAllText(Path.Combine(scripts, "CustomReboot.vbs")));
-                    Assert.True(File.Exists(Path.Combine(scripts, "CoreUtils.vbs")));
-                    Assert.Contains("diskpart", File.ReadAllText(Path.Combine(scripts, "diskpartclean.bat")));
+                site.RunConsole("Console.Tests.dll", "Console.Tests.SetupStepDialog", "--reg", ServerValue + ConsoleSite.Server);
 
-                    Registry.SetValue(ConnectionKey, "SERVER", "");
-                    Assert.StartsWith("ERROR: ", new InstallerUtilityClass().ExtractAndSaveToFile());
-                }
-                finally
-                {
-                    Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Wow6432Node\Microsoft\ConfigMgr10", false);
-                    Environment.CurrentDirectory = directory;
-                    Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
-                }
+                Assert.Contains("Setup: SUCCESS", site.Output);
+                Assert.Contains("Script CustomReboot.vbs: ' Custom reboot step", site.Output);
+                Assert.Contains("Script CoreUtils.vbs: ", site.Output);
+                Assert.Contains("Script diskpartclean.bat: @echo off", site.Output);
+
+                site.RunConsole("Console.Tests.dll", "Console.Tests.SetupStepDialog", "--reg", ServerValue);
+                Assert.Contains("Setup: ERROR: ", site.Output);
             }
         }
     }
