@@ -1,0 +1,2 @@
+// Namespaces that this assembly's files import and that hold no type of their own.
+namespace Torritix.CommandIntegrationSuite.Utilities { }
