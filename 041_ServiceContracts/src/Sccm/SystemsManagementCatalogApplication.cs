@@ -69,6 +69,7 @@ namespace ServiceContracts.Sccm {
         [XmlAttribute] public string FileName { get; set; }
         [XmlAttribute] public string DirectoryPath { get; set; }
         [XmlAttribute] public string OriginUri { get; set; }
+        [XmlAttribute] public long Size { get; set; }
     }
 
     public class CatalogSupersededPackages {
