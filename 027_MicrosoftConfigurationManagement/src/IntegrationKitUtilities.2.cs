@@ -142,7 +142,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         /// returns the first match that has a non-empty Version equal to version, ignoring case. It
         /// returns null when nothing matches, when the type is unhandled, or on any exception.
         /// </summary>
-        public static IResultObject GetPackageByName(  WqlConnectionManager connection,  string itemName, PackageType objectType,  string version)
+        public static IResultObject GetPackageByName(  WqlConnectionManager connection,  string itemName, PackageType objectType,  string version = null)
         {
             //check the parameters
             if (connection == null)

@@ -7,7 +7,6 @@ using System.Xml;
 using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
-using Utilities = Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.IntegrationKitUtilities;
 using Torritix.CommandIntegrationSuite.SccmUtils;
 using System.Linq;
 using Torritix.CommonFramework.Logging;
@@ -15,6 +14,7 @@ using System.Collections;
 
 namespace Torritix.CommandIntegrationSuite.OSDLib
 {
+    using Utilities = Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.IntegrationKitUtilities;
     /// <summary>
     /// Utility methods relating to handling boot images for the OSD facility.
     /// </summary>

@@ -1,5 +1,3 @@
-using Torritix.CommandIntegrationSuite.Utilities;
-
 namespace Torritix.CommandIntegrationSuite.OSDLib
 {
     /// <summary>

@@ -18,7 +18,7 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
             PreOSDriverLibrary = WinPE
         }
 
-        public static void Write(string message, DriverLibraryImportCategories category)
+        public static void Write(string message, DriverLibraryImportCategories category = DriverLibraryImportCategories.WinPE)
         {
             new ActivityTracker().Write(message, category.ToString());
         }

@@ -15,3 +15,9 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
 
     public delegate void DownloadFatalErrorCallback(Exception error);
 }
+
+namespace Torritix.CommandIntegrationSuite.SccmUtils
+{
+    /// <summary>Boot image creation progress; named in SccmUtils beside its status object.</summary>
+    public delegate void OSDStatusCallback(OSDStatusCallbackObject status);
+}

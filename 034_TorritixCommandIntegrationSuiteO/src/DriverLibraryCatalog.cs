@@ -137,7 +137,7 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
             }
             catch (Exception ex)
             {
-                Log.Write(LogLevelEnum.Error, "DLC-FCF03", $"LoadCatalog failed : ", ex.Message);
+                Log.Write(LogLevelEnum.Error, "DLC-FCF03", "LoadCatalog failed : {0}", ex.Message);
                 throw ex;
             }
             return catalogFile;

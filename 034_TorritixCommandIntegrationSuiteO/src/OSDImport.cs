@@ -1860,10 +1860,9 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
         private void CallCatalogWinPEProcessingCallback(BootImageProcessingStage stage, BootImageProcessingStatus status,
                                                         int currentPackageIndex = 0 , string winPEDriverLibrary = null)
         {
-            // The index is reset to 0 inside the argument, so the currentPackageIndex passed in is
-            // never reported. Unlike the other callback helper, this one has no null check.
+            // Unlike the other callback helper, this one has no null check.
             WinPECatalogProcessingStatusChanged(new BootImageProcessingCallbackObject(stage, status,
-                _multiCabCount, currentPackageIndex = 0, winPEDriverLibrary));
+                _multiCabCount, currentPackageIndex, winPEDriverLibrary));
         }
 
         /// <summary>
@@ -2485,9 +2484,7 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
                     // create WinPE Boot image.
                     if (!string.IsNullOrEmpty(driverLibraryCABFilePath) && selectedBootImages != null && selectedBootImages.Count > 0 && !string.IsNullOrEmpty(destinationPath))
                     {
-                        // This assignment forces overridePackages to false, so catalog boot images
-                        // never recreate existing ones.
-                        CreateBootImage(token, selectedBootImages, driverLibraryCABFilePath, destinationPath, distributionPoints, winPEToolspath, overridePackages = false);
+                        CreateBootImage(token, selectedBootImages, driverLibraryCABFilePath, destinationPath, distributionPoints, winPEToolspath, overridePackages);
                     }
                 }
                 else

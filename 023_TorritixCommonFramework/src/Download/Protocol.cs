@@ -8,6 +8,9 @@ namespace Torritix.CommonFramework.Download
         SMB,
         FTP,
         HTTPS,
-        FTPPASSTHROUGH
+        FTPPASSTHROUGH,
+        Https = HTTPS,
+        WebSecure = HTTPS,
+        Local = SMB
     }
 }

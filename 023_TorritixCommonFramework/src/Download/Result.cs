@@ -11,6 +11,7 @@ namespace Torritix.CommonFramework.Download
         Error,
         Failure,
         Queued,
-        Started
+        Started,
+        Match = Success
     }
 }

@@ -1,2 +1,0 @@
-// Namespaces that this assembly's files import and that hold no type of their own.
-namespace Torritix.CommandIntegrationSuite.Utilities { }
