@@ -6,6 +6,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
     internal enum CatalogActions
     {
         Publish,
-        Sync
+        Sync,
+        Create = Publish
     }
 }

@@ -11,6 +11,7 @@ using Torritix.CommonFramework.Logging;
 using ServiceContracts.Security;
 
 using Torritix.ConfigMgr.SoftwareGalleryApi;
+using DownloadStatus = Torritix.ConfigMgr.SoftwareGalleryApi.DownloadStatus;
 
 using Torritix.CommandIntegrationSuite.SoftwareGallery.Pages;
 
@@ -621,7 +622,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
         private void DisableCloseButton()
         {
             // Disables the close button during processing.  The artifacts need to be complete.
-            EnableMenuItem( GetSystemMenu( Handle, false ), SysCommandCloseButton, (uint)MenuItemManagerStates.Disable );
+            EnableMenuItem( GetSystemMenu( Handle, false ), CloseButtonItemId, (uint)MenuItemDisabled );
         }
 
         /// <summary>
@@ -630,7 +631,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
         private void EnableCloseButton()
         {
             // Re-enables the close button.
-            EnableMenuItem( GetSystemMenu( Handle, false ), SysCommandCloseButton, (uint)MenuItemManagerStates.Enable );
+            EnableMenuItem( GetSystemMenu( Handle, false ), CloseButtonItemId, (uint)MenuItemEnabled );
         }
 
         /// <summary>

@@ -158,6 +158,24 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
             buttonClose.Visible = true;
         }
 
+        /// <summary>
+        /// Gets called when the import stopped on an exception.
+        /// </summary>
+        private void ApplicationImportError(ApplicationImportException exception)
+        {
+            Log.Write(LogLevelEnum.Error, exception, "SGF-AIE01");
+            UpdateUiImportFinished(Properties.Resources.localCreateApplicationFailure);
+        }
+
+        /// <summary>
+        /// Gets called when the sync stopped on an exception.
+        /// </summary>
+        private void ApplicationSyncError(ApplicationSyncException exception)
+        {
+            Log.Write(LogLevelEnum.Error, exception, "SGF-ASE01");
+            UpdateUiSyncFinished(Properties.Resources.localUpdateApplicationFailure);
+        }
+
         private void UpdateUiImportProgressStopped(bool isComplete)
         {
             // The marquee speed is set to zero before switching to Continuous so the animation
@@ -177,7 +195,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
             buttonFinish.Visible = true;
             // Distribution points and destination path only matter for publishing, so that panel
             // is hidden when updating existing applications.
-            if (_actionPage.Data.Action == ActionPage.PageActions.Publish)
+            if (_actionPage.Data.Action == CatalogActions.Publish)
             {
                 tableLayoutPanelDistribution.Visible = true;
                 labelSummaryDetail.Text = AppsToCreate;

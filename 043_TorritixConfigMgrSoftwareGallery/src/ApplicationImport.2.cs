@@ -11,7 +11,13 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi
         Running,
         Success,
         Failure,
-        Unknown
+        Unknown,
+        /// <summary>
+        /// The whole import failed, reported once when it ends; Failure is one application's step.
+        /// </summary>
+        Error,
+        OK = Success,
+        FAILURE = Failure
     };
 
     /// <summary>
@@ -31,6 +37,7 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi
         Importing,
         Distributing,
         Complete,
-        Starting
+        Starting,
+        Completed = Complete
     };
 }

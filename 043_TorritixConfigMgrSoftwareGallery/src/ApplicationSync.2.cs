@@ -13,7 +13,12 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi
         Running,
         Success,
         Failure,
-        Unknown
+        Unknown,
+        /// <summary>
+        /// The whole sync failed, reported once when it ends; Failure is one application's step.
+        /// </summary>
+        Error,
+        OK = Success
     };
 
     /// <summary>
@@ -26,6 +31,9 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi
         /// </summary>
         Unknown,
         Updating,
-        Complete
+        Complete,
+        Processing = Updating,
+        Completing = Complete,
+        Completed = Complete
     };
 }

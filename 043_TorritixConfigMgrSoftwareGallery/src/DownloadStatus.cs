@@ -10,6 +10,10 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi
         /// </summary>
         Running,
         Success,
-        Failure
+        Failure,
+        Pending = Running,
+        Completed = Success,
+        Failed = Failure,
+        Error = Failure
     };
 }
