@@ -18,7 +18,6 @@ using System.Windows.Threading;
 using System.Linq;
 using System.Drawing;
 
-using static Torritix.CommandIntegrationSuite.UICommon.DDLaunchAPIs;
 using System.Net.NetworkInformation;
 using Torritix.CommandIntegrationSuite.SccmUtils.LogMessages;
 using Torritix.CommandIntegrationSuite.OSDLib;
@@ -1089,10 +1088,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                     {
                         if (driverCabRadioBtn.Checked)
                         {
-                            // error is passed by value and is still empty here, so the label text
-                            // set below stays empty unless ValidWinPEConfig shows it by other
-                            // means.
-                            if (!ValidWinPEConfig(error))
+                            if (!ValidWinPEConfig(out error))
                             {
                                 bootImagesWarningLbl.Text = error;
                                 bootImagesWarningLbl.Visible = true;

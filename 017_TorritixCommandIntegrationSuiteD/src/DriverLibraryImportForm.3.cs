@@ -10,7 +10,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
     using Microsoft.ConfigurationManagement.DialogFramework;
     using Microsoft.ConfigurationManagement.UI.Framework;
     using Microsoft.SystemCenter.ServiceManager.UI.Common;
-    using ServiceContracts.Security;
+    using global::ServiceContracts.Security;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -427,7 +427,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                 }
                 else
                 {
-                    string lastDir = Registry.GetValue<string>(RegSettingType.User, OSDInternalSettings.Default.Registry_LastDir);
+                    string lastDir = Registry.GetValue<string>(RegSettingType.User, OSDInternalSettings.Default.Registry_LastDir, null);
                     if (lastDir != null && System.IO.Directory.Exists(lastDir))
                     {
                         openLibFileDialog.InitialDirectory = lastDir;

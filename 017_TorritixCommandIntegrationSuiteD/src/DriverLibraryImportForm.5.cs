@@ -18,8 +18,6 @@ using System.Data;
 using Torritix.CommandIntegrationSuite.OSDLib;
 using Torritix.CommandIntegrationSuite.OSD.Client.TS;
 using Torritix.CommandIntegrationSuite.OSDMLLib;
-using DownloadStatusData = Torritix.CommandIntegrationSuite.OSDMLLib.DownloadStatusData;
-using DownloadStatusType = Torritix.CommandIntegrationSuite.OSDMLLib.DownloadStatusType;
 using System.Security.Principal;
 
 namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
@@ -804,8 +802,9 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
             }
         }
 
-        private bool ValidWinPEConfig(string validationMessage)
+        private bool ValidWinPEConfig(out string validationMessage)
         {
+            validationMessage = string.Empty;
 
             var validConfig = true;
 

@@ -2,7 +2,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport {
     using Torritix.CommandIntegrationSuite.OSDMLLib;
     using Torritix.CommandIntegrationSuite.SccmUtils;
     using Torritix.CommandIntegrationSuite.UiCommon;
-    using Torritix.CommandIntegrationSuite.UiCommon.CustomControls;
+    using UICommon.CustomControls;
     using Torritix.CommonFramework.Logging;
     using DriverLibraryImport.Properties;
     using Microsoft.ConfigurationManagement.AdminConsole;
