@@ -337,9 +337,11 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
             {
                 return null;
             }
+            // The folder is cut at the last separator rather than taken with Path.GetDirectoryName,
+            // which would rewrite a share path (\\server\share) given with mixed separators.
             string fullPath = contentPath + relativeFile;
             string fileName = Path.GetFileName(fullPath);
-            string driverPath = Path.GetDirectoryName(fullPath);
+            string driverPath = fullPath.Substring(0, fullPath.LastIndexOfAny(new[] { '\\', '/' }));
             bool inf = driverType == DriverType.Driver;
             return Parse(string.Format(
                 "<Driver ID=\"{0}\" Action=\"{1}\"><DriverPath>{2}</DriverPath><{3}>{4}</{3}><DriverName>{5}</DriverName>" +

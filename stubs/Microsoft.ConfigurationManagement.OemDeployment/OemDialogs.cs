@@ -52,6 +52,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 
         protected virtual void btnCreate_Click(object sender, EventArgs e)
         {
+            CreateTaskSequencePackage();
             DialogResult = DialogResult.OK;
             Close();
         }
