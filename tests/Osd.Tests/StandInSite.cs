@@ -19,6 +19,8 @@ namespace Osd.Tests
     public class StandInSite : IDisposable
     {
         private const string ConfigMgrKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\ConfigMgr10";
+        private const string SuiteKey = @"Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions";
+        private readonly object _previousLogLocation = Registry.CurrentUser.OpenSubKey(SuiteKey)?.GetValue("LogLocation");
         private readonly string _previousDirectory = Environment.CurrentDirectory;
         private readonly string _previousPath = Environment.GetEnvironmentVariable("PATH");
 
@@ -57,6 +59,18 @@ namespace Osd.Tests
             Environment.SetEnvironmentVariable("PATH", _previousPath);
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
             ProgramConfigData.LocalCabCatalogFile = string.Empty;
+            using (var key = Registry.CurrentUser.CreateSubKey(SuiteKey))
+            {
+                if (_previousLogLocation == null)
+                {
+                    key.DeleteValue("LogLocation", false);
+                }
+                else
+                {
+                    key.SetValue("LogLocation", _previousLogLocation);
+                }
+            }
+            ProgramConfigData.InitProgramConfigData(false);
             if (System.IO.Directory.Exists(SiteShare))
             {
                 System.IO.Directory.Delete(SiteShare, true);
