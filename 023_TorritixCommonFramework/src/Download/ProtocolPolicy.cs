@@ -1,3 +1,4 @@
+using System.Linq;
 using Torritix.CommonFramework.Logging;
 using System;
 using System.Collections.Generic;
@@ -48,7 +49,7 @@ namespace Torritix.CommonFramework.Download
             _listProtocols = new List<Protocol>();
             // With no arguments every Protocol value is queued in enum declaration order, so that
             // order becomes the default attempt order.
-            foreach (int proto in Enum.GetValues(typeof(Protocol)))
+            foreach (int proto in Enum.GetValues(typeof(Protocol)).Cast<int>().Distinct())
             {
                 _listProtocols.Add((Protocol)proto);
             }
@@ -92,7 +93,7 @@ namespace Torritix.CommonFramework.Download
             {
                 // A null array falls back to every protocol, but an empty array leaves the list
                 // empty.
-                foreach (int proto in Enum.GetValues(typeof(Protocol)))
+                foreach (int proto in Enum.GetValues(typeof(Protocol)).Cast<int>().Distinct())
                 {
                     _listProtocols.Add((Protocol)proto);
                 }
