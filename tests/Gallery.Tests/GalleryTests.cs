@@ -69,14 +69,14 @@ namespace Gallery.Tests
             _server.Dispose();
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
             Registry.LocalMachine.DeleteSubKeyTree(ConsoleKey, false);
-            Registry.CurrentUser.DeleteSubKeyTree(SuiteKey, false);
+            Registry.LocalMachine.DeleteSubKeyTree(SuiteKey, false);
             Directory.Delete(_dir, true);
         }
 
         /// <summary>The catalog path override (a file or an address) that the catalog load reads.</summary>
         private void UseCatalog(string path)
         {
-            Registry.SetValue(@"HKEY_CURRENT_USER\" + SuiteKey, "SoftwareCatalogPath", path);
+            Registry.SetValue(@"HKEY_LOCAL_MACHINE\" + SuiteKey, "SoftwareCatalogPath", path);
         }
 
         private string SiteAddress(string file) => "http://127.0.0.1:" + _port + "/" + file;
