@@ -654,7 +654,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
                     List<Guid> catalogAppIds = new(_filterPage.Data.SelectedApplications.Select(application => application.Id));
                     _statusPage.CreateApplications( cancellationToken,
                         catalogAppIds,
-                        _configurationPage.Data.DistributionPoints.Select( name => name.Replace( "\\", "" ) ).ToList(),
+                        _configurationPage.Data.SelectedDistributionPoints.Select( name => name.Replace( "\\", "" ) ).ToList(),
                         _summaryPage.Data.DistributionDestinationPath,
                         _actionPage.Data);
                 }, cancellationToken, TaskCreationOptions.AttachedToParent | TaskCreationOptions.LongRunning );

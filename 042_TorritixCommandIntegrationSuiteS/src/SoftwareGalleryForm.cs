@@ -846,7 +846,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
             }
 
             bool testPathFailed = false;
-            if (!_configurationPage.IsValidDestinationPath())
+            if (_configurationPage.IsValidDestinationPath())
             {
                 try
                 {

@@ -82,8 +82,7 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi.Domains
             //// Setting up the download proxy and timeout
             Proxy.Setup(proxy, proxyCredentials);
 
-            // This value is overwritten by the next line, so only the read timeout takes effect.
-            Defaults.DownloadReadTimeout = UserSettings.Default.DownloadRequestTimeout;
+            Defaults.DownloadRequestTimeout = UserSettings.Default.DownloadRequestTimeout;
             Defaults.DownloadReadTimeout = UserSettings.Default.DownloadReadTimeout;
 
             //// Create a temporary directory for files.
@@ -134,7 +133,7 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi.Domains
             }
             catch (Exception ex)
             {
-                Log.Write(LogLevelEnum.Warning, "RFM-GRF04", "LoadCatalog failed : ", ex.Message);
+                Log.Write(LogLevelEnum.Warning, "RFM-GRF04", "LoadCatalog failed : {0}", ex.Message);
                 throw;
             }
         }
