@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -38,6 +39,13 @@ namespace Gallery.Tests
         private readonly int _port;
         private readonly DownloadSite _server;
         private readonly StringWriter _requests = new StringWriter();
+
+        static GalleryTests()
+        {
+            // The machine registry of this test process is its own, so that other test runs that
+            // write the console's keys at the same time do not meet these.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "gallery-registry-" + Process.GetCurrentProcess().Id));
+        }
 
         public GalleryTests()
         {
