@@ -169,6 +169,7 @@ namespace Gallery.Tests
             Assert.False(Status(Agent20).IsExpired);
             IResultObject agent20 = Query("SELECT * FROM SMS_Application WHERE CI_UniqueID LIKE '%" + Agent20 + "%' AND IsLatest = 1").Single();
             Assert.True(agent20["IsSuperseding"].BooleanValue);
+            Assert.True(Status(Agent20).IsSuperseding);
             Assert.Equal(AppSyncStatus.Success, statuses.Last().Status);
         }
 

@@ -284,7 +284,7 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
         /// instances.
         /// </summary>
         internal Application(WqlConnectionManager connection)
-            : base(connection)
+            : base(connection, ClassName)
         {
         }
 

@@ -11,8 +11,7 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
     internal class ConfigurationItemLatestBaseClass
     {
         /// <summary>
-        /// Used only by this class's constructor. A derived class that declares its own ClassName
-        /// hides this one but does not change what this constructor creates.
+        /// The class this constructor creates; a derived class passes its own class name.
         /// </summary>
         private const string ClassName = "SMS_ConfigurationItemLatestBaseClass";
         protected const string PropertyApplicabilityCondition = "ApplicabilityCondition";
@@ -615,11 +614,20 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
         /// this way starts empty, even one that is immediately filled from an existing object.
         /// </summary>
         internal ConfigurationItemLatestBaseClass(Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager connection)
+            : this(connection, ClassName)
+        {
+        }
+
+        /// <summary>
+        /// Creates a fresh, unsaved instance of the derived class's WMI class, so that the derived
+        /// class's own properties can be set and read.
+        /// </summary>
+        protected ConfigurationItemLatestBaseClass(Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager connection, string className)
         {
             _wmiConnection = connection;
             // The helper is bound to this new instance, not to any queried object, so all setters
             // write into the new instance.
-            Microsoft.ConfigurationManagement.ManagementProvider.IResultObject wmiObject = _wmiConnection.CreateInstance(ClassName);
+            Microsoft.ConfigurationManagement.ManagementProvider.IResultObject wmiObject = _wmiConnection.CreateInstance(className);
             _propertyHelper = new CimPropertyHelper(wmiObject);
         }
     }

@@ -7,8 +7,7 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
     internal class GlobalCondition : ConfigurationItemLatestBaseClass
     {
         /// <summary>
-        /// This hides the base constant but is not referenced in this class. The base constructor
-        /// still passes its own ClassName to CreateInstance.
+        /// The class the constructor asks the base to create.
         /// </summary>
         private new const string ClassName = "SMS_GlobalCondition";
         private const string PropertyDataType = "DataType";
@@ -110,7 +109,7 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
         /// Everything is built by the base constructor, so the instance it creates is of the base
         /// class name.
         /// </summary>
-        internal GlobalCondition(Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager connection) : base(connection) { }
+        internal GlobalCondition(Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager connection) : base(connection, ClassName) { }
 
         /// <summary>
         /// Copies every property from a queried object into a new GlobalCondition on this
