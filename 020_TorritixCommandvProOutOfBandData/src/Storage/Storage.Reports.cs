@@ -87,15 +87,12 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         public SystemInfo GetSystemInfo(string networkAddress)
         {
+            SystemInfo systemInfo = null;
             using (DbConnection connection = OpenConnection())
-            using (DbCommand command = CreateCommand(connection, SQL_SELECT_SYSTEM))
             {
-                AddParameter(command, "@NetworkAddress", networkAddress);
-                using (DbDataReader reader = command.ExecuteReader())
-                {
-                    return reader.Read() ? ReadSystemInfo(reader) : null;
-                }
+                ReadRows(connection, SQL_SELECT_SYSTEM, r => systemInfo = ReadSystemInfo(r), "@NetworkAddress", networkAddress);
             }
+            return systemInfo;
         }
 
         /// <summary>
@@ -205,14 +202,14 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 HashSet<int> systemIds = new HashSet<int>();
                 foreach (string table in tables)
                 {
-                    ReadRows(connection, string.Format(SQL_SELECT_REPORT_SYSTEMS, table), null, r => systemIds.Add(ReadInt(r, "fk_system_id")));
+                    ReadRows(connection, string.Format(SQL_SELECT_REPORT_SYSTEMS, table), r => systemIds.Add(ReadInt(r, "fk_system_id")));
                 }
 
                 List<SystemInfo> systems = new List<SystemInfo>();
                 foreach (int systemId in systemIds)
                 {
                     SystemInfo systemInfo = null;
-                    ReadRows(connection, SQL_SELECT_SYSTEM_BY_ID, systemId, r => systemInfo = ReadSystemInfo(r));
+                    ReadRows(connection, SQL_SELECT_SYSTEM_BY_ID, r => systemInfo = ReadSystemInfo(r), "@SystemId", systemId);
                     if (systemInfo != null && (networkAddresss == null || networkAddresss.Count == 0 ||
                         networkAddresss.Contains(systemInfo.NetworkAddress, StringComparer.OrdinalIgnoreCase)))
                     {
@@ -433,28 +430,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 
         private static void ReadReportRows(DbConnection connection, string table, int systemId, Action<DbDataReader> read)
         {
-            ReadRows(connection, string.Format(SQL_SELECT_REPORT_ROWS, table), systemId, read);
-        }
-
-        /// <summary>
-        /// Runs sql with @SystemId (when given) and reads each row.
-        /// </summary>
-        private static void ReadRows(DbConnection connection, string sql, int? systemId, Action<DbDataReader> read)
-        {
-            using (DbCommand command = CreateCommand(connection, sql))
-            {
-                if (systemId.HasValue)
-                {
-                    AddParameter(command, "@SystemId", systemId.Value);
-                }
-                using (DbDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        read(reader);
-                    }
-                }
-            }
+            ReadRows(connection, string.Format(SQL_SELECT_REPORT_ROWS, table), read, "@SystemId", systemId);
         }
 
         #endregion
@@ -469,7 +445,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             List<SccmSystem> systems = new List<SccmSystem>();
             using (DbConnection connection = OpenConnection())
             {
-                ReadRows(connection, SQL_SELECT_SCCM_SYSTEMS, null, r => systems.Add(new SccmSystem(ReadString(r, "host_name"), ReadString(r, "domain_name"),
+                ReadRows(connection, SQL_SELECT_SCCM_SYSTEMS, r => systems.Add(new SccmSystem(ReadString(r, "host_name"), ReadString(r, "domain_name"),
                     ReadString(r, "model"), ReadString(r, "service_tag"), ReadString(r, "os_name"))));
             }
             return systems;

@@ -206,17 +206,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 
                 List<int> oldTasks = new List<int>();
                 using (DbConnection connection = OpenConnection())
-                using (DbCommand command = CreateCommand(connection, SQL_SELECT_OLD_TASKS))
                 {
-                    AddParameter(command, "@Finished", (int)TaskStatus.Completed);
-                    AddParameter(command, "@Before", DateTime.Now.AddDays(-days));
-                    using (DbDataReader reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            oldTasks.Add(ReadInt(reader, "pk_id"));
-                        }
-                    }
+                    ReadRows(connection, SQL_SELECT_OLD_TASKS, r => oldTasks.Add(ReadInt(r, "pk_id")),
+                        "@Finished", (int)TaskStatus.Completed, "@Before", DateTime.Now.AddDays(-days));
                 }
 
                 foreach (int taskID in oldTasks)
@@ -384,48 +376,40 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             IDictionary<FilterType, object> filter = taskFilter == null ? new Dictionary<FilterType, object>() : taskFilter.Filter;
 
             StringBuilder where = new StringBuilder();
+            List<object> parameters = new List<object>();
+            foreach (KeyValuePair<FilterType, object> pair in filter)
+            {
+                switch (pair.Key)
+                {
+                    case FilterType.TaskType:
+                        where.Append(SQL_FILTER_TASK_TYPE);
+                        parameters.AddRange(new object[] { "@TaskType", Convert.ToInt32(pair.Value) });
+                        break;
+                    case FilterType.Status:
+                        where.Append(SQL_FILTER_STATUS);
+                        parameters.AddRange(new object[] { "@Status", Convert.ToInt32(pair.Value) });
+                        break;
+                    case FilterType.Client:
+                        where.Append(SQL_FILTER_CLIENT);
+                        parameters.AddRange(new object[] { "@Client", pair.Value is Client ? ((Client)pair.Value).NetworkAddress : Convert.ToString(pair.Value) });
+                        break;
+                    case FilterType.ScheduledTime:
+                        where.Append(SQL_FILTER_DUE);
+                        parameters.AddRange(new object[] { "@ScheduledTime", Convert.ToDateTime(pair.Value) });
+                        break;
+                }
+            }
+            if (maximum > 0)
+            {
+                parameters.AddRange(new object[] { "@Maximum", maximum });
+            }
+            string sql = string.Format(SQL_SELECT_TASK_IDS, maximum > 0 ? SQL_TOP : string.Empty, where,
+                filter.ContainsKey(FilterType.ScheduledTime) ? SQL_ORDER_DUE_FIRST : SQL_ORDER_NEWEST_FIRST);
+
             using (DbConnection connection = OpenConnection())
             {
                 List<int> taskIDs = new List<int>();
-                using (DbCommand command = connection.CreateCommand())
-                {
-                    foreach (KeyValuePair<FilterType, object> pair in filter)
-                    {
-                        switch (pair.Key)
-                        {
-                            case FilterType.TaskType:
-                                where.Append(SQL_FILTER_TASK_TYPE);
-                                AddParameter(command, "@TaskType", Convert.ToInt32(pair.Value));
-                                break;
-                            case FilterType.Status:
-                                where.Append(SQL_FILTER_STATUS);
-                                AddParameter(command, "@Status", Convert.ToInt32(pair.Value));
-                                break;
-                            case FilterType.Client:
-                                where.Append(SQL_FILTER_CLIENT);
-                                AddParameter(command, "@Client", pair.Value is Client ? ((Client)pair.Value).NetworkAddress : Convert.ToString(pair.Value));
-                                break;
-                            case FilterType.ScheduledTime:
-                                where.Append(SQL_FILTER_DUE);
-                                AddParameter(command, "@ScheduledTime", Convert.ToDateTime(pair.Value));
-                                break;
-                        }
-                    }
-                    if (maximum > 0)
-                    {
-                        AddParameter(command, "@Maximum", maximum);
-                    }
-                    command.CommandText = string.Format(SQL_SELECT_TASK_IDS, maximum > 0 ? SQL_TOP : string.Empty, where,
-                        filter.ContainsKey(FilterType.ScheduledTime) ? SQL_ORDER_DUE_FIRST : SQL_ORDER_NEWEST_FIRST);
-
-                    using (DbDataReader reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            taskIDs.Add(ReadInt(reader, "pk_id"));
-                        }
-                    }
-                }
+                ReadRows(connection, sql, r => taskIDs.Add(ReadInt(r, "pk_id")), parameters.ToArray());
 
                 foreach (int taskID in taskIDs)
                 {
@@ -519,18 +503,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             List<int> candidates = new List<int>();
             using (DbConnection connection = OpenConnection())
             {
-                using (DbCommand command = CreateCommand(connection, SQL_SELECT_SAME_TASKS))
-                {
-                    AddParameter(command, "@TaskType", (int)task.TaskType);
-                    AddParameter(command, "@Status", (int)TaskStatus.NotStarted);
-                    using (DbDataReader reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            candidates.Add(ReadInt(reader, "pk_id"));
-                        }
-                    }
-                }
+                ReadRows(connection, SQL_SELECT_SAME_TASKS, r => candidates.Add(ReadInt(r, "pk_id")),
+                    "@TaskType", (int)task.TaskType, "@Status", (int)TaskStatus.NotStarted);
 
                 string text = task.ToString();
                 List<string> clients = ClientAddresses(task);
@@ -752,25 +726,21 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 
         private static Task ReadTask(DbConnection connection, int taskID)
         {
-            Task task;
-            using (DbCommand command = CreateCommand(connection, SQL_SELECT_TASK))
+            Task task = null;
+            ReadTaskRows(connection, SQL_SELECT_TASK, taskID, r =>
             {
-                AddParameter(command, "@TaskId", taskID);
-                using (DbDataReader reader = command.ExecuteReader())
-                {
-                    if (!reader.Read())
-                    {
-                        return null;
-                    }
-                    task = NewTask((TaskType)ReadInt(reader, "task_type"));
-                    task.TaskID = ReadInt(reader, "pk_id");
-                    task.Description = ReadString(reader, "description");
-                    task.Status = (TaskStatus)ReadInt(reader, "status");
-                    task.ScheduledTime = ReadDate(reader, "scheduled_time");
-                    task.RunNow = ReadBool(reader, "run_now");
-                    task.ClientName = ReadString(reader, "client_name");
-                    task.ExecutionTime = ReadInt(reader, "execution_time");
-                }
+                task = NewTask((TaskType)ReadInt(r, "task_type"));
+                task.TaskID = ReadInt(r, "pk_id");
+                task.Description = ReadString(r, "description");
+                task.Status = (TaskStatus)ReadInt(r, "status");
+                task.ScheduledTime = ReadDate(r, "scheduled_time");
+                task.RunNow = ReadBool(r, "run_now");
+                task.ClientName = ReadString(r, "client_name");
+                task.ExecutionTime = ReadInt(r, "execution_time");
+            });
+            if (task == null)
+            {
+                return null;
             }
 
             task.Clients = ReadClientResults(connection, SQL_SELECT_CLIENTS, taskID, null).Select(r => new Client(r.NetworkAddress)).ToList();
@@ -852,38 +822,15 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 
         private static void ReadTaskRows(DbConnection connection, string sql, int taskID, Action<DbDataReader> read)
         {
-            using (DbCommand command = CreateCommand(connection, sql))
-            {
-                AddParameter(command, "@TaskId", taskID);
-                using (DbDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        read(reader);
-                    }
-                }
-            }
+            ReadRows(connection, sql, read, "@TaskId", taskID);
         }
 
         private static List<TaskResults> ReadClientResults(DbConnection connection, string sql, int taskID, string networkAddress)
         {
             List<TaskResults> results = new List<TaskResults>();
-            using (DbCommand command = CreateCommand(connection, sql))
-            {
-                AddParameter(command, "@TaskId", taskID);
-                if (networkAddress != null)
-                {
-                    AddParameter(command, "@NetworkAddress", networkAddress);
-                }
-                using (DbDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        results.Add(new TaskResults(ReadString(reader, "network_address"), (TaskResultCode)ReadInt(reader, "result_code"),
-                            ReadString(reader, "result_description") ?? string.Empty, ReadString(reader, "result_unavailable_attributes") ?? string.Empty));
-                    }
-                }
-            }
+            ReadRows(connection, sql, r => results.Add(new TaskResults(ReadString(r, "network_address"), (TaskResultCode)ReadInt(r, "result_code"),
+                    ReadString(r, "result_description") ?? string.Empty, ReadString(r, "result_unavailable_attributes") ?? string.Empty)),
+                networkAddress == null ? new object[] { "@TaskId", taskID } : new object[] { "@TaskId", taskID, "@NetworkAddress", networkAddress });
             return results;
         }
 

@@ -321,6 +321,14 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             command.Parameters.Add(parameter);
         }
 
+        private static void AddParameters(DbCommand command, object[] namesAndValues)
+        {
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                AddParameter(command, (string)namesAndValues[i], namesAndValues[i + 1]);
+            }
+        }
+
         /// <summary>
         /// Runs sql with the given name/value pairs as parameters; returns the rows affected.
         /// </summary>
@@ -328,11 +336,26 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         {
             using (DbCommand command = CreateCommand(connection, sql, transaction))
             {
-                for (int i = 0; i < namesAndValues.Length; i += 2)
-                {
-                    AddParameter(command, (string)namesAndValues[i], namesAndValues[i + 1]);
-                }
+                AddParameters(command, namesAndValues);
                 return command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Runs sql with the given name/value pairs as parameters and reads each row.
+        /// </summary>
+        private static void ReadRows(DbConnection connection, string sql, Action<DbDataReader> read, params object[] namesAndValues)
+        {
+            using (DbCommand command = CreateCommand(connection, sql))
+            {
+                AddParameters(command, namesAndValues);
+                using (DbDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        read(reader);
+                    }
+                }
             }
         }
 
@@ -403,16 +426,14 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 connection.Tls = ProgramConfigData.TLS;
 
                 using (DbConnection dbConnection = OpenConnection())
-                using (DbCommand command = CreateCommand(dbConnection, SQL_SELECT_CONNECTION))
-                using (DbDataReader reader = command.ExecuteReader())
                 {
-                    if (reader.Read())
+                    ReadRows(dbConnection, SQL_SELECT_CONNECTION, r =>
                     {
-                        connection.Username = ReadString(reader, "Username") ?? string.Empty;
-                        connection.PasswordEncrypted = ReadString(reader, "Password") ?? string.Empty;
-                        connection.WinUsername = ReadString(reader, "WinUsername") ?? string.Empty;
-                        connection.WinPasswordEncrypted = ReadString(reader, "WinPassword") ?? string.Empty;
-                    }
+                        connection.Username = ReadString(r, "Username") ?? string.Empty;
+                        connection.PasswordEncrypted = ReadString(r, "Password") ?? string.Empty;
+                        connection.WinUsername = ReadString(r, "WinUsername") ?? string.Empty;
+                        connection.WinPasswordEncrypted = ReadString(r, "WinPassword") ?? string.Empty;
+                    });
                 }
 
                 return connection;
@@ -536,15 +557,13 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             try
             {
                 using (DbConnection connection = OpenConnection())
-                using (DbCommand command = CreateCommand(connection, SQL_SELECT_KVM_SETTINGS))
-                using (DbDataReader reader = command.ExecuteReader())
                 {
-                    if (reader.Read())
+                    ReadRows(connection, SQL_SELECT_KVM_SETTINGS, r =>
                     {
-                        settings.SessionTimeout = ReadInt(reader, "session_timeout");
-                        settings.UserConsentTimeout = ReadInt(reader, "user_consent_timeout");
-                        settings.VncLicenseKey = ReadString(reader, "Vnc_license_key") ?? string.Empty;
-                    }
+                        settings.SessionTimeout = ReadInt(r, "session_timeout");
+                        settings.UserConsentTimeout = ReadInt(r, "user_consent_timeout");
+                        settings.VncLicenseKey = ReadString(r, "Vnc_license_key") ?? string.Empty;
+                    });
                 }
             }
             catch (Exception ex)
