@@ -135,14 +135,10 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         private static int SystemId(DbConnection connection, DbTransaction transaction, string networkAddress)
         {
-            using (DbCommand command = CreateCommand(connection, SQL_SELECT_SYSTEM_ID, transaction))
+            object id = ExecuteScalar(connection, transaction, SQL_SELECT_SYSTEM_ID, "@NetworkAddress", networkAddress);
+            if (id != null)
             {
-                AddParameter(command, "@NetworkAddress", networkAddress);
-                object id = command.ExecuteScalar();
-                if (id != null && !(id is DBNull))
-                {
-                    return Convert.ToInt32(id);
-                }
+                return Convert.ToInt32(id);
             }
             ExecuteNonQuery(connection, transaction, SQL_INSERT_SYSTEM, "@NetworkAddress", networkAddress, "@MachineType", (int)MachineType.Unknown);
             return LastIdentity(connection, transaction);

@@ -103,12 +103,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 using (DbConnection connection = OpenConnection())
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
-                    using (DbCommand command = CreateCommand(connection, SQL_INSERT_TASK, transaction))
-                    {
-                        AddTaskParameters(command, task);
-                        AddParameter(command, "@Status", (int)TaskStatus.NotStarted);
-                        command.ExecuteNonQuery();
-                    }
+                    ExecuteNonQuery(connection, transaction, SQL_INSERT_TASK, TaskParameters(task, "@Status", (int)TaskStatus.NotStarted));
                     taskID = LastIdentity(connection, transaction);
                     InsertTaskRows(connection, transaction, taskID, task);
                     transaction.Commit();
@@ -140,14 +135,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 using (DbConnection connection = OpenConnection())
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
-                    using (DbCommand command = CreateCommand(connection, SQL_UPDATE_TASK, transaction))
+                    if (ExecuteNonQuery(connection, transaction, SQL_UPDATE_TASK, TaskParameters(task, "@TaskId", task.TaskID)) == 0)
                     {
-                        AddTaskParameters(command, task);
-                        AddParameter(command, "@TaskId", task.TaskID);
-                        if (command.ExecuteNonQuery() == 0)
-                        {
-                            return false;
-                        }
+                        return false;
                     }
                     DeleteTaskRows(connection, transaction, task.TaskID);
                     InsertTaskRows(connection, transaction, task.TaskID, task);
@@ -173,12 +163,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
                     DeleteTaskRows(connection, transaction, taskID);
-                    int deleted;
-                    using (DbCommand command = CreateCommand(connection, SQL_DELETE_TASK, transaction))
-                    {
-                        AddParameter(command, "@TaskId", taskID);
-                        deleted = command.ExecuteNonQuery();
-                    }
+                    int deleted = ExecuteNonQuery(connection, transaction, SQL_DELETE_TASK, "@TaskId", taskID);
                     transaction.Commit();
                     return deleted > 0;
                 }
@@ -245,23 +230,12 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 using (DbConnection connection = OpenConnection())
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
-                    using (DbCommand command = CreateCommand(connection, SQL_RERUN_TASK, transaction))
+                    if (ExecuteNonQuery(connection, transaction, SQL_RERUN_TASK, "@Status", (int)TaskStatus.NotStarted, "@ScheduledTime", startTime, "@TaskId", taskID) == 0)
                     {
-                        AddParameter(command, "@Status", (int)TaskStatus.NotStarted);
-                        AddParameter(command, "@ScheduledTime", startTime);
-                        AddParameter(command, "@TaskId", taskID);
-                        if (command.ExecuteNonQuery() == 0)
-                        {
-                            return false;
-                        }
+                        return false;
                     }
-                    using (DbCommand command = CreateCommand(connection, rerunAll ? SQL_RESET_ALL_RESULTS : SQL_RESET_FAILED_RESULTS, transaction))
-                    {
-                        AddParameter(command, "@NotRun", (int)TaskResultCode.NotRun);
-                        AddParameter(command, "@TaskId", taskID);
-                        AddParameter(command, "@Successful", (int)TaskResultCode.Successful);
-                        command.ExecuteNonQuery();
-                    }
+                    ExecuteNonQuery(connection, transaction, rerunAll ? SQL_RESET_ALL_RESULTS : SQL_RESET_FAILED_RESULTS,
+                        "@NotRun", (int)TaskResultCode.NotRun, "@TaskId", taskID, "@Successful", (int)TaskResultCode.Successful);
                     transaction.Commit();
                 }
 
@@ -300,13 +274,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             try
             {
                 using (DbConnection connection = OpenConnection())
-                using (DbCommand command = CreateCommand(connection, SQL_CANCEL_TASK))
                 {
-                    AddParameter(command, "@Status", (int)TaskStatus.Canceled);
-                    AddParameter(command, "@Now", DateTime.Now);
-                    AddParameter(command, "@TaskId", taskID);
-                    AddParameter(command, "@Finished", (int)TaskStatus.Completed);
-                    return command.ExecuteNonQuery() > 0;
+                    return ExecuteNonQuery(connection, null, SQL_CANCEL_TASK, "@Status", (int)TaskStatus.Canceled, "@Now", DateTime.Now,
+                        "@TaskId", taskID, "@Finished", (int)TaskStatus.Completed) > 0;
                 }
             }
             catch (Exception ex)
@@ -456,18 +426,10 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             {
                 using (DbConnection connection = OpenConnection())
                 {
-                    using (DbCommand command = CreateCommand(connection, SQL_UPDATE_CLIENT))
+                    object[] values = ResultParameters(taskID, taskResults);
+                    if (ExecuteNonQuery(connection, null, SQL_UPDATE_CLIENT, values) == 0)
                     {
-                        AddResultParameters(command, taskID, taskResults);
-                        if (command.ExecuteNonQuery() > 0)
-                        {
-                            return true;
-                        }
-                    }
-                    using (DbCommand command = CreateCommand(connection, SQL_INSERT_CLIENT))
-                    {
-                        AddResultParameters(command, taskID, taskResults);
-                        command.ExecuteNonQuery();
+                        ExecuteNonQuery(connection, null, SQL_INSERT_CLIENT, values);
                     }
                 }
                 return true;
@@ -537,22 +499,19 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             return task.Clients == null ? new List<string>() : task.Clients.Select(c => c.NetworkAddress).OrderBy(a => a, StringComparer.OrdinalIgnoreCase).ToList();
         }
 
-        private static void AddTaskParameters(DbCommand command, Task task)
+        /// <summary>
+        /// The task's column values as name/value pairs, followed by the given pairs.
+        /// </summary>
+        private static object[] TaskParameters(Task task, params object[] namesAndValues)
         {
-            AddParameter(command, "@TaskType", (int)task.TaskType);
-            AddParameter(command, "@Description", task.Description);
-            AddParameter(command, "@ScheduledTime", task.ScheduledTime);
-            AddParameter(command, "@RunNow", task.RunNow);
-            AddParameter(command, "@ClientName", task.ClientName);
+            return new object[] { "@TaskType", (int)task.TaskType, "@Description", task.Description, "@ScheduledTime", task.ScheduledTime,
+                "@RunNow", task.RunNow, "@ClientName", task.ClientName }.Concat(namesAndValues).ToArray();
         }
 
-        private static void AddResultParameters(DbCommand command, int taskID, TaskResults taskResults)
+        private static object[] ResultParameters(int taskID, TaskResults taskResults)
         {
-            AddParameter(command, "@TaskId", taskID);
-            AddParameter(command, "@NetworkAddress", taskResults.NetworkAddress);
-            AddParameter(command, "@ResultCode", (int)taskResults.ResultCode);
-            AddParameter(command, "@ResultDescription", taskResults.ResultDescription);
-            AddParameter(command, "@ResultUnavailableAttributes", taskResults.ResultUnavailableAttributes);
+            return new object[] { "@TaskId", taskID, "@NetworkAddress", taskResults.NetworkAddress, "@ResultCode", (int)taskResults.ResultCode,
+                "@ResultDescription", taskResults.ResultDescription, "@ResultUnavailableAttributes", taskResults.ResultUnavailableAttributes };
         }
 
         private bool UpdateTaskTime(string sql, int taskID)
@@ -560,12 +519,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             try
             {
                 using (DbConnection connection = OpenConnection())
-                using (DbCommand command = CreateCommand(connection, sql))
                 {
-                    AddParameter(command, "@Now", DateTime.Now);
-                    AddParameter(command, "@Status", (int)TaskStatus.Running);
-                    AddParameter(command, "@TaskId", taskID);
-                    return command.ExecuteNonQuery() > 0;
+                    return ExecuteNonQuery(connection, null, sql, "@Now", DateTime.Now, "@Status", (int)TaskStatus.Running, "@TaskId", taskID) > 0;
                 }
             }
             catch (Exception ex)
@@ -578,11 +533,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         private object ReadTaskValue(string sql, int taskID)
         {
             using (DbConnection connection = OpenConnection())
-            using (DbCommand command = CreateCommand(connection, sql))
             {
-                AddParameter(command, "@TaskId", taskID);
-                object value = command.ExecuteScalar();
-                return value is DBNull ? null : value;
+                return ExecuteScalar(connection, null, sql, "@TaskId", taskID);
             }
         }
 
@@ -591,11 +543,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             try
             {
                 using (DbConnection connection = OpenConnection())
-                using (DbCommand command = CreateCommand(connection, sql))
                 {
-                    AddParameter(command, name, value);
-                    AddParameter(command, "@TaskId", taskID);
-                    return command.ExecuteNonQuery() > 0;
+                    return ExecuteNonQuery(connection, null, sql, name, value, "@TaskId", taskID) > 0;
                 }
             }
             catch (Exception ex)
@@ -609,11 +558,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         {
             foreach (string table in TASK_TABLES)
             {
-                using (DbCommand command = CreateCommand(connection, string.Format(SQL_DELETE_TASK_ROWS, table), transaction))
-                {
-                    AddParameter(command, "@TaskId", taskID);
-                    command.ExecuteNonQuery();
-                }
+                ExecuteNonQuery(connection, transaction, string.Format(SQL_DELETE_TASK_ROWS, table), "@TaskId", taskID);
             }
         }
 
@@ -624,11 +569,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         {
             foreach (Client client in task.Clients ?? new List<Client>())
             {
-                using (DbCommand command = CreateCommand(connection, SQL_INSERT_CLIENT, transaction))
-                {
-                    AddResultParameters(command, taskID, new TaskResults(client.NetworkAddress));
-                    command.ExecuteNonQuery();
-                }
+                ExecuteNonQuery(connection, transaction, SQL_INSERT_CLIENT, ResultParameters(taskID, new TaskResults(client.NetworkAddress)));
             }
 
             if (task is ManagePower)

@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security;
 using System.Threading;
@@ -160,9 +161,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             try
             {
                 using (DbConnection connection = OpenConnection())
-                using (DbCommand command = CreateCommand(connection, SQL_COUNT_TASKS))
                 {
-                    command.ExecuteScalar();
+                    ExecuteScalar(connection, null, SQL_COUNT_TASKS);
                 }
                 status = DatabaseConnectionStatus.Success;
             }
@@ -305,28 +305,22 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             return statements;
         }
 
-        private static DbCommand CreateCommand(DbConnection connection, string sql, DbTransaction transaction = null)
+        /// <summary>
+        /// A command running sql with the given name/value pairs as parameters.
+        /// </summary>
+        private static DbCommand CreateCommand(DbConnection connection, DbTransaction transaction, string sql, object[] namesAndValues)
         {
             DbCommand command = connection.CreateCommand();
             command.CommandText = sql;
             command.Transaction = transaction;
-            return command;
-        }
-
-        private static void AddParameter(DbCommand command, string name, object value)
-        {
-            DbParameter parameter = command.CreateParameter();
-            parameter.ParameterName = name;
-            parameter.Value = value ?? DBNull.Value;
-            command.Parameters.Add(parameter);
-        }
-
-        private static void AddParameters(DbCommand command, object[] namesAndValues)
-        {
             for (int i = 0; i < namesAndValues.Length; i += 2)
             {
-                AddParameter(command, (string)namesAndValues[i], namesAndValues[i + 1]);
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = (string)namesAndValues[i];
+                parameter.Value = namesAndValues[i + 1] ?? DBNull.Value;
+                command.Parameters.Add(parameter);
             }
+            return command;
         }
 
         /// <summary>
@@ -334,10 +328,22 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         private static int ExecuteNonQuery(DbConnection connection, DbTransaction transaction, string sql, params object[] namesAndValues)
         {
-            using (DbCommand command = CreateCommand(connection, sql, transaction))
+            using (DbCommand command = CreateCommand(connection, transaction, sql, namesAndValues))
             {
-                AddParameters(command, namesAndValues);
                 return command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Runs sql with the given name/value pairs as parameters; returns the first value, null
+        /// when there is no row or the value is NULL.
+        /// </summary>
+        private static object ExecuteScalar(DbConnection connection, DbTransaction transaction, string sql, params object[] namesAndValues)
+        {
+            using (DbCommand command = CreateCommand(connection, transaction, sql, namesAndValues))
+            {
+                object value = command.ExecuteScalar();
+                return value is DBNull ? null : value;
             }
         }
 
@@ -346,9 +352,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         private static void ReadRows(DbConnection connection, string sql, Action<DbDataReader> read, params object[] namesAndValues)
         {
-            using (DbCommand command = CreateCommand(connection, sql))
+            using (DbCommand command = CreateCommand(connection, null, sql, namesAndValues))
             {
-                AddParameters(command, namesAndValues);
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
@@ -364,10 +369,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         private static int LastIdentity(DbConnection connection, DbTransaction transaction)
         {
-            using (DbCommand command = CreateCommand(connection, SQL_LAST_IDENTITY, transaction))
-            {
-                return Convert.ToInt32(command.ExecuteScalar());
-            }
+            return Convert.ToInt32(ExecuteScalar(connection, transaction, SQL_LAST_IDENTITY));
         }
 
         private static int ReadInt(IDataRecord record, string column)
@@ -455,18 +457,12 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 using (DbConnection connection = OpenConnection())
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
-                    using (DbCommand command = CreateCommand(connection, SQL_DELETE_CONNECTIONS, transaction))
-                    {
-                        command.ExecuteNonQuery();
-                    }
-                    using (DbCommand command = CreateCommand(connection, SQL_INSERT_CONNECTION, transaction))
-                    {
-                        AddParameter(command, "@Username", username);
-                        AddParameter(command, "@Password", Cryptor.ProtectPassword(securePassword == null ? string.Empty : securePassword.ToUnsecureString()));
-                        AddParameter(command, "@WinUsername", winUsername);
-                        AddParameter(command, "@WinPassword", Cryptor.ProtectPassword(secureWinPassword == null ? string.Empty : secureWinPassword.ToUnsecureString()));
-                        command.ExecuteNonQuery();
-                    }
+                    ExecuteNonQuery(connection, transaction, SQL_DELETE_CONNECTIONS);
+                    ExecuteNonQuery(connection, transaction, SQL_INSERT_CONNECTION,
+                        "@Username", username,
+                        "@Password", Cryptor.ProtectPassword(securePassword == null ? string.Empty : securePassword.ToUnsecureString()),
+                        "@WinUsername", winUsername,
+                        "@WinPassword", Cryptor.ProtectPassword(secureWinPassword == null ? string.Empty : secureWinPassword.ToUnsecureString()));
                     transaction.Commit();
                 }
                 WriteLog(LogLevelEnum.Normal, "STORE-SCR01", "Credentials saved for {0}", username);
@@ -580,25 +576,11 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             {
                 using (DbConnection connection = OpenConnection())
                 {
-                    int updated;
-                    using (DbCommand command = CreateCommand(connection, SQL_UPDATE_KVM_SETTINGS))
+                    object[] values = { "@UserConsentTimeout", kvmSettings.UserConsentTimeout, "@SessionTimeout", kvmSettings.SessionTimeout, "@VncLicenseKey", kvmSettings.VncLicenseKey };
+                    if (ExecuteNonQuery(connection, null, SQL_UPDATE_KVM_SETTINGS, values) == 0)
                     {
-                        AddParameter(command, "@UserConsentTimeout", kvmSettings.UserConsentTimeout);
-                        AddParameter(command, "@SessionTimeout", kvmSettings.SessionTimeout);
-                        AddParameter(command, "@VncLicenseKey", kvmSettings.VncLicenseKey);
-                        updated = command.ExecuteNonQuery();
-                    }
-                    if (updated == 0)
-                    {
-                        using (DbCommand command = CreateCommand(connection, SQL_INSERT_KVM_SETTINGS))
-                        {
-                            AddParameter(command, "@DefaultVideoScreen", (int)VideoScreen.Primary);
-                            AddParameter(command, "@UserConsent", (int)UserConsent.KVM);
-                            AddParameter(command, "@UserConsentTimeout", kvmSettings.UserConsentTimeout);
-                            AddParameter(command, "@SessionTimeout", kvmSettings.SessionTimeout);
-                            AddParameter(command, "@VncLicenseKey", kvmSettings.VncLicenseKey);
-                            command.ExecuteNonQuery();
-                        }
+                        ExecuteNonQuery(connection, null, SQL_INSERT_KVM_SETTINGS,
+                            values.Concat(new object[] { "@DefaultVideoScreen", (int)VideoScreen.Primary, "@UserConsent", (int)UserConsent.KVM }).ToArray());
                     }
                 }
                 return true;
@@ -668,30 +650,16 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 
         private static string ReadSetting(DbConnection connection, KACESettingsName name)
         {
-            using (DbCommand command = CreateCommand(connection, SQL_SELECT_SETTING))
-            {
-                AddParameter(command, "@Name", SettingName(name));
-                object value = command.ExecuteScalar();
-                return value == null || value is DBNull ? null : Convert.ToString(value);
-            }
+            object value = ExecuteScalar(connection, null, SQL_SELECT_SETTING, "@Name", SettingName(name));
+            return value == null ? null : Convert.ToString(value);
         }
 
         private static void WriteSetting(DbConnection connection, KACESettingsName name, string value)
         {
-            using (DbCommand command = CreateCommand(connection, SQL_UPDATE_SETTING))
+            object[] values = { "@Name", SettingName(name), "@Value", value };
+            if (ExecuteNonQuery(connection, null, SQL_UPDATE_SETTING, values) == 0)
             {
-                AddParameter(command, "@Name", SettingName(name));
-                AddParameter(command, "@Value", value);
-                if (command.ExecuteNonQuery() > 0)
-                {
-                    return;
-                }
-            }
-            using (DbCommand command = CreateCommand(connection, SQL_INSERT_SETTING))
-            {
-                AddParameter(command, "@Name", SettingName(name));
-                AddParameter(command, "@Value", value);
-                command.ExecuteNonQuery();
+                ExecuteNonQuery(connection, null, SQL_INSERT_SETTING, values);
             }
         }
 
