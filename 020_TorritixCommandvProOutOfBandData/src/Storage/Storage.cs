@@ -68,7 +68,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         #region Fields
 
         private readonly bool _enableWaitAndRetryLogic;
-        private readonly bool _showUserInterface;
 
         #endregion
 
@@ -79,11 +78,10 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// whether that worked. Nothing is thrown from here.
         /// </summary>
         /// <param name="enableWaitAndRetryLogic">retry opening a busy or unreachable database</param>
-        /// <param name="showUserInterface">whether the caller has a user interface</param>
+        /// <param name="showUserInterface">whether the caller has a user interface (storage shows none)</param>
         public Storage(bool enableWaitAndRetryLogic, bool showUserInterface)
         {
             _enableWaitAndRetryLogic = enableWaitAndRetryLogic;
-            _showUserInterface = showUserInterface;
             EnableLogging = true;
 
             try
