@@ -13,11 +13,6 @@ namespace System.Data.SqlServerCe
         {
         }
 
-        public SqlCeCommand(string commandText)
-        {
-            CommandText = commandText;
-        }
-
         public SqlCeCommand(string commandText, SqlCeConnection connection)
         {
             CommandText = commandText;
@@ -140,12 +135,7 @@ namespace System.Data.SqlServerCe
                 {
                     value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
                 }
-                SqliteParameter bound = new SqliteParameter(name, value);
-                if (parameter.HasDbType)
-                {
-                    bound.DbType = parameter.DbType;
-                }
-                command.Parameters.Add(bound);
+                command.Parameters.Add(new SqliteParameter(name, value));
             }
             return command;
         }
@@ -158,7 +148,7 @@ namespace System.Data.SqlServerCe
             }
             catch (SqliteException ex)
             {
-                throw new SqlCeException(SqlCeException.StatementFailed, ex.Message, ex);
+                throw new SqlCeException(ex.Message, ex);
             }
         }
     }

@@ -11,10 +11,6 @@ namespace System.Data.SqlServerCe
         private string _connectionString;
         private SqliteConnection _inner;
 
-        public SqlCeConnection()
-        {
-        }
-
         public SqlCeConnection(string connectionString)
         {
             ConnectionString = connectionString;
@@ -66,8 +62,7 @@ namespace System.Data.SqlServerCe
             string path = Database;
             if (!File.Exists(path))
             {
-                throw new SqlCeException(SqlCeException.FileNotFound,
-                    "The database file cannot be found. Check the path to the database. [ Data Source = " + path + " ]");
+                throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + path + " ]");
             }
             _inner = new SqliteConnection(SqliteConnectionString(path, true));
             try
@@ -83,8 +78,7 @@ namespace System.Data.SqlServerCe
             {
                 _inner.Dispose();
                 _inner = null;
-                throw new SqlCeException(SqlCeException.NotADatabase,
-                    "The database file may be corrupted. [ Data Source = " + path + " ]", ex);
+                throw new SqlCeException("The database file may be corrupted. [ Data Source = " + path + " ]", ex);
             }
         }
 

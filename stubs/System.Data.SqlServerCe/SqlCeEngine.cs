@@ -7,26 +7,26 @@ namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeEngine : IDisposable
     {
+        private readonly string _connectionString;
+
         public SqlCeEngine(string connectionString)
         {
-            LocalConnectionString = connectionString;
+            _connectionString = connectionString;
         }
-
-        public string LocalConnectionString { get; set; }
 
         /// <summary>
         /// Creates the file; like SQL CE it fails when the file exists or its folder does not.
         /// </summary>
         public void CreateDatabase()
         {
-            string path = SqlCeConnection.FilePath(LocalConnectionString);
+            string path = SqlCeConnection.FilePath(_connectionString);
             if (File.Exists(path))
             {
-                throw new SqlCeException(SqlCeException.FileAlreadyExists, "The database file already exists. [ Data Source = " + path + " ]");
+                throw new SqlCeException("The database file already exists. [ Data Source = " + path + " ]");
             }
             if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
             {
-                throw new SqlCeException(SqlCeException.FileNotFound, "The path is not valid. Check the directory for the database. [ Path = " + path + " ]");
+                throw new SqlCeException("The path is not valid. Check the directory for the database. [ Path = " + path + " ]");
             }
             using (SqliteConnection connection = new SqliteConnection(SqlCeConnection.SqliteConnectionString(path, false)))
             {

@@ -8,8 +8,6 @@ namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeParameter : DbParameter
     {
-        private DbType? _dbType;
-
         public SqlCeParameter()
         {
         }
@@ -20,17 +18,7 @@ namespace System.Data.SqlServerCe
             Value = value;
         }
 
-        public override DbType DbType
-        {
-            get { return _dbType ?? DbType.Object; }
-            set { _dbType = value; }
-        }
-
-        internal bool HasDbType
-        {
-            get { return _dbType.HasValue; }
-        }
-
+        public override DbType DbType { get; set; } = DbType.Object;
         public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
         public override bool IsNullable { get; set; }
         public override string ParameterName { get; set; }
@@ -42,7 +30,7 @@ namespace System.Data.SqlServerCe
 
         public override void ResetDbType()
         {
-            _dbType = null;
+            DbType = DbType.Object;
         }
     }
 

@@ -10,11 +10,8 @@ namespace System.Data.SqlServerCe
     [Flags]
     public enum ResultSetOptions
     {
-        None = 0,
         Updatable = 2,
-        Scrollable = 4,
-        Sensitive = 8,
-        Insensitive = 16
+        Scrollable = 4
     }
 
     public sealed class ResultSetView
@@ -156,7 +153,7 @@ namespace System.Data.SqlServerCe
             SetValue(ordinal, value);
         }
 
-        public void SetValue(int ordinal, object value)
+        private void SetValue(int ordinal, object value)
         {
             if (_table == null)
             {

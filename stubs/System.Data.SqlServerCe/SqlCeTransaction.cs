@@ -7,7 +7,6 @@ namespace System.Data.SqlServerCe
 {
     public enum CommitMode
     {
-        Deferred = 0,
         Immediate = 1
     }
 
@@ -39,7 +38,7 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// SQLite writes a commit through to the file at once, so both modes commit the same way.
+        /// SQLite writes a commit through to the file at once, as the Immediate mode asks.
         /// </summary>
         public void Commit(CommitMode mode)
         {

@@ -1,6 +1,6 @@
 // Part of the stand-in for System.Data.SqlServerCe (SQL Server Compact 4.0): rewrites the SQL CE
 // forms that SQLite lacks into SQLite's own (IDENTITY columns, TOP, OFFSET..FETCH, GETDATE, DATEADD,
-// DATEDIFF, @@IDENTITY, INFORMATION_SCHEMA views, sp_rename, N'' literals). Literals are left alone.
+// DATEDIFF, @@IDENTITY, INFORMATION_SCHEMA views, sp_rename). Literals are left alone.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -14,12 +14,12 @@ namespace System.Data.SqlServerCe
         private const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
         private const string DateFormat = "'%Y-%m-%d %H:%M:%f'";
 
-        private static readonly Regex IdentityPrimaryKey = new Regex(@"\b(?:big|small|tiny)?int\s+IDENTITY(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?((?:[^,()])*?)\bPRIMARY\s+KEY\b", Options);
-        private static readonly Regex Identity = new Regex(@"\b(?:big|small|tiny)?int\s+IDENTITY(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?", Options);
+        private static readonly Regex IdentityPrimaryKey = new Regex(@"\b(?:big)?int\s+IDENTITY(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?((?:[^,()])*?)\bPRIMARY\s+KEY\b", Options);
+        private static readonly Regex Identity = new Regex(@"\b(?:big)?int\s+IDENTITY(?:\s*\(\s*\d+\s*(?:,\s*\d+\s*)?\))?", Options);
         private static readonly Regex OffsetFetch = new Regex(@"\bOFFSET\s+(@?\w+)\s+ROWS?\s+FETCH\s+(?:NEXT|FIRST)\s+(@?\w+)\s+ROWS?\s+ONLY\b", Options);
         private static readonly Regex Top = new Regex(@"\bSELECT(\s+DISTINCT)?\s+TOP\s*(\(\s*[^)]+\)|\d+|@\w+)", Options);
         private static readonly Regex GetDate = new Regex(@"\bGETDATE\s*\(\s*\)", Options);
-        private static readonly Regex LastIdentity = new Regex(@"@@IDENTITY\b|\bSCOPE_IDENTITY\s*\(\s*\)", Options);
+        private static readonly Regex LastIdentity = new Regex(@"@@IDENTITY\b", Options);
         private static readonly Regex DateFunction = new Regex(@"\b(DATEADD|DATEDIFF)\s*\(", Options);
         private static readonly Regex SchemaTables = new Regex(@"\bINFORMATION_SCHEMA\.TABLES\b", Options);
         private static readonly Regex SchemaColumns = new Regex(@"\bINFORMATION_SCHEMA\.COLUMNS\b", Options);
@@ -97,12 +97,6 @@ namespace System.Data.SqlServerCe
                     {
                         end += sql[end] == '\'' ? 2 : 1;
                     }
-                    // N'...' is a Unicode literal in SQL CE; SQLite's literals are all Unicode.
-                    if (masked.Length > 0 && char.ToUpperInvariant(masked[masked.Length - 1]) == 'N'
-                        && (masked.Length == 1 || !IsWordChar(masked[masked.Length - 2])))
-                    {
-                        masked.Length--;
-                    }
                     literals.Add(sql.Substring(i, Math.Min(end + 1, sql.Length) - i));
                     masked.Append(Mark).Append((literals.Count - 1).ToString(CultureInfo.InvariantCulture)).Append(Mark);
                     i = end + 1;
@@ -119,11 +113,6 @@ namespace System.Data.SqlServerCe
         private static string UnmaskLiterals(string text, List<string> literals)
         {
             return Regex.Replace(text, Mark + @"(\d+)" + Mark, m => literals[int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)]);
-        }
-
-        private static bool IsWordChar(char c)
-        {
-            return char.IsLetterOrDigit(c) || c == '_' || c == '@' || c == '#';
         }
 
         private static string Unquote(string literal)
@@ -179,7 +168,8 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// DATEADD(part, n, d) and DATEDIFF(part, a, b) in SQLite's date functions.
+        /// DATEADD(day, n, d) and DATEDIFF(day, a, b), the date arithmetic the tree's SQL does, in
+        /// SQLite's date functions.
         /// </summary>
         private static string TranslateDateFunctions(string text)
         {
@@ -191,12 +181,15 @@ namespace System.Data.SqlServerCe
                 List<string> args = SplitArguments(text.Substring(open, close - open));
                 if (args.Count != 3)
                 {
-                    throw new SqlCeException(SqlCeException.StatementFailed, match.Groups[1].Value + " takes three arguments.");
+                    throw new SqlCeException(match.Groups[1].Value + " takes three arguments.");
                 }
-                string part = DatePart(args[0]);
+                if (!string.Equals(args[0], "day", StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new SqlCeException("The date part " + args[0] + " is not supported.");
+                }
                 string replacement = match.Groups[1].Value.Equals("DATEADD", StringComparison.OrdinalIgnoreCase)
-                    ? DateAdd(part, args[1], args[2])
-                    : DateDiff(part, args[1], args[2]);
+                    ? "strftime(" + DateFormat + ", " + args[2] + ", (" + args[1] + ") || ' days')"
+                    : "CAST(julianday(date(" + args[2] + ")) - julianday(date(" + args[1] + ")) AS INTEGER)";
                 text = text.Substring(0, match.Index) + replacement + text.Substring(close + 1);
             }
             return text;
@@ -225,48 +218,6 @@ namespace System.Data.SqlServerCe
             }
             args.Add(text.Substring(start).Trim());
             return args;
-        }
-
-        private static string DatePart(string part)
-        {
-            switch (part.Trim().ToLowerInvariant())
-            {
-                case "year": case "yy": case "yyyy": return "year";
-                case "month": case "mm": case "m": return "month";
-                case "week": case "wk": case "ww": return "week";
-                case "day": case "dd": case "d": case "dayofyear": case "dy": case "y": return "day";
-                case "hour": case "hh": return "hour";
-                case "minute": case "mi": case "n": return "minute";
-                case "second": case "ss": case "s": return "second";
-                default: throw new SqlCeException(SqlCeException.StatementFailed, "The date part " + part + " is not supported.");
-            }
-        }
-
-        private static string DateAdd(string part, string number, string date)
-        {
-            string amount = part == "week" ? "((" + number + ") * 7)" : "(" + number + ")";
-            string unit = part == "week" ? "days" : part + "s";
-            return "strftime(" + DateFormat + ", " + date + ", " + amount + " || ' " + unit + "')";
-        }
-
-        private static string DateDiff(string part, string start, string end)
-        {
-            switch (part)
-            {
-                case "year":
-                    return "(CAST(strftime('%Y', " + end + ") AS INTEGER) - CAST(strftime('%Y', " + start + ") AS INTEGER))";
-                case "month":
-                    return "((CAST(strftime('%Y', " + end + ") AS INTEGER) - CAST(strftime('%Y', " + start + ") AS INTEGER)) * 12 + " +
-                        "CAST(strftime('%m', " + end + ") AS INTEGER) - CAST(strftime('%m', " + start + ") AS INTEGER))";
-                case "week":
-                    return "(CAST(julianday(date(" + end + ", 'weekday 0')) - julianday(date(" + start + ", 'weekday 0')) AS INTEGER) / 7)";
-                case "day":
-                    return "CAST(julianday(date(" + end + ")) - julianday(date(" + start + ")) AS INTEGER)";
-                default:
-                    string format = part == "hour" ? "'%Y-%m-%d %H:00:00'" : part == "minute" ? "'%Y-%m-%d %H:%M:00'" : "'%Y-%m-%d %H:%M:%S'";
-                    string factor = part == "hour" ? "24" : part == "minute" ? "1440" : "86400";
-                    return "CAST(round((julianday(strftime(" + format + ", " + end + ")) - julianday(strftime(" + format + ", " + start + "))) * " + factor + ") AS INTEGER)";
-            }
         }
     }
 }

@@ -30,7 +30,7 @@ namespace VproData.Tests
                 Run(connection, "CREATE TABLE Events (EventId BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY, MessageId nvarchar(255) NOT NULL, AddedOn datetime DEFAULT GETDATE())");
                 for (int i = 1; i <= 5; i++)
                 {
-                    Run(connection, "INSERT INTO Events (MessageId) VALUES (N'm" + i + "')");
+                    Run(connection, "INSERT INTO Events (MessageId) VALUES ('m" + i + "')");
                 }
                 Assert.Equal(5L, Read(connection, "SELECT @@IDENTITY")[0]);
 
