@@ -12,25 +12,15 @@ namespace TaskScheduler
 {
     public class TaskScheduler
     {
-        public const string StoreVariable = "TASKSCHEDULER_STORE";
+        private const string StoreVariable = "TASKSCHEDULER_STORE";
 
         private string _store;
 
-        public bool Connected
-        {
-            get { return _store != null; }
-        }
-
         /// <summary>
-        /// Connects to the local service; a server name other than this machine is refused.
+        /// Connects to the local service (the store folder).
         /// </summary>
         public void Connect(object serverName, object user, object domain, object password)
         {
-            string server = serverName as string;
-            if (!string.IsNullOrEmpty(server) && !string.Equals(server, Environment.MachineName, StringComparison.OrdinalIgnoreCase))
-            {
-                throw new NotSupportedException("Only the local Task Scheduler can be reached: " + server);
-            }
             _store = Environment.GetEnvironmentVariable(StoreVariable);
             if (string.IsNullOrEmpty(_store))
             {
@@ -125,21 +115,11 @@ namespace TaskScheduler
                         new XElement(ns + "Arguments", a.Arguments),
                         new XElement(ns + "WorkingDirectory", a.WorkingDirectory)))));
             new XDocument(task).Save(System.IO.Path.Combine(Directory, path + ".xml"));
-            return new RegisteredTask(path, Path.TrimEnd('\\') + @"\" + path, definition);
+            return new RegisteredTask();
         }
     }
 
     internal sealed class RegisteredTask : IRegisteredTask
     {
-        public RegisteredTask(string name, string path, ITaskDefinition definition)
-        {
-            Name = name;
-            Path = path;
-            Definition = definition;
-        }
-
-        public string Name { get; private set; }
-        public string Path { get; private set; }
-        public ITaskDefinition Definition { get; private set; }
     }
 }

@@ -6,7 +6,6 @@ namespace TaskScheduler
 {
     public enum _TASK_TRIGGER_TYPE2
     {
-        TASK_TRIGGER_EVENT = 0,
         TASK_TRIGGER_TIME = 1
     }
 
@@ -17,9 +16,6 @@ namespace TaskScheduler
 
     public enum _TASK_LOGON_TYPE
     {
-        TASK_LOGON_NONE = 0,
-        TASK_LOGON_PASSWORD = 1,
-        TASK_LOGON_S4U = 2,
         TASK_LOGON_INTERACTIVE_TOKEN = 3
     }
 
@@ -80,14 +76,10 @@ namespace TaskScheduler
 
     public interface IRegisteredTask
     {
-        string Name { get; }
-        string Path { get; }
-        ITaskDefinition Definition { get; }
     }
 
     public interface ITaskFolder
     {
-        string Path { get; }
         ITaskFolder CreateFolder(string subFolderName, object sddl);
         IRegisteredTask RegisterTaskDefinition(string path, ITaskDefinition pDefinition, int flags, object userId, object password, _TASK_LOGON_TYPE logonType, object sddl);
     }
@@ -125,10 +117,6 @@ namespace TaskScheduler
     {
         public ITrigger Create(_TASK_TRIGGER_TYPE2 type)
         {
-            if (type != _TASK_TRIGGER_TYPE2.TASK_TRIGGER_TIME)
-            {
-                throw new System.NotSupportedException("Only time triggers are kept: " + type);
-            }
             ITrigger trigger = new TimeTrigger();
             Add(trigger);
             return trigger;

@@ -5,8 +5,7 @@ namespace WindowsInstaller
 {
     public enum MsiOpenDatabaseMode
     {
-        msiOpenDatabaseModeReadOnly = 0,
-        msiOpenDatabaseModeTransact = 1
+        msiOpenDatabaseModeReadOnly = 0
     }
 
     public partial interface Installer
