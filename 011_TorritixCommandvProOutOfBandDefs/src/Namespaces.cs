@@ -1,2 +1,0 @@
-// Namespaces that callers import and that hold no type of their own.
-namespace Torritix.Command.vProOutOfBand.Defs.Base { }
