@@ -6,39 +6,24 @@
 
 namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
 {
-    using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
     using Intel.Manageability.Cim;
     using Intel.Manageability.Cim.Untyped;
     using Intel.Manageability.WSManagement;
-    using Torritix.CommonFramework.Logging;
 
     /// <summary>
     /// Association traversal over untyped CIM objects. Failed requests throw to the caller.
     /// </summary>
     public static class AssociationTraversalUntypedUtils
     {
-        private const string INSTANCE_MANAGED_SYSTEM = "ManagedSystem";
-
         /// <summary>
         /// The reference of the managed host computer system, or null.
         /// </summary>
         public static CimReference DiscoverManagedHost(IWSManClient wsmanClient)
         {
-            try
-            {
-                CimObject.CimKeys keys = new CimObject.CimKeys();
-                keys.cimKeys.Add(new Key("Name", INSTANCE_MANAGED_SYSTEM));
-                Collection<CimObjectReferencePair> systems = CimObject.Enumerate(wsmanClient, "CIM_ComputerSystem", keys);
-                return systems.Count > 0 ? systems[0].cimReference : null;
-            }
-            catch (Exception e)
-            {
-                Log.Write(LogLevelEnum.Debug, "ATUU-DMH1", "Unable to discover the managed host: " + e.Message);
-                return null;
-            }
+            return AssociationTraversalTypedUtils.DiscoverManagedHost(wsmanClient);
         }
 
         public static Collection<CimObjectReferencePair> EnumerateAssociated(IWSManClient wsmanClient, CimReference objectReference, string resultClass, string associationClass)
