@@ -1,5 +1,6 @@
-// Stands in for the software gallery's download site: serves the application catalog (CAB or
-// XML) and the installers it names from a directory the run supplies, on 127.0.0.1.
+// Stands in for the software gallery's download site (the application catalog, CAB or XML, and the
+// installers it names) and for the driver library catalog site (the catalog CAB and the driver
+// libraries): serves a directory the run supplies on 127.0.0.1.
 using System;
 using System.IO;
 using System.Net;

@@ -1,5 +1,5 @@
-// Stands in for the software gallery's download site: starts it on 127.0.0.1 and runs until Enter
-// is pressed or the process is ended.
+// Stands in for the software gallery's download site and the driver library catalog site: starts
+// it on 127.0.0.1 and runs until Enter is pressed or the process is ended.
 using System;
 using System.IO;
 using System.Threading;

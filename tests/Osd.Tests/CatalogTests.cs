@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using DriverLibraryServer;
+using SoftwareGalleryServer;
 using Torritix.CommandIntegrationSuite.OSDMLLib;
 using Torritix.CommandIntegrationSuite.SccmUtils;
 using Xunit;
@@ -50,19 +51,20 @@ namespace Osd.Tests
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
+            var requests = new StringWriter();
             using (new StandInSite())
-            using (var server = new FileServer(System.IO.Path.GetDirectoryName(StandInSite.Data("DriverPackCatalog.cab")), port))
+            using (var server = new DownloadSite(port, Path.GetDirectoryName(StandInSite.Data("DriverPackCatalog.cab"))) { RequestLog = requests })
             {
                 server.Start();
                 string setting = InternalSettings.Default.TorritixDriverPackCatalog;
-                InternalSettings.Default["TorritixDriverPackCatalog"] = server.BaseAddress + "DriverPackCatalog.cab";
+                InternalSettings.Default["TorritixDriverPackCatalog"] = "http://127.0.0.1:" + port + "/DriverPackCatalog.cab";
                 try
                 {
                     var import = new OSDImport();
 
                     List<DLMDownloadStatus> statuses = Download(import, out Exception fatal);
 
-                    Assert.Contains("DriverPackCatalog.cab", server.Requests);
+                    Assert.Contains("GET /DriverPackCatalog.cab 200", requests.ToString());
                     Assert.NotNull(fatal);
                     Assert.DoesNotContain(DLMDownloadStatus.Success, statuses);
                 }
