@@ -9,23 +9,20 @@ namespace SoftwareGalleryServer
     internal static class Program
     {
         /// <summary>
-        /// SoftwareGalleryServer.exe [port] [site directory]; each may instead come from
-        /// SOFTWARE_GALLERY_PORT and SOFTWARE_GALLERY_SITE.
+        /// SoftwareGalleryServer.exe port site-directory
         /// </summary>
         private static int Main(string[] args)
         {
-            string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SOFTWARE_GALLERY_PORT");
-            string site = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("SOFTWARE_GALLERY_SITE");
-            if (!int.TryParse(port, out int portNumber) || string.IsNullOrEmpty(site) || !Directory.Exists(site))
+            if (args.Length != 2 || !int.TryParse(args[0], out int portNumber) || !Directory.Exists(args[1]))
             {
                 Console.Error.WriteLine("Usage: SoftwareGalleryServer.exe <port> <site directory>");
                 return 1;
             }
 
-            using (var server = new DownloadSite(portNumber, site) { RequestLog = Console.Out })
+            using (var server = new DownloadSite(portNumber, args[1]) { RequestLog = Console.Out })
             {
                 server.Start();
-                Console.WriteLine($"Software gallery download site on http://127.0.0.1:{portNumber}/ serving {Path.GetFullPath(site)}");
+                Console.WriteLine($"Serving {Path.GetFullPath(args[1])} on http://127.0.0.1:{portNumber}/");
                 if (Console.IsInputRedirected)
                 {
                     Thread.Sleep(Timeout.Infinite);
