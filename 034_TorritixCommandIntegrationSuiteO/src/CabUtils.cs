@@ -69,15 +69,7 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
         /// <summary>Deletes a folder and all it holds, read-only files included.</summary>
         public void RecursiveDeleteDirectory(string path)
         {
-            if (string.IsNullOrEmpty(path) || !Directory.Exists(path))
-            {
-                return;
-            }
-            foreach (string file in Directory.GetFiles(path, "*", SearchOption.AllDirectories))
-            {
-                File.SetAttributes(file, FileAttributes.Normal);
-            }
-            Directory.Delete(path, true);
+            new TemporaryDirectory(path).DeleteDirectory();
         }
 
         /// <summary>
@@ -143,7 +135,7 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
         {
             if (driverPackages == null)
             {
-                CopyDirectory(extractedPath, destinationPath);
+                IntegrationKitUtilities.CopyDirectory(extractedPath, destinationPath);
                 return;
             }
             foreach (string rootPath in driverPackages.SelectMany(package => package.PackageRootPaths).Distinct())
@@ -151,25 +143,12 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
                 string source = Path.Combine(extractedPath, rootPath);
                 if (Directory.Exists(source))
                 {
-                    CopyDirectory(source, Path.Combine(destinationPath, rootPath));
+                    IntegrationKitUtilities.CopyDirectory(source, Path.Combine(destinationPath, rootPath));
                 }
                 else
                 {
                     Log.Write(LogLevelEnum.Error, "CABU-CRD01", string.Format("Driver folder not found in the library: {0}", rootPath));
                 }
-            }
-        }
-
-        private static void CopyDirectory(string source, string destination)
-        {
-            Directory.CreateDirectory(destination);
-            foreach (string file in Directory.GetFiles(source))
-            {
-                File.Copy(file, Path.Combine(destination, Path.GetFileName(file)), true);
-            }
-            foreach (string directory in Directory.GetDirectories(source))
-            {
-                CopyDirectory(directory, Path.Combine(destination, Path.GetFileName(directory)));
             }
         }
 
