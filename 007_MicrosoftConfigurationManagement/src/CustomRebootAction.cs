@@ -36,11 +36,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
         public CustomRebootAction(SmsPageData pageData)
             : this()
         {
-            PageData = pageData;
         }
-
-        /// <summary>What the console gave the page.</summary>
-        protected SmsPageData PageData { get; private set; }
 
         protected string BaseRegistryKey { get; set; }
 
@@ -77,10 +73,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
         public CustomRebootOptions(SmsPageData pageData)
             : this()
         {
-            PageData = pageData;
         }
-
-        protected SmsPageData PageData { get; private set; }
 
         public string Title
         {

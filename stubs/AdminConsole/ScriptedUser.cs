@@ -25,9 +25,6 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
             _timer.Tick += Tick;
         }
 
-        /// <summary>What the user saw: message boxes and the texts read by steps.</summary>
-        public List<string> Transcript { get; } = new List<string>();
-
         public bool Finished => _steps.Count == 0;
 
         public IEnumerable<string> RemainingSteps => _steps;
@@ -153,7 +150,6 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
 
         private void Say(string line)
         {
-            Transcript.Add(line);
             Console.WriteLine(line);
         }
     }
