@@ -1,36 +1,12 @@
-using Torritix.Clarity.MVVM;
-
 namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 {
-    /// <summary>The "Out-of-Band Indications" section: its sub-screens.</summary>
-    public class OobIndicationsViewModel : ViewModel
+    /// <summary>The "Out-of-Band Indications" section: its sub-screens, as the client configuration section holds them.</summary>
+    public class OobIndicationsViewModel : ClientConfigurationViewModel
     {
-        private NavigationViewModel _navigation;
-
-        public NavigationViewModel Navigation
-        {
-            get { return _navigation; }
-            set
-            {
-                _navigation = value;
-                RaisePropertyChanged(() => Navigation);
-            }
-        }
     }
 
-    /// <summary>The "Operations" section: its sub-screens.</summary>
-    public class OperationsViewModel : ViewModel
+    /// <summary>The "Operations" section: its sub-screens, as the client configuration section holds them.</summary>
+    public class OperationsViewModel : ClientConfigurationViewModel
     {
-        private NavigationViewModel _navigation;
-
-        public NavigationViewModel Navigation
-        {
-            get { return _navigation; }
-            set
-            {
-                _navigation = value;
-                RaisePropertyChanged(() => Navigation);
-            }
-        }
     }
 }
