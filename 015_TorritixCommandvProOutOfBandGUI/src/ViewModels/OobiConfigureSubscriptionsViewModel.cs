@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
 using Torritix.Clarity.Controls;
 using Torritix.Clarity.MVVM;
@@ -121,14 +120,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         private void DoCreateSubscription()
         {
             InitCreateSubscriptionData();
-            Torritix_Window mainWindow = Application.Current.MainWindow as Torritix_Window;
-            if (mainWindow == null)
-                return;
-
-            OobiEditSubscriptionView view = new OobiEditSubscriptionView();
-            mainWindow.ShadeDown();
-            view.ShowDialog(mainWindow);
-            mainWindow.ShadeUp();
+            Dialogs.ShowOverMainWindow(new OobiEditSubscriptionView());
             LoadSubscriptionData();
         }
 
@@ -265,7 +257,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         public ICommand CancelCommand
         {
-            get { return _cancelCmd ?? (_cancelCmd = new DelegateCommand<Torritix_Window>(CloseDialog)); }
+            get { return _cancelCmd ?? (_cancelCmd = new DelegateCommand<Torritix_Window>(Dialogs.Close)); }
         }
 
         private void InitCreateSubscriptionData()
@@ -314,16 +306,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 MainViewModel.ApplicationError(ex, "GUI-OCSVM04", ApplicationErrorType.Error, true);
             }
             MainViewModel.OobiPolicies.RefreshView();
-            CloseDialog(dialog);
-        }
-
-        private static void CloseDialog(Torritix_Window dialog)
-        {
-            if (dialog != null)
-            {
-                dialog.DialogResult = true;
-                dialog.Close();
-            }
+            Dialogs.Close(dialog);
         }
 
         #endregion

@@ -59,7 +59,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         public ICommand CloseCommand
         {
-            get { return _closeCmd ?? (_closeCmd = new DelegateCommand<Torritix_Window>(DoClose)); }
+            get { return _closeCmd ?? (_closeCmd = new DelegateCommand<Torritix_Window>(Dialogs.Close)); }
         }
 
         private void DoRemove(Torritix_ListView listView)
@@ -77,15 +77,6 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 {
                     MainViewModel.ApplicationError(ex, "GUI-OMBVM02", ApplicationErrorType.Error, true);
                 }
-            }
-        }
-
-        private void DoClose(Torritix_Window dialog)
-        {
-            if (dialog != null)
-            {
-                dialog.DialogResult = true;
-                dialog.Close();
             }
         }
     }

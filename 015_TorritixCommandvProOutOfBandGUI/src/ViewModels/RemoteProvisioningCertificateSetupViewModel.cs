@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Input;
 using Torritix.Clarity.Controls;
 using Torritix.Clarity.MVVM;
@@ -44,16 +43,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         private void ShowDialog(Torritix_Window view)
         {
-            if (Application.Current.MainWindow is Torritix_Window owner)
-            {
-                owner.ShadeDown();
-                view.ShowDialog(owner);
-                owner.ShadeUp();
-            }
-            else
-            {
-                view.ShowDialog();
-            }
+            Dialogs.ShowOverMainWindow(view);
             RefreshView();
         }
     }

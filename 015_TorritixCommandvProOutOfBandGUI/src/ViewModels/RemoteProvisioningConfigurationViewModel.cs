@@ -398,7 +398,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     CommandManager.InvalidateRequerySuggested();
                 }));
             });
-            ShowDialog(new RpValidateScsFileProgressView(progress));
+            Dialogs.ShowOverMainWindow(new RpValidateScsFileProgressView(progress));
 
             if (PathToScsDownloadPackageFile.IsError)
             {
@@ -416,7 +416,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         {
             UpgradeScs = new RpUpgradeScsViewModel();
             UpgradeScs.InitUpgradeScsData();
-            ShowDialog(new RpUpgradeScsMainView());
+            Dialogs.ShowOverMainWindow(new RpUpgradeScsMainView());
             RefreshView();
         }
 
@@ -450,7 +450,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             }
 
             var confirm = new RemoteProvisioningConfigurationConfirmViewModel();
-            ShowDialog(new Torritix_Window
+            Dialogs.ShowOverMainWindow(new Torritix_Window
             {
                 Title = App.LoadResource<string>("localApplyRemoteProvisioning"),
                 Content = confirm,
@@ -545,19 +545,5 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         }
 
         #endregion
-
-        private static void ShowDialog(Torritix_Window view)
-        {
-            if (Application.Current.MainWindow is Torritix_Window owner && owner != view)
-            {
-                owner.ShadeDown();
-                view.ShowDialog(owner);
-                owner.ShadeUp();
-            }
-            else
-            {
-                view.ShowDialog();
-            }
-        }
     }
 }

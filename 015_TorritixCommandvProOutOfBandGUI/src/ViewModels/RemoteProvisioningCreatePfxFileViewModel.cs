@@ -79,7 +79,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         public ICommand CancelCommand
         {
-            get { return _cancelCmd ?? (_cancelCmd = new DelegateCommand<Torritix_Window>(CloseDialog)); }
+            get { return _cancelCmd ?? (_cancelCmd = new DelegateCommand<Torritix_Window>(Dialogs.Close)); }
         }
 
         private void DoCreatePfxFile(Torritix_Window dialog)
@@ -103,16 +103,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 MainViewModel.ApplicationError(ex, "GUI-RPCPFVM01", ApplicationErrorType.Error, true);
                 return;
             }
-            CloseDialog(dialog);
-        }
-
-        private static void CloseDialog(Torritix_Window dialog)
-        {
-            if (dialog != null)
-            {
-                dialog.DialogResult = true;
-                dialog.Close();
-            }
+            Dialogs.Close(dialog);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Win32;
-using Torritix.Clarity.Controls;
 using Torritix.Clarity.MVVM;
 using Torritix.Command.vProOutOfBand.GUI.ViewModels.Remote_Provisioning;
 using Torritix.Command.vProOutOfBand.GUI.Views.Remote_Provisioning;
@@ -58,17 +57,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         private void DoCreateLicenseRequest()
         {
-            var view = new RpCreateLicenseRequestView(new RpCreateLicenseRequestViewModel());
-            if (Application.Current.MainWindow is Torritix_Window owner)
-            {
-                owner.ShadeDown();
-                view.ShowDialog(owner);
-                owner.ShadeUp();
-            }
-            else
-            {
-                view.ShowDialog();
-            }
+            Dialogs.ShowOverMainWindow(new RpCreateLicenseRequestView(new RpCreateLicenseRequestViewModel()));
         }
 
         private void DoImportLicense()

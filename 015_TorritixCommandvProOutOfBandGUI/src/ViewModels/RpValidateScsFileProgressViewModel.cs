@@ -50,14 +50,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         {
             get
             {
-                return _okCmd ?? (_okCmd = new DelegateCommand<Torritix_Window>(dialog =>
-                {
-                    if (dialog != null)
-                    {
-                        dialog.DialogResult = true;
-                        dialog.Close();
-                    }
-                }, dialog => !IsValidating));
+                return _okCmd ?? (_okCmd = new DelegateCommand<Torritix_Window>(Dialogs.Close, dialog => !IsValidating));
             }
         }
     }

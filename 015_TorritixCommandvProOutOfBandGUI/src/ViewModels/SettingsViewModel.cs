@@ -51,7 +51,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         public ICommand CancelCommand
         {
-            get { return _cancelCmd ?? (_cancelCmd = new DelegateCommand<Torritix_Window>(CloseDialog)); }
+            get { return _cancelCmd ?? (_cancelCmd = new DelegateCommand<Torritix_Window>(Dialogs.Close)); }
         }
 
         public ICommand UnsubscribeAllCommand
@@ -88,7 +88,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 MainViewModel.ApplicationError(ex, "GUI-SVM01", ApplicationErrorType.Error, true);
                 return;
             }
-            CloseDialog(dialog);
+            Dialogs.Close(dialog);
         }
 
         private bool CanUnsubscribeAll()
@@ -112,15 +112,6 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             catch (Exception ex)
             {
                 MainViewModel.ApplicationError(ex, "GUI-SVM02", ApplicationErrorType.Error, true);
-            }
-        }
-
-        private static void CloseDialog(Torritix_Window dialog)
-        {
-            if (dialog != null)
-            {
-                dialog.DialogResult = true;
-                dialog.Close();
             }
         }
     }

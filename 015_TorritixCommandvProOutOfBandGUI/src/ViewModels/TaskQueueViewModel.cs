@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Torritix.Clarity.Controls;
 using Torritix.Clarity.MVVM;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
@@ -219,17 +217,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 // The task is held back from running while it is being edited.
                 TaskFacade.BeginOrEndUpdateTask(taskId, true);
 
-                var view = new TaskView(listItem.Task);
-                if (Application.Current.MainWindow is Torritix_Window owner)
-                {
-                    owner.ShadeDown();
-                    view.ShowDialog(owner);
-                    owner.ShadeUp();
-                }
-                else
-                {
-                    view.ShowDialog();
-                }
+                Dialogs.ShowOverMainWindow(new TaskView(listItem.Task));
             }
             catch (Exception ex)
             {

@@ -26,7 +26,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         public ICommand CloseCommand
         {
-            get { return _closeCmd ?? (_closeCmd = new DelegateCommand<Torritix_Window>(CloseDialog)); }
+            get { return _closeCmd ?? (_closeCmd = new DelegateCommand<Torritix_Window>(Dialogs.Close)); }
         }
 
         private void DoGetStarted(Torritix_Window dialog)
@@ -35,16 +35,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             MainViewModel.LaunchSettings();
             if (MainViewModel.HasAccountSetupDataBeenSet)
             {
-                CloseDialog(dialog);
-            }
-        }
-
-        private static void CloseDialog(Torritix_Window dialog)
-        {
-            if (dialog != null)
-            {
-                dialog.DialogResult = true;
-                dialog.Close();
+                Dialogs.Close(dialog);
             }
         }
     }
