@@ -392,8 +392,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 }
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    progress.IsError = PathToScsDownloadPackageFile.IsError;
-                    progress.Message = progress.IsError ? PathToScsDownloadPackageFile.ErrorMessage : App.LoadResource<string>("localScsDownloadPackageValid");
+                    progress.Message = PathToScsDownloadPackageFile.IsError ? PathToScsDownloadPackageFile.ErrorMessage : App.LoadResource<string>("localScsDownloadPackageValid");
                     progress.IsValidating = false;
                     CommandManager.InvalidateRequerySuggested();
                 }));

@@ -11,7 +11,6 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
     public class RpValidateScsFileProgressViewModel : ViewModel
     {
         private bool _isValidating;
-        private bool _isError;
         private string _message = string.Empty;
         private DelegateCommand<Torritix_Window> _okCmd;
 
@@ -22,16 +21,6 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             {
                 _isValidating = value;
                 RaisePropertyChanged(() => IsValidating);
-            }
-        }
-
-        public bool IsError
-        {
-            get { return _isError; }
-            set
-            {
-                _isError = value;
-                RaisePropertyChanged(() => IsError);
             }
         }
 
