@@ -10,7 +10,6 @@ namespace Torritix.Clarity.MVVM
         private readonly Action _execute;
         private readonly Func<bool> _canExecute;
         private readonly bool _isAutomaticRequeryDisabled;
-        private EventHandler _canExecuteChanged;
 
         public DelegateCommand(Action execute) : this(execute, null, false) { }
 
@@ -25,16 +24,8 @@ namespace Torritix.Clarity.MVVM
 
         public event EventHandler CanExecuteChanged
         {
-            add
-            {
-                if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested += value;
-                _canExecuteChanged += value;
-            }
-            remove
-            {
-                if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested -= value;
-                _canExecuteChanged -= value;
-            }
+            add { if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested += value; }
+            remove { if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested -= value; }
         }
 
         public bool CanExecute(object parameter)
@@ -46,11 +37,6 @@ namespace Torritix.Clarity.MVVM
         {
             _execute();
         }
-
-        public void RaiseCanExecuteChanged()
-        {
-            _canExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     /// <summary>A command whose methods take the command parameter (a window, a list view...).</summary>
@@ -59,7 +45,6 @@ namespace Torritix.Clarity.MVVM
         private readonly Action<T> _execute;
         private readonly Func<T, bool> _canExecute;
         private readonly bool _isAutomaticRequeryDisabled;
-        private EventHandler _canExecuteChanged;
 
         public DelegateCommand(Action<T> execute) : this(execute, null, false) { }
 
@@ -74,16 +59,8 @@ namespace Torritix.Clarity.MVVM
 
         public event EventHandler CanExecuteChanged
         {
-            add
-            {
-                if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested += value;
-                _canExecuteChanged += value;
-            }
-            remove
-            {
-                if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested -= value;
-                _canExecuteChanged -= value;
-            }
+            add { if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested += value; }
+            remove { if (!_isAutomaticRequeryDisabled) CommandManager.RequerySuggested -= value; }
         }
 
         public bool CanExecute(object parameter)
@@ -94,11 +71,6 @@ namespace Torritix.Clarity.MVVM
         public void Execute(object parameter)
         {
             _execute(Cast(parameter));
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            _canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private static T Cast(object parameter)
