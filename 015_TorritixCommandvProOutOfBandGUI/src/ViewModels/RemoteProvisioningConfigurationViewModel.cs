@@ -392,13 +392,12 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 }
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    progress.IsError = PathToScsDownloadPackageFile.IsError;
-                    progress.Message = progress.IsError ? PathToScsDownloadPackageFile.ErrorMessage : App.LoadResource<string>("localScsDownloadPackageValid");
+                    progress.Message = PathToScsDownloadPackageFile.IsError ? PathToScsDownloadPackageFile.ErrorMessage : App.LoadResource<string>("localScsDownloadPackageValid");
                     progress.IsValidating = false;
                     CommandManager.InvalidateRequerySuggested();
                 }));
             });
-            ShowDialog(new RpValidateScsFileProgressView(progress));
+            Dialogs.ShowOverMainWindow(new RpValidateScsFileProgressView(progress));
 
             if (PathToScsDownloadPackageFile.IsError)
             {
@@ -416,7 +415,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         {
             UpgradeScs = new RpUpgradeScsViewModel();
             UpgradeScs.InitUpgradeScsData();
-            ShowDialog(new RpUpgradeScsMainView());
+            Dialogs.ShowOverMainWindow(new RpUpgradeScsMainView());
             RefreshView();
         }
 
@@ -450,7 +449,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             }
 
             var confirm = new RemoteProvisioningConfigurationConfirmViewModel();
-            ShowDialog(new Torritix_Window
+            Dialogs.ShowOverMainWindow(new Torritix_Window
             {
                 Title = App.LoadResource<string>("localApplyRemoteProvisioning"),
                 Content = confirm,
@@ -545,19 +544,5 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         }
 
         #endregion
-
-        private static void ShowDialog(Torritix_Window view)
-        {
-            if (Application.Current.MainWindow is Torritix_Window owner && owner != view)
-            {
-                owner.ShadeDown();
-                view.ShowDialog(owner);
-                owner.ShadeUp();
-            }
-            else
-            {
-                view.ShowDialog();
-            }
-        }
     }
 }
