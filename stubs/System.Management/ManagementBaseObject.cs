@@ -1,36 +1,13 @@
 // Stand-in for System.Management: a WMI object's properties (an instance, a class, an embedded
 // object or method parameters), held as a stand-in repository object.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Management.StandIn;
 
 namespace System.Management
 {
-    public enum CimType
-    {
-        None = 0,
-        SInt16 = 2,
-        SInt32 = 3,
-        Real32 = 4,
-        Real64 = 5,
-        String = 8,
-        Boolean = 11,
-        Object = 13,
-        SInt8 = 16,
-        UInt8 = 17,
-        UInt16 = 18,
-        UInt32 = 19,
-        SInt64 = 20,
-        UInt64 = 21,
-        DateTime = 101,
-        Reference = 102,
-        Char16 = 103,
-    }
-
-    public partial class ManagementBaseObject : Component, ICloneable
+    public partial class ManagementBaseObject : Component
     {
         internal ManagementBaseObject(WmiObject obj)
         {
@@ -42,12 +19,8 @@ namespace System.Management
         public object this[string propertyName]
         {
             get { return GetPropertyValue(propertyName); }
-            set { SetPropertyValue(propertyName, value); }
+            set { Object[propertyName] = value; }
         }
-
-        public virtual PropertyDataCollection Properties => new PropertyDataCollection(this);
-
-        public virtual ManagementPath ClassPath => new ManagementPath(Object.ClassName);
 
         public object GetPropertyValue(string propertyName)
         {
@@ -68,13 +41,6 @@ namespace System.Management
                 return repository.CimTypeOf(ns, Object.ClassName, propertyName);
             }
         }
-
-        public void SetPropertyValue(string propertyName, object propertyValue)
-        {
-            Object[propertyName] = propertyValue;
-        }
-
-        public virtual object Clone() => new ManagementBaseObject(Object.Clone());
 
         public override string ToString() => Object.ToString();
 
@@ -132,77 +98,5 @@ namespace System.Management
             }
             return null;
         }
-    }
-
-    public partial class PropertyData
-    {
-        private readonly ManagementBaseObject _owner;
-
-        internal PropertyData(ManagementBaseObject owner, string name)
-        {
-            _owner = owner;
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        public object Value
-        {
-            get { return ManagementBaseObject.ToClr(_owner.Object[Name], _owner.CimTypeOf(Name)); }
-            set { _owner.Object[Name] = value; }
-        }
-
-        public bool IsArray => _owner.Object[Name] is object[];
-
-        public CimType Type
-        {
-            get
-            {
-                object v = _owner.Object[Name] is object[] a ? a.FirstOrDefault() : _owner.Object[Name];
-                switch (v)
-                {
-                    case string _: return CimType.String;
-                    case long _: return CimType.UInt32;
-                    case bool _: return CimType.Boolean;
-                    case double _: return CimType.Real64;
-                    case WmiObject _: return CimType.Object;
-                }
-                return CimType.None;
-            }
-        }
-    }
-
-    public partial class PropertyDataCollection : ICollection, IEnumerable
-    {
-        private readonly ManagementBaseObject _owner;
-
-        internal PropertyDataCollection(ManagementBaseObject owner)
-        {
-            _owner = owner;
-        }
-
-        public virtual PropertyData this[string propertyName]
-        {
-            get
-            {
-                if (!_owner.Object.Has(propertyName))
-                {
-                    throw new ManagementException(ManagementStatus.NotFound, "Not found: property " + propertyName);
-                }
-                return new PropertyData(_owner, _owner.Object.Names.First(n => string.Equals(n, propertyName, StringComparison.OrdinalIgnoreCase)));
-            }
-        }
-
-        public int Count => _owner.Object.Names.Count();
-
-        public bool IsSynchronized => false;
-
-        public object SyncRoot => this;
-
-        public void CopyTo(Array array, int index) => ((ICollection)Items().ToList()).CopyTo(array, index);
-
-        public IEnumerator GetEnumerator() => Items().GetEnumerator();
-
-        private IEnumerable<PropertyData> Items() => _owner.Object.Names.ToList().Select(n => new PropertyData(_owner, n));
     }
 }

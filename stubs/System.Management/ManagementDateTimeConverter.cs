@@ -37,12 +37,5 @@ namespace System.Management
                    + timespan.Minutes.ToString("00", CultureInfo.InvariantCulture) + timespan.Seconds.ToString("00", CultureInfo.InvariantCulture)
                    + "." + (timespan.Ticks % TimeSpan.TicksPerSecond / 10).ToString("000000", CultureInfo.InvariantCulture) + ":000";
         }
-
-        public static TimeSpan ToTimeSpan(string dmtfTimespan)
-        {
-            return new TimeSpan(int.Parse(dmtfTimespan.Substring(0, 8), CultureInfo.InvariantCulture), int.Parse(dmtfTimespan.Substring(8, 2), CultureInfo.InvariantCulture),
-                int.Parse(dmtfTimespan.Substring(10, 2), CultureInfo.InvariantCulture), int.Parse(dmtfTimespan.Substring(12, 2), CultureInfo.InvariantCulture))
-                + TimeSpan.FromTicks(long.Parse(dmtfTimespan.Substring(15, 6), CultureInfo.InvariantCulture) * 10);
-        }
     }
 }

@@ -8,12 +8,8 @@ namespace System.Management
         NoError = 0,
         Failed = unchecked((int)0x80041001),
         NotFound = unchecked((int)0x80041002),
-        AccessDenied = unchecked((int)0x80041003),
-        ProviderFailure = unchecked((int)0x80041004),
         InvalidParameter = unchecked((int)0x80041008),
-        NotSupported = unchecked((int)0x8004100C),
         InvalidNamespace = unchecked((int)0x8004100E),
-        InvalidClass = unchecked((int)0x80041010),
         InvalidQuery = unchecked((int)0x80041017),
         AlreadyExists = unchecked((int)0x80041019),
         InvalidMethod = unchecked((int)0x8004102E),
@@ -22,18 +18,8 @@ namespace System.Management
     [Serializable]
     public partial class ManagementException : SystemException
     {
-        public ManagementException()
-        {
-        }
-
         public ManagementException(string message)
             : base(message)
-        {
-            ErrorCode = ManagementStatus.Failed;
-        }
-
-        public ManagementException(string message, Exception innerException)
-            : base(message, innerException)
         {
             ErrorCode = ManagementStatus.Failed;
         }

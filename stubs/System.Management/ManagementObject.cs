@@ -8,13 +8,6 @@ namespace System.Management
 {
     public partial class ManagementObject : ManagementBaseObject
     {
-        public ManagementObject()
-            : base(new WmiObject(string.Empty, null))
-        {
-            Scope = new ManagementScope();
-            Path = new ManagementPath();
-        }
-
         public ManagementObject(string path)
             : this(new ManagementPath(path), null)
         {
@@ -30,7 +23,6 @@ namespace System.Management
         {
             Scope = scope ?? new ManagementScope();
             Path = path ?? new ManagementPath();
-            Options = options;
         }
 
         internal ManagementObject(ManagementScope scope, WmiObject obj)
@@ -49,8 +41,6 @@ namespace System.Management
         public ManagementScope Scope { get; set; }
 
         public ManagementPath Path { get; set; }
-
-        public ObjectGetOptions Options { get; set; }
 
         /// <summary>True once the object's values came from (or went to) the repository.</summary>
         internal bool Bound { get; set; }
@@ -78,8 +68,6 @@ namespace System.Management
                 Bound = true;
             }
         }
-
-        public ManagementPath Put() => Put(new PutOptions());
 
         /// <summary>Stores the object; keys left empty are given values as the provider gives them.</summary>
         public ManagementPath Put(PutOptions options)
@@ -150,8 +138,6 @@ namespace System.Management
             return result.Object.Has("ReturnValue") ? result["ReturnValue"] : null;
         }
 
-        public override object Clone() => new ManagementObject(Scope, Path, Options) { Object = Object.Clone(), Bound = Bound };
-
         private WmiNamespace NamespaceOrThrow()
         {
             WmiNamespace ns = Scope.Namespace(false);
@@ -174,21 +160,6 @@ namespace System.Management
 
     public partial class ManagementClass : ManagementObject
     {
-        public ManagementClass()
-        {
-        }
-
-        public ManagementClass(string path)
-            : this(new ManagementPath(path), null)
-        {
-        }
-
-        public ManagementClass(ManagementPath path, ObjectGetOptions options)
-            : base(path, options)
-        {
-            Object.IsClass = true;
-        }
-
         public ManagementClass(string scope, string path, ObjectGetOptions options)
             : this(new ManagementScope(scope), new ManagementPath(path), options)
         {
@@ -198,11 +169,6 @@ namespace System.Management
             : base(scope, path, options)
         {
             Object.IsClass = true;
-        }
-
-        public ManagementObjectCollection GetInstances()
-        {
-            return new ManagementObjectSearcher(Scope, new ObjectQuery("select * from " + Object.ClassName)).Get();
         }
 
         /// <summary>A new instance of the class; it is stored by Put.</summary>

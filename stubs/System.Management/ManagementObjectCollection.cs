@@ -1,11 +1,11 @@
-// Stand-in for System.Management: the objects a query or GetInstances returned.
+// Stand-in for System.Management: the objects a query returned.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace System.Management
 {
-    public partial class ManagementObjectCollection : ICollection, IEnumerable, IDisposable
+    public partial class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementBaseObject> _items;
 
@@ -15,12 +15,6 @@ namespace System.Management
         }
 
         public int Count => _items.Count;
-
-        public bool IsSynchronized => false;
-
-        public object SyncRoot => this;
-
-        public void CopyTo(Array array, int index) => ((ICollection)_items).CopyTo(array, index);
 
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
 

@@ -7,26 +7,6 @@ namespace System.Management
 {
     public partial class ManagementObjectSearcher : IDisposable
     {
-        public ManagementObjectSearcher()
-            : this(new ManagementScope(), new ObjectQuery())
-        {
-        }
-
-        public ManagementObjectSearcher(string queryString)
-            : this(new ManagementScope(), new ObjectQuery(queryString))
-        {
-        }
-
-        public ManagementObjectSearcher(ObjectQuery query)
-            : this(new ManagementScope(), query)
-        {
-        }
-
-        public ManagementObjectSearcher(string scope, string queryString)
-            : this(new ManagementScope(scope), new ObjectQuery(queryString))
-        {
-        }
-
         public ManagementObjectSearcher(ManagementScope scope, ObjectQuery query)
         {
             Scope = scope ?? new ManagementScope();

@@ -22,11 +22,6 @@ namespace System.Management
         {
         }
 
-        public ManagementScope(ManagementPath path)
-            : this(path, null)
-        {
-        }
-
         public ManagementScope(ManagementPath path, ConnectionOptions options)
         {
             Path = path ?? new ManagementPath("root\\cimv2");

@@ -6,8 +6,6 @@ namespace System.Management
     public abstract partial class ManagementQuery
     {
         public virtual string QueryString { get; set; }
-
-        public virtual string QueryLanguage { get; set; } = "WQL";
     }
 
     public partial class ObjectQuery : ManagementQuery
@@ -34,23 +32,14 @@ namespace System.Management
         }
     }
 
-    /// <summary>A whole SELECT, or a class name with an optional condition.</summary>
+    /// <summary>A whole SELECT, or a class name.</summary>
     public partial class SelectQuery : WqlObjectQuery
     {
-        public SelectQuery()
-        {
-        }
-
         public SelectQuery(string queryOrClassName)
         {
             QueryString = queryOrClassName != null && queryOrClassName.TrimStart().StartsWith("select", StringComparison.OrdinalIgnoreCase)
                 ? queryOrClassName
                 : "select * from " + queryOrClassName;
-        }
-
-        public SelectQuery(string className, string condition)
-        {
-            QueryString = "select * from " + className + (string.IsNullOrEmpty(condition) ? string.Empty : " where " + condition);
         }
     }
 }

@@ -6,6 +6,3 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyTitle("System.Management")]
 [assembly: AssemblyVersion("4.0.1.0")]
 [assembly: InternalsVisibleTo("AdminUI.WqlQueryEngine")]
-[assembly: InternalsVisibleTo("Microsoft.ConfigurationManagement.ManagementProvider")]
-[assembly: InternalsVisibleTo("AdminUI.AppManFoundation")]
-[assembly: InternalsVisibleTo("AdminUI.DcmObjectWrapper")]

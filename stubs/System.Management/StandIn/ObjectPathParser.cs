@@ -65,7 +65,6 @@ namespace System.Management.StandIn
         internal string NamespacePath { get; }
         internal string ClassName { get; }
         internal bool Singleton { get; }
-        internal bool IsClassPath => !Singleton && Keys.Count == 0;
 
         /// <summary>Key name (null for the one-key short form) and value.</summary>
         internal List<KeyValuePair<string, object>> Keys { get; } = new List<KeyValuePair<string, object>>();

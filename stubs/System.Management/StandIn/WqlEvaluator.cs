@@ -29,8 +29,6 @@ namespace System.Management.StandIn
             _tokens = Tokenize(wql);
         }
 
-        internal List<string> SelectedProperties { get; private set; } = new List<string>();
-        internal string ClassName => _sources[0].ClassName;
         private readonly List<Source> _sources = new List<Source>();
         private Func<Dictionary<string, WmiObject>, object> _where;
         private readonly List<KeyValuePair<string[], bool>> _orderBy = new List<KeyValuePair<string[], bool>>();
@@ -119,15 +117,11 @@ namespace System.Management.StandIn
         private void ParseQuery()
         {
             Expect("SELECT");
-            if (Accept("*"))
-            {
-                SelectedProperties = null;
-            }
-            else
+            if (!Accept("*"))
             {
                 do
                 {
-                    SelectedProperties.Add(Name());
+                    Name();
                 }
                 while (Accept(","));
             }
