@@ -40,13 +40,10 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.DesiredConfigurationMan
 
     public partial class DcmObjectWrapper
     {
-        private DcmObjectWrapper(IResultObject resultObject, ConfigurationItem item)
+        private DcmObjectWrapper(ConfigurationItem item)
         {
-            InnerResultObject = resultObject;
             InnerConfigurationItem = item;
         }
-
-        public IResultObject InnerResultObject { get; }
 
         public ConfigurationItem InnerConfigurationItem { get; }
 
@@ -57,7 +54,7 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.DesiredConfigurationMan
             {
                 throw new ArgumentNullException(nameof(item));
             }
-            return new DcmObjectWrapper(item, DcmXml.Read(item["SDMPackageXML"].StringValue, item["CI_UniqueID"].StringValue));
+            return new DcmObjectWrapper(DcmXml.Read(item["SDMPackageXML"].StringValue, item["CI_UniqueID"].StringValue));
         }
     }
 

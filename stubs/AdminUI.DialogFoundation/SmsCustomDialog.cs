@@ -19,15 +19,9 @@ namespace Microsoft.ConfigurationManagement.AdminConsole
             set { Text = value; }
         }
 
-        public SmsFormData FormData { get; private set; }
-
-        public SmsPageData PageData { get; private set; }
-
         /// <summary>Called by the console with the extension's assembly and its form and page data.</summary>
         public virtual bool Initialize(Assembly assembly, SmsFormData formData, SmsPageData pageData)
         {
-            FormData = formData;
-            PageData = pageData;
             Initialize();
             return true;
         }

@@ -10,16 +10,6 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor
 
     public partial class SmsTreeNode : TreeNode
     {
-        public SmsTreeNode()
-        {
-        }
-
-        public SmsTreeNode(string text, bool isContainer)
-            : base(text)
-        {
-            IsContainer = isContainer;
-        }
-
         public bool IsContainer { get; set; }
 
         public new SmsTreeNode NextNode => base.NextNode as SmsTreeNode;
