@@ -77,12 +77,8 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
 
         internal WmiObject Object { get; private set; }
 
-        internal WqlConnectionManager Connection => _connection;
-
         /// <summary>The namespace as the repository holds it now (it is read again when its file changes).</summary>
         internal WmiNamespace Namespace => WmiRepository.Current.GetNamespace(_namespaceKey, true);
-
-        private WmiNamespace _namespace => Namespace;
 
         public override IResultObject this[string propertyName] => new WqlPropertyObject(this, propertyName);
 
@@ -95,7 +91,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
 
         public override bool ContainsObjectClass(string className)
         {
-            return WmiRepository.Current.IsA(_namespace, Object.ClassName, className);
+            return WmiRepository.Current.IsA(Namespace, Object.ClassName, className);
         }
 
         /// <summary>Reads the stored object again (all its properties).</summary>
@@ -107,13 +103,13 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
             }
             _connection.Run(() =>
             {
-                IList<string> keys = WmiRepository.Current.KeysOf(_namespace, Object.ClassName);
-                WmiObject stored = WmiRepository.Current.Find(_namespace, new ObjectPathParser(Object.RelativePath(keys)));
+                IList<string> keys = WmiRepository.Current.KeysOf(Namespace, Object.ClassName);
+                WmiObject stored = WmiRepository.Current.Find(Namespace, new ObjectPathParser(Object.RelativePath(keys)));
                 if (stored == null)
                 {
                     throw new ManagementException(ManagementStatus.NotFound, "Not found: " + Object.RelativePath(keys));
                 }
-                Object = WmiRepository.Current.Complete(_namespace, stored);
+                Object = WmiRepository.Current.Complete(Namespace, stored);
                 return true;
             });
         }
@@ -128,7 +124,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
             _connection.Run(() =>
             {
                 _connection.SiteNamespace();
-                WmiRepository.Current.Put(_namespace, Object);
+                WmiRepository.Current.Put(Namespace, Object);
                 return true;
             });
         }
@@ -138,7 +134,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
             _connection.Run(() =>
             {
                 _connection.SiteNamespace();
-                if (!WmiRepository.Current.Delete(_namespace, Object))
+                if (!WmiRepository.Current.Delete(Namespace, Object))
                 {
                     throw new ManagementException(ManagementStatus.NotFound, "Not found");
                 }
@@ -149,7 +145,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
         public override List<IResultObject> GetArrayItems(string propertyName)
         {
             var items = Object[propertyName] as object[] ?? new object[0];
-            return items.OfType<WmiObject>().Select(o => (IResultObject)new WqlResultObject(_connection, _namespace, o, true)).ToList();
+            return items.OfType<WmiObject>().Select(o => (IResultObject)new WqlResultObject(_connection, Namespace, o, true)).ToList();
         }
 
         public override void SetArrayItems(string propertyName, List<IResultObject> items)
@@ -160,7 +156,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
 
         public override IResultObject GetSingleItem(string propertyName)
         {
-            return Object[propertyName] is WmiObject o ? new WqlResultObject(_connection, _namespace, o, true) : null;
+            return Object[propertyName] is WmiObject o ? new WqlResultObject(_connection, Namespace, o, true) : null;
         }
 
         public override void SetSingleItem(string propertyName, IResultObject item)
@@ -175,9 +171,9 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
             return _connection.Run(() =>
             {
                 _connection.SiteNamespace();
-                WmiObject outParams = ProviderMethods.Invoke(WmiRepository.Current, _namespace, Object.ClassName, Object.IsClass ? null : Object,
+                WmiObject outParams = ProviderMethods.Invoke(WmiRepository.Current, Namespace, Object.ClassName, Object.IsClass ? null : Object,
                     methodName, WqlConnectionManager.ToParameters(methodParameters));
-                return (IResultObject)new WqlResultObject(_connection, _namespace, outParams, true);
+                return (IResultObject)new WqlResultObject(_connection, Namespace, outParams, true);
             });
         }
 

@@ -128,13 +128,7 @@ namespace Microsoft.ConfigurationManagement.ApplicationManagement
         public List<Rule> Requirements { get; } = new List<Rule>();
 
         public List<DeploymentTypeRule> Supersedes { get; } = new List<DeploymentTypeRule>();
-    }
-}
 
-namespace Microsoft.ConfigurationManagement.ApplicationManagement
-{
-    public partial class DeploymentType
-    {
         /// <summary>Gives a deployment type read back from storage its stored identity.</summary>
         internal void SetId(ObjectId id)
         {
