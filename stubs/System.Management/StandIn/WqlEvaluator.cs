@@ -127,10 +127,9 @@ namespace System.Management.StandIn
             }
             Expect("FROM");
             _sources.Add(ParseSource());
-            while (Peek("INNER") || Peek("JOIN") || Peek("LEFT"))
+            while (Peek("INNER") || Peek("JOIN"))
             {
                 Accept("INNER");
-                Accept("LEFT");
                 Expect("JOIN");
                 Source src = ParseSource();
                 Expect("ON");
@@ -407,7 +406,7 @@ namespace System.Management.StandIn
 
         #region tokens
 
-        private static readonly string[] _keywords = { "SELECT", "FROM", "WHERE", "AND", "OR", "NOT", "LIKE", "IS", "NULL", "JOIN", "INNER", "LEFT", "ON", "AS", "ORDER", "BY", "ASC", "DESC" };
+        private static readonly string[] _keywords = { "SELECT", "FROM", "WHERE", "AND", "OR", "NOT", "LIKE", "IS", "NULL", "JOIN", "INNER", "ON", "AS", "ORDER", "BY", "ASC", "DESC" };
 
         private static bool IsKeyword(string t) => _keywords.Any(k => string.Equals(k, t, StringComparison.OrdinalIgnoreCase));
 
