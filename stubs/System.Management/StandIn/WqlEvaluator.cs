@@ -29,8 +29,6 @@ namespace System.Management.StandIn
             _tokens = Tokenize(wql);
         }
 
-        internal List<string> SelectedProperties { get; private set; } = new List<string>();
-        internal string ClassName => _sources[0].ClassName;
         private readonly List<Source> _sources = new List<Source>();
         private Func<Dictionary<string, WmiObject>, object> _where;
         private readonly List<KeyValuePair<string[], bool>> _orderBy = new List<KeyValuePair<string[], bool>>();
@@ -119,24 +117,19 @@ namespace System.Management.StandIn
         private void ParseQuery()
         {
             Expect("SELECT");
-            if (Accept("*"))
-            {
-                SelectedProperties = null;
-            }
-            else
+            if (!Accept("*"))
             {
                 do
                 {
-                    SelectedProperties.Add(Name());
+                    Name();
                 }
                 while (Accept(","));
             }
             Expect("FROM");
             _sources.Add(ParseSource());
-            while (Peek("INNER") || Peek("JOIN") || Peek("LEFT"))
+            while (Peek("INNER") || Peek("JOIN"))
             {
                 Accept("INNER");
-                Accept("LEFT");
                 Expect("JOIN");
                 Source src = ParseSource();
                 Expect("ON");
@@ -413,7 +406,7 @@ namespace System.Management.StandIn
 
         #region tokens
 
-        private static readonly string[] _keywords = { "SELECT", "FROM", "WHERE", "AND", "OR", "NOT", "LIKE", "IS", "NULL", "JOIN", "INNER", "LEFT", "ON", "AS", "ORDER", "BY", "ASC", "DESC" };
+        private static readonly string[] _keywords = { "SELECT", "FROM", "WHERE", "AND", "OR", "NOT", "LIKE", "IS", "NULL", "JOIN", "INNER", "ON", "AS", "ORDER", "BY", "ASC", "DESC" };
 
         private static bool IsKeyword(string t) => _keywords.Any(k => string.Equals(k, t, StringComparison.OrdinalIgnoreCase));
 
