@@ -102,38 +102,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the NetworkInterfaceEnabled property from the instance
-		/// </summary>
-		public virtual void RemoveNetworkInterfaceEnabled()
-		{
-			RemoveField("NetworkInterfaceEnabled");
-		}
-		/// <summary>
-		/// Check if property NetworkInterfaceEnabled exists in the instance
-		/// </summary>
-		public virtual bool NetworkInterfaceEnabledExist
-		{
-			get
-			{
-				return ContainsField("NetworkInterfaceEnabled");
-			}
-		}
-		/// <summary>
-		/// Setter for NetworkInterfaceEnabled property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual bool NetworkInterfaceEnabled
-		{
-			get
-			{
-				return Boolean.Parse(this["NetworkInterfaceEnabled"][0]);
-			}
-			set
-			{
-				SetOrAddField("NetworkInterfaceEnabled", value.ToString().ToLower(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of AMT_GeneralSettings class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>

@@ -135,38 +135,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the RequestedPowerState property from the instance
-		/// </summary>
-		public virtual void RemoveRequestedPowerState()
-		{
-			RemoveField("RequestedPowerState");
-		}
-		/// <summary>
-		/// Check if property RequestedPowerState exists in the instance
-		/// </summary>
-		public virtual bool RequestedPowerStateExist
-		{
-			get
-			{
-				return ContainsField("RequestedPowerState");
-			}
-		}
-		/// <summary>
-		/// Setter for RequestedPowerState property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort RequestedPowerState
-		{
-			get
-			{
-				return UInt16.Parse(this["RequestedPowerState"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("RequestedPowerState", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Remove the AvailableRequestedPowerStates property from the instance
 		/// </summary>
 		public virtual void RemoveAvailableRequestedPowerStates()
@@ -196,38 +164,6 @@ namespace Intel.Manageability.Cim.Typed
 			set
 			{
 				SetOrAddField("AvailableRequestedPowerStates", CimTypesUtils.ArrayToStringArray<ushort>(value));
-			}
-		}
-		/// <summary>
-		/// Remove the PowerOnTime property from the instance
-		/// </summary>
-		public virtual void RemovePowerOnTime()
-		{
-			RemoveField("PowerOnTime");
-		}
-		/// <summary>
-		/// Check if property PowerOnTime exists in the instance
-		/// </summary>
-		public virtual bool PowerOnTimeExist
-		{
-			get
-			{
-				return ContainsField("PowerOnTime");
-			}
-		}
-		/// <summary>
-		/// Setter for PowerOnTime property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual CimDateTime PowerOnTime
-		{
-			get
-			{
-				return CimDateTime.Parse(this["PowerOnTime"][0]);
-			}
-			set
-			{
-				SetOrAddField("PowerOnTime", value.ToString());
 			}
 		}
 		/// <summary>
@@ -262,28 +198,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public class CimKeys : CimBase.CimKeys
 		{
-			public virtual CimReference ServiceProvided
-			{
-				get
-				{
-					return new CimReference("ServiceProvided", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_AssociatedPowerManagementService", GetKey("ServiceProvided"));
-				}
-				set
-				{
-					SetOrAddKey("ServiceProvided", value);
-				}
-			}
-			public virtual CimReference UserOfService
-			{
-				get
-				{
-					return new CimReference("UserOfService", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_AssociatedPowerManagementService", GetKey("UserOfService"));
-				}
-				set
-				{
-					SetOrAddKey("UserOfService", value);
-				}
-			}
 		}
 	}
 }

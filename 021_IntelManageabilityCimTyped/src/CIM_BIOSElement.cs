@@ -102,70 +102,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the Manufacturer property from the instance
-		/// </summary>
-		public virtual void RemoveManufacturer()
-		{
-			RemoveField("Manufacturer");
-		}
-		/// <summary>
-		/// Check if property Manufacturer exists in the instance
-		/// </summary>
-		public virtual bool ManufacturerExist
-		{
-			get
-			{
-				return ContainsField("Manufacturer");
-			}
-		}
-		/// <summary>
-		/// Setter for Manufacturer property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual string Manufacturer
-		{
-			get
-			{
-				return GetField("Manufacturer")[0];
-			}
-			set
-			{
-				SetOrAddField("Manufacturer", value);
-			}
-		}
-		/// <summary>
-		/// Remove the ReleaseDate property from the instance
-		/// </summary>
-		public virtual void RemoveReleaseDate()
-		{
-			RemoveField("ReleaseDate");
-		}
-		/// <summary>
-		/// Check if property ReleaseDate exists in the instance
-		/// </summary>
-		public virtual bool ReleaseDateExist
-		{
-			get
-			{
-				return ContainsField("ReleaseDate");
-			}
-		}
-		/// <summary>
-		/// Setter for ReleaseDate property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual CimDateTime ReleaseDate
-		{
-			get
-			{
-				return CimDateTime.Parse(this["ReleaseDate"][0]);
-			}
-			set
-			{
-				SetOrAddField("ReleaseDate", value.ToString());
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_BIOSElement class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -197,28 +133,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string Name
-			{
-				get
-				{
-					return GetKey("Name");
-				}
-				set
-				{
-					SetOrAddKey("Name", value);
-				}
-			}
-			public virtual string Version
-			{
-				get
-				{
-					return GetKey("Version");
-				}
-				set
-				{
-					SetOrAddKey("Version", value);
-				}
-			}
 		}
 	}
 }

@@ -38,38 +38,6 @@ namespace Intel.Manageability.Cim.Typed
 		{
 		}
 		/// <summary>
-		/// Remove the ElementName property from the instance
-		/// </summary>
-		public override void RemoveElementName()
-		{
-			RemoveField("ElementName");
-		}
-		/// <summary>
-		/// Check if property ElementName exists in the instance
-		/// </summary>
-		public override bool ElementNameExist
-		{
-			get
-			{
-				return ContainsField("ElementName");
-			}
-		}
-		/// <summary>
-		/// Setter for ElementName property
-		/// </summary>
-		[CimFieldAttribute(false, true)]
-		public override string ElementName
-		{
-			get
-			{
-				return GetField("ElementName")[0];
-			}
-			set
-			{
-				SetOrAddField("ElementName", value);
-			}
-		}
-		/// <summary>
 		/// Remove the InstanceID property from the instance
 		/// </summary>
 		public override void RemoveInstanceID()
@@ -133,17 +101,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string InstanceID
-			{
-				get
-				{
-					return GetKey("InstanceID");
-				}
-				set
-				{
-					SetOrAddKey("InstanceID", value);
-				}
-			}
 		}
 	}
 }

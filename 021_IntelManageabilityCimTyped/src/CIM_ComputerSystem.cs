@@ -103,38 +103,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the EnabledState property from the instance
-		/// </summary>
-		public virtual void RemoveEnabledState()
-		{
-			RemoveField("EnabledState");
-		}
-		/// <summary>
-		/// Check if property EnabledState exists in the instance
-		/// </summary>
-		public virtual bool EnabledStateExist
-		{
-			get
-			{
-				return ContainsField("EnabledState");
-			}
-		}
-		/// <summary>
-		/// Setter for EnabledState property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort EnabledState
-		{
-			get
-			{
-				return UInt16.Parse(this["EnabledState"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("EnabledState", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_ComputerSystem class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -166,17 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string CreationClassName
-			{
-				get
-				{
-					return GetKey("CreationClassName");
-				}
-				set
-				{
-					SetOrAddKey("CreationClassName", value);
-				}
-			}
 			public virtual string Name
 			{
 				get

@@ -103,38 +103,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the PlatformGUID property from the instance
-		/// </summary>
-		public virtual void RemovePlatformGUID()
-		{
-			RemoveField("PlatformGUID");
-		}
-		/// <summary>
-		/// Check if property PlatformGUID exists in the instance
-		/// </summary>
-		public virtual bool PlatformGUIDExist
-		{
-			get
-			{
-				return ContainsField("PlatformGUID");
-			}
-		}
-		/// <summary>
-		/// Setter for PlatformGUID property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual string PlatformGUID
-		{
-			get
-			{
-				return GetField("PlatformGUID")[0];
-			}
-			set
-			{
-				SetOrAddField("PlatformGUID", value);
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_ComputerSystemPackage class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -166,28 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_Dependency.CimKeys
 		{
-			public virtual CimReference Antecedent
-			{
-				get
-				{
-					return new CimReference("Antecedent", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ComputerSystemPackage", GetKey("Antecedent"));
-				}
-				set
-				{
-					SetOrAddKey("Antecedent", value);
-				}
-			}
-			public virtual CimReference Dependent
-			{
-				get
-				{
-					return new CimReference("Dependent", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ComputerSystemPackage", GetKey("Dependent"));
-				}
-				set
-				{
-					SetOrAddKey("Dependent", value);
-				}
-			}
 		}
 	}
 }

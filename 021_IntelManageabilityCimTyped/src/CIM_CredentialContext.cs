@@ -134,28 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public class CimKeys : CimBase.CimKeys
 		{
-			public virtual CimReference ElementInContext
-			{
-				get
-				{
-					return new CimReference("ElementInContext", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_CredentialContext", GetKey("ElementInContext"));
-				}
-				set
-				{
-					SetOrAddKey("ElementInContext", value);
-				}
-			}
-			public virtual CimReference ElementProvidingContext
-			{
-				get
-				{
-					return new CimReference("ElementProvidingContext", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_CredentialContext", GetKey("ElementProvidingContext"));
-				}
-				set
-				{
-					SetOrAddKey("ElementProvidingContext", value);
-				}
-			}
 		}
 	}
 }

@@ -9,8 +9,8 @@ using Intel.Manageability.Cim;
 namespace Intel.Manageability.Cim.Typed
 {
 	/// <summary>
-	/// An association between a managed element and its setting data. IsDefault,
-	/// IsCurrent and IsNext: 1 yes, 2 no (IsNext 3: next, for a single use).
+	/// An association between a managed element and its setting data. IsCurrent and
+	/// IsNext: 1 yes, 2 no (IsNext 3: next, for a single use).
 	/// </summary>
 	[Serializable()]
 	[XmlType(Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ElementSettingData")]
@@ -100,38 +100,6 @@ namespace Intel.Manageability.Cim.Typed
 			set
 			{
 				SetOrAddField("SettingData", value.Serialize(false));
-			}
-		}
-		/// <summary>
-		/// Remove the IsDefault property from the instance
-		/// </summary>
-		public virtual void RemoveIsDefault()
-		{
-			RemoveField("IsDefault");
-		}
-		/// <summary>
-		/// Check if property IsDefault exists in the instance
-		/// </summary>
-		public virtual bool IsDefaultExist
-		{
-			get
-			{
-				return ContainsField("IsDefault");
-			}
-		}
-		/// <summary>
-		/// Setter for IsDefault property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort IsDefault
-		{
-			get
-			{
-				return UInt16.Parse(this["IsDefault"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("IsDefault", value.ToString(CultureInfo.InvariantCulture));
 			}
 		}
 		/// <summary>
@@ -230,28 +198,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public class CimKeys : CimBase.CimKeys
 		{
-			public virtual CimReference ManagedElement
-			{
-				get
-				{
-					return new CimReference("ManagedElement", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ElementSettingData", GetKey("ManagedElement"));
-				}
-				set
-				{
-					SetOrAddKey("ManagedElement", value);
-				}
-			}
-			public virtual CimReference SettingData
-			{
-				get
-				{
-					return new CimReference("SettingData", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_ElementSettingData", GetKey("SettingData"));
-				}
-				set
-				{
-					SetOrAddKey("SettingData", value);
-				}
-			}
 		}
 	}
 }

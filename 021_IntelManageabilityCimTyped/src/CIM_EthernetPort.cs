@@ -102,38 +102,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the PermanentAddress property from the instance
-		/// </summary>
-		public virtual void RemovePermanentAddress()
-		{
-			RemoveField("PermanentAddress");
-		}
-		/// <summary>
-		/// Check if property PermanentAddress exists in the instance
-		/// </summary>
-		public virtual bool PermanentAddressExist
-		{
-			get
-			{
-				return ContainsField("PermanentAddress");
-			}
-		}
-		/// <summary>
-		/// Setter for PermanentAddress property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual string PermanentAddress
-		{
-			get
-			{
-				return GetField("PermanentAddress")[0];
-			}
-			set
-			{
-				SetOrAddField("PermanentAddress", value);
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_EthernetPort class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>

@@ -133,28 +133,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public class CimKeys : CimBase.CimKeys
 		{
-			public virtual CimReference System
-			{
-				get
-				{
-					return new CimReference("System", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_InstalledSoftwareIdentity", GetKey("System"));
-				}
-				set
-				{
-					SetOrAddKey("System", value);
-				}
-			}
-			public virtual CimReference InstalledSoftware
-			{
-				get
-				{
-					return new CimReference("InstalledSoftware", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_InstalledSoftwareIdentity", GetKey("InstalledSoftware"));
-				}
-				set
-				{
-					SetOrAddKey("InstalledSoftware", value);
-				}
-			}
 		}
 	}
 }

@@ -70,102 +70,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the MaxNumberOfRecords property from the instance
-		/// </summary>
-		public virtual void RemoveMaxNumberOfRecords()
-		{
-			RemoveField("MaxNumberOfRecords");
-		}
-		/// <summary>
-		/// Check if property MaxNumberOfRecords exists in the instance
-		/// </summary>
-		public virtual bool MaxNumberOfRecordsExist
-		{
-			get
-			{
-				return ContainsField("MaxNumberOfRecords");
-			}
-		}
-		/// <summary>
-		/// Setter for MaxNumberOfRecords property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ulong MaxNumberOfRecords
-		{
-			get
-			{
-				return UInt64.Parse(this["MaxNumberOfRecords"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("MaxNumberOfRecords", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
-		/// Remove the CurrentNumberOfRecords property from the instance
-		/// </summary>
-		public virtual void RemoveCurrentNumberOfRecords()
-		{
-			RemoveField("CurrentNumberOfRecords");
-		}
-		/// <summary>
-		/// Check if property CurrentNumberOfRecords exists in the instance
-		/// </summary>
-		public virtual bool CurrentNumberOfRecordsExist
-		{
-			get
-			{
-				return ContainsField("CurrentNumberOfRecords");
-			}
-		}
-		/// <summary>
-		/// Setter for CurrentNumberOfRecords property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ulong CurrentNumberOfRecords
-		{
-			get
-			{
-				return UInt64.Parse(this["CurrentNumberOfRecords"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("CurrentNumberOfRecords", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
-		/// Remove the EnabledState property from the instance
-		/// </summary>
-		public virtual void RemoveEnabledState()
-		{
-			RemoveField("EnabledState");
-		}
-		/// <summary>
-		/// Check if property EnabledState exists in the instance
-		/// </summary>
-		public virtual bool EnabledStateExist
-		{
-			get
-			{
-				return ContainsField("EnabledState");
-			}
-		}
-		/// <summary>
-		/// Setter for EnabledState property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort EnabledState
-		{
-			get
-			{
-				return UInt16.Parse(this["EnabledState"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("EnabledState", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_Log class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -197,17 +101,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string InstanceID
-			{
-				get
-				{
-					return GetKey("InstanceID");
-				}
-				set
-				{
-					SetOrAddKey("InstanceID", value);
-				}
-			}
 		}
 	}
 }

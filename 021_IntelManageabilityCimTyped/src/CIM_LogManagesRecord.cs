@@ -133,28 +133,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public class CimKeys : CimBase.CimKeys
 		{
-			public virtual CimReference Log
-			{
-				get
-				{
-					return new CimReference("Log", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_LogManagesRecord", GetKey("Log"));
-				}
-				set
-				{
-					SetOrAddKey("Log", value);
-				}
-			}
-			public virtual CimReference Record
-			{
-				get
-				{
-					return new CimReference("Record", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_LogManagesRecord", GetKey("Record"));
-				}
-				set
-				{
-					SetOrAddKey("Record", value);
-				}
-			}
 		}
 	}
 }

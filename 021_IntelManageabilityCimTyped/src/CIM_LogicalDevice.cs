@@ -166,38 +166,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the EnabledState property from the instance
-		/// </summary>
-		public virtual void RemoveEnabledState()
-		{
-			RemoveField("EnabledState");
-		}
-		/// <summary>
-		/// Check if property EnabledState exists in the instance
-		/// </summary>
-		public virtual bool EnabledStateExist
-		{
-			get
-			{
-				return ContainsField("EnabledState");
-			}
-		}
-		/// <summary>
-		/// Setter for EnabledState property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort EnabledState
-		{
-			get
-			{
-				return UInt16.Parse(this["EnabledState"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("EnabledState", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_LogicalDevice class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -229,50 +197,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string CreationClassName
-			{
-				get
-				{
-					return GetKey("CreationClassName");
-				}
-				set
-				{
-					SetOrAddKey("CreationClassName", value);
-				}
-			}
-			public virtual string DeviceID
-			{
-				get
-				{
-					return GetKey("DeviceID");
-				}
-				set
-				{
-					SetOrAddKey("DeviceID", value);
-				}
-			}
-			public virtual string SystemCreationClassName
-			{
-				get
-				{
-					return GetKey("SystemCreationClassName");
-				}
-				set
-				{
-					SetOrAddKey("SystemCreationClassName", value);
-				}
-			}
-			public virtual string SystemName
-			{
-				get
-				{
-					return GetKey("SystemName");
-				}
-				set
-				{
-					SetOrAddKey("SystemName", value);
-				}
-			}
 		}
 	}
 }

@@ -102,38 +102,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the Manufacturer property from the instance
-		/// </summary>
-		public virtual void RemoveManufacturer()
-		{
-			RemoveField("Manufacturer");
-		}
-		/// <summary>
-		/// Check if property Manufacturer exists in the instance
-		/// </summary>
-		public virtual bool ManufacturerExist
-		{
-			get
-			{
-				return ContainsField("Manufacturer");
-			}
-		}
-		/// <summary>
-		/// Setter for Manufacturer property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual string Manufacturer
-		{
-			get
-			{
-				return GetField("Manufacturer")[0];
-			}
-			set
-			{
-				SetOrAddField("Manufacturer", value);
-			}
-		}
-		/// <summary>
 		/// Remove the Model property from the instance
 		/// </summary>
 		public virtual void RemoveModel()
@@ -229,28 +197,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string CreationClassName
-			{
-				get
-				{
-					return GetKey("CreationClassName");
-				}
-				set
-				{
-					SetOrAddKey("CreationClassName", value);
-				}
-			}
-			public virtual string Tag
-			{
-				get
-				{
-					return GetKey("Tag");
-				}
-				set
-				{
-					SetOrAddKey("Tag", value);
-				}
-			}
 		}
 	}
 }

@@ -9,7 +9,7 @@ using Intel.Manageability.Cim;
 namespace Intel.Manageability.Cim.Typed
 {
 	/// <summary>
-	/// The base of the policy classes: a named, keyworded policy.
+	/// The base of the policy classes.
 	/// </summary>
 	[Serializable()]
 	[XmlType(Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_Policy")]
@@ -36,70 +36,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// <param name="client">Needed for the Get/Put operations</param>
 		public CIM_Policy(IWSManClient client) : base(client)
 		{
-		}
-		/// <summary>
-		/// Remove the CommonName property from the instance
-		/// </summary>
-		public virtual void RemoveCommonName()
-		{
-			RemoveField("CommonName");
-		}
-		/// <summary>
-		/// Check if property CommonName exists in the instance
-		/// </summary>
-		public virtual bool CommonNameExist
-		{
-			get
-			{
-				return ContainsField("CommonName");
-			}
-		}
-		/// <summary>
-		/// Setter for CommonName property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual string CommonName
-		{
-			get
-			{
-				return GetField("CommonName")[0];
-			}
-			set
-			{
-				SetOrAddField("CommonName", value);
-			}
-		}
-		/// <summary>
-		/// Remove the PolicyKeywords property from the instance
-		/// </summary>
-		public virtual void RemovePolicyKeywords()
-		{
-			RemoveField("PolicyKeywords");
-		}
-		/// <summary>
-		/// Check if property PolicyKeywords exists in the instance
-		/// </summary>
-		public virtual bool PolicyKeywordsExist
-		{
-			get
-			{
-				return ContainsField("PolicyKeywords");
-			}
-		}
-		/// <summary>
-		/// Setter for PolicyKeywords property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual string[] PolicyKeywords
-		{
-			get
-			{
-				return CimTypesUtils.StringArrayToArray<string>(this["PolicyKeywords"]);
-			}
-			set
-			{
-				SetOrAddField("PolicyKeywords", CimTypesUtils.ArrayToStringArray<string>(value));
-			}
 		}
 		/// <summary>
 		/// Enumerate instances of CIM_Policy class at an endpoint.

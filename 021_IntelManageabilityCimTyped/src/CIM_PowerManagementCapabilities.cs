@@ -9,7 +9,7 @@ using Intel.Manageability.Cim;
 namespace Intel.Manageability.Cim.Typed
 {
 	/// <summary>
-	/// The power states an element supports and the changes it allows.
+	/// The power states an element supports.
 	/// </summary>
 	[Serializable()]
 	[XmlType(Namespace = "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_PowerManagementCapabilities")]
@@ -67,38 +67,6 @@ namespace Intel.Manageability.Cim.Typed
 			set
 			{
 				SetOrAddField("PowerStatesSupported", CimTypesUtils.ArrayToStringArray<ushort>(value));
-			}
-		}
-		/// <summary>
-		/// Remove the PowerChangeCapabilities property from the instance
-		/// </summary>
-		public virtual void RemovePowerChangeCapabilities()
-		{
-			RemoveField("PowerChangeCapabilities");
-		}
-		/// <summary>
-		/// Check if property PowerChangeCapabilities exists in the instance
-		/// </summary>
-		public virtual bool PowerChangeCapabilitiesExist
-		{
-			get
-			{
-				return ContainsField("PowerChangeCapabilities");
-			}
-		}
-		/// <summary>
-		/// Setter for PowerChangeCapabilities property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort[] PowerChangeCapabilities
-		{
-			get
-			{
-				return CimTypesUtils.StringArrayToArray<ushort>(this["PowerChangeCapabilities"]);
-			}
-			set
-			{
-				SetOrAddField("PowerChangeCapabilities", CimTypesUtils.ArrayToStringArray<ushort>(value));
 			}
 		}
 		/// <summary>

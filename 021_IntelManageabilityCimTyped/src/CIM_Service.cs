@@ -198,38 +198,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the RequestedState property from the instance
-		/// </summary>
-		public virtual void RemoveRequestedState()
-		{
-			RemoveField("RequestedState");
-		}
-		/// <summary>
-		/// Check if property RequestedState exists in the instance
-		/// </summary>
-		public virtual bool RequestedStateExist
-		{
-			get
-			{
-				return ContainsField("RequestedState");
-			}
-		}
-		/// <summary>
-		/// Setter for RequestedState property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual ushort RequestedState
-		{
-			get
-			{
-				return UInt16.Parse(this["RequestedState"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("RequestedState", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of CIM_Service class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -261,50 +229,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string CreationClassName
-			{
-				get
-				{
-					return GetKey("CreationClassName");
-				}
-				set
-				{
-					SetOrAddKey("CreationClassName", value);
-				}
-			}
-			public virtual string Name
-			{
-				get
-				{
-					return GetKey("Name");
-				}
-				set
-				{
-					SetOrAddKey("Name", value);
-				}
-			}
-			public virtual string SystemCreationClassName
-			{
-				get
-				{
-					return GetKey("SystemCreationClassName");
-				}
-				set
-				{
-					SetOrAddKey("SystemCreationClassName", value);
-				}
-			}
-			public virtual string SystemName
-			{
-				get
-				{
-					return GetKey("SystemName");
-				}
-				set
-				{
-					SetOrAddKey("SystemName", value);
-				}
-			}
 		}
 	}
 }

@@ -134,17 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_ManagedElement.CimKeys
 		{
-			public virtual string InstanceID
-			{
-				get
-				{
-					return GetKey("InstanceID");
-				}
-				set
-				{
-					SetOrAddKey("InstanceID", value);
-				}
-			}
 		}
 	}
 }

@@ -134,28 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public class CimKeys : CimBase.CimKeys
 		{
-			public virtual CimReference GroupComponent
-			{
-				get
-				{
-					return new CimReference("GroupComponent", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_SystemDevice", GetKey("GroupComponent"));
-				}
-				set
-				{
-					SetOrAddKey("GroupComponent", value);
-				}
-			}
-			public virtual CimReference PartComponent
-			{
-				get
-				{
-					return new CimReference("PartComponent", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_SystemDevice", GetKey("PartComponent"));
-				}
-				set
-				{
-					SetOrAddKey("PartComponent", value);
-				}
-			}
 		}
 	}
 }

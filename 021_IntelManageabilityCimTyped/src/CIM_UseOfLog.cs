@@ -134,28 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_Dependency.CimKeys
 		{
-			public virtual CimReference Antecedent
-			{
-				get
-				{
-					return new CimReference("Antecedent", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_UseOfLog", GetKey("Antecedent"));
-				}
-				set
-				{
-					SetOrAddKey("Antecedent", value);
-				}
-			}
-			public virtual CimReference Dependent
-			{
-				get
-				{
-					return new CimReference("Dependent", "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/CIM_UseOfLog", GetKey("Dependent"));
-				}
-				set
-				{
-					SetOrAddKey("Dependent", value);
-				}
-			}
 		}
 	}
 }

@@ -71,38 +71,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the OptInState property from the instance
-		/// </summary>
-		public virtual void RemoveOptInState()
-		{
-			RemoveField("OptInState");
-		}
-		/// <summary>
-		/// Check if property OptInState exists in the instance
-		/// </summary>
-		public virtual bool OptInStateExist
-		{
-			get
-			{
-				return ContainsField("OptInState");
-			}
-		}
-		/// <summary>
-		/// Setter for OptInState property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual uint OptInState
-		{
-			get
-			{
-				return UInt32.Parse(this["OptInState"][0], CultureInfo.InvariantCulture);
-			}
-			set
-			{
-				SetOrAddField("OptInState", value.ToString(CultureInfo.InvariantCulture));
-			}
-		}
-		/// <summary>
 		/// Remove the OptInCodeTimeout property from the instance
 		/// </summary>
 		public virtual void RemoveOptInCodeTimeout()

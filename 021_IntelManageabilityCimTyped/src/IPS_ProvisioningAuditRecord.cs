@@ -103,38 +103,6 @@ namespace Intel.Manageability.Cim.Typed
 			}
 		}
 		/// <summary>
-		/// Remove the ProvisioningStartTime property from the instance
-		/// </summary>
-		public virtual void RemoveProvisioningStartTime()
-		{
-			RemoveField("ProvisioningStartTime");
-		}
-		/// <summary>
-		/// Check if property ProvisioningStartTime exists in the instance
-		/// </summary>
-		public virtual bool ProvisioningStartTimeExist
-		{
-			get
-			{
-				return ContainsField("ProvisioningStartTime");
-			}
-		}
-		/// <summary>
-		/// Setter for ProvisioningStartTime property
-		/// </summary>
-		[CimFieldAttribute(false, false)]
-		public virtual CimDateTime ProvisioningStartTime
-		{
-			get
-			{
-				return CimDateTime.Parse(this["ProvisioningStartTime"][0]);
-			}
-			set
-			{
-				SetOrAddField("ProvisioningStartTime", value.ToString());
-			}
-		}
-		/// <summary>
 		/// Enumerate instances of IPS_ProvisioningAuditRecord class at an endpoint.
 		/// </summary>
 		/// <param name="client">WS-Management client</param>
@@ -166,17 +134,6 @@ namespace Intel.Manageability.Cim.Typed
 		/// </summary>
 		public new class CimKeys : CIM_RecordForLog.CimKeys
 		{
-			public virtual string InstanceID
-			{
-				get
-				{
-					return GetKey("InstanceID");
-				}
-				set
-				{
-					SetOrAddKey("InstanceID", value);
-				}
-			}
 		}
 	}
 }
