@@ -1,26 +1,29 @@
-// Stands in for an Intel AMT device: the ways a device (or the way to it) says no.
+// Stands in for an Intel AMT device: the ways a device (or the way to it) says no. The message is the one
+// the WS-Management client libraries report.
 using System;
 
 namespace AmtDevice
 {
-    /// <summary>No device answers at this host name (a host not in the device file).</summary>
-    public class DeviceUnreachableException : Exception
+    public abstract class DeviceException : Exception
     {
-        public DeviceUnreachableException(string host) : base("No Intel AMT device answers at " + host) { Host = host; }
-        public string Host { get; }
+        protected DeviceException(string message) : base(message) { }
+    }
+
+    /// <summary>No device answers at this host name (a host not in the device file).</summary>
+    public class DeviceUnreachableException : DeviceException
+    {
+        public DeviceUnreachableException(string address) : base("Unable to connect to the remote server " + address) { }
     }
 
     /// <summary>The device refused the login (wrong user name or password): HTTP 401.</summary>
-    public class AccessDeniedException : Exception
+    public class AccessDeniedException : DeviceException
     {
-        public AccessDeniedException(string host) : base("The Intel AMT device at " + host + " refused the login") { Host = host; }
-        public string Host { get; }
+        public AccessDeniedException() : base("The remote server returned an error: (401) Unauthorized.") { }
     }
 
     /// <summary>A WS-Management fault returned by the device (for example DestinationUnreachable for an unknown instance).</summary>
-    public class WsmanFault : Exception
+    public class WsmanFault : DeviceException
     {
-        public WsmanFault(string code, string reason) : base(reason + " (" + code + ")") { Code = code; }
-        public string Code { get; }
+        public WsmanFault(string code, string reason) : base(reason + " (" + code + ")") { }
     }
 }

@@ -17,15 +17,15 @@ namespace AmtDevice
         public static string FilePath => Environment.GetEnvironmentVariable(FileVariable);
 
         /// <summary>
-        /// Reaches the device at host and logs in. A host not in the file fails as an unreachable device,
-        /// a wrong user name or password as a refused login. The action runs on the device's state; when it
-        /// changes that state, the file is saved.
+        /// Reaches the device at address (a host name or a URL) and logs in. A host not in the file fails as
+        /// an unreachable device, a wrong user name or password as a refused login. The action runs on the
+        /// device's state; when it changes that state, the file is saved.
         /// </summary>
-        public static T Run<T>(string host, string user, string password, Func<Device, T> action)
+        public static T Run<T>(string address, string user, string password, Func<Device, T> action)
         {
-            return Open(host, device =>
+            return Open(address, device =>
             {
-                if (device.User != user || device.Password != password) throw new AccessDeniedException(host);
+                if (device.User != user || device.Password != password) throw new AccessDeniedException();
                 return action(device);
             });
         }
@@ -33,7 +33,7 @@ namespace AmtDevice
         /// <summary>The device's state as the device itself sees it (no login), for the alerts it sends.</summary>
         public static Device Read(string host) => Open(host, d => d);
 
-        static T Open<T>(string host, Func<Device, T> action)
+        static T Open<T>(string address, Func<Device, T> action)
         {
             lock (Sync)
             {
@@ -41,8 +41,8 @@ namespace AmtDevice
                 JObject root = string.IsNullOrEmpty(path) || !File.Exists(path) ? new JObject() : JObject.Parse(File.ReadAllText(path));
                 var parents = ((root["classes"] as JObject) ?? new JObject()).Properties().ToDictionary(p => p.Name, p => (string)p.Value, StringComparer.OrdinalIgnoreCase);
                 JArray devices = root["devices"] as JArray ?? new JArray();
-                JObject entry = devices.OfType<JObject>().FirstOrDefault(d => string.Equals((string)d["host"], Host(host), StringComparison.OrdinalIgnoreCase));
-                if (entry == null) throw new DeviceUnreachableException(host);
+                JObject entry = devices.OfType<JObject>().FirstOrDefault(d => string.Equals((string)d["host"], Host(address), StringComparison.OrdinalIgnoreCase));
+                if (entry == null) throw new DeviceUnreachableException(address);
                 var device = Read(entry, parents);
                 T result = action(device);
                 if (device.Changed)

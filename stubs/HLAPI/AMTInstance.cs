@@ -41,15 +41,7 @@ namespace Intel.Manageability
             {
                 return DeviceStore.Run(info.Host, info.UserName, info.Password, action);
             }
-            catch (DeviceUnreachableException e)
-            {
-                throw new ManageabilityException("Unable to connect to the Intel AMT device " + info.Host, e);
-            }
-            catch (AccessDeniedException e)
-            {
-                throw new ManageabilityException("The Intel AMT device refused the login: (401) Unauthorized", e);
-            }
-            catch (WsmanFault e)
+            catch (DeviceException e)
             {
                 throw new ManageabilityException(e.Message, e);
             }

@@ -22,17 +22,9 @@ namespace Intel.Manageability.WSManagement
         {
             try
             {
-                return DeviceStore.Run(Connection.Host, Connection.UserName, Connection.Password, action);
+                return DeviceStore.Run(Connection.ToString(), Connection.UserName, Connection.Password, action);
             }
-            catch (DeviceUnreachableException e)
-            {
-                throw new WSManException("Unable to connect to the remote server " + Connection, e);
-            }
-            catch (AccessDeniedException e)
-            {
-                throw new WSManException("The remote server returned an error: (401) Unauthorized.", e);
-            }
-            catch (WsmanFault e)
+            catch (DeviceException e)
             {
                 throw new WSManException(e.Message, e);
             }

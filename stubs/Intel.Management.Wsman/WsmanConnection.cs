@@ -22,17 +22,9 @@ namespace Intel.Management.Wsman
             if (string.IsNullOrEmpty(Address)) throw new WsmanConnectionException("No address is set", null);
             try
             {
-                return DeviceStore.Run(DeviceStore.Host(Address), Username, Password, action);
+                return DeviceStore.Run(Address, Username, Password, action);
             }
-            catch (DeviceUnreachableException e)
-            {
-                throw new WsmanConnectionException("Unable to connect to the remote server " + Address, e);
-            }
-            catch (AccessDeniedException e)
-            {
-                throw new WsmanConnectionException("The remote server returned an error: (401) Unauthorized.", e);
-            }
-            catch (WsmanFault e)
+            catch (DeviceException e)
             {
                 throw new WsmanConnectionException(e.Message, e);
             }
