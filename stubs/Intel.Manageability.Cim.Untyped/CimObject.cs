@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using AmtDevice;
 using Intel.Manageability.Cim;
 using Intel.Manageability.WSManagement;
 
@@ -17,20 +18,13 @@ namespace Intel.Manageability.Cim.Untyped
         /// <param name="className">The class name (CIM_BootConfigSetting) or its resource URI</param>
         public CimObject(string className, IWSManClient client)
         {
-            XmlNamespace = className.Contains("/") ? className : ResourceUriOf(className);
+            XmlNamespace = className.Contains("/") ? className : CimRef.ResourceUriOf(className);
             this.client = client;
         }
 
         public string XmlNamespace { get; }
 
-        public string ClassName => XmlNamespace.Substring(XmlNamespace.TrimEnd('/').LastIndexOf('/') + 1);
-
-        static string ResourceUriOf(string className)
-        {
-            if (className.StartsWith("AMT_", StringComparison.Ordinal)) return "http://intel.com/wbem/wscim/1/amt-schema/1/" + className;
-            if (className.StartsWith("IPS_", StringComparison.Ordinal)) return "http://intel.com/wbem/wscim/1/ips-schema/1/" + className;
-            return "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/" + className;
-        }
+        public string ClassName => CimRef.ClassOf(XmlNamespace);
 
         static IDictionary<string, string> Selectors(CimKeys keys) =>
             keys == null || keys.cimKeys.Count == 0 ? null : keys.cimKeys.ToDictionary(k => k.Name, k => k.Value);

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
+using AmtDevice;
 using Intel.Manageability.WSManagement;
 
 namespace Intel.Manageability.Cim
@@ -30,13 +31,8 @@ namespace Intel.Manageability.Cim
             if (!string.IsNullOrEmpty(root?.Namespace)) return root.Namespace;
             var xmlType = (XmlTypeAttribute)type.GetCustomAttributes(typeof(XmlTypeAttribute), false).FirstOrDefault();
             if (!string.IsNullOrEmpty(xmlType?.Namespace)) return xmlType.Namespace;
-            string name = type.Name;
-            if (name.StartsWith("AMT_", StringComparison.Ordinal)) return "http://intel.com/wbem/wscim/1/amt-schema/1/" + name;
-            if (name.StartsWith("IPS_", StringComparison.Ordinal)) return "http://intel.com/wbem/wscim/1/ips-schema/1/" + name;
-            return "http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2/" + name;
+            return CimRef.ResourceUriOf(type.Name);
         }
-
-        static string ClassOf(string resourceUri) => resourceUri.Substring(resourceUri.TrimEnd('/').LastIndexOf('/') + 1);
 
         /// <summary>The selectors of this instance: its fields marked as CIM keys.</summary>
         IDictionary<string, string> KeySelectors()
@@ -67,7 +63,7 @@ namespace Intel.Manageability.Cim
             get
             {
                 string ns = XmlNamespace;
-                return epr != null ? new CimReference(ClassOf(ns), ns, epr) : new CimReference(ClassOf(ns), ns, ns, KeySelectors());
+                return epr != null ? new CimReference(CimRef.ClassOf(ns), ns, epr) : new CimReference(CimRef.ClassOf(ns), ns, ns, KeySelectors());
             }
         }
 
@@ -136,17 +132,17 @@ namespace Intel.Manageability.Cim
         public static Collection<CimBase> EnumerateAssociated(IWSManClient client, CimReference objectReference, Type resultClass, Type associationClass, string role, string resultRole)
         {
             if (client == null) throw new ArgumentNullException(nameof(client));
-            var items = client.EnumerateAssociation(objectReference.Serialize(false), associationClass == null ? null : ClassOf(NamespaceOf(associationClass)),
-                resultClass == null ? null : ClassOf(NamespaceOf(resultClass)), role, resultRole, false);
-            return new Collection<CimBase>(items.Select(i => Make<CimBase>(TypedClass(resultClass, ClassOf(new CimReference(null, null, i.Value).referenceParameters.ResourceURI)), client, i)).ToList());
+            var items = client.EnumerateAssociation(objectReference.Serialize(false), associationClass == null ? null : CimRef.ClassOf(NamespaceOf(associationClass)),
+                resultClass == null ? null : CimRef.ClassOf(NamespaceOf(resultClass)), role, resultRole, false);
+            return new Collection<CimBase>(items.Select(i => Make<CimBase>(TypedClass(resultClass, CimRef.Parse(i.Value).ClassName), client, i)).ToList());
         }
 
         /// <summary>The association instances of associationClass that refer to the referenced object (in role when not null).</summary>
         public static Collection<CimBase> EnumerateAssociations(IWSManClient client, CimReference objectReference, Type associationClass, string role)
         {
             if (client == null) throw new ArgumentNullException(nameof(client));
-            var items = client.EnumerateAssociation(objectReference.Serialize(false), ClassOf(NamespaceOf(associationClass)), null, role, null, true);
-            return new Collection<CimBase>(items.Select(i => Make<CimBase>(TypedClass(associationClass, ClassOf(new CimReference(null, null, i.Value).referenceParameters.ResourceURI)), client, i)).ToList());
+            var items = client.EnumerateAssociation(objectReference.Serialize(false), CimRef.ClassOf(NamespaceOf(associationClass)), null, role, null, true);
+            return new Collection<CimBase>(items.Select(i => Make<CimBase>(TypedClass(associationClass, CimRef.Parse(i.Value).ClassName), client, i)).ToList());
         }
 
         /// <summary>The key values that select instances of a class.</summary>

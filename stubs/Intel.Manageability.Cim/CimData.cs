@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using AmtDevice;
 
 namespace Intel.Manageability.Cim
 {
@@ -61,8 +62,7 @@ namespace Intel.Manageability.Cim
             var root = new XElement(h + elementName, new XAttribute(XNamespace.Xmlns + "h", h.NamespaceName));
             foreach (var f in fields)
                 foreach (var v in f.Value)
-                    root.Add(new XElement(h + f.Key, v != null && v.TrimStart().StartsWith("<", StringComparison.Ordinal)
-                        ? (object)XElement.Parse("<r>" + v + "</r>").Elements() : v));
+                    root.Add(new XElement(h + f.Key, CimRef.LooksLikeXml(v) ? (object)XElement.Parse("<r>" + v + "</r>").Elements() : v));
             return root.ToString(SaveOptions.DisableFormatting);
         }
     }

@@ -5,15 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using AmtDevice;
 
 namespace Intel.Manageability.Cim
 {
     [Serializable]
     public class CimReference
     {
-        const string Addressing = "http://schemas.xmlsoap.org/ws/2004/08/addressing";
-        const string Wsman = "http://schemas.dmtf.org/wbem/wsman/1/wsman.xsd";
-
         /// <summary>The resource URI and selectors of the reference.</summary>
         public class ReferenceParameters
         {
@@ -23,7 +21,6 @@ namespace Intel.Manageability.Cim
 
         public string Name;
         public string XmlNamespace;
-        public string Address = "http://schemas.xmlsoap.org/ws/2004/08/addressing/role/anonymous";
         public ReferenceParameters referenceParameters = new ReferenceParameters();
 
         /// <param name="name">The field that holds the reference</param>
@@ -34,17 +31,10 @@ namespace Intel.Manageability.Cim
             Name = name;
             XmlNamespace = xmlNamespace;
             if (string.IsNullOrEmpty(xml)) return;
-            var holder = XElement.Parse("<r>" + xml + "</r>");
-            var address = holder.Descendants().FirstOrDefault(e => e.Name.LocalName == "Address");
-            if (address != null) Address = address.Value.Trim();
-            var uri = holder.Descendants().FirstOrDefault(e => e.Name.LocalName == "ResourceURI");
-            if (uri == null) return;
-            referenceParameters.ResourceURI = uri.Value.Trim();
-            var set = uri.Parent.Elements().FirstOrDefault(e => e.Name.LocalName == "SelectorSet");
-            if (set == null) return;
-            foreach (var s in set.Elements().Where(e => e.Name.LocalName == "Selector"))
-                referenceParameters.SelectorSet.Add(new KeyValuePair<string, string>((string)s.Attribute("Name"),
-                    s.HasElements ? string.Concat(s.Elements().First().Elements().Select(c => c.ToString(SaveOptions.DisableFormatting))) : s.Value.Trim()));
+            var reference = CimRef.Parse(xml);
+            referenceParameters.ResourceURI = reference.ResourceUri;
+            referenceParameters.SelectorSet.AddRange(reference.Selectors.Select(s =>
+                new KeyValuePair<string, string>(s.Key, s.Value is CimRef inner ? inner.ToXml() : (string)s.Value)));
         }
 
         /// <summary>A reference to an instance of the class at resourceUri with the given selectors.</summary>
@@ -70,22 +60,12 @@ namespace Intel.Manageability.Cim
         /// </summary>
         public string Serialize(bool isSerializeResourceURI)
         {
-            XNamespace a = Addressing, w = Wsman;
-            var set = new XElement(w + "SelectorSet", referenceParameters.SelectorSet.Select(s => new XElement(w + "Selector", new XAttribute("Name", s.Key),
-                s.Value != null && s.Value.TrimStart().StartsWith("<", StringComparison.Ordinal)
-                    ? (object)new XElement(a + "EndpointReference", XElement.Parse("<r>" + s.Value + "</r>").Elements()) : s.Value)));
-            var parts = new[]
-            {
-                new XElement(a + "Address", new XAttribute(XNamespace.Xmlns + "a", Addressing), Address),
-                new XElement(a + "ReferenceParameters", new XAttribute(XNamespace.Xmlns + "a", Addressing), new XAttribute(XNamespace.Xmlns + "w", Wsman),
-                    new XElement(w + "ResourceURI", referenceParameters.ResourceURI), set)
-            };
-            if (isSerializeResourceURI)
-            {
-                XNamespace h = XmlNamespace ?? "";
-                return new XElement(h + (Name ?? "Reference"), parts).ToString(SaveOptions.DisableFormatting);
-            }
-            return string.Concat(parts.Select(p => p.ToString(SaveOptions.DisableFormatting)));
+            var reference = new CimRef(CimRef.ClassOf(referenceParameters.ResourceURI));
+            reference.Selectors.AddRange(referenceParameters.SelectorSet.Select(s =>
+                new KeyValuePair<string, object>(s.Key, CimRef.LooksLikeXml(s.Value) ? CimRef.Parse(s.Value) : (object)s.Value)));
+            if (!isSerializeResourceURI) return reference.ToXml();
+            XNamespace h = XmlNamespace ?? "";
+            return new XElement(h + (Name ?? "Reference"), reference.ToElements()).ToString(SaveOptions.DisableFormatting);
         }
 
         public override string ToString() => Serialize(false);

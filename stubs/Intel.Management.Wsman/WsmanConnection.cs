@@ -154,7 +154,7 @@ namespace Intel.Management.Wsman
             foreach (var p in pendingReferences)
             {
                 Element.Elements().Where(e => e.Name.LocalName == p.Key).Remove();
-                Element.Add(new XElement(Element.Name.Namespace + p.Key, XElement.Parse("<r>" + p.Value.Epr(d) + "</r>").Elements()));
+                Element.Add(new XElement(Element.Name.Namespace + p.Key, CimRef.Parse(p.Value.Epr(d)).ToElements()));
             }
             pendingReferences.Clear();
         }
