@@ -105,13 +105,6 @@ namespace AmtDevice
             return new DeviceItem(inst);
         }
 
-        /// <summary>Creates an instance from its XML and returns its endpoint reference.</summary>
-        public string Create(string resourceUri, string xml)
-        {
-            var inst = CimInstance.FromXml(CimRef.ClassOf(resourceUri), xml);
-            return Add(inst).ToXml();
-        }
-
         CimRef Add(CimInstance inst)
         {
             var r = inst.Reference();

@@ -6,7 +6,6 @@ namespace Intel.Manageability.Exceptions
     [Serializable]
     public class ManageabilityException : Exception
     {
-        public ManageabilityException(string message) : base(message) { }
         public ManageabilityException(string message, Exception inner) : base(message, inner) { }
     }
 }

@@ -41,8 +41,6 @@ namespace Intel.Manageability.Cim
             if (i >= 0) fields.RemoveAt(i);
         }
 
-        internal IEnumerable<string> FieldNames => fields.Select(f => f.Key);
-
         /// <summary>Reads the fields from the XML of an instance: one field per child element, repeated elements make an array.</summary>
         public virtual void Deserialize(string xml)
         {

@@ -7,7 +7,6 @@ namespace Intel.Manageability.WSManagement
         public string UserName { get; set; }
         public string Password { get; set; }
         public bool Secure { get; set; }
-        public bool Kerberos { get; set; }
 
         public override string ToString() => (Secure ? "https://" : "http://") + Host + (Secure ? ":16993" : ":16992") + "/wsman";
     }

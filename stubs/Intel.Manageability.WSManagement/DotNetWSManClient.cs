@@ -13,7 +13,7 @@ namespace Intel.Manageability.WSManagement
         public DotNetWSManClient(string host, string userName, string password, bool secure, bool kerberos)
         {
             if (string.IsNullOrEmpty(host)) throw new ArgumentNullException(nameof(host));
-            Connection = new ConnectionInfo { Host = host, UserName = userName, Password = password, Secure = secure, Kerberos = kerberos };
+            Connection = new ConnectionInfo { Host = host, UserName = userName, Password = password, Secure = secure };
         }
 
         public ConnectionInfo Connection { get; }
@@ -35,8 +35,6 @@ namespace Intel.Manageability.WSManagement
         public string Get(string resourceUri, IDictionary<string, string> selectors) => Call(d => d.Get(resourceUri, selectors).Xml);
 
         public string Put(string resourceUri, IDictionary<string, string> selectors, string xml) => Call(d => d.Put(resourceUri, selectors, xml).Xml);
-
-        public string Create(string resourceUri, string xml) => Call(d => d.Create(resourceUri, xml));
 
         public void Delete(string resourceUri, IDictionary<string, string> selectors) => Call<object>(d => { d.Delete(resourceUri, selectors); return null; });
 

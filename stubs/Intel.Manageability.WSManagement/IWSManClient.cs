@@ -13,8 +13,6 @@ namespace Intel.Manageability.WSManagement
         string Get(string resourceUri, IDictionary<string, string> selectors);
         /// <summary>WS-Transfer Put: writes the instance XML; returns the instance as the device now holds it.</summary>
         string Put(string resourceUri, IDictionary<string, string> selectors, string xml);
-        /// <summary>WS-Transfer Create: returns the new instance's endpoint reference XML.</summary>
-        string Create(string resourceUri, string xml);
         /// <summary>WS-Transfer Delete.</summary>
         void Delete(string resourceUri, IDictionary<string, string> selectors);
         /// <summary>WS-Enumeration with a selector filter (none when selectors is null): instance XML and EPR XML of each item.</summary>

@@ -6,7 +6,6 @@ namespace Intel.Manageability.WSManagement
     [Serializable]
     public class WSManException : Exception
     {
-        public WSManException(string message) : base(message) { }
         public WSManException(string message, Exception inner) : base(message, inner) { }
     }
 }
