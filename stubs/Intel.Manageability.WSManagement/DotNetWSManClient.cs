@@ -13,7 +13,7 @@ namespace Intel.Manageability.WSManagement
         public DotNetWSManClient(string host, string userName, string password, bool secure, bool kerberos)
         {
             if (string.IsNullOrEmpty(host)) throw new ArgumentNullException(nameof(host));
-            Connection = new ConnectionInfo { Host = host, UserName = userName, Password = password, Secure = secure, Kerberos = kerberos };
+            Connection = new ConnectionInfo { Host = host, UserName = userName, Password = password, Secure = secure };
         }
 
         public ConnectionInfo Connection { get; }
@@ -22,17 +22,9 @@ namespace Intel.Manageability.WSManagement
         {
             try
             {
-                return DeviceStore.Run(Connection.Host, Connection.UserName, Connection.Password, action);
+                return DeviceStore.Run(Connection.ToString(), Connection.UserName, Connection.Password, action);
             }
-            catch (DeviceUnreachableException e)
-            {
-                throw new WSManException("Unable to connect to the remote server " + Connection, e);
-            }
-            catch (AccessDeniedException e)
-            {
-                throw new WSManException("The remote server returned an error: (401) Unauthorized.", e);
-            }
-            catch (WsmanFault e)
+            catch (DeviceException e)
             {
                 throw new WSManException(e.Message, e);
             }
@@ -43,8 +35,6 @@ namespace Intel.Manageability.WSManagement
         public string Get(string resourceUri, IDictionary<string, string> selectors) => Call(d => d.Get(resourceUri, selectors).Xml);
 
         public string Put(string resourceUri, IDictionary<string, string> selectors, string xml) => Call(d => d.Put(resourceUri, selectors, xml).Xml);
-
-        public string Create(string resourceUri, string xml) => Call(d => d.Create(resourceUri, xml));
 
         public void Delete(string resourceUri, IDictionary<string, string> selectors) => Call<object>(d => { d.Delete(resourceUri, selectors); return null; });
 

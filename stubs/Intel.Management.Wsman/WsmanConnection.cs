@@ -22,17 +22,9 @@ namespace Intel.Management.Wsman
             if (string.IsNullOrEmpty(Address)) throw new WsmanConnectionException("No address is set", null);
             try
             {
-                return DeviceStore.Run(DeviceStore.Host(Address), Username, Password, action);
+                return DeviceStore.Run(Address, Username, Password, action);
             }
-            catch (DeviceUnreachableException e)
-            {
-                throw new WsmanConnectionException("Unable to connect to the remote server " + Address, e);
-            }
-            catch (AccessDeniedException e)
-            {
-                throw new WsmanConnectionException("The remote server returned an error: (401) Unauthorized.", e);
-            }
-            catch (WsmanFault e)
+            catch (DeviceException e)
             {
                 throw new WsmanConnectionException(e.Message, e);
             }
@@ -162,7 +154,7 @@ namespace Intel.Management.Wsman
             foreach (var p in pendingReferences)
             {
                 Element.Elements().Where(e => e.Name.LocalName == p.Key).Remove();
-                Element.Add(new XElement(Element.Name.Namespace + p.Key, XElement.Parse("<r>" + p.Value.Epr(d) + "</r>").Elements()));
+                Element.Add(new XElement(Element.Name.Namespace + p.Key, CimRef.Parse(p.Value.Epr(d)).ToElements()));
             }
             pendingReferences.Clear();
         }
