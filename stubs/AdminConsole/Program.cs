@@ -10,6 +10,10 @@
 // suite's installer or its user would have left there), e.g.
 //   --reg "HKEY_CURRENT_USER\Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\LogLocation=/var/log/cis"
 //
+// A create-task-sequence dialog (the OEM kit's, whose constructor takes the connection, the current
+// task sequence XML, the vendor registry key and the template file) is created with them when
+// --task-sequence-xml FILE is given, with --vendor-key KEY and --template FILE.
+//
 // Without --do the dialog is left to the user. Each --do is a step of a scripted user, run in order
 // when its form is open and its control is visible and enabled:
 //   Form.control=value   set a text box, combo box, check box, radio button or checked list box
@@ -58,6 +62,9 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
                         int lastSeparator = setting.LastIndexOf('\\', equals);
                         Registry.SetValue(setting.Substring(0, lastSeparator), setting.Substring(lastSeparator + 1, equals - lastSeparator - 1), setting.Substring(equals + 1));
                         break;
+                    case "--task-sequence-xml": TaskSequenceXmlFile = args[i + 1]; break;
+                    case "--vendor-key": VendorKey = args[i + 1]; break;
+                    case "--template": TemplateFile = args[i + 1]; break;
                     case "--do": steps.Add(args[i + 1]); break;
                     case "--answer": answers.Add(args[i + 1]); break;
                     case "--timeout": timeout = int.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
@@ -109,6 +116,12 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
             return 0;
         }
 
+        // The current task sequence XML file, vendor registry key and template file of a
+        // create-task-sequence dialog.
+        public static string TaskSequenceXmlFile;
+        public static string VendorKey;
+        public static string TemplateFile;
+
         /// <summary>
         /// Creates the dialog as the console does: by its class, with the page data when its
         /// constructor takes them, then connected and initialized when it is a console dialog.
@@ -118,6 +131,13 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
             Type type = assembly.GetType(className, true);
             SmsPageData pageData = new SmsPageData(className);
             ConstructorInfo withPageData = type.GetConstructor(new[] { typeof(SmsPageData) });
+            ConstructorInfo withTaskSequence = type.GetConstructor(new[] { typeof(ConnectionManagerBase), typeof(System.Xml.XmlDocument), typeof(string), typeof(string) });
+            if (TaskSequenceXmlFile != null && withTaskSequence != null)
+            {
+                var currentTaskSequenceXml = new System.Xml.XmlDocument();
+                currentTaskSequenceXml.Load(TaskSequenceXmlFile);
+                return (Form)withTaskSequence.Invoke(new object[] { connection, currentTaskSequenceXml, VendorKey, TemplateFile });
+            }
             Form dialog = (Form)(withPageData != null ? withPageData.Invoke(new object[] { pageData }) : Activator.CreateInstance(type));
             SmsCustomDialog consoleDialog = dialog as SmsCustomDialog;
             if (consoleDialog != null)
