@@ -13,7 +13,7 @@ namespace Osd.Tests
     /// <summary>The Create Torritix Task Sequence dialog as the console opens it and its Create button.</summary>
     public class TaskSequenceTests
     {
-        private const string Template = @"<SmsTaskSequencePackage><Name>Torritix Deployment</Name><Description>Deploys with BIOS configuration</Description>
+        internal const string Template = @"<SmsTaskSequencePackage><Name>Torritix Deployment</Name><Description>Deploys with BIOS configuration</Description>
 <SequenceData><sequence version=""3.00""><group name=""Torritix""><group name=""Hardware"">
   <step type=""SMS_TaskSequence_RunCommandLineAction"" name=""Set up""><action>cmd /c echo</action></step>
   <step type=""SMS_TaskSequence_RunCommandLineAction"" name=""Configure BIOS""><defaultVarList>
@@ -21,7 +21,7 @@ namespace Osd.Tests
     <variable name=""PackageID"" property=""PackageID"">XXX00001</variable></defaultVarList><action>XXX00001</action></step>
 </group></group></sequence></SequenceData></SmsTaskSequencePackage>";
 
-        private const string Config = @"<Configuration><ResultCodes><ResultCode>1</ResultCode></ResultCodes>
+        internal const string Config = @"<Configuration><ResultCodes><ResultCode>1</ResultCode></ResultCodes>
 <CustomRebootOptions><PackageIdReplacement><Package ID=""XXX00001"" Title=""CCTK"" PackageType=""SWDPackage"" /></PackageIdReplacement></CustomRebootOptions></Configuration>";
 
         private class CreateDialog : TaskSequenceForm

@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
+using Microsoft.ConfigurationManagement.ManagementProvider;
+using Xunit;
+
+namespace Osd.Tests
+{
+    /// <summary>The Create Torritix Task Sequence dialog opened by the console host and driven by its user.</summary>
+    public class TaskSequenceConsoleTests
+    {
+        [Fact]
+        public void TheCreateButtonMakesTheTaskSequencePackage()
+        {
+            // The configuration package's source is a folder of the site's, where the host runs.
+            string packages = @", ""SMS_Package"": { ""instances"": [
+  { ""PackageID"": ""TST00010"", ""Name"": ""CCTK-Configure 4.2"", ""Version"": ""4.2"", ""PkgSourcePath"": ""cctk"" } ] },
+  ""SMS_Program"": { ""instances"": [ { ""PackageID"": ""TST00010"", ""ProgramName"": ""Configure"", ""CommandLine"": ""ConfigurationWrapper.bat"" } ] }";
+            using (var site = new StandInSite(packages))
+            {
+                Directory.CreateDirectory(Path.Combine(site.Directory, "cctk"));
+                File.WriteAllText(Path.Combine(site.Directory, "cctk", "CCTKErrorCodes.xml"), "<ResultCodes><ResultCode>3010</ResultCode></ResultCodes>");
+                File.WriteAllText(Path.Combine(site.Directory, "template.xml"), TaskSequenceTests.Template);
+                File.WriteAllText(Path.Combine(site.Directory, "config.xml"), TaskSequenceTests.Config);
+                string bin = AppDomain.CurrentDomain.BaseDirectory;
+                string[] args = { Path.Combine(bin, "AdminConsole.exe"), Path.Combine(bin, "Torritix.CommandIntegrationSuite.OsdTaskSequence.dll"),
+                    "Torritix.CommandIntegrationSuite.OsdTaskSequence.Dialogs.TaskSequenceForm", "--timeout", "60",
+                    "--task-sequence-xml", Path.Combine(site.Directory, "config.xml"), "--template", Path.Combine(site.Directory, "template.xml"),
+                    "--do", "TaskSequenceForm.checkBoxConfigureBIOS=true", "--do", "TaskSequenceForm.btnCreate" };
+                var start = new ProcessStartInfo("mono", string.Join(" ", args.Select(arg => "\"" + arg + "\"")))
+                {
+                    WorkingDirectory = site.Directory,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                };
+                start.EnvironmentVariables["WMI_REPOSITORY"] = site.Repository;
+                using (Process host = Process.Start(start))
+                {
+                    string output = host.StandardOutput.ReadToEnd();
+                    host.WaitForExit();
+                    Assert.True(host.ExitCode == 0 && output.Contains("DialogResult: OK"), output);
+                }
+
+                IResultObject package = IntegrationKitUtilities.Connect(Dns.GetHostName(), null, null).QueryProcessor
+                    .ExecuteQuery("SELECT * FROM SMS_TaskSequencePackage").Cast<IResultObject>().Single();
+                Assert.Equal("Torritix Deployment", package["Name"].StringValue);
+                Assert.Contains("TST00010", package["Sequence"].StringValue);
+                Assert.Contains("3010", package["Sequence"].StringValue);
+            }
+        }
+    }
+}
