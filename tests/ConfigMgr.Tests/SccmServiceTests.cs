@@ -100,7 +100,7 @@ namespace ConfigMgr.Tests
                 IResultObject step = sequence.GetArrayItems("Steps").Single();
                 Assert.Equal("Discover Intel AMT", step["Name"].StringValue);
                 Assert.Equal("TST00001", step["PackageID"].StringValue);
-                Assert.Equal("ACUConfig.exe /Output Console SystemDiscovery", step["CommandLine"].StringValue);
+                Assert.Equal("EMAConfigTool.exe", step["CommandLine"].StringValue);
             }
         }
 
