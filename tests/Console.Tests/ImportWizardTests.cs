@@ -13,7 +13,7 @@ namespace Console.Tests
         private const string MonitorWizard = "Torritix.CommandIntegrationSuite.BelneVo.Dialogs.ImportPackageForm";
         private const string ConfigureWizard = "Torritix.CommandIntegrationSuite.FenveDex.Dialogs.ImportPackageForm";
 
-        private static string MonitorDup(ConsoleSite site, bool withMof = true)
+        internal static string MonitorDup(ConsoleSite site, bool withMof = true)
         {
             var files = new[] {
                 ("package.xml", @"<SoftwareComponent torritixVersion=""10.2.1"" vendorVersion=""10.2.1.0""><Name><Display>Torritix Command | Monitor</Display></Name>
@@ -23,7 +23,7 @@ class CM_Monitor : SMS_Class_Template { [SMS_Report(TRUE), key] string Name; };"
             return site.Exe("CommandMonitor.exe", withMof ? files : files.Take(1).ToArray());
         }
 
-        private static int ImportMonitorPackage(ConsoleSite site, string dup, params string[] more)
+        internal static int ImportMonitorPackage(ConsoleSite site, string dup, params string[] more)
         {
             return site.RunConsole("Torritix.CommandIntegrationSuite.BelneVo.dll", MonitorWizard, more.Concat(new[] {
                 "--do", "ImportPackageForm.textBoxOMCIFile=" + dup, "--do", "ImportPackageForm.checkedListBoxDPNames=dp1",

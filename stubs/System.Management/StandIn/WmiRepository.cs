@@ -359,7 +359,14 @@ namespace System.Management.StandIn
                 }
                 if (i >= 0)
                 {
+                    object id = cls.Instances[i]["PackageID"];
                     cls.Instances.RemoveAt(i);
+                    // The provider deletes a package's programs, distribution point rows and folder items (ObjectType 2) with it.
+                    foreach (WmiClass owned in string.Equals(cls.Name, "SMS_Package", StringComparison.OrdinalIgnoreCase) ? ns.Classes.Values : Enumerable.Empty<WmiClass>())
+                    {
+                        string key = owned.Name.ToUpperInvariant() == "SMS_OBJECTCONTAINERITEM" ? "InstanceKey" : new[] { "SMS_PROGRAM", "SMS_DISTRIBUTIONPOINT" }.Contains(owned.Name.ToUpperInvariant()) ? "PackageID" : null;
+                        owned.Instances.RemoveAll(o => key != null && WqlEvaluator.ValuesEqual(o[key], id) && (key == "PackageID" || WqlEvaluator.ValuesEqual(o["ObjectType"], 2L)));
+                    }
                     Save();
                     return true;
                 }
