@@ -796,9 +796,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
             try
             {
-                // The name is passed through FixWmiQueryString before it is put inside the single
-                // quotes of the WQL literal.
-                query = "Select * from SMS_TaskSequencePackage where Name = '" + FixWmiQueryString(taskSequenceName) + "'";
+                // The name is escaped for an = comparison (not a LIKE pattern) before it is put
+                // inside the single quotes of the WQL literal.
+                query = "Select * from SMS_TaskSequencePackage where Name = '" + EscapeWqlValue(taskSequenceName) + "'";
                 taskSequences = ExecuteNullableQuery((WqlConnectionManager)connection, query);
             }
             catch (Exception ex)

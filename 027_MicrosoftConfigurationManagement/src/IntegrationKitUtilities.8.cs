@@ -53,7 +53,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 // the INF branch.
                 if (sourceInf.Extension.ToLowerInvariant().EndsWith("inf"))
                 {
-                    query = "Select * From SMS_Driver Where DriverINFFile=\'" + FixWmiQueryString(sourceInf.Name) + "\'";
+                    query = "Select * From SMS_Driver Where DriverINFFile=\'" + EscapeWqlValue(sourceInf.Name) + "\'";
                     Log.Write(LogLevelEnum.Trace, "IKU-GMD2", "Running query: " + query);
                     // ExecuteNullableQuery is treated as returning null when nothing matches. A
                     // non-null result is a collection that is enumerated below.
@@ -107,7 +107,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
                         // The query matches on the value taken from the OEM file. If that value
                         // still includes a directory, it will not equal a bare INF file name.
-                        query = "Select * From SMS_Driver Where DriverINFFile=\'" + FixWmiQueryString(infFile) + "\'";
+                        query = "Select * From SMS_Driver Where DriverINFFile=\'" + EscapeWqlValue(infFile) + "\'";
                         Log.Write(LogLevelEnum.Trace, "IKU-GMD07", "Running query: " + query);
                         driver = ExecuteNullableQuery(connection, query);
                         if (driver == null)
@@ -517,7 +517,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
                 // More than one category can have the same localized name. Each one is checked and
                 // deleted separately.
-                string query = "SELECT * From SMS_CategoryInstance WHERE CategoryTypeName = 'DriverCategories' AND LocalizedCategoryInstanceName = '" + FixWmiQueryString(categoryName) + "'";
+                string query = "SELECT * From SMS_CategoryInstance WHERE CategoryTypeName = 'DriverCategories' AND LocalizedCategoryInstanceName = '" + EscapeWqlValue(categoryName) + "'";
                 IResultObject categories = ExecuteNullableQuery(connection, query);
                 if (categories == null)
                 {
@@ -668,7 +668,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
                 // This query does not filter by CategoryTypeName, so a category of another type
                 // with the same name can match.
-                string query = "SELECT * From SMS_CategoryInstance WHERE LocalizedCategoryInstanceName = '" + FixWmiQueryString(categoryName) + "'";
+                string query = "SELECT * From SMS_CategoryInstance WHERE LocalizedCategoryInstanceName = '" + EscapeWqlValue(categoryName) + "'";
                 IResultObject categories = ExecuteNullableQuery(connection, query);
 
                 int? categoryID = null;

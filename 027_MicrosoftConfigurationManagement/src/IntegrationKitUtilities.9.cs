@@ -50,10 +50,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                     throw new ArgumentException(Resources.Error_InvalidParameter, "driver");
                 }
 
-                // The name is placed inside single quotes, so it goes through FixWmiQueryString
+                // The name is placed inside single quotes, so it is escaped for an = comparison
                 // first.
                 string wqlQuery = "SELECT * From SMS_CategoryInstance " +
-                        "WHERE LocalizedCategoryInstanceName = '" + FixWmiQueryString(categoryName) + "'";
+                        "WHERE LocalizedCategoryInstanceName = '" + EscapeWqlValue(categoryName) + "'";
 
                 IResultObject configurations = IntegrationKitUtilities.ExecuteNullableQuery(connection, wqlQuery);
 

@@ -17,7 +17,7 @@ namespace ConfigMgrKit.Tests
     /// The integration kit on the stand-in SMS provider: a repository file with one site whose
     /// provider is this machine, and the console's registry values pointing at it.
     /// </summary>
-    public class IntegrationKitTests : IDisposable
+    public partial class IntegrationKitTests : IDisposable
     {
         private const string ConfigMgrKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\ConfigMgr10";
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "kit-" + Guid.NewGuid().ToString("N"));
