@@ -20,7 +20,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         #region SQL
 
         private const string SQL_INSERT_TASK = "INSERT INTO Torritix_OOBTasks (task_type, description, status, scheduled_time, run_now, client_name, execution_time) VALUES (@TaskType, @Description, @Status, @ScheduledTime, @RunNow, @ClientName, 0)";
-        private const string SQL_UPDATE_TASK = "UPDATE Torritix_OOBTasks SET task_type = @TaskType, description = @Description, scheduled_time = @ScheduledTime, run_now = @RunNow, client_name = @ClientName WHERE pk_id = @TaskId";
+        private const string SQL_UPDATE_TASK = "UPDATE Torritix_OOBTasks SET task_type = @TaskType, description = @Description, scheduled_time = @ScheduledTime, run_now = @RunNow, client_name = @ClientName, status = @Status, start_time = NULL WHERE pk_id = @TaskId";
         private const string SQL_SELECT_TASK = "SELECT pk_id, task_type, description, status, scheduled_time, run_now, client_name, execution_time FROM Torritix_OOBTasks WHERE pk_id = @TaskId";
         private const string SQL_SELECT_TASK_IDS = "SELECT {0}pk_id FROM Torritix_OOBTasks WHERE 1 = 1{1} ORDER BY {2}";
         private const string SQL_TOP = "TOP (@Maximum) ";
@@ -36,7 +36,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         private const string SQL_SELECT_EXECUTION_TIME = "SELECT execution_time FROM Torritix_OOBTasks WHERE pk_id = @TaskId";
         private const string SQL_UPDATE_EXECUTION_TIME = "UPDATE Torritix_OOBTasks SET execution_time = @ExecutionTime WHERE pk_id = @TaskId";
         private const string SQL_UPDATE_TASK_BEGIN = "UPDATE Torritix_OOBTasks SET start_time = @Now, status = @Status WHERE pk_id = @TaskId";
-        private const string SQL_UPDATE_TASK_END = "UPDATE Torritix_OOBTasks SET end_time = @Now WHERE pk_id = @TaskId";
+        // An edit not saved (its start time still set) gives the task back pending; a status the executor set stays.
+        private const string SQL_UPDATE_TASK_END = "UPDATE Torritix_OOBTasks SET status = CASE WHEN start_time IS NULL THEN status ELSE @Status END, start_time = NULL, end_time = @Now WHERE pk_id = @TaskId";
         private const string SQL_CANCEL_TASK = "UPDATE Torritix_OOBTasks SET status = @Status, end_time = @Now WHERE pk_id = @TaskId AND status < @Finished";
         private const string SQL_RERUN_TASK = "UPDATE Torritix_OOBTasks SET status = @Status, scheduled_time = @ScheduledTime, execution_time = 0, start_time = NULL, end_time = NULL WHERE pk_id = @TaskId";
         private const string SQL_RESET_ALL_RESULTS = "UPDATE Torritix_OOBClients SET result_code = @NotRun, result_description = NULL, result_unavailable_attributes = NULL WHERE fk_task_id = @TaskId";
@@ -124,8 +125,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         }
 
         /// <summary>
-        /// Stores the changed properties, clients and settings of an existing task. The clients'
-        /// results start again from NotRun.
+        /// Stores the changed properties, clients and settings of an existing task, pending again
+        /// (an edit that UpdateTaskBegin held back ends here). The clients' results start again from NotRun.
         /// </summary>
         public bool UpdateTask(Task task)
         {
@@ -135,7 +136,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 using (DbConnection connection = OpenConnection())
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
-                    if (ExecuteNonQuery(connection, transaction, SQL_UPDATE_TASK, TaskParameters(task, "@TaskId", task.TaskID)) == 0)
+                    if (ExecuteNonQuery(connection, transaction, SQL_UPDATE_TASK, TaskParameters(task, "@TaskId", task.TaskID, "@Status", (int)TaskStatus.NotStarted)) == 0)
                     {
                         return false;
                     }
@@ -251,19 +252,21 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         }
 
         /// <summary>
-        /// Sets the start time to now and the status to running.
+        /// Sets the start time to now and the status to running: the task is held back from the
+        /// executor while it is edited.
         /// </summary>
         public bool UpdateTaskBegin(int taskID)
         {
-            return UpdateTaskTime(SQL_UPDATE_TASK_BEGIN, taskID);
+            return UpdateTaskTime(SQL_UPDATE_TASK_BEGIN, taskID, TaskStatus.Running);
         }
 
         /// <summary>
-        /// Sets the end time to now.
+        /// Sets the end time to now. An edit begun and not saved gives the task back pending, as
+        /// the executor takes it; a saved edit (UpdateTask) already did.
         /// </summary>
         public bool UpdateTaskEnd(int taskID)
         {
-            return UpdateTaskTime(SQL_UPDATE_TASK_END, taskID);
+            return UpdateTaskTime(SQL_UPDATE_TASK_END, taskID, TaskStatus.NotStarted);
         }
 
         /// <summary>
@@ -514,13 +517,13 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 "@ResultDescription", taskResults.ResultDescription, "@ResultUnavailableAttributes", taskResults.ResultUnavailableAttributes };
         }
 
-        private bool UpdateTaskTime(string sql, int taskID)
+        private bool UpdateTaskTime(string sql, int taskID, TaskStatus status)
         {
             try
             {
                 using (DbConnection connection = OpenConnection())
                 {
-                    return ExecuteNonQuery(connection, null, sql, "@Now", DateTime.Now, "@Status", (int)TaskStatus.Running, "@TaskId", taskID) > 0;
+                    return ExecuteNonQuery(connection, null, sql, "@Now", DateTime.Now, "@Status", (int)status, "@TaskId", taskID) > 0;
                 }
             }
             catch (Exception ex)
