@@ -1,6 +1,7 @@
 // Stands in for the enrollment class of the CertEnroll COM library (certenroll.dll): it writes a
 // request out and installs a CA's response with its key into the personal certificate store.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -15,6 +16,13 @@ namespace CERTENROLLLib
         private const int CRYPT_E_NOT_FOUND = unchecked((int)0x80092004);
         private const int CERT_E_UNTRUSTEDROOT = unchecked((int)0x800B0109);
         private const int CERT_E_CHAINING = unchecked((int)0x800B010A);
+
+        /// <summary>The hash of each RSA signature algorithm a CA may sign with.</summary>
+        private static readonly Dictionary<string, string> SignatureHashes = new Dictionary<string, string>
+        {
+            { "1.2.840.113549.1.1.4", "MD5" }, { "1.2.840.113549.1.1.5", "SHA1" }, { "1.2.840.113549.1.1.11", "SHA256" },
+            { "1.2.840.113549.1.1.12", "SHA384" }, { "1.2.840.113549.1.1.13", "SHA512" }
+        };
 
         private CX509CertificateRequestPkcs10 _request;
         private X509CertificateEnrollmentContext _context = X509CertificateEnrollmentContext.ContextUser;
@@ -91,18 +99,27 @@ namespace CERTENROLLLib
             }
             catch (PlatformNotSupportedException)
             {
-                // Mono's certificate stores find a certificate's key in the container named after
-                // the certificate hash.
-                var parameters = new CspParameters
-                {
-                    KeyContainerName = BitConverter.ToString(certificate.GetCertHash()).Replace("-", string.Empty),
-                    Flags = machine ? CspProviderFlags.UseMachineKeyStore : CspProviderFlags.NoFlags
-                };
-                using (var copy = new RSACryptoServiceProvider(parameters))
-                {
-                    copy.ImportParameters(rsa.ExportParameters(true));
-                    copy.PersistKeyInCsp = true;
-                }
+            }
+            // Mono's certificate stores keep no key with a certificate added to them (whether or not
+            // the key could be set on it): a certificate read from a store gets the key of the
+            // container named after its hash as Mono takes it, the hash of the signed part
+            // (tbsCertificate) by the hash algorithm of the signature, in hex. The key is copied there.
+            byte[] der = certificate.RawData;
+            Der.ElementLength(der, 0, out int signed);
+            byte[] hash;
+            using (HashAlgorithm algorithm = HashAlgorithm.Create(SignatureHashes[certificate.SignatureAlgorithm.Value]))
+            {
+                hash = algorithm.ComputeHash(der, signed, Der.ElementLength(der, signed, out int content));
+            }
+            var parameters = new CspParameters
+            {
+                KeyContainerName = BitConverter.ToString(hash).Replace("-", string.Empty),
+                Flags = machine ? CspProviderFlags.UseMachineKeyStore : CspProviderFlags.NoFlags
+            };
+            using (var copy = new RSACryptoServiceProvider(parameters))
+            {
+                copy.ImportParameters(rsa.ExportParameters(true));
+                copy.PersistKeyInCsp = true;
             }
         }
 

@@ -1,4 +1,4 @@
-// Stands in for the ASN.1 DER encoding that the CertEnroll COM library (certenroll.dll) does inside.
+// Stands in for the ASN.1 DER encoding (and the reading of it) that the CertEnroll COM library (certenroll.dll) does inside.
 using System;
 using System.IO;
 using System.Linq;
@@ -38,6 +38,16 @@ namespace CERTENROLLLib
         public static byte[] OctetString(byte[] value) => Tlv(0x04, value);
 
         public static byte[] BitString(byte[] value) => Tlv(0x03, new byte[] { 0 }, value);
+
+        /// <summary>The whole length (tag, length and content) of the element at offset; contentOffset is where its content starts.</summary>
+        public static int ElementLength(byte[] der, int offset, out int contentOffset)
+        {
+            int first = der[offset + 1];
+            int count = (first & 0x80) == 0 ? 0 : first & 0x7F;
+            int length = count == 0 ? first : der.Skip(offset + 2).Take(count).Aggregate(0, (l, b) => l << 8 | b);
+            contentOffset = offset + 2 + count;
+            return contentOffset - offset + length;
+        }
 
         /// <summary>An unsigned big-endian integer, as RSA parameters are held.</summary>
         public static byte[] UnsignedInteger(byte[] value)
