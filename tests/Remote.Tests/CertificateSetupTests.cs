@@ -13,7 +13,7 @@ namespace Remote.Tests
     /// </summary>
     public class CertificateSetupTests : RemoteEnvironment
     {
-        private static CreateCsrFileStringData Request(string container)
+        internal static CreateCsrFileStringData Request(string container)
         {
             return new CreateCsrFileStringData
             {
@@ -26,7 +26,7 @@ namespace Remote.Tests
             };
         }
 
-        private static void Openssl(string arguments)
+        internal static void Openssl(string arguments)
         {
             var start = new ProcessStartInfo("openssl", arguments) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardError = true };
             using (Process openssl = Process.Start(start))
