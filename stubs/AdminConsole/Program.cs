@@ -16,6 +16,11 @@
 //                        (comma-separated items to check)
 //   Form.control         click a button or link
 //   Form.control?        print the control's text
+//   Form.grid[row,column]=true|false   tick or clear a check box cell of a DataGridView as a
+//                        user's click does (it becomes the current cell, in edit mode, and the
+//                        grid raises its mouse, CellClick and CellContentClick events); the row
+//                        by its number or the text of one of its cells, the column by its number,
+//                        name or header. Form.grid[row,column]? prints the cell's value.
 // Message boxes are printed and answered with the next --answer (else OK, else their first button).
 using System;
 using System.Collections.Generic;

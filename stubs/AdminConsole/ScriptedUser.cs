@@ -2,6 +2,7 @@
 // and answers message boxes, from a timer on the UI thread (it ticks in every modal loop).
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -78,20 +79,29 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
             string rest = step.Substring(dot + 1);
             int equals = rest.IndexOf('=');
             string controlName = equals >= 0 ? rest.Substring(0, equals) : rest.TrimEnd('?');
+            // grid[row,column] names a cell of a DataGridView.
+            int bracket = controlName.IndexOf('[');
+            string cellName = bracket > 0 ? controlName.Substring(bracket + 1).TrimEnd(']') : null;
+            controlName = bracket > 0 ? controlName.Substring(0, bracket) : controlName;
             Form form = forms.LastOrDefault(f => f.GetType().Name == formName || f.Name == formName);
             Control control = form?.Controls.Find(controlName, true).FirstOrDefault();
-            if (control == null || !control.Visible || !control.Enabled)
+            DataGridViewCell cell = cellName != null ? FindCell(control as DataGridView, cellName) : null;
+            if (control == null || !control.Visible || !control.Enabled || (cellName != null && cell == null))
             {
                 return;
             }
             _steps.Dequeue();
-            if (equals >= 0)
+            if (cell != null && equals >= 0)
+            {
+                Run(form, () => TickCell(cell, bool.Parse(rest.Substring(equals + 1))));
+            }
+            else if (equals >= 0)
             {
                 Run(form, () => Set(control, rest.Substring(equals + 1)));
             }
             else if (rest.EndsWith("?"))
             {
-                Say(formName + "." + controlName + ": " + control.Text);
+                Say(formName + "." + rest.TrimEnd('?') + ": " + (cell != null ? cell.EditedFormattedValue : control.Text));
                 _lastAction = DateTime.Now;
             }
             else
@@ -114,6 +124,53 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
                     }
                     break;
                 default: control.Text = value; break;
+            }
+        }
+
+        /// <summary>
+        /// The cell of a grid at [row,column]: the row by its number or by the text of one of its
+        /// cells, the column by its number, name or header text.
+        /// </summary>
+        private static DataGridViewCell FindCell(DataGridView grid, string cellName)
+        {
+            int comma = cellName.LastIndexOf(',');
+            if (grid == null || comma < 0)
+            {
+                return null;
+            }
+            string rowName = cellName.Substring(0, comma).Trim();
+            string columnName = cellName.Substring(comma + 1).Trim();
+            DataGridViewColumn column = grid.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c =>
+                c.Index.ToString() == columnName || c.Name == columnName || c.HeaderText == columnName);
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r =>
+                r.Index.ToString() == rowName || r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.FormattedValue) == rowName));
+            return column != null && row != null ? row.Cells[column.Index] : null;
+        }
+
+        /// <summary>
+        /// Ticks or clears a check box cell as a user does: a click on its box, which makes it the
+        /// current cell, puts it in edit mode and raises the grid's mouse and cell click events.
+        /// </summary>
+        private static void TickCell(DataGridViewCell cell, bool ticked)
+        {
+            object value = cell.EditedFormattedValue;
+            if ((value is CheckState state ? state == CheckState.Checked : value is bool isTicked && isTicked) == ticked)
+            {
+                return;
+            }
+            DataGridView grid = cell.DataGridView;
+            Rectangle bounds = grid.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
+            if (bounds.IsEmpty)
+            {
+                grid.FirstDisplayedScrollingRowIndex = cell.RowIndex;
+                bounds = grid.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
+            }
+            Rectangle box = cell.ContentBounds;
+            var click = new MouseEventArgs(MouseButtons.Left, 1, bounds.X + box.X + box.Width / 2, bounds.Y + box.Y + box.Height / 2, 0);
+            grid.Focus();
+            foreach (string raise in new[] { "OnMouseDown", "OnClick", "OnMouseClick", "OnMouseUp" })
+            {
+                typeof(Control).GetMethod(raise, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { click });
             }
         }
 
