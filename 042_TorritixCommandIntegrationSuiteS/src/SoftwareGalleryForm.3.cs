@@ -235,7 +235,10 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
                 selectedDistributionPoints = _configurationPage.Data.SelectedDistributionPoints;
             }
                     
+            // Mono selects the current item on binding, which a list box without selection refuses.
+            listBoxDistributionPoints.SelectionMode = SelectionMode.One;
             listBoxDistributionPoints.DataSource = selectedDistributionPoints;
+            listBoxDistributionPoints.SelectionMode = SelectionMode.None;
             labelSummaryDistributionPathValue.Text = _configurationPage.Data.DestinationPath;
         }
 
@@ -247,7 +250,8 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
             {
                 dataGridViewSelectedApplications.Columns["Id"].Visible = false;
                 dataGridViewSelectedApplications.Columns["CreateDate"].Visible = false;
-                dataGridViewSelectedApplications.Columns["SupportedPlatforms"].Visible = false;
+                // Mono makes no column for a dictionary property, .NET does.
+                dataGridViewSelectedApplications.Columns["SupportedPlatforms"]?.Visible = false;
                 dataGridViewSelectedApplications.Update();
             }
         }

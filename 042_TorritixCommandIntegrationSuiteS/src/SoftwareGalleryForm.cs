@@ -496,7 +496,9 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
                         {
                             // Ids are compared as strings, because the cell holds the bound value
                             // and the application holds a Guid.
-                            if (row.Cells[IdColumn].Value.ToString() == app.Id.ToString())
+                            // A ticked cell is left as it is: Mono raises CellValueChanged for an
+                            // unchanged value too, whose handler calls back here (.NET does not).
+                            if (row.Cells[IdColumn].Value.ToString() == app.Id.ToString() && !Equals(row.Cells[IsSelectedColumn].Value, true))
                             {
                                 dataGridViewApplications.Rows[row.Index].Cells[IsSelectedColumn].Value = true;
                             }

@@ -4,6 +4,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
     using CommonFramework.Download;
     using System.Collections.Generic;
     using CommonFramework.Logging;
+    using System.IO;
     using System.Linq;
     using CommonFramework.Files;
 
@@ -60,7 +61,8 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
             }
             // The existence check runs and is logged before the UNC test, so both results show in
             // the log for any rejected path.
-            bool isPathExists = DirectoryUtilities.FileExists(Data.DestinationPath);
+            // The destination is a folder: 023's FileExists finds files only.
+            bool isPathExists = Directory.Exists(Data.DestinationPath);
             Log.Write(LogLevelEnum.Debug, "SGF-IVDP02", $"Distribution Path Exists: {isPathExists}");
 
             return IsUncPath() && isPathExists;
