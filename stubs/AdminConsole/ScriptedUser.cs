@@ -120,7 +120,18 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
                     string[] items = value.Split(',');
                     for (int i = 0; i < list.Items.Count; i++)
                     {
-                        list.SetItemChecked(i, items.Contains(list.Items[i].ToString()));
+                        bool check = items.Contains(list.Items[i].ToString());
+                        if (list.GetItemChecked(i) != check)
+                        {
+                            // As a user's click on the item: it is ticked and selected, which
+                            // raises SelectedIndexChanged (also when it was selected already).
+                            list.SetItemChecked(i, check);
+                            if (list.SelectedIndex == i)
+                            {
+                                typeof(ListBox).GetMethod("OnSelectedIndexChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+                            }
+                            list.SelectedIndex = i;
+                        }
                     }
                     break;
                 default: control.Text = value; break;
