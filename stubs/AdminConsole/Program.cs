@@ -4,14 +4,18 @@
 // data, calls Initialize and shows it modally. This host does the same with a dialog class named on
 // its command line, against the SMS provider stand-in (the WMI_REPOSITORY repository).
 //
-//   AdminConsole.exe ASSEMBLY DIALOG-CLASS [--server NAME] [--reg KEY\NAME=VALUE]... [--do STEP]... [--answer BUTTON]... [--timeout SECONDS]
+//   AdminConsole.exe ASSEMBLY DIALOG-CLASS [--server NAME] [--dialog-id ID] [--reg KEY\NAME=VALUE]... [--do STEP]... [--answer BUTTON]... [--timeout SECONDS]
+//
+// --dialog-id is the id the console gives the dialog in its page data (by default the class name);
+// a dialog may act on it, e.g. the driver library import opens in WinPE mode as WinPEDriverLibraryImport.
 //
 // --reg writes a registry value of the console machine before the dialog starts (a setting the
 // suite's installer or its user would have left there), e.g.
 //   --reg "HKEY_CURRENT_USER\Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\LogLocation=/var/log/cis"
 //
 // Without --do the dialog is left to the user. Each --do is a step of a scripted user, run in order
-// when its form is open and its control is visible and enabled:
+// when its form is open and its control is visible and enabled (forms the dialog opens while it
+// initializes, such as a permissions form, included):
 //   Form.control=value   set a text box, combo box, check box, radio button or checked list box
 //                        (comma-separated items to check)
 //   Form.control         click a button or link
@@ -45,13 +49,14 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: AdminConsole.exe ASSEMBLY DIALOG-CLASS [--server NAME] [--reg KEY\\NAME=VALUE]... [--do STEP]... [--answer BUTTON]... [--timeout SECONDS]");
+                Console.Error.WriteLine("usage: AdminConsole.exe ASSEMBLY DIALOG-CLASS [--server NAME] [--dialog-id ID] [--reg KEY\\NAME=VALUE]... [--do STEP]... [--answer BUTTON]... [--timeout SECONDS]");
                 return 1;
             }
             string server = null;
+            string dialogId = null;
             var steps = new List<string>();
             var answers = new List<string>();
-            int timeout = 120;
+            int? timeout = null;
             for (int i = 2; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -63,7 +68,15 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
                         int lastSeparator = setting.LastIndexOf('\\', equals);
                         Registry.SetValue(setting.Substring(0, lastSeparator), setting.Substring(lastSeparator + 1, equals - lastSeparator - 1), setting.Substring(equals + 1));
                         break;
-                    case "--do": steps.Add(args[i + 1]); break;
+                    case "--do":
+                        if (args[i + 1].IndexOf('.') <= 0)
+                        {
+                            Console.Error.WriteLine("bad step " + args[i + 1] + ": a step is Form.control, Form.control=value or Form.control?");
+                            return 1;
+                        }
+                        steps.Add(args[i + 1]);
+                        break;
+                    case "--dialog-id": dialogId = args[i + 1]; break;
                     case "--answer": answers.Add(args[i + 1]); break;
                     case "--timeout": timeout = int.Parse(args[i + 1], CultureInfo.InvariantCulture); break;
                     default: Console.Error.WriteLine("unknown option " + args[i]); return 1;
@@ -99,12 +112,13 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
                 return File.Exists(file) ? Assembly.LoadFrom(file) : null;
             };
             Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(args[0]));
-            Form dialog = CreateDialog(assembly, args[1], connection);
-            ScriptedUser user = steps.Count > 0 || answers.Count > 0 ? new ScriptedUser(steps, answers, timeout) : null;
+            // The user is there before the dialog: a dialog may open forms while it initializes.
+            ScriptedUser user = steps.Count > 0 || answers.Count > 0 || timeout != null ? new ScriptedUser(steps, answers, timeout ?? 120) : null;
             user?.Start();
-            DialogResult result = dialog.ShowDialog();
+            Form dialog = CreateDialog(assembly, args[1], connection, dialogId);
+            DialogResult result = dialog?.ShowDialog() ?? DialogResult.None;
             Console.WriteLine("DialogResult: " + result);
-            dialog.Dispose();
+            dialog?.Dispose();
             connection.Close();
             if (user != null && !user.Finished)
             {
@@ -117,18 +131,23 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
         /// <summary>
         /// Creates the dialog as the console does: by its class, with the page data when its
         /// constructor takes them, then connected and initialized when it is a console dialog.
+        /// The page data carry the dialog id (the console's id of the dialog, else its class
+        /// name). Null when Initialize fails: the console shows no such dialog.
         /// </summary>
-        public static Form CreateDialog(Assembly assembly, string className, ConnectionManagerBase connection)
+        public static Form CreateDialog(Assembly assembly, string className, ConnectionManagerBase connection, string dialogId = null)
         {
             Type type = assembly.GetType(className, true);
-            SmsPageData pageData = new SmsPageData(className);
+            SmsPageData pageData = new SmsPageData(dialogId ?? className);
             ConstructorInfo withPageData = type.GetConstructor(new[] { typeof(SmsPageData) });
             Form dialog = (Form)(withPageData != null ? withPageData.Invoke(new object[] { pageData }) : Activator.CreateInstance(type));
             SmsCustomDialog consoleDialog = dialog as SmsCustomDialog;
             if (consoleDialog != null)
             {
                 consoleDialog.ConnectionManager = connection;
-                consoleDialog.Initialize(assembly, new SmsFormData(), pageData);
+                if (!consoleDialog.Initialize(assembly, new SmsFormData(), pageData))
+                {
+                    return null;
+                }
             }
             return dialog;
         }

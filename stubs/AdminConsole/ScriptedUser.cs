@@ -53,7 +53,9 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
             }
             if ((DateTime.Now - _lastAction).TotalSeconds > _timeoutSeconds)
             {
-                _timer.Stop();
+                // The user waits as long again for a form opened after these (the dialog itself
+                // after forms of its Initialize).
+                _lastAction = DateTime.Now;
                 Say("Timed out; open forms: " + string.Join(", ", forms.Select(form => form.GetType().Name)));
                 foreach (Form form in forms.AsEnumerable().Reverse())
                 {
