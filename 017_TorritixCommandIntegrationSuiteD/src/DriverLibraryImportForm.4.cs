@@ -351,12 +351,12 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                         dvrLibrary.LOB = row.Cells[3].Value.ToString();
                         dvrLibrary.Model = row.Cells[4].Value.ToString();
                         dvrLibrary.ReleaseDate = row.Cells[5].Value.ToString();
-                        dvrLibrary.Version = row.Cells[6].Value.ToString();
-                        dvrLibrary.ReleaseID = row.Cells[7].Value.ToString();
-                        // The Size and CABFileName reads depend on the bound column order: 8 is
-                        // the CAB file name and 9 is the formatted size.
-                        dvrLibrary.Size = row.Cells[9].Value.ToString();
-                        dvrLibrary.CABFileName = row.Cells[8].Value.ToString();
+                        // These reads follow the grid's column order (the designer's): 6 is the
+                        // CAB file name, 7 the version, 8 the formatted size and 9 the release ID.
+                        dvrLibrary.Version = row.Cells[7].Value.ToString();
+                        dvrLibrary.ReleaseID = row.Cells[9].Value.ToString();
+                        dvrLibrary.Size = row.Cells[8].Value.ToString();
+                        dvrLibrary.CABFileName = row.Cells[6].Value.ToString();
                         dvrLibList.Add(dvrLibrary);
                     }
                 }

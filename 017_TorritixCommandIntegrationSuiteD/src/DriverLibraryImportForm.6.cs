@@ -505,16 +505,25 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                     distrubPoints = _selectedDistributionPointsList;
                 }
 
+                // These lists have SelectionMode.None. Mono's ListBox selects an item of each new
+                // DataSource, which that mode refuses (.NET's does not), so each list takes its data
+                // in One mode and goes back to None, which clears that selection.
                 if (IsWinPE)
                 {
+                    this.distPtsListBox.SelectionMode = SelectionMode.One;
                     this.distPtsListBox.DataSource = distrubPoints;
+                    this.distPtsListBox.SelectionMode = SelectionMode.None;
                     this.destPathValueLbl.Text = _destinationPath;
                     this.winPEToolsPathValueLbl.Text = WinPEToolsPath();
+                    this.bootImgsListBox.SelectionMode = SelectionMode.One;
                     this.bootImgsListBox.DataSource = _selectedBootImagesList;
+                    this.bootImgsListBox.SelectionMode = SelectionMode.None;
                 }
                 else
                 {
+                    this.listBoxSysDistPts.SelectionMode = SelectionMode.One;
                     this.listBoxSysDistPts.DataSource = distrubPoints;
+                    this.listBoxSysDistPts.SelectionMode = SelectionMode.None;
                     this.labelDestPathValue.Text = _destinationPath;
                 }
             } //try
@@ -549,9 +558,14 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
             // leaves the bar looking empty.
             this.cabImportProgressBar.Value = complete ? this.cabImportProgressBar.Maximum : this.cabImportProgressBar.Minimum;
             // The watcher is disposed here, and StartLogFileWatch builds a new one on the next
-            // ProgressStart, so every run reads the log with a fresh watcher.
-            _logFileWatcher.EnableRaisingEvents = false;
-            _logFileWatcher.Dispose();
+            // ProgressStart, so every run reads the log with a fresh watcher. A run can stop more
+            // than once (a failed package, then the run's end, then Close), so it is disposed once.
+            if (_logFileWatcher != null)
+            {
+                _logFileWatcher.EnableRaisingEvents = false;
+                _logFileWatcher.Dispose();
+                _logFileWatcher = null;
+            }
             EnableCloseButton(this);
         }
 
