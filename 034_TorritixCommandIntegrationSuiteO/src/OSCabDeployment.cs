@@ -580,8 +580,6 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
                 Log.Write(LogLevelEnum.Error, "CABDEP-CDP02", string.Format("An exception occurred: {0} ", e.Message));
             }
             StatusChanged(DLMImportStatus.Processing, DLMImportStages.ExtractingLibrary, driverLibraryFileName, 0, 0, 0);
-            // ExtractCabFile indexes driverPackageList[0], so it throws if the list is empty while
-            // cabinet drivers are selected.
             ExtractCabFile(driverLibraryManifest, driverPackageList, selectedCabDrivers, tempExtractionFolderPath);
             StatusChanged(DLMImportStatus.Processing, DLMImportStages.CopyingDrivers, driverLibraryFileName, 0, 0, 0);
 
@@ -664,7 +662,9 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
 
             foreach (CabDriverInformation selectedCab in selectedCabDrivers)
             {
-                String filter = @"\"+driverPackageList[0].Platform.Trim()+ @"\" + driverPackageList[0].OSType.Trim() + @"\" + selectedCab.Architecture.Trim();
+                // Each selected driver set is extracted from its own folder <model>\<OS>\<arch>
+                // (the folder its package is made from), so every model of a library is extracted.
+                String filter = @"\"+selectedCab.SystemModelName.Trim()+ @"\" + selectedCab.OSName.Trim() + @"\" + selectedCab.Architecture.Trim();
 
                 ExtractAllFromCab(cabInformation.FileName, tempExtractionFolderPath, extractionPercentage, filter);
 
@@ -673,12 +673,12 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
                 // temporary folder.
                 if (!(Directory.Exists(Path.Combine(tempExtractionFolderPath, filter))))
                 {
-                    filter = driverPackageList[0].Platform.Trim() + @"\" + driverPackageList[0].OSType.Trim() + @"\" + selectedCab.Architecture.Trim();
+                    filter = selectedCab.SystemModelName.Trim() + @"\" + selectedCab.OSName.Trim() + @"\" + selectedCab.Architecture.Trim();
                     ExtractAllFromCab(cabInformation.FileName, tempExtractionFolderPath, extractionPercentage, filter);
 
                     if (!(Directory.Exists(Path.Combine(tempExtractionFolderPath, filter))))
                     {
-                        filter = driverPackageList[0].OSType.Trim() + @"\" + selectedCab.Architecture.Trim();
+                        filter = selectedCab.OSName.Trim() + @"\" + selectedCab.Architecture.Trim();
                         ExtractAllFromCab(cabInformation.FileName, tempExtractionFolderPath, extractionPercentage, filter);
 
                         if (!(Directory.Exists(Path.Combine(tempExtractionFolderPath, filter))))
