@@ -131,6 +131,17 @@ namespace System.Management.StandIn
                     driver["DriverINFFile"] = file;
                     driver["LocalizedDisplayName"] = IO.Path.GetFileNameWithoutExtension(file);
                     driver["IsEnabled"] = true;
+                    // The provider names the driver's CI and records its content (the driver's
+                    // folder), which AddDriverContent later puts in a driver package.
+                    WmiClass contents = repo.GetClass(ns, "SMS_CIToContent", true);
+                    driver["CI_ID"] = repo.InstancesOf(ns, KnownClasses.RootOf("SMS_Driver") ?? "SMS_Driver").Concat(contents.Instances)
+                        .Select(o => o["CI_ID"]).OfType<long>().DefaultIfEmpty(0).Max() + 1;
+                    var content = repo.NewInstance(ns, "SMS_CIToContent");
+                    content["CI_ID"] = driver["CI_ID"];
+                    content["ContentID"] = contents.Instances.Select(c => c["ContentID"]).OfType<long>().DefaultIfEmpty(0).Max() + 1;
+                    content.Namespace = ns.Key;
+                    contents.Instances.Add(content);
+                    repo.Save();
                     outParams["Driver"] = driver;
                     outParams["ReturnValue"] = 0L;
                     break;
