@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -73,32 +72,7 @@ namespace Gallery.Tests
 
         private string RunWizard(params string[] steps)
         {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            var start = new ProcessStartInfo("mono")
-            {
-                Arguments = string.Join(" ", new[] { Path.Combine(bin, "AdminConsole.exe"), Path.Combine(bin, "Torritix.CommandIntegrationSuite.SoftwareGallery.dll"),
-                        "Torritix.CommandIntegrationSuite.SoftwareGallery.SoftwareGalleryForm", "--timeout", "30",
-                        "--reg", @"HKEY_CURRENT_USER\Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\LogLocation=" + _dir,
-                        "--reg", @"HKEY_LOCAL_MACHINE\SOFTWARE\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\SoftwareCatalogPath=" + _catalog }
-                    .Concat(steps.SelectMany(step => new[] { "--do", step })).Select(arg => "\"" + arg.Replace(@"\", @"\\") + "\"")),
-                WorkingDirectory = bin,
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["WMI_REPOSITORY"] = Path.Combine(_dir, "repository.json");
-            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(_dir, "registry");
-            start.EnvironmentVariables["HOME"] = Path.Combine(_dir, "home");
-            // The site share \\server\sms_TST is /server/sms_TST under Mono's path mapping.
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            // Mono reads the command line as a shell does: a backslash in quotes is written twice.
-            using (Process process = Process.Start(start))
-            {
-                var error = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd() + error.Result;
-                process.WaitForExit();
-                return output + File.ReadAllText(Path.Combine(_dir, "ConfigManagerExtensions.log"));
-            }
+            return WizardTests.RunHost(_dir, _catalog, steps);
         }
 
         [Fact]

@@ -31,28 +31,40 @@ namespace Gallery.Tests
 
         private string RunWizard(params string[] steps)
         {
+            return RunHost(_dir, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample", "TorritixAppCatalogPC.cab"), steps);
+        }
+
+        /// <summary>
+        /// Runs the wizard in the console host with the scripted user's steps, its log in the folder
+        /// (with the repository, registry and home of the run) and the catalog named.
+        /// </summary>
+        internal static string RunHost(string dir, string catalog, string[] steps)
+        {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             var start = new ProcessStartInfo("mono")
             {
+                // Mono reads the command line as a shell does: a backslash in quotes is written twice.
                 Arguments = string.Join(" ", new[] { Path.Combine(bin, "AdminConsole.exe"), Path.Combine(bin, "Torritix.CommandIntegrationSuite.SoftwareGallery.dll"),
-                        "Torritix.CommandIntegrationSuite.SoftwareGallery.SoftwareGalleryForm", "--timeout", "20",
-                        "--reg", @"HKEY_CURRENT_USER\Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\LogLocation=" + _dir,
-                        "--reg", @"HKEY_LOCAL_MACHINE\" + SuiteKey + @"\SoftwareCatalogPath=" + Path.Combine(bin, "sample", "TorritixAppCatalogPC.cab") }
-                    .Concat(steps.SelectMany(step => new[] { "--do", step })).Select(arg => "\"" + arg + "\"")),
+                        "Torritix.CommandIntegrationSuite.SoftwareGallery.SoftwareGalleryForm", "--timeout", "30",
+                        "--reg", @"HKEY_CURRENT_USER\Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\LogLocation=" + dir,
+                        "--reg", @"HKEY_LOCAL_MACHINE\" + SuiteKey + @"\SoftwareCatalogPath=" + catalog }
+                    .Concat(steps.SelectMany(step => new[] { "--do", step })).Select(arg => "\"" + arg.Replace(@"\", @"\\") + "\"")),
                 WorkingDirectory = bin,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
-            start.EnvironmentVariables["WMI_REPOSITORY"] = Path.Combine(_dir, "repository.json");
-            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(_dir, "registry");
-            start.EnvironmentVariables["HOME"] = Path.Combine(_dir, "home");
+            start.EnvironmentVariables["WMI_REPOSITORY"] = Path.Combine(dir, "repository.json");
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(dir, "registry");
+            start.EnvironmentVariables["HOME"] = Path.Combine(dir, "home");
+            // The site share \\server\sms_TST is /server/sms_TST under Mono's path mapping.
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd() + error.Result;
                 process.WaitForExit();
-                return output + File.ReadAllText(Path.Combine(_dir, "ConfigManagerExtensions.log"));
+                return output + File.ReadAllText(Path.Combine(dir, "ConfigManagerExtensions.log"));
             }
         }
 

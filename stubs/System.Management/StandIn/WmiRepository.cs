@@ -361,11 +361,12 @@ namespace System.Management.StandIn
                 {
                     object id = cls.Instances[i]["PackageID"];
                     cls.Instances.RemoveAt(i);
-                    // The provider deletes a package's programs, distribution point rows and folder items (ObjectType 2) with it.
-                    foreach (WmiClass owned in string.Equals(cls.Name, "SMS_Package", StringComparison.OrdinalIgnoreCase) ? ns.Classes.Values : Enumerable.Empty<WmiClass>())
+                    if (string.Equals(cls.Name, "SMS_Package", StringComparison.OrdinalIgnoreCase))
                     {
-                        string key = owned.Name.ToUpperInvariant() == "SMS_OBJECTCONTAINERITEM" ? "InstanceKey" : new[] { "SMS_PROGRAM", "SMS_DISTRIBUTIONPOINT" }.Contains(owned.Name.ToUpperInvariant()) ? "PackageID" : null;
-                        owned.Instances.RemoveAll(o => key != null && WqlEvaluator.ValuesEqual(o[key], id) && (key == "PackageID" || WqlEvaluator.ValuesEqual(o["ObjectType"], 2L)));
+                        // The provider deletes a package's programs, distribution point rows and folder items (ObjectType 2) with it.
+                        GetClass(ns, "SMS_Program", false)?.Instances.RemoveAll(o => WqlEvaluator.ValuesEqual(o["PackageID"], id));
+                        GetClass(ns, "SMS_DistributionPoint", false)?.Instances.RemoveAll(o => WqlEvaluator.ValuesEqual(o["PackageID"], id));
+                        GetClass(ns, "SMS_ObjectContainerItem", false)?.Instances.RemoveAll(o => WqlEvaluator.ValuesEqual(o["InstanceKey"], id) && WqlEvaluator.ValuesEqual(o["ObjectType"], 2L));
                     }
                     Save();
                     return true;
