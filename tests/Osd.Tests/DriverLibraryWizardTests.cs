@@ -27,12 +27,18 @@ namespace Osd.Tests
         {
             // The wizard's default destination on the site share.
             Directory.CreateDirectory(StandInSite.SiteShare + @"\OSD\lib\Drivers\Torritix");
+            return RunHost(site, "Torritix.CommandIntegrationSuite.DriverLibraryImport.dll", Wizard, out output, steps);
+        }
+
+        /// <summary>Runs a dialog of the assembly in the console host, in the site's folder and on its repository.</summary>
+        internal static int RunHost(StandInSite site, string assembly, string dialog, out string output, params string[] args)
+        {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             var start = new ProcessStartInfo("mono")
             {
-                Arguments = string.Join(" ", new[] { Path.Combine(bin, "AdminConsole.exe"), Path.Combine(bin, "Torritix.CommandIntegrationSuite.DriverLibraryImport.dll"), Wizard,
+                Arguments = string.Join(" ", new[] { Path.Combine(bin, "AdminConsole.exe"), Path.Combine(bin, assembly), dialog,
                     "--timeout", "60", "--reg", @"HKEY_CURRENT_USER\Software\Torritix\CommandIntegrationSuite\ConfigManagerExtensions\LogLocation=" + Path.Combine(site.Directory, "logs") }
-                    .Concat(steps).Select(arg => "\"" + arg + "\"")),
+                    .Concat(args).Select(arg => "\"" + arg + "\"")),
                 WorkingDirectory = site.Directory,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

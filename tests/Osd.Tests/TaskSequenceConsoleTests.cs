@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -25,24 +24,11 @@ namespace Osd.Tests
                 File.WriteAllText(Path.Combine(site.Directory, "cctk", "CCTKErrorCodes.xml"), "<ResultCodes><ResultCode>3010</ResultCode></ResultCodes>");
                 File.WriteAllText(Path.Combine(site.Directory, "template.xml"), TaskSequenceTests.Template);
                 File.WriteAllText(Path.Combine(site.Directory, "config.xml"), TaskSequenceTests.Config);
-                string bin = AppDomain.CurrentDomain.BaseDirectory;
-                string[] args = { Path.Combine(bin, "AdminConsole.exe"), Path.Combine(bin, "Torritix.CommandIntegrationSuite.OsdTaskSequence.dll"),
-                    "Torritix.CommandIntegrationSuite.OsdTaskSequence.Dialogs.TaskSequenceForm", "--timeout", "60",
+                int exit = DriverLibraryWizardTests.RunHost(site, "Torritix.CommandIntegrationSuite.OsdTaskSequence.dll",
+                    "Torritix.CommandIntegrationSuite.OsdTaskSequence.Dialogs.TaskSequenceForm", out string output,
                     "--task-sequence-xml", Path.Combine(site.Directory, "config.xml"), "--template", Path.Combine(site.Directory, "template.xml"),
-                    "--do", "TaskSequenceForm.checkBoxConfigureBIOS=true", "--do", "TaskSequenceForm.btnCreate" };
-                var start = new ProcessStartInfo("mono", string.Join(" ", args.Select(arg => "\"" + arg + "\"")))
-                {
-                    WorkingDirectory = site.Directory,
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                };
-                start.EnvironmentVariables["WMI_REPOSITORY"] = site.Repository;
-                using (Process host = Process.Start(start))
-                {
-                    string output = host.StandardOutput.ReadToEnd();
-                    host.WaitForExit();
-                    Assert.True(host.ExitCode == 0 && output.Contains("DialogResult: OK"), output);
-                }
+                    "--do", "TaskSequenceForm.checkBoxConfigureBIOS=true", "--do", "TaskSequenceForm.btnCreate");
+                Assert.True(exit == 0 && output.Contains("DialogResult: OK"), output);
 
                 IResultObject package = IntegrationKitUtilities.Connect(Dns.GetHostName(), null, null).QueryProcessor
                     .ExecuteQuery("SELECT * FROM SMS_TaskSequencePackage").Cast<IResultObject>().Single();
