@@ -176,7 +176,8 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
 
         /// <summary>
         /// One driver package per system, operating system and architecture of the selected drivers;
-        /// its drivers are the library folder &lt;model&gt;\&lt;OS&gt;\&lt;architecture&gt;. With
+        /// its drivers are the library folder &lt;model&gt;\&lt;OS&gt;\&lt;architecture&gt;, or
+        /// &lt;OS&gt;\&lt;architecture&gt; in a WinPE library. With
         /// mergeSameName, selections that give the same package share it.
         /// </summary>
         public List<DriverPackage> GetDriverCabPackages(DriverLibraryManifest manifest, List<CabDriverInformation> selectedDrivers, bool mergeSameName)
@@ -195,7 +196,8 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
                 string platform = driver.SystemModelName ?? string.Empty;
                 string name = string.Join(" ", new[] { platform, driver.OSName, driver.Architecture, manifest.Version }
                     .Where(part => !string.IsNullOrWhiteSpace(part)));
-                string rootPath = Path.Combine(platform, driver.OSName ?? string.Empty, driver.Architecture);
+                string rootPath = driver.OSType == OSDImport.WINPE ? Path.Combine(driver.OSName ?? string.Empty, driver.Architecture)
+                    : Path.Combine(platform, driver.OSName ?? string.Empty, driver.Architecture);
                 DriverPackage package = mergeSameName ? packages.FirstOrDefault(p => p.Name == name) : null;
                 if (package == null)
                 {

@@ -155,9 +155,17 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.Host
             string columnName = cellName.Substring(comma + 1).Trim();
             DataGridViewColumn column = grid.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c =>
                 c.Index.ToString() == columnName || c.Name == columnName || c.HeaderText == columnName);
-            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r =>
-                r.Index.ToString() == rowName || r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.FormattedValue) == rowName));
-            return column != null && row != null ? row.Cells[column.Index] : null;
+            try
+            {
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r =>
+                    r.Index.ToString() == rowName || r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.FormattedValue) == rowName));
+                return column != null && row != null ? row.Cells[column.Index] : null;
+            }
+            catch (InvalidOperationException)
+            {
+                // The dialog changed the grid while it was read: the step waits for the next tick.
+                return null;
+            }
         }
 
         /// <summary>

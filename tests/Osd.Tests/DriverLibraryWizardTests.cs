@@ -59,6 +59,19 @@ namespace Osd.Tests
             return connection.QueryProcessor.ExecuteQuery(query).Cast<IResultObject>().Select(row => properties.Select(p => row[p].StringValue).ToArray()).ToList();
         }
 
+        /// <summary>"package: driver INF" for each driver whose content a driver package holds.</summary>
+        private static IEnumerable<string> PackageDrivers()
+        {
+            var contents = Rows("SELECT * FROM SMS_PackageToContent", "PackageID", "ContentID");
+            var drivers = Rows("SELECT * FROM SMS_Driver", "CI_ID", "DriverINFFile");
+            var driverContents = Rows("SELECT * FROM SMS_CIToContent", "CI_ID", "ContentID");
+            return (from package in Rows("SELECT * FROM SMS_DriverPackage", "PackageID", "Name")
+                    join content in contents on package[0] equals content[0]
+                    join driverContent in driverContents on content[1] equals driverContent[1]
+                    join driver in drivers on driverContent[0] equals driver[0]
+                    select package[1] + ": " + driver[1]).OrderBy(p => p);
+        }
+
         [Fact]
         public void TwoModelsOfALocalLibraryBecomeDriverPackagesWithTheirDriversAndContentInTheTorritixFolder()
         {
@@ -77,15 +90,7 @@ namespace Osd.Tests
 
                 Assert.True(exit == 0 && !output.Contains("MessageBox"), output);
                 var packages = Rows("SELECT * FROM SMS_DriverPackage", "PackageID", "Name");
-                var contents = Rows("SELECT * FROM SMS_PackageToContent", "PackageID", "ContentID");
-                var drivers = Rows("SELECT * FROM SMS_Driver", "CI_ID", "DriverINFFile");
-                var driverContents = Rows("SELECT * FROM SMS_CIToContent", "CI_ID", "ContentID");
-                var packageDrivers = from package in packages
-                                     join content in contents on package[0] equals content[0]
-                                     join driverContent in driverContents on content[1] equals driverContent[1]
-                                     join driver in drivers on driverContent[0] equals driver[0]
-                                     select package[1] + ": " + driver[1];
-                Assert.Equal(new[] { "Latitude5400 win10 x64 A06: audio.inf", "Latitude7400 win10 x64 A06: net.inf" }, packageDrivers.OrderBy(p => p));
+                Assert.Equal(new[] { "Latitude5400 win10 x64 A06: audio.inf", "Latitude7400 win10 x64 A06: net.inf" }, PackageDrivers());
                 string folder = Rows("SELECT * FROM SMS_ObjectContainerNode WHERE Name = 'Torritix Driver Packages'", "ContainerNodeID").Single()[0];
                 Assert.Equal(packages.Select(p => p[0]).OrderBy(id => id),
                     Rows("SELECT * FROM SMS_ObjectContainerItem WHERE ContainerNodeID = " + folder, "InstanceKey").Select(i => i[0]).OrderBy(id => id));
@@ -118,6 +123,8 @@ namespace Osd.Tests
                 string activity = File.ReadAllText(Path.Combine(site.Directory, "logs", "OSDProcessDetails.xml"));
                 Assert.Contains("Boot image description: Torritix Version:A05", activity);
                 Assert.Contains("Boot image architecture: x64", activity);
+                // The WinPE driver package holds the library's WinPE driver and its content.
+                Assert.Equal(new[] { "WinPE winpe x64 A07: stor.inf" }, PackageDrivers());
             }
         }
     }

@@ -97,6 +97,9 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     ErrorMessage = string.Format(App.TryLoadResource<string>("localCreatePfxFileFailedFormat") ?? "{0}", result);
                     return;
                 }
+                // Recorded as the CSR window records the last CSR file (same time format).
+                _certificateSetup.FileNameOfLastCreatedPfxFile = PfxFilePath;
+                _certificateSetup.DateTimeOfLastCreatedPfxFile = DateTime.Now.ToString("MM/dd/yyyy hh:mm tt");
             }
             catch (Exception ex)
             {

@@ -264,7 +264,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Successfully created package {0}.
+        ///   Looks up a localized string similar to Successfully created the driver packages.
         /// </summary>
         internal static string localCreateDriverPackageSuccess {
             get {
