@@ -26,14 +26,19 @@ namespace Remote.Tests
             };
         }
 
-        internal static void Openssl(string arguments)
+        internal static void Openssl(string arguments) => Run("openssl", arguments);
+
+        /// <summary>Runs a tool in the test folder, which must end with exit code 0.</summary>
+        internal static void Run(string tool, string arguments)
         {
-            var start = new ProcessStartInfo("openssl", arguments) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardError = true };
-            using (Process openssl = Process.Start(start))
+            var start = new ProcessStartInfo(tool, arguments) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (Process process = Process.Start(start))
             {
-                openssl.StandardError.ReadToEnd();
-                openssl.WaitForExit();
-                Assert.Equal(0, openssl.ExitCode);
+                var error = process.StandardError.ReadToEndAsync();
+                process.StandardOutput.ReadToEnd();
+                error.Wait();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -18,16 +17,7 @@ namespace Remote.Tests
     {
         private const string SystemBundle = "/etc/ssl/certs/ca-certificates.crt";
 
-        private static void CertSync(string bundle)
-        {
-            var start = new ProcessStartInfo("cert-sync", "--quiet \"" + bundle + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            using (Process sync = Process.Start(start))
-            {
-                sync.StandardOutput.ReadToEnd();
-                sync.WaitForExit();
-                Assert.Equal(0, sync.ExitCode);
-            }
-        }
+        private static void CertSync(string bundle) => CertificateSetupTests.Run("cert-sync", "--quiet \"" + bundle + "\"");
 
         [Fact]
         public void APfxMadeFromTheAnswerOfATrustedCaOpensWithItsPasswordAndHoldsThePrivateKey()
