@@ -254,7 +254,7 @@ namespace AdminToolkit
                 if (_unionChoice == UnionChoice.File)
                 {
                     var wtfiData = new WINTRUST_FILE_INFO();
-                    Marshal.PtrToStructure(_infoStruct, wtfiData);
+                    wtfiData = (WINTRUST_FILE_INFO)Marshal.PtrToStructure(_infoStruct, typeof(WINTRUST_FILE_INFO));
                     wtfiData.Dispose();
                     Marshal.DestroyStructure(_infoStruct, typeof(WINTRUST_FILE_INFO));
                 }
