@@ -292,7 +292,7 @@ namespace AdServices
             // The existence check runs before the context below is created. If another process
             // creates the same account in between, Save throws, and that is reported as
             // AdAccessError.
-            if (IsExistingUser(user, out exists) != AdReturnCodes.Success || exists)
+            if (IsExistingUser(user, out exists, credentials) != AdReturnCodes.Success || exists)
             {
                 _logger.Log(LogLevelEnum.Error, "AS-CU01", "User " + username + " could not be found or already exists.");
                 return AdReturnCodes.AdAccessError;
@@ -351,7 +351,7 @@ namespace AdServices
 
         /// <summary>
         /// Looks the user up by SAM account name, not display name. Lookup failures are logged and
-        /// swallowed, so null means either not found or an error. The success log runs even when
+        /// rethrown, so null means not found. The success log runs even when
         /// nothing was found.
         /// </summary>
         private UserPrincipal FindUserPrincipal(PrincipalContext context, AdUser user, AdCredentials credentials = null)
@@ -366,6 +366,7 @@ namespace AdServices
             {
                 _logger.Log(LogLevelEnum.Error, "AS-FUP02", "Error Trying to Find User Principal.");
                 _logger.Log(LogLevelEnum.Error, ex, "AS-FUP02");
+                throw;
             }
             return rv;
         }
@@ -659,9 +660,9 @@ namespace AdServices
                 {
                     using (var foundComputer = FindComputerPrincipal(context, computer, credentials))
                     {
-                        // Credentials are not passed on here either, so the target group lookup
-                        // uses the process identity.
-                        if (AddPrincipalToGroup(foundComputer, group))
+                        // Credentials are passed on here, so the target group lookup
+                        // uses the supplied identity.
+                        if (AddPrincipalToGroup(foundComputer, group, credentials))
                         {
                             rv = AdReturnCodes.Success;
                             _logger.Log(LogLevelEnum.Debug, "AS-ACTG01", "Added Computer to Group");
@@ -720,9 +721,9 @@ namespace AdServices
                 {
                     using (var foundGroup = FindGroupPrincipal(context, childGroup, credentials))
                     {
-                        // Credentials are not passed on here, so the parent group is resolved with
-                        // the process identity.
-                        if (AddPrincipalToGroup(foundGroup, parentGroup))
+                        // Credentials are passed on here, so the parent group is resolved with
+                        // the supplied identity.
+                        if (AddPrincipalToGroup(foundGroup, parentGroup, credentials))
                         {
                             rv = AdReturnCodes.Success;
                             _logger.Log(LogLevelEnum.Debug, "AS-AGTG01", "Added Group to Group");
