@@ -281,7 +281,7 @@ namespace CertServices
             int Tries;
 
             // If the caller set AddTemplateRetries we will retry to deploy the template with given AddTemplateWaitInMS delays
-            for (Tries = 0; Tries < certData.AddTemplateRetries; Tries++)
+            for (Tries = 0; Tries == 0 || Tries < certData.AddTemplateRetries; Tries++)
             {
                 try
                 {
