@@ -110,10 +110,10 @@ namespace Torritix.Common.ConfigMgrEnvironment
                 _lineHasbeenLogged = true;
             }
 
-            // The comparison is ordinal and case-sensitive, so the site server name must match the
-            // local host name and domain exactly in case; any difference yields false with a
-            // Success return code.
-            isLocalPrimarySiteServer = (site == FullyQualifiedDomainName);
+            // The comparison is ordinal and ignores letter case, as host names do; any other
+            // difference between the site server name and the local host name and domain yields
+            // false with a Success return code.
+            isLocalPrimarySiteServer = string.Equals(site, FullyQualifiedDomainName, StringComparison.OrdinalIgnoreCase);
             return IsLocalPrimarySiteReturnCodes.Success;
         }
 
@@ -132,7 +132,7 @@ namespace Torritix.Common.ConfigMgrEnvironment
                     // is left as is. With no domain the result is the host name plus a trailing
                     // dot.
                     myDomain = "." + myDomain;
-                    if (!hostName.EndsWith(myDomain))
+                    if (!hostName.EndsWith(myDomain, StringComparison.OrdinalIgnoreCase))
                     {
                         hostName += myDomain;
                     }
