@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Torritix.Command.Warranty.Data;
 
 namespace Torritix.Command.Warranty.Api
@@ -20,7 +21,7 @@ namespace Torritix.Command.Warranty.Api
                 // An entitlement with no end date compares false and is dropped.
                 var filteredEntitlements = asset.Entitlements.Select(ent => new { ent, new_asset = new DcwEntitlement() }).Where(a => (a.ent.EndDate >= DateTime.Now)).Select(a => a.ent).ToList();
 
-                var asset_new = asset;
+                var asset_new = ShallowCopy(asset);
                 asset_new.Entitlements = filteredEntitlements;
 
                 // Machines with no remaining active entitlement are left out of the result.
@@ -31,6 +32,11 @@ namespace Torritix.Command.Warranty.Api
             }
 
             return externalFilteredAssets;
+        }
+
+        private static DcwAsset ShallowCopy(DcwAsset asset)
+        {
+            return (DcwAsset)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
         }
     }
 }
