@@ -481,6 +481,7 @@ namespace BriteBex
 						{
 							Log.Write(LogLevelEnum.Normal, "DAS", "ProcessAllRequests :statusList.Count =  " + statusList.Count.ToString());
 							DumpStatusObjectList(statusList);
+							int retainedRows = 0;
 							foreach (Torritix.Command.vProOutOfBand.Indications.API.StatusObject statusObject in statusList)
 							{
 								if (statusObject.OperationModifier != Torritix.Command.vProOutOfBand.Indications.API.OperationModifiers.Stopped)
@@ -511,9 +512,13 @@ namespace BriteBex
 										statusObject.TimeStamp = DateTime.Now;
 										SaveStatus(statusObject);
 										clientInfo.PickUpTimeStamp = DateTime.Now;
-										ThreadsInQ++;
+										Interlocked.Increment(ref ThreadsInQ);
 										Log.Write(LogLevelEnum.Normal, "DAS", "ProcessAllRequests : Add Threads in Q = {0} " + ThreadsInQ.ToString());
 										ThreadPool.QueueUserWorkItem(new WaitCallback(ProcessClientTask), clientInfo);
+									}
+									else
+									{
+										retainedRows++;
 									}
 								}
 								else
@@ -529,7 +534,7 @@ namespace BriteBex
 							}
 							else
 							{
-								rowOffset = rowCount - ThreadsInQ;
+								rowOffset += retainedRows;
 							}
 						}
 						else
@@ -696,7 +701,7 @@ namespace BriteBex
 				statusObject.TimeStamp = DateTime.Now;
 				retStatus = SaveStatus(statusObject);
 				clientInfo.state.autoEvent.Set();
-				ThreadsInQ--;
+				Interlocked.Decrement(ref ThreadsInQ);
 				_TaskCompleteEvent.Set();
 				return;
 			}
@@ -763,7 +768,7 @@ namespace BriteBex
 
 			Log.Write(LogLevelEnum.Normal, "PCT", "\nEnding WorkItem. {0} \n", clientInfo.state.ThreadID);
 			clientInfo.state.autoEvent.Set();
-			ThreadsInQ--;
+			Interlocked.Decrement(ref ThreadsInQ);
 			_TaskCompleteEvent.Set();
 		}
 
@@ -1191,7 +1196,7 @@ namespace BriteBex
 		/// </summary>
 		private void OnUnsubscribeAll()
 		{
-			MaxThreadCount = ((ThrottleForUnsubscribeAll * MaxThreadCount) / 100);
+			MaxThreadCount = ((ThrottleForUnsubscribeAll * globalSettingsObject.MaximumThreadCount) / 100);
 
 			if (MinThreadCount > MaxThreadCount)
 				MinThreadCount = MaxThreadCount;
