@@ -158,11 +158,11 @@ namespace JallaVo
             try
             {
                 Log.Write(LogLevelEnum.Verbose, "SqlStoragePerf:Initialize()", "call InitializePerfDB()");
-                    // The result of InitializePerfDB is ignored, so this returns true even when
+                    // The result of InitializePerfDB is returned, so this returns false when
                     // the database could not be created or opened.
-                    InitializePerfDB(dataPath);
+                    bool bOk = InitializePerfDB(dataPath);
 
-                return true;
+                return bOk;
             }
             catch (Exception E)
             {
