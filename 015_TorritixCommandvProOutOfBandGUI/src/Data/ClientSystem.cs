@@ -130,7 +130,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.Data
         /// Determines if this object is equal to another object
         /// </summary>
         /// <param name="obj"></param>
-        /// <returns>True if both objects are non-null and have the same hash (indicating the same service tag or name), false otherwise</returns>
+        /// <returns>True if both objects are non-null clients with the same service tag or name, false otherwise</returns>
         public override bool Equals(object obj)
         {
             if (obj == null)
@@ -143,9 +143,16 @@ namespace Torritix.Command.vProOutOfBand.GUI.Data
                 return true;
             }
 
-            // Equality compares hash codes only. Two different tags with colliding hashes compare
-            // equal, and so does any other object type whose hash matches.
-            return GetHashCode() == obj.GetHashCode();
+            var other = obj as ClientSystem;
+            if (other == null)
+            {
+                return false;
+            }
+
+            // Equality compares the service tag when set, otherwise the name, matching GetHashCode.
+            string key = !String.IsNullOrEmpty(ServiceTag) ? ServiceTag : Name;
+            string otherKey = !String.IsNullOrEmpty(other.ServiceTag) ? other.ServiceTag : other.Name;
+            return String.Equals(key, otherKey);
         }
 
         /// <summary>
