@@ -126,7 +126,7 @@ namespace EMA_APIS
         /// </summary>
         private static string LocalFileName(string headerFileName)
         {
-            string name = Path.GetFileName(headerFileName);
+            string name = Path.GetFileName(headerFileName?.Trim('"'));
             // The bare "." and ".." names are rejected because joined to FileLocation they would
             // point at a directory, not a file.
             if (name == "." || name == "..")
