@@ -94,8 +94,8 @@ namespace EMA_APIS
         }
 
         /// <summary>
-        /// Despite its name this issues a GET on the tenant list and parses the body as a single
-        /// Tenant; returns null on any exception.
+        /// Despite its name this issues a GET on the tenant list and returns the first Tenant of
+        /// the parsed list; returns null on any exception.
         /// </summary>
         public static async Task<Tenant> createTenants(AccessTokenResponse token, string ServerURL)
         {
@@ -128,7 +128,8 @@ namespace EMA_APIS
 
                     // When the status was not successful, tenants is still empty, so deserializing
                     // it yields null rather than throwing.
-                    Tenant tenant_name = JsonConvert.DeserializeObject<Tenant>(tenants);
+                    List<Tenant> tenant_list = JsonConvert.DeserializeObject<List<Tenant>>(tenants);
+                    Tenant tenant_name = tenant_list != null && tenant_list.Count > 0 ? tenant_list[0] : null;
 
                     return tenant_name;
 
