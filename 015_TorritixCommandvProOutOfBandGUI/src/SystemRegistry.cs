@@ -274,9 +274,8 @@ namespace Torritix.Command.vProOutOfBand.GUI
                 }
                 else
                 {
-                    // The key is opened writable just to list names, so it needs write access even
-                    // to read.
-                    using (RegistryKey key = root.OpenSubKey(l.Key, true))
+                    // The key is opened read-only just to list names, so read access suffices.
+                    using (RegistryKey key = root.OpenSubKey(l.Key, false))
                     {
                         if (key == null)
                         {
@@ -303,7 +302,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
                 }
                 else
                 {
-                    using (RegistryKey subKey = root.OpenSubKey(l.Key, true))
+                    using (RegistryKey subKey = root.OpenSubKey(l.Key, false))
                     {
                         if (subKey == null)
                         {
@@ -347,7 +346,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
                 }
                 else
                 {
-                    using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                    using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                     {
                         // If the key is missing, key is null and this throws
                         // NullReferenceException; a missing value throws IOException from
