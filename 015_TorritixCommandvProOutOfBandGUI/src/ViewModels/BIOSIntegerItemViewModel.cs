@@ -24,7 +24,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 this.StepValue = Convert.ToInt32(refValues[2]);
             }
 
-            this.DefaultValue = setting.ReferenceIntegerRange;
+            this.DefaultValue = setting.ReferenceDefault;
 
             // A blank default starts at the minimum, while a non-numeric default falls back to 0,
             // which may lie outside the range.
