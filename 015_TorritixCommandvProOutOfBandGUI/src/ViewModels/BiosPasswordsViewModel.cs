@@ -244,7 +244,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         /// </summary>
         private String[] getReferenceRangeValues(BiosAttribute attribute)
         {
-            var rangeOption = attribute.ReferenceIntegerRange;
+            var rangeOption = null != attribute ? attribute.ReferenceIntegerRange : null;
             if (!String.IsNullOrEmpty(rangeOption))
             {
                 return getRangeValues(rangeOption);
@@ -608,8 +608,8 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         }
 
         /// <summary>
-        /// Takes everything after the RegEx: marker, collapses doubled backslashes, removes every
-        /// ']' character and unescapes the rest. Returns an empty string when the marker is absent.
+        /// Takes everything after the RegEx: marker, collapses doubled backslashes, removes the
+        /// closing ']' and unescapes the rest. Returns an empty string when the marker is absent.
         /// For example, "[RegEx:^.{4,8}$]" yields "^.{4,8}$".
         /// </summary>
         private string GetRegularExpression(string attribute)
@@ -617,7 +617,12 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             var exp = string.Empty;
             if (attribute.Contains(DELIMITER))
             {
-                exp = Regex.Unescape(attribute.Replace("\\\\", "\\").Substring(attribute.IndexOf(DELIMITER) + DELIMITER.Length).Replace("]",string.Empty));
+                var pattern = attribute.Replace("\\\\", "\\").Substring(attribute.IndexOf(DELIMITER) + DELIMITER.Length);
+                if (pattern.EndsWith("]"))
+                {
+                    pattern = pattern.Substring(0, pattern.Length - 1);
+                }
+                exp = Regex.Unescape(pattern);
             }
             return exp;
         }
