@@ -255,8 +255,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
         /// <summary>
         /// Decides whether client selection is reachable. At least one item must be applied. An
-        /// applied item with an empty SelectedValue returns false, unless an applied integer item
-        /// comes earlier in the list and returns true first.
+        /// applied non-integer item with an empty SelectedValue returns false.
         /// </summary>
         private bool EnableSelections()
         {
@@ -273,7 +272,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     atLeastOneApplyItem++;
                     if (setting is BiosIntegerItemViewModel)
                     {
-                        return true;
+                        continue;
                     }
                     else if (String.IsNullOrEmpty(setting.SelectedValue))
                     {
