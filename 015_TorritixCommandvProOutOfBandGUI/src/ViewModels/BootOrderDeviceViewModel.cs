@@ -14,7 +14,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
     public class BootOrderDeviceViewModel : ViewModel
     {
         /// <summary>
-        /// A newly created row starts switched on.
+        /// A newly created row starts switched on unless the constructor is told otherwise.
         /// </summary>
         private bool _isSelected = true;
 
@@ -26,6 +26,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         public BootOrderDeviceViewModel(BootOrderDeviceType device, bool isSelected = true)
         {
             Device = device;
+            _isSelected = isSelected;
         }
 
         private void SelectionChanged()
@@ -46,6 +47,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             set {
                 _isSelected = value;
                 RaisePropertyChanged(() => IsSelected);
+                SelectionChanged();
             }
         }
 
