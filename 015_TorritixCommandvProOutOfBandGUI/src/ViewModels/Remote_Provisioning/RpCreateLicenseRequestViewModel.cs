@@ -222,8 +222,8 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels.Remote_Provisioning
         }
 
         /// <summary>
-        /// Only UnauthorizedAccessException is turned into false. Other save failures, such as a
-        /// missing folder or an IO error, propagate to the caller.
+        /// UnauthorizedAccessException and IO errors, such as a missing folder, are turned into
+        /// false. Other save failures propagate to the caller.
         /// </summary>
         private bool PersistRequestFileAtPath(string selectedFileName)
         {
@@ -234,6 +234,10 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels.Remote_Provisioning
                 requestXmlDocument.Save(selectedFileName);
             }
             catch(UnauthorizedAccessException)
+            {
+                return false;
+            }
+            catch(IOException)
             {
                 return false;
             }
