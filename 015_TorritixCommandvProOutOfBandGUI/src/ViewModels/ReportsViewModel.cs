@@ -388,7 +388,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 // The client list is built on the UI thread and passed in as the state object. The
                 // worker does not read Clients.SelectedList, so later selection changes do not
                 // affect this run.
-                System.Threading.Tasks.Task.Factory.StartNew(DoRetrieveReportWorker, clients);
+                System.Threading.Tasks.Task.Factory.StartNew(DoRetrieveReportWorker, Tuple.Create(clients, Type.Value));
             }
             catch (Exception e)
             {
@@ -413,19 +413,20 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         /// <summary>
         /// Does all the processing work to go out to CM to gather the report data.
         /// </summary>
-        /// <param name="obj">the clients selected to probe</param>
+        /// <param name="obj">the clients selected to probe and the requested report type</param>
         /// <returns>nothing</returns>
         private void DoRetrieveReportWorker(object obj)
         {
-            ICollection<Client> endpoints = (ICollection<Client>)obj;
+            Tuple<ICollection<Client>, ReportType> state = (Tuple<ICollection<Client>, ReportType>)obj;
+            ICollection<Client> endpoints = state.Item1;
+            ReportType requestedType = state.Item2;
             ReportRetrievalStatusType status = ReportRetrievalStatusType.Success;
             IEnumerable<object> data = null;
 
             try
             {
-                // Type is read from the worker thread. Changing it while the worker runs would
-                // change which retrieval runs or which report type wraps the result.
-                switch (Type.Value)
+                // The report type was captured on the UI thread when the retrieval started.
+                switch (requestedType)
                 {
                     case ReportType.BatteryHealth:
                         data = ReportRetrieval.GetBatteryHealthReport(endpoints, out status);
@@ -453,7 +454,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             {
                 // The completion is queued in finally so it always reaches the UI thread, whether
                 // retrieval succeeded, warned or threw. On failure, data stays null.
-                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action<IEnumerable<object>, ReportRetrievalStatusType>(DoRetrieveReportComplete), data, status);
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => { if (Type == requestedType) DoRetrieveReportComplete(data, status); }));
             }
 
         }//DoRetrieveReportWorker()
