@@ -140,8 +140,14 @@ namespace Torritix.Command.vProOutOfBand.GUI.Views
             System.Threading.Thread.Sleep(4000);
             Dispatcher.Invoke(new Action(() =>
             {
-                // SelectedItem must be set. If no tenant user is chosen, ToString throws inside
-                // Invoke and the progress bar is never hidden.
+                // If no tenant user is chosen, a message is shown and the fetch is skipped. The
+                // progress bar is still hidden afterwards.
+                if (RpEMAConfigurationView_TorritixComboBox_TenantAdmins.SelectedItem == null)
+                {
+                    RpEMAConfigurationView_InlineMessageBox_GetEndPointInfo.Message = "Please select the Tenant User";
+                    RpEMAConfigurationView_InlineMessageBox_GetEndPointInfo.Icon = MessageBoxImage.Warning;
+                    return;
+                }
                 List<EMA_APIS.EndPointGroup> EPInfo = EMAConfigView.GetEndPointGroupsInfo(RpEMAConfigurationView_TextBox_EMAServerURL.Text,
                 RpEMAConfigurationView_TorritixComboBox_TenantAdmins.SelectedItem.ToString(), RpEMAConfigurationView_PasswordBox_TenentPWD.SecurePassword);
 
