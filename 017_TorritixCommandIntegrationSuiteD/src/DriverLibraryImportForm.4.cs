@@ -280,7 +280,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                             // order, not in click order.
                             foreach (DataGridViewRow row in WinpeDataGridView.Rows
                                 .Cast<DataGridViewRow>()
-                                .Where(row => (row.Cells[6].Value != selectedRowsList[0].Cells[6].Value) && (row.Cells[5].Value != selectedRowsList[0].Cells[5].Value)))
+                                .Where(row => (!object.Equals(row.Cells[6].Value, selectedRowsList[0].Cells[6].Value)) && (!object.Equals(row.Cells[5].Value, selectedRowsList[0].Cells[5].Value))))
                             {
                                 foreach (DataGridViewCell col in row.Cells)
                                 {
@@ -534,9 +534,9 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                         // The Next button tracks whether any row is checked, and it is recomputed
                         // on each check box click.
                         nextBtn.Enabled = (selectedRowsList.Count > 0) ? true : false;
+                        _selectedCatalogDvrPkgs = GetSelectedLibraries();
                         if (selectedRowsList.Count > 0)
                         {
-                            _selectedCatalogDvrPkgs = GetSelectedLibraries();
                             if (_selectedCatalogDvrPkgs.Count > 0)
                             {
                                 SystemFilterSelectionWarningLbl.Visible = false;
