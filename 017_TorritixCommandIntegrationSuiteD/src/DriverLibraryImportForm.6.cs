@@ -99,18 +99,20 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport
                     sysDvrLibDistPtsCheckedListBox.Items.Clear();
                     foreach (string dp in _distributionPointsList)
                     {
-                        // With a saved selection, only distribution points that are in that
-                        // selection are listed, and they are added checked; without one, every
-                        // point is listed unchecked.
+                        // With a saved selection, every distribution point is listed and those in
+                        // that selection are added checked; without one, every point is listed
+                        // unchecked.
                         if (_selectedDistributionPointsList.Count > 0)
                         {
                             // Matching uses exact, case-sensitive string equality, so a saved name
-                            // that differs only in case is not listed.
+                            // that differs only in case is not checked.
                             foreach (string sp in _selectedDistributionPointsList)
                             {
                                 if (dp.Equals(sp))
                                     this.sysDvrLibDistPtsCheckedListBox.Items.Add(dp, true);
                             }
+                            if (!_selectedDistributionPointsList.Contains(dp))
+                                this.sysDvrLibDistPtsCheckedListBox.Items.Add(dp, false);
                         }
                         else
                         {
