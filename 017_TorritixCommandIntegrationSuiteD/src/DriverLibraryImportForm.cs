@@ -579,7 +579,7 @@ namespace Torritix.CommandIntegrationSuite.DriverLibraryImport {
             }
 
             //Makes sure that the right permissions are given to the user
-            if (!IsWinPE && !DoesUserHaveWPPermissions()) {
+            if (IsWinPE && !DoesUserHaveWPPermissions()) {
                 // Close is called before returning false, so the dialog does not stay open after a
                 // failed permission check.
                 Close();
