@@ -108,19 +108,20 @@ namespace RalvaVik.DataAccess.MeData
                         return list;
 
                     case HeciCommands.GET_PROFILE_RESPONSE_COMMAND:
+                        if (status != 0) { return null; }
                         return new MspProfile(buf);
 
                     case HeciCommands.SET_ACTIVE_PROFILE_RESPONSE_COMMAND:
-                        return true;
+                        return status == 0;
 
                     case HeciCommands.UNENROLL_RESPONSE_COMMAND:
-                        return true;
+                        return status == 0;
 
                     case HeciCommands.OPEN_USER_INITIATED_CONNECTION_RESPONSE_COMMAND:
-                        return true;
+                        return status == 0;
 
                     case HeciCommands.CLOSE_USER_INITIATED_CONNECTION_RESPONSE_COMMAND:
-                        return true;
+                        return status == 0;
                 }
             }catch(Exception ex)
             { Console.WriteLine(String.Format("Exception in ReadCommand. {0}", ex)); }
@@ -160,11 +161,10 @@ namespace RalvaVik.DataAccess.MeData
         {
             lock (parent.MasterLock)
             {
-                // The reply is read to take it off the interface. The result is true whatever came
-                // back.
+                // The reply is read to take it off the interface. The result is true only when the
+                // reply reports success.
                 SendCommand(HeciCommands.UNENROLL_REQUEST_COMMAND, null);
-                ReadCommand();
-                return true;
+                return (ReadCommand() as bool?) ?? false;
             }
         }
 
@@ -173,9 +173,8 @@ namespace RalvaVik.DataAccess.MeData
             lock (parent.MasterLock)
             {
                 SendCommand(HeciCommands.OPEN_USER_INITIATED_CONNECTION_REQUEST_COMMAND, null);
-                // Unboxing a null reply throws NullReferenceException here instead of returning
-                // false.
-                return (bool)ReadCommand();
+                // A null reply yields false.
+                return (ReadCommand() as bool?) ?? false;
             }
         }
 
@@ -184,7 +183,7 @@ namespace RalvaVik.DataAccess.MeData
             lock (parent.MasterLock)
             {
                 SendCommand(HeciCommands.CLOSE_USER_INITIATED_CONNECTION_REQUEST_COMMAND, null);
-                return (bool)ReadCommand();
+                return (ReadCommand() as bool?) ?? false;
             }
         }
     }
