@@ -131,7 +131,7 @@ namespace RalvaVik.DataAccess
                 if ((amtThreeSkuMask & sku) == amtThreeSkuMask) return IntelManageabilitySku.ISM;
                 if ((sbaSkuMask & sku) == sbaSkuMask) return IntelManageabilitySku.SBA;
                 if ((standardSkuMask & sku) == standardSkuMask) return IntelManageabilitySku.LVL3;
-                if (!isConsumerSku) return IntelManageabilitySku.Consumer;
+                if (isConsumerSku) return IntelManageabilitySku.Consumer;
             }
 
             // Reached when Versions is null or no rule above matched.
