@@ -116,7 +116,7 @@ namespace RalvaVik.DataAccess.SmbiosData
             AMTEnabled = smbiosStruct[0x09] == 0x01;
             // Byte 0x0A is reported as one feature up to version 10.0 and as another from 11.0. A
             // version between the two, such as 10.5, leaves both flags false.
-            IDEREnabledInBios = smbiosStruct[0x0A] == 0x01 && FwVersion <= new Version("10.0");
+            IDEREnabledInBios = smbiosStruct[0x0A] == 0x01 && FwVersion < new Version("10.1");
             SRoUEnabledInBios = smbiosStruct[0x0A] == 0x01 && FwVersion >= new Version("11.0");
             SOLEnabledInBios = smbiosStruct[0x0B] == 0x01;
             KVMEnabledInBIOS = smbiosStruct[0x12] == 0x01;
