@@ -18,7 +18,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
     {
         /// <summary>
         /// Lists every CIM_BIOSAttribute on the target. Returns null when the connection cannot be
-        /// created, when enumeration throws, or when nothing was listed; only that last case sets
+        /// created, when enumeration throws, or when nothing was listed; the last two cases set
         /// Error in taskResults.
         /// </summary>
         private static ICollection<BIOSAttribute> EnumerateBIOSAttributes(Connection.Connection connection, TaskResults taskResults)
@@ -49,7 +49,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
 
                 ICollection<BIOSAttribute> biosAttributes = new Collection<BIOSAttribute>();
                 // If wsManEnumerate is null this foreach throws, and the catch below returns null
-                // without setting an error code.
+                // and sets an error code.
                 foreach (Intel.Management.Wsman.IWsmanItem element in wsManEnumerate)
                 {
                     BIOSElements bIOSInfoValues = DeserializeObject(element.Object.Xml.ToString());
@@ -72,9 +72,11 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             }
             catch (Exception e)
             {
-                // Exceptions are logged at Info level and swallowed; the caller sees only a null
-                // return.
+                // Exceptions are logged at Info level; the caller sees a null return and an
+                // Error result.
                 Log.Write(LogLevelEnum.Info, "EXECUT-EBA7", "Error enumerating BIOS. " + e.Message);
+                taskResults.ResultCode = TaskResultCode.Error;
+                taskResults.ResultDescription = ResultDescription.Default.BIOS_ENUMERATION_ERROR;
                 return null;
             }
         }
@@ -113,9 +115,11 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
 
                     // An empty name means the firmware is older than 11.0 and the configured
                     // tables map this setting to no legacy name. The key is appended to the
-                    // unavailable list with no delimiter, unlike in SetBIOSAttribute.
+                    // unavailable list, delimited as in SetBIOSAttribute.
                     if (string.IsNullOrEmpty(legacyAttributeName))
                     {
+                        if (taskResults.ResultUnavailableAttributes != string.Empty)
+                            taskResults.ResultUnavailableAttributes += Storage.Storage.UNSUPPORTED_ATTRIBUTE_DELIMITER;
                         taskResults.ResultUnavailableAttributes += attrValue.Key;
                     }
                     else
@@ -126,6 +130,8 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         if (string.IsNullOrEmpty(localeValue))
                         {
                             Log.Write(LogLevelEnum.Info, "EXECUT-SBA02", "ATTRIBUTEVALUE IS NULL. ADDING TO UNAVAILABLE ATTRIBUTES.");
+                            if (taskResults.ResultUnavailableAttributes != string.Empty)
+                                taskResults.ResultUnavailableAttributes += Storage.Storage.UNSUPPORTED_ATTRIBUTE_DELIMITER;
                             taskResults.ResultUnavailableAttributes += attrValue.Key;
                         }
                         else
