@@ -243,9 +243,9 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 taskResults = BootToDiagnostics(wsmanClient, connection, systemInfo);
             }
 
-            // The reboot runs only if setup succeeded and the option is not plain Reboot. A plain
-            // Reboot therefore never calls GracefulReboot here.
-            if (taskResults.ResultCode == TaskResultCode.RESULT_OK && rebootOption != RebootOption.Reboot)
+            // The reboot runs only if setup succeeded. A plain Reboot keeps RESULT_OK and
+            // therefore always calls GracefulReboot here.
+            if (taskResults.ResultCode == TaskResultCode.RESULT_OK)
             {
                 GracefulReboot(wsmanClient, connection, taskResults);
             }
