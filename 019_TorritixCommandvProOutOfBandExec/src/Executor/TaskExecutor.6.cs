@@ -42,7 +42,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             foreach (CimObjectReferencePair bootSourceSetting in sortedBootSourceSettings)
             {
                 string[] values = ((CimData)bootSourceSetting.cimObject).GetField(STRUCTURED_BOOT_STRING);
-                string identifier = GetBootStringIdentifier(values[0]);
+                string identifier = (values != null && values.Length > 0) ? GetBootStringIdentifier(values[0]) : string.Empty;
                 Log.Write(LogLevelEnum.Trace, "EXECUT-OBS2",
                     ": {0} = {1}", ++index, identifier);
             }
