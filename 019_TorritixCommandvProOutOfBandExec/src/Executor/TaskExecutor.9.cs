@@ -135,7 +135,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         taskResults.ResultDescription = Properties.ResultDescription.Default.OS_RESTART_ERROR;
                         Log.Write(LogLevelEnum.INFO, "EXECUT-GRB4", "Unknown error encountered during gracefulReboot at network address: " + connection.NetworkAddress);
                     }
-                    else if (retCode == 1)
+                    else if (retCode != 0)
                     {
                         Log.Write(LogLevelEnum.DEBUG, "EXECUT-GRB5", "WMI graceful OS reboot failed; typically it fails because the OS is unresponsive or the client OS credentials are invalid; a hard restart is required");
                         doHardReset = true;
