@@ -338,6 +338,13 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     }
                 }
             }
+            else if (!configuration.PasswordMinLengthSet &&
+                (configuration.PasswordLowerCaseRequiredSet || configuration.PasswordUpperCaseRequiredSet ||
+                 configuration.PasswordDigitRequiredSet || configuration.PasswordSpecialCharacterRequiredSet))
+            {
+                returnValue.ResultCode = TaskResultCode.NoConfigurationChange;
+                returnValue.ResultDescription = Properties.ResultDescription.Default.NO_CONFIGURATION_CHANGE;
+            }
 
             // When any rule flag is set, the method returns here. Password lengths, password set
             // and password clear in the same configuration are never reached.
@@ -367,10 +374,10 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             {
                 // An admin password cannot be added while only a system password exists. IsSet is
                 // compared with the exact lowercase strings "true" and "false", so any other
-                // spelling fails the check and the request goes ahead. A missing attribute would
-                // make GetBIOSAttributePropertyValue return null before IsSet is read.
-                if (GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.SystemPassword), BIOS_IS_SET).IsSet == "true" &&
-                    GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.AdminPassword), BIOS_IS_SET).IsSet == "false")
+                // spelling fails the check and the request goes ahead, as does a missing
+                // attribute, for which GetBIOSAttributePropertyValue returns null.
+                if (GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.SystemPassword), BIOS_IS_SET)?.IsSet == "true" &&
+                    GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.AdminPassword), BIOS_IS_SET)?.IsSet == "false")
                 {
                     Log.Write(LogLevelEnum.Debug, "EXECUT-CBD16", "System password is set. Rejecting admin password set request");
                     returnValue.ResultCode = TaskResultCode.BiosReject;
@@ -405,7 +412,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             {
                 // Anything other than exactly "true" is treated as not set, and the request is
                 // reported as no change rather than as an error.
-                if (GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.AdminPassword), BIOS_IS_SET).IsSet != "true") 
+                if (GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.AdminPassword), BIOS_IS_SET)?.IsSet != "true") 
                 {
                     Log.Write(LogLevelEnum.Debug, "EXECUT-CBD17", "CLEAR ADMIN PASSWORD ignored (admin password is not set)");
                     returnValue.ResultCode = TaskResultCode.NoConfigurationChange;
@@ -424,7 +431,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
 
             if (configuration.SystemPasswordClear)
             {
-                if (GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.SystemPassword), BIOS_IS_SET).IsSet != "true")
+                if (GetBIOSAttributePropertyValue(biosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsManClient, AttributeIDMap.SystemPassword), BIOS_IS_SET)?.IsSet != "true")
                 {
                     Log.Write(LogLevelEnum.Debug, "EXECUT-CBD21", "CLEAR SYSTEM PASSWORD ignored (system password is not set)");
                     returnValue.ResultCode = TaskResultCode.NoConfigurationChange;
