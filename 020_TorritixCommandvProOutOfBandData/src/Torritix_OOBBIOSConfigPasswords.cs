@@ -111,8 +111,8 @@ namespace Torritix.Command.vProOutOfBand.Data
 		}
 		
 		/// <summary>
-		/// This column is also the ThisKey of the task association. Setting it here does not update
-		/// the loaded Torritix_OOBTasks reference.
+		/// This column is also the ThisKey of the task association. Setting it to a new value is
+		/// refused once the Torritix_OOBTasks reference is loaded or assigned.
 		/// </summary>
 		[global::System.Data.Linq.Mapping.ColumnAttribute(Name="fk_task_id", Storage="_Fk_task_id", DbType="Int NOT NULL")]
 		public int Fk_task_id
@@ -125,6 +125,10 @@ namespace Torritix.Command.vProOutOfBand.Data
 			{
 				if ((this._Fk_task_id != value))
 				{
+					if (this._Torritix_OOBTasks.HasLoadedOrAssignedValue)
+					{
+						throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+					}
 					this.SendPropertyChanging();
 					this._Fk_task_id = value;
 					this.SendPropertyChanged("Fk_task_id");
