@@ -82,11 +82,12 @@ namespace Torritix.Command.vProOutOfBand.Utils.Scheduler
                     process.StartInfo = info;
                     process.Start();
 
-                    // Synchronously read the standard output and standard error of the spawned process.
-                    // This prevents deadlocks that occur when reading asynchronously.
+                    // Read standard error in the background while standard output is read, so a full
+                    // pipe on either stream cannot block the spawned process.
 
+                    var errorTask = process.StandardError.ReadToEndAsync();
                     results.StandardOutput = process.StandardOutput.ReadToEnd();
-                    results.StandardError = process.StandardError.ReadToEnd();
+                    results.StandardError = errorTask.Result;
                     // Success means nothing was written to standard error, so a child that fails
                     // silently with an empty error stream still counts as a success.
                     results.Result = string.IsNullOrEmpty(results.StandardError);
