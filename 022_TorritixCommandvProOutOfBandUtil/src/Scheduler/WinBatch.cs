@@ -27,8 +27,10 @@ namespace Torritix.Command.vProOutOfBand.Utils.Scheduler
                 CmdRunner cmd = new CmdRunner();
                 results = cmd.RunSync(fileName, args);
                 // RunSync returns only after the script's streams close, so the file is no longer
-                // being read when it is deleted.
+                // being read when it is deleted. The empty .tmp file GetTempFileName made keeps the
+                // name taken until then, and goes with it.
                 DeleteFile(fileName);
+                DeleteFile(Path.ChangeExtension(fileName, ".tmp"));
             }
             else
             {
