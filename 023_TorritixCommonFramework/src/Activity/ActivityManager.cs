@@ -80,9 +80,8 @@ namespace Torritix.CommonFramework.Activity
                 {
                     FileInfo fileInfo = new FileInfo(activityFilePath);
                     long fileSize = fileInfo.Length;
-                    // The cast to int wraps for files over 2 GB, which could make a large file
-                    // look too small.
-                    bool isFileSizeValid = (int)fileSize >= ActivityManager.MINIMUM_FILE_SIZE;
+                    // The size is compared as a long, so files over 2 GB are measured correctly.
+                    bool isFileSizeValid = fileSize >= ActivityManager.MINIMUM_FILE_SIZE;
                     bool firstCondition = Utilities.Activity.InternalSettings.Default.ActivityFileMaxSize == 0;
                     // The maximum is in megabytes, so 5 means 5*1024*1024 = 5,242,880 bytes, and 0
                     // turns the limit off.
