@@ -95,9 +95,9 @@ namespace Torritix.CommonFramework.Download
             System.Nullable<int> exitCode = default(System.Nullable<int>);
             try
             {
-                // The file name is put into the option as it is, with no quoting, so a name
-                // containing spaces splits the argument.
-                string option = string.Format(SINGLEFILE_OPT, fileName);
+                // The file name is quoted within the option, so a name
+                // containing spaces stays a single argument.
+                string option = string.Format(SINGLEFILE_OPT, QUOTE_CHAR + fileName + QUOTE_CHAR);
                 exitCode = ProcessExtraction(cabPath, destDirectory, option);
             }
             catch (Exception ex)
@@ -151,7 +151,7 @@ namespace Torritix.CommonFramework.Download
                 // with spaces survive.
                 string arguments = string.Join(
                                                 VALUESEPERATOR,
-                                                new[] { option, QUOTE_CHAR + sourcePath + QUOTE_CHAR, QUOTE_CHAR + destDirectory + QUOTE_CHAR });
+                                                new[] { option, QUOTE_CHAR + sourcePath + QUOTE_CHAR, QUOTE_CHAR + (destDirectory.EndsWith("\\") ? destDirectory + "\\" : destDirectory) + QUOTE_CHAR });
 
 
                 using (Process process = new Process())
