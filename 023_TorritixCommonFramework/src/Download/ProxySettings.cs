@@ -42,10 +42,9 @@ namespace Torritix.CommonFramework.Download
                     return CredentialCache.DefaultCredentials;
                 }
 
-                // The domain is used only when ProxyServer is set; without a server the credential
-                // holds just user and password.
+                // The credential holds user, password and domain whether or not ProxyServer is set.
                 return string.IsNullOrEmpty(this.ProxyServer)
-                    ? (ICredentials)new NetworkCredential(this.ProxyUser, this.ProxyUserPassword)
+                    ? (ICredentials)new NetworkCredential(this.ProxyUser, this.ProxyUserPassword, this.ProxyUserDomain)
                     : new NetworkCredential(this.ProxyUser, this.ProxyUserPassword, this.ProxyUserDomain);
             }
         }
