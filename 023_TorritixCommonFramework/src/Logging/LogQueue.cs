@@ -57,6 +57,13 @@ namespace Torritix.CommonFramework.Logging
         private LogQueue(string logPath)
         {
             _logPath = logPath;
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                lock (_logEntryQueue)
+                {
+                    Flush();
+                }
+            };
         }
 
         /// <summary>
@@ -65,7 +72,7 @@ namespace Torritix.CommonFramework.Logging
         ~LogQueue()
         {
             // The finalizer locks and flushes; entries still queued when the process ends are
-            // written only if this finalizer runs.
+            // also written by the ProcessExit handler registered in the constructor.
             lock (_logEntryQueue)
             {
                 Flush();
