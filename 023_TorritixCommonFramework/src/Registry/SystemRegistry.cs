@@ -318,9 +318,9 @@ namespace Torritix.CommonFramework.Registry
                  }
                  else
                  {
-                     // Opening for write means read-only callers need write access to list
+                     // Opening read-only lets callers without write access list
                      // subkeys.
-                     using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                     using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                      {
                          if (key == null)
                              throw new SystemException("Registry Key Path Invalid");
@@ -351,7 +351,7 @@ namespace Torritix.CommonFramework.Registry
                  }
                  else
                  {
-                     using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                     using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                      {
                          if (key == null)
                              throw new SystemException("Registry Key Path Invalid");
@@ -396,10 +396,12 @@ namespace Torritix.CommonFramework.Registry
                 }
                 else
                 {
-                    // A missing key gives null here, so GetValueKind throws
-                    // NullReferenceException.
-                    using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                    // A missing key gives null here, which is reported as an invalid
+                    // key path.
+                    using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                     {
+                        if (key == null)
+                            throw new SystemException("Registry Key Path Invalid");
                         return key.GetValueKind(regLoc.Value);
                     }
                 }
