@@ -10,6 +10,9 @@ namespace Torritix.CommonFramework.Services
     /// </summary>
     public static class Services
     {
+        // Upper bound on waiting for a service to reach the requested state.
+        private static readonly TimeSpan ServiceWaitTimeout = TimeSpan.FromSeconds(30);
+
         /// <summary>
         /// This method gets the service status
         /// </summary>
@@ -89,7 +92,7 @@ namespace Torritix.CommonFramework.Services
                         if (serviceStatus.Status == ServiceControllerStatus.Stopped)
                         {
                             serviceStatus.Start();
-                            serviceStatus.WaitForStatus(ServiceControllerStatus.Running);
+                            serviceStatus.WaitForStatus(ServiceControllerStatus.Running, ServiceWaitTimeout);
                             methodReturnValue = true;
                         }
                     }
@@ -109,7 +112,7 @@ namespace Torritix.CommonFramework.Services
                         // Stop is called without checking the state, so an already stopped service
                         // makes it throw, and the exception is rethrown.
                         serviceStatus.Stop();
-                        serviceStatus.WaitForStatus(ServiceControllerStatus.Stopped);
+                        serviceStatus.WaitForStatus(ServiceControllerStatus.Stopped, ServiceWaitTimeout);
                         methodReturnValue = true;
                     }
 
