@@ -1647,6 +1647,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                         Log.Write(LogLevelEnum.ERROR, ex, "IKU-IVS03");
                         return false;
                     }
+                    catch (InvalidExpressionException ex)
+                    {
+                        // No torritix action, since this a none absolute error
+                        Log.Write(LogLevelEnum.ERROR, ex, "IKU-IVS03");
+                        return false;
+                    }
                     finally
                     {
                         // The reader is closed in finally, so the outer XmlTextReader is closed
