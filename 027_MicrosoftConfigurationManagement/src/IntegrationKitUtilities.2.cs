@@ -337,7 +337,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 string wqlQuery = string.Empty;
                 bool useLocalizeProperty = false;
                 string propertyName = string.Empty;
-                itemName = IntegrationKitUtilities.FixWmiQueryString(itemName);
+                string displayName = itemName;
+                itemName = IntegrationKitUtilities.EscapeWqlValue(itemName);
                 switch (objectType)
                 {
                     case ContainerItemType.Advertisement:
@@ -426,7 +427,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                         catch (NotImplementedException)
                         {
                         }
-                        if (String.Compare(IntegrationKitUtilities.GetROStringProperty(result, propertyName), itemName, StringComparison.CurrentCultureIgnoreCase) == 0)
+                        if (String.Compare(IntegrationKitUtilities.GetROStringProperty(result, propertyName), displayName, StringComparison.CurrentCultureIgnoreCase) == 0)
                         {
                             return result;
                         }
@@ -606,19 +607,21 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
         /// <summary>
         /// Prepares a value for a WQL LIKE pattern. An underscore is a single-character wildcard in
-        /// LIKE, so it is wrapped as "[_]" to match literally, and each single quote is doubled so
-        /// the value cannot end the quoted literal. For example, "My_App's" becomes "My[_]App''s".
+        /// LIKE, so it is wrapped as "[_]" to match literally. Backslashes are doubled and each
+        /// single quote is prefixed with a backslash so the value cannot end the quoted literal.
+        /// For example, "My_App's" becomes "My[_]App\'s".
         /// Null or empty input is returned unchanged.
         /// </summary>
         public static string FixWmiQueryString(string query)
         {
             if (!string.IsNullOrEmpty(query))
             {
-                // The underscore must be replaced before the quotes are doubled. The second
-                // replace adds no underscores, so the order keeps each step from re-escaping the
-                // other's output.
+                // Backslashes are doubled first, so the backslashes added before quotes are not
+                // doubled again. The later replaces add no underscores, so the order keeps each
+                // step from re-escaping the other's output.
+                query = query.Replace("\\", "\\\\");
                 query = query.Replace("_", "[_]");
-                query = query.Replace("'", "''");
+                query = query.Replace("'", "\\'");
             }
             return query;
         }
@@ -774,7 +777,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             try
             {
                 //check and see if it already exist
-                IResultObject resultObject = IntegrationKitUtilities.GetPackageByName(connection, packageName, packageType, null);
+                IResultObject resultObject = IntegrationKitUtilities.GetPackageByName(connection, packageName, packageType, packageVersion);
                 if (resultObject == null)
                     return false;
 
