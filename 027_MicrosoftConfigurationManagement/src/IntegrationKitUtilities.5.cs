@@ -292,9 +292,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 return false;
             }
 
-            // The helper's count of steps of the given type is used here. A null count means the
+            // The index of the first step of the given type is used here. A null index means the
             // lookup failed and gives false.
-            int? firstActionIndexByType = GetNumberOfTaskSequenceStepsOfType(connection, tsPackage, actionClassFullName, actionClassEndsWith);
+            int? firstActionIndexByType = GetFirstTaskSequenceStepIndexOfType(connection, tsPackage, actionClassFullName, actionClassEndsWith);
             if (!firstActionIndexByType.HasValue)
             {
                 return false;
@@ -306,6 +306,31 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 return true;
             }
             return false;
+        }
+
+        private static int? GetFirstTaskSequenceStepIndexOfType(WqlConnectionManager connection, IResultObject tsPackage,
+                                                                string actionClassFullName, string actionClassEndsWith)
+        {
+            IResultObject taskSequence = GetTaskSequenceFromTSPackage(connection, tsPackage);
+            if (taskSequence == null)
+            {
+                return null;
+            }
+            List<IResultObject> steps = GetFlatTaskSequenceStepList(taskSequence);
+            if (steps == null)
+            {
+                return null;
+            }
+            for (int i = 0; i < steps.Count; i++)
+            {
+                string stepClass = steps[i]["__CLASS"].StringValue;
+                if ((!string.IsNullOrEmpty(actionClassFullName) && string.Compare(stepClass, actionClassFullName, StringComparison.OrdinalIgnoreCase) == 0) ||
+                    (!string.IsNullOrEmpty(actionClassEndsWith) && stepClass != null && stepClass.EndsWith(actionClassEndsWith, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
 
         /// <summary>
