@@ -91,10 +91,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
                 parameters.Add("Architecture", architecture);
                 parameters.Add("ImageIndex", imageIndex);
-                // Only the directory is passed to the provider, not the file path. The File.Exists
-                // check below assumes the exported file lands at exportImagePath, so the file name
-                // given by the caller must match what the provider writes.
-                parameters.Add("ExportImagePath", x.FullName);
+                // The full file path is passed to the provider, so the File.Exists check below
+                // looks for the exported file at exportImagePath.
+                parameters.Add("ExportImagePath", exportImagePath);
 
                 Log.Write(LogLevelEnum.Debug, "IKU-EBWFW2", "Architecture:    " + architecture);
                 Log.Write(LogLevelEnum.Debug, "IKU-EBWFW3", "ImageIndex:      " + imageIndex.ToString());
