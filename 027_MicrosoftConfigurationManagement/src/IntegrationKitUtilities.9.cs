@@ -59,6 +59,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
                 // drivers can have multiple category memberships
                 var categoryMemberShips = new ArrayList(driver["CategoryInstance_UniqueIDs"].StringArrayValue);
+                if (configurations != null)
                 foreach (IResultObject categoryMember in configurations)
                 {
                     // ArrayList.Remove drops only the first occurrence and does nothing when the
@@ -628,6 +629,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             {
                 // get the boot image package, get the SMS_Driver_Details from the SMS_BootImagePackage.ReferencedDrivers
                 IResultObject bootImagePackage = connection.GetInstance("SMS_BootImagePackage.packageId='" + EscapeWmiKeyValue(bootImagePackageId) + "'");
+                if (bootImagePackage == null)
+                {
+                    Log.Write(LogLevelEnum.error, "IKU-DDFBIP03", "DeleteDriverFromBootImagePackage - unable to get an instance of the boot image package");
+                    return false;
+                }
                 // The package is fetched by escaped key, and its driver list is a copy that must
                 // be written back after it is edited.
                 List<IResultObject> referencedDrivers = bootImagePackage.GetArrayItems("ReferencedDrivers");
