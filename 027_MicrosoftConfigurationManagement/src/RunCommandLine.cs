@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.IO;
+using System.Text;
 
 namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 {
@@ -70,6 +71,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             ProcessStartInfo psInfo = new ProcessStartInfo();
             Process p = new Process();
             string stderr = string.Empty;
+            StringBuilder outputBuilder = new StringBuilder();
+            StringBuilder errorBuilder = new StringBuilder();
             try
             {
                 psInfo.FileName = exeName;
@@ -110,11 +113,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 // must clear out the output string buffer before waiting for exit, or it will fail on long reads.
                 if (!isGuiApp)
                 {
-                    // Standard output is read to the end before standard error is read. A child
-                    // that fills the stderr pipe buffer while stdout is still open can block both
-                    // processes, so keep that in mind before changing what gets written to stderr.
-                    stdOutput += p.StandardOutput.ReadToEnd();
-                    stderr += p.StandardError.ReadToEnd();
+                    // Standard output and standard error are read asynchronously so that neither
+                    // pipe can fill up and block the child, and so the timeout below still applies.
+                    p.OutputDataReceived += (s, e) => { if (e.Data != null) { lock (outputBuilder) { outputBuilder.AppendLine(e.Data); } } };
+                    p.ErrorDataReceived += (s, e) => { if (e.Data != null) { lock (errorBuilder) { errorBuilder.AppendLine(e.Data); } } };
+                    p.BeginOutputReadLine();
+                    p.BeginErrorReadLine();
                 }
 
                 // Wait for the process to exit; a timeout of 0 means no timeout.
@@ -127,6 +131,17 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                     // After Kill, ExitCode is read on the next line. That can throw if the process
                     // has not finished dying yet, and the catch block then reports -1.
                     p.Kill();
+                }
+                else if (!isGuiApp)
+                {
+                    // Let the asynchronous readers finish draining the output.
+                    p.WaitForExit();
+                }
+
+                if (!isGuiApp)
+                {
+                    lock (outputBuilder) { stdOutput += outputBuilder.ToString(); }
+                    lock (errorBuilder) { stderr += errorBuilder.ToString(); }
                 }
 
                 // store exit code
@@ -214,8 +229,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             // reassigned there.
             try
             {
-                // Run the bat file by executing "cmd.exe <filename.bat> <args>
-                return RunExe("cmd.exe", workingDirectory, fileName + " " + argsLine, timeoutSeconds, out stdOutput);
+                // Run the bat file by executing "cmd.exe /c "<filename.bat> <args>"
+                return RunExe(Path.Combine(Environment.SystemDirectory, "cmd.exe"), workingDirectory, "/c \"" + fileName + " " + argsLine + "\"", timeoutSeconds, out stdOutput);
             }
             catch (Exception)
             {
