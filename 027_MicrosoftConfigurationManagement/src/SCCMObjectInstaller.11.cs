@@ -75,8 +75,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                 return null;
                             }
                             // GetWaikPath's result is joined to filePath with an added separator
-                            // here; the other roots are used as they are, so any separator must
-                            // already be part of their value.
+                            // here; roots that add no separator must already end in one.
                             basePath += @"\";
                             break;
                         }
@@ -144,6 +143,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                 Log.Write(LogLevelEnum.error, "SOI-PRP07", "Error! Could not determine value for 'SystemDir'.");
                                 return null;
                             }
+                            basePath += @"\";
                             break;
                         }
 
@@ -161,9 +161,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                             }
 
                             // The pattern matches the whole value and replaces it with itself, so
-                            // basePath is just the drive, e.g. 'C:', and the joined path has no
-                            // separator between drive and filePath.
-                            basePath = Regex.Replace(systemDriveVar, @"^[c-zC-Z]:$", systemDriveVar);
+                            // basePath is the drive followed by a separator, e.g. 'C:\'.
+                            basePath = Regex.Replace(systemDriveVar, @"^[c-zC-Z]:$", systemDriveVar) + @"\";
                             break;
                         }
 
@@ -175,6 +174,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                 Log.Write(LogLevelEnum.error, "SOI-PRP09", "Error! Could not determine value for 'ProgramFiles'.");
                                 return null;
                             }
+                            basePath += @"\";
                             break;
                         }
 
@@ -555,9 +555,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                 String stringValue = itemObject[propertyName].StringValue;
                                 if(!String.IsNullOrEmpty(stringValue) && stringValue.Contains("<"))
                                 {
-                                    // Setting InnerText escapes its content, so the CDATA markers
-                                    // are stored as escaped text, not as a CDATA section.
-                                    xmnode.InnerText = "<![CDATA[" + stringValue + "]]>";
+                                    // The value is stored in a CDATA section.
+                                    xmnode.InnerText = String.Empty;
+                                    xmnode.AppendChild(this.InstalledComponentsXml.CreateCDataSection(stringValue));
                                 }
                                 else
                                 {
