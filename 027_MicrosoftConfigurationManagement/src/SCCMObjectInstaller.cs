@@ -546,7 +546,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 // The installed components cache is written on success, on processing failure, and
                 // in the catch, so partial progress is saved. FileMode.Create replaces the
                 // previous file.
-                SaveLogToFile(GetInstalledComponentsCacheFullFileName(), InstalledComponentsXml.OuterXml, FileMode.Create);
+                if (InstalledComponentsXml != null && InstalledComponentsXml.DocumentElement != null)
+                {
+                    SaveLogToFile(GetInstalledComponentsCacheFullFileName(), InstalledComponentsXml.OuterXml, FileMode.Create);
+                }
                 return returnValue;
             }
             catch (Exception ex)
@@ -574,7 +577,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             
                 // log the error
                 logReturn = "Error. Exception occurred during the processing of the XML file : " + configFile;
-                SaveLogToFile(GetInstalledComponentsCacheFullFileName(), InstalledComponentsXml.OuterXml, FileMode.Create);
+                if (InstalledComponentsXml != null && InstalledComponentsXml.DocumentElement != null)
+                {
+                    SaveLogToFile(GetInstalledComponentsCacheFullFileName(), InstalledComponentsXml.OuterXml, FileMode.Create);
+                }
                 // 3 is returned for any unexpected exception, separate from the 1001 and 1002
                 // codes above.
                 return 3;
@@ -870,8 +876,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
 
             // The cache is cleared before it is reloaded, so if loading fails below,
-            // InstalledComponentsXml stays null and the later save of its OuterXml throws; that
-            // lands in the general catch of InstallComponentsFromXmlFile.
+            // InstalledComponentsXml stays null and InstallComponentsFromXmlFile skips the later
+            // save, leaving the existing file as it is.
             InstalledComponentsXml = null;
 
             XmlDocument installedComponents = new XmlDocument();
