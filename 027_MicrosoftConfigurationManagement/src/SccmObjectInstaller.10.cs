@@ -122,8 +122,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 if (existingAction == null)
                 {
                     Log.Write(LogLevelEnum.Information, "SOI-ADAM14", "Current action menu XML file does not contain this action. Adding it.");
-                    actionFileDoc.ImportNode(actionContent, true);
-                    actionFileDoc.AppendChild(actionContent);
+                    XmlNode importedAction = actionFileDoc.ImportNode(actionContent, true);
+                    actionFileDoc.DocumentElement.AppendChild(importedAction);
                 }
                 else
                 {
@@ -232,7 +232,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
                 // The directory is looked up here and never created. A missing file just means
                 // there is nothing to remove.
-                DirectoryInfo actionGroupCustomDir = GetCustomActionDir(node);
+                DirectoryInfo actionGroupCustomDir = GetCustomActionDir(actionNode);
                 if (actionGroupCustomDir == null)
                 {
                     Log.Write(LogLevelEnum.Error, "SOI-RCAM04", "Error! Could not get the path to the custom action XML directory.");
