@@ -176,19 +176,19 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                     {
                         // Update the XML elements in the file
                         Log.Write(LogLevelEnum.MajorInfo, "SOI-UDHI22", "Attempting to modify an existing element in the XML file - //HelpInfo[/DialogID='" + dialogName + "']");
-                        XmlNode currNode = IntegrationKitUtilities.GetXmlNode(dialogsHelpInfo, "//HelpInfo[/DialogID='" + dialogName + "']");
+                        XmlNode currNode = IntegrationKitUtilities.GetXmlNode(dialogsHelpInfo, "//HelpInfo[DialogID='" + dialogName + "']");
                         if (currNode == null)
                         {
                             Log.Write(LogLevelEnum.Error, "SOI-UDHI23", "Cannot edit the node - the node for this DialogId does not exist.");
                             return InstallerReturnValue.Error;
                         }
-                        XmlNode dialogIdNode = currNode.ParentNode;
-                        XmlNode dialogNode = IntegrationKitUtilities.GetXmlNode(dialogIdNode, "/HelpID");
+                        XmlNode dialogIdNode = currNode;
+                        XmlNode dialogNode = IntegrationKitUtilities.GetXmlNode(dialogIdNode, "HelpID");
                         dialogNode.InnerText = helpId;
                         StreamWriter newFile = new StreamWriter(new FileStream(xmlFilename, FileMode.Truncate, FileAccess.Write, FileShare.ReadWrite, 8, true));
                         newFile.Write(dialogsHelpInfo.OuterXml);
                         newFile.Close();
-                        return InstallerReturnValue.Success;
+                        continue;
                     }
                 }
                 return InstallerReturnValue.Success;
@@ -473,6 +473,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                             packObj = null;
                             string errMsg = ex.Message + "\n" + ex.StackTrace + "\n" + ex.Data?.ToString() + "\n" + ex.InnerException?.ToString();
                             Log.Write(LogLevelEnum.Error, "SOI-PSP17", errMsg);
+                        }
+                        if (packObj == null)
+                        {
+                            Log.Write(LogLevelEnum.Error, "SOI-PSP19", "Error! CreatePackage() did not return a valid object.");
+                            return InstallerReturnValue.Error;
                         }
                     }
                     else
