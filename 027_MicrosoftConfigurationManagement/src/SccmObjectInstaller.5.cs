@@ -257,7 +257,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                                                 IntegrationKitUtilities.ContainerItemType itemType)
         {
             XmlNode folderNode = IntegrationKitUtilities.GetXmlNode(packageNode, "./Folder");
-            String pkgId = String.Empty;
+            String pkgId = IntegrationKitUtilities.GetXmlAttribute(packageNode, "ID");
             if (folderNode != null)
             {
                 //we now need this ID always - even if we are creating new packages - because we will need the ID later to reference the object
@@ -284,13 +284,13 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                               "Error! Invalid action type specified for Folder under SWDPackage : " + folderAction);
                     return InstallerReturnValue.Error;
                 }
+                WriteXmlLog(NodeType.Package, packageObject, pkgId);
             }
             else
             {
                 Log.Write(LogLevelEnum.Debug, "SOI-PFTFO03",
                           "No folder was specified for this package. It will be placed in the root.");
-                // Only objects with no Folder element are logged here; pkgId has not been read on
-                // this path.
+                // Objects with no Folder element are logged here under their XML ID.
                 WriteXmlLog(NodeType.Package, packageObject, pkgId);
             }
             return InstallerReturnValue.Success;
