@@ -284,8 +284,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                 Log.Write(LogLevelEnum.ERROR, "IDVKIT-CBW21", sMessage);
                 return InstallerReturnValue.Error;
             }
-            // This failure returns without unmounting, so the image stays mounted at the temp
-            // mount point. Later, the IOException paths of DeleteWimFile and MoveOldWimFile
+            // This failure unmounts the image without committing and deletes the temp mount
+            // directory before returning. The IOException paths of DeleteWimFile and MoveOldWimFile
             // unmount that fixed temp mount directory.
             if (!Directory.Exists(sMountedSystemDirPath))
             {
@@ -294,6 +294,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
 
                 Log.Write(LogLevelEnum.ERROR, "IDVKIT-CBW22", sMessage);
+                UnMountWimFile(sMountPath, false);
+                DeleteTempMountPointDir();
                 return InstallerReturnValue.Error;
             }
             Log.Write(LogLevelEnum.INFORMATION, "IDVKIT-CBW23: Windows System directory found in mounted image");
@@ -584,9 +586,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
 
             Log.Write(LogLevelEnum.INFORMATION, "IDVKIT-CBW43", sMessage);
-            // A failed Put is logged but not returned as an error. Execution goes on to delete
-            // temp.wim, write the XML log and assign the folder, using an object that may not have
-            // been saved.
+            // A failed Put is logged and returned as an error, before temp.wim is deleted, the XML
+            // log is written or the folder is assigned.
             try
             {
                 oBootImagePackage.Put();
@@ -598,6 +599,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 
 
                 Log.Write(LogLevelEnum.ERROR, "IDVKIT-CBW44", sMessage);
+                return InstallerReturnValue.Error;
             }
 
             //
