@@ -178,6 +178,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 			}
 
 			// now refresh the configuration manager object
+			if (String.IsNullOrEmpty(strConfigMgrBootImangePackageID))
+			{
+				strConfigMgrBootImangePackageID = IntegrationKitUtilities.GetROStringProperty(objConfigMgrBootImagePackage, "PackageID");
+			}
 			if (!String.IsNullOrEmpty(strConfigMgrBootImangePackageID))
 			{
 				// found it!
@@ -352,11 +356,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
 				}
 				catch (Exception e)
 				{
-					// An exception here is logged and the loop moves on to the next driver, so a
-					// driver that throws does not turn the result into a failure. Only the inner
+					// An exception here is logged and stops the run with a failure, leaving the
+					// remaining drivers unprocessed. Only the inner
 					// exception is written out, and when there is none the log line carries no
 					// detail.
 					Log.Write(LogLevelEnum.ERROR, "SOI-IDIW15", "Exception:" + e.InnerException?.ToString());
+					return InstallerReturnValue.Error;
 				}
 			}
 
