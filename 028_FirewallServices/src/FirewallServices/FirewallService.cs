@@ -234,10 +234,9 @@ namespace FirewallServices
                             convertedFirewallRule.FirewallProfile = (Profile)firewallObject.Profiles;
                             convertedFirewallRule.FirewallProtocol = (Protocol)firewallObject.Protocol;
                             convertedFirewallRule.FirewallRuleDirection = firewallObject.Direction;
-                            // A rule with no local ports, or with a port range such as
-                            // "5000-5010", makes int.Parse throw, and that discards every match
-                            // already collected.
-                            convertedFirewallRule.PortNumber = new List<int>(Array.ConvertAll(firewallObject.LocalPorts.Split(','), new Converter<string, int>(int.Parse)));
+                            // A port range such as "5000-5010" is expanded, and entries that are
+                            // not port numbers, such as "*", are skipped.
+                            convertedFirewallRule.PortNumber = ParseLocalPorts(firewallObject.LocalPorts);
 
                             firewallRules.Add(convertedFirewallRule);
                         }
@@ -269,12 +268,12 @@ namespace FirewallServices
                     string[] portStringArray = string.Join(",", firewallRuleData.PortNumber).Split(',');
                     foreach (INetFwRule firewallObject in firewallPolicy.Rules)
                     {
+                        bool added = false;
                         foreach (string portValue in portStringArray)
                         {
-                            // This is a substring test, so port 80 also matches a rule holding
-                            // "8080". The same rule can be added once for each requested port it
-                            // contains.
-                            if (firewallObject != null && firewallObject.LocalPorts.Contains(portValue))
+                            // Each stored port is compared whole, so port 80 does not match a rule
+                            // holding "8080". A rule is added at most once.
+                            if (!added && firewallObject != null && firewallObject.LocalPorts.Split(',').Select(p => p.Trim()).Contains(portValue))
                             {
                                 foreach (int portNumberValue in firewallRuleData.PortNumber)
                                 {
@@ -287,9 +286,10 @@ namespace FirewallServices
                                         convertedFirewallRule.FirewallProfile = (Profile)firewallObject.Profiles;
                                         convertedFirewallRule.FirewallProtocol = (Protocol)firewallObject.Protocol;
                                         convertedFirewallRule.FirewallRuleDirection = firewallObject.Direction;
-                                        convertedFirewallRule.PortNumber = new List<int>(Array.ConvertAll(firewallObject.LocalPorts.Split(','), new Converter<string, int>(int.Parse)));
+                                        convertedFirewallRule.PortNumber = ParseLocalPorts(firewallObject.LocalPorts);
 
                                         firewallRules.Add(convertedFirewallRule);
+                                        added = true;
                                         break;
                                     }                                
                                 }
@@ -409,6 +409,28 @@ namespace FirewallServices
             }
 
             return result;
+        }
+        private static List<int> ParseLocalPorts(string localPorts)
+        {
+            List<int> ports = new List<int>();
+            foreach (string token in localPorts.Split(','))
+            {
+                string[] bounds = token.Trim().Split('-');
+                int low;
+                int high;
+                if (bounds.Length == 1 && int.TryParse(bounds[0], out low))
+                {
+                    ports.Add(low);
+                }
+                else if (bounds.Length == 2 && int.TryParse(bounds[0], out low) && int.TryParse(bounds[1], out high))
+                {
+                    for (int port = low; port <= high; port++)
+                    {
+                        ports.Add(port);
+                    }
+                }
+            }
+            return ports;
         }
         //************************** END Helper Functions ************************************ //
     }
