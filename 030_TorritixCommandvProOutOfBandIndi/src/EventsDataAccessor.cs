@@ -55,12 +55,20 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
             bool newestFirst = false, bool pageNext = true,
             string sender = null, string messageId = null)
         {
+            // Blank sender or message id means no filter on that column.
+            var filter = String.Empty;
+            if (!String.IsNullOrWhiteSpace(sender))
+                filter += " AND SenderName=@SenderName";
+            if (!String.IsNullOrWhiteSpace(messageId))
+                filter += " AND MessageId=@MessageId";
+
             // First call
             if (firstEventId == 0 || lastEventId == 0)
             {
-                return String.Format("SELECT TOP {0} EventId,TimeStamp,ErrorTypeId,SeverityId,MessageId,MessageDescription,SenderName FROM Events ORDER BY EventId {1}", 
+                return String.Format("SELECT TOP {0} EventId,TimeStamp,ErrorTypeId,SeverityId,MessageId,MessageDescription,SenderName FROM Events {2}ORDER BY EventId {1}", 
                     rowCount,
-                    newestFirst ? "DESC" : "ASC");
+                    newestFirst ? "DESC" : "ASC",
+                    filter.Length > 0 ? "WHERE " + filter.Substring(5) + " " : String.Empty);
             }
             else
             {
@@ -69,20 +77,22 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
                 {
                     // Next page continues past the last id shown, e.g. ascending with last id 40
                     // and rowCount 10 returns ids 41 to 50 if they exist.
-                    return String.Format("SELECT TOP {0} EventId,TimeStamp,ErrorTypeId,SeverityId,MessageId,MessageDescription,SenderName FROM Events WHERE EventId{1}@EventId ORDER BY EventId {2}",
+                    return String.Format("SELECT TOP {0} EventId,TimeStamp,ErrorTypeId,SeverityId,MessageId,MessageDescription,SenderName FROM Events WHERE EventId{1}@EventId{3} ORDER BY EventId {2}",
                         rowCount,
                         newestFirst ? "<" : ">",
-                        newestFirst ? "DESC" : "ASC");
+                        newestFirst ? "DESC" : "ASC",
+                        filter);
                 }
                 // Previous
                 else
                 {
                     // The previous page is the rowCount ids just before the first id shown, read
                     // in the reverse order so TOP picks the nearest ones.
-                    var subquery = String.Format("SELECT TOP {0} EventId FROM Events WHERE EventId{1}@EventId ORDER BY EventId {2}",
+                    var subquery = String.Format("SELECT TOP {0} EventId FROM Events WHERE EventId{1}@EventId{3} ORDER BY EventId {2}",
                             rowCount,
                             newestFirst ? ">" : "<",
-                            newestFirst ? "ASC" : "DESC");
+                            newestFirst ? "ASC" : "DESC",
+                            filter);
 
                     // The outer select puts the previous page back into display order, e.g.
                     // ascending with first id 41 and rowCount 10 gives ids 31 to 40 ascending.
@@ -262,6 +272,10 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
                 {
                     // Next pages key off the last id shown and previous pages off the first.
                     command.Parameters.AddWithValue("@EventId", pageNext ? lastEventId : firstEventId);
+                    if (query.Contains("@SenderName"))
+                        command.Parameters.AddWithValue("@SenderName", sender);
+                    if (query.Contains("@MessageId"))
+                        command.Parameters.AddWithValue("@MessageId", messageId);
                     using (var reader = command.ExecuteReader())
                     {
                         eventCollection = new List<EventData>();
