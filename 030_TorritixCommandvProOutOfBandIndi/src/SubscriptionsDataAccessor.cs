@@ -906,15 +906,16 @@ namespace Torritix.Command.vProOutOfBand.Indications.DataAccess
 
             int subscriptionId = GetSubscriptionIdByName(subscriptionName);
 
-            // An existing subscription is updated and then all of its status rows are deleted, so
-            // statuses tied to the old policy or client set do not survive the change. The deleted
-            // count is added to the total, so a delete alone still makes the method return true.
+            // An existing subscription is updated and, when the update succeeds, all of its status
+            // rows are deleted, so statuses tied to the old policy or client set do not survive the
+            // change. The deleted count is added to the total.
             if (subscriptionId > 0)
             {
                 //Update policy
                 numberOfChangedRecords = UpdateSubscription(subscriptionName, policyName, clientList);
                 //Remove/reset all of the statuses for this new subscription configuration.
-                numberOfChangedRecords += DeleteStatusesBySubscriptionId(subscriptionId);
+                if (numberOfChangedRecords > 0)
+                    numberOfChangedRecords += DeleteStatusesBySubscriptionId(subscriptionId);
             }
             else
             {
