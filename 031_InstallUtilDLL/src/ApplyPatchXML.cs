@@ -46,8 +46,8 @@ namespace InstallUtilDLL
                 }
 
                 _OutputXMLDoc.LoadXml(strInputConfigXML);
-                // The sort is by string, so versions order correctly only while they compare the
-                // same as text. For example "_Upgrade_1.10_" sorts before "_Upgrade_1.9_".
+                // The sort is by the version in each patch name, so "_Upgrade_1.9_" comes before
+                // "_Upgrade_1.10_".
                 string[] upgradeFiles = GetSortedListOfUpgradeFiles(fileName, sourceDir);
                 if(upgradeFiles.Length==0)
                 {
@@ -128,7 +128,7 @@ namespace InstallUtilDLL
                 // subfolders of sourceDir.
                 string patternaze = Path.GetFileNameWithoutExtension(fileName) + "_Upgrade_*" + Path.GetExtension(fileName);
                 string[] tempArr = Directory.GetFiles(sourceDir, patternaze, SearchOption.AllDirectories);
-                Array.Sort(tempArr);
+                tempArr = tempArr.OrderBy(f => GetVersionFromName(f)).ThenBy(f => f).ToArray();
                 return tempArr;
             }
             catch (Exception e)
