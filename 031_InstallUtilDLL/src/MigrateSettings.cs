@@ -58,7 +58,10 @@ namespace InstallUtilDLL
             regClass.WriteRegistry(RelativeAMTSettingsKey, "Kerberos", "0", "int", migrateToWOW6432RegistryLocation);
             regClass.WriteRegistry(RelativeAMTSettingsKey, "LogLevel", "Normal", "string", migrateToWOW6432RegistryLocation);
             regClass.WriteRegistry(RelativeAMTSettingsKey, "LogLocation", "%ProgramData%\\Torritix\\AMTPlugin", "string", migrateToWOW6432RegistryLocation);
-            regClass.WriteRegistry(RelativeAMTSettingsKey, "PluginSelectionMode", pluginOperationMode, "string", migrateToWOW6432RegistryLocation);
+            if (pluginOperationMode != null)
+            {
+                regClass.WriteRegistry(RelativeAMTSettingsKey, "PluginSelectionMode", pluginOperationMode, "string", migrateToWOW6432RegistryLocation);
+            }
             regClass.WriteRegistry(RelativeAMTSettingsKey, "TaskHistoryLimit", "100", "int", migrateToWOW6432RegistryLocation);
             regClass.WriteRegistry(RelativeAMTSettingsKey, "TaskQueueRefresh", "0", "int", migrateToWOW6432RegistryLocation);
             regClass.WriteRegistry(RelativeAMTSettingsKey, "TaskSchedulingEnabled", "1", "int", migrateToWOW6432RegistryLocation);
