@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Security;
 using System.Xml;
 using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
 using Microsoft.ConfigurationManagement.ManagementProvider;
@@ -212,6 +213,7 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
                     // The name is reset before each read so that a failure at the name lookup does
                     // not record the previous image's name as failed.
                     tempName = string.Empty;
+                    tempBootImage = null;
                     tempName = image[RESULT_OBJECT_NAME].StringValue;
                     tempBootImage = new BootImage(tempName, image.Properties[RESULT_OBJECT_ARCHITECTURE].StringValue);
                     tempBootImage.PackageID = image[RESULT_OBJECT_PACKAGE_ID].StringValue;
@@ -233,11 +235,11 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
                 }
                 catch (Exception ex)
                 {
-                    if(includeAll)
+                    if(includeAll && tempBootImage != null)
                     {
                         // With includeAll the image is added even when it was only partly filled.
-                        // If the failure happened before the BootImage was built, this adds the
-                        // previous image again or adds null.
+                        // If the failure happened before the BootImage was built, nothing is added
+                        // and the name is recorded as failed.
                         bootImages.Add(tempBootImage);
                         Log.Write(LogLevelEnum.Warning, "OSDLIB-BIM04", "Adding all boot images");
                     }
@@ -432,13 +434,13 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
             Log.Write(LogLevelEnum.Normal, "OSDLIB-CBP01", "Creating boot image package xml");
 
             bootImagePackageXml = bootImagePackageXml.Replace("%NAME%", bootImage.Name);
-            bootImagePackageXml = bootImagePackageXml.Replace("%DESCRIPTION%", description);
+            bootImagePackageXml = bootImagePackageXml.Replace("%DESCRIPTION%", SecurityElement.Escape(description));
             bootImagePackageXml = bootImagePackageXml.Replace("%DRIVER_VERSION%", cabInformation.Version);
             bootImagePackageXml = bootImagePackageXml.Replace("%ARCHITECTURE%", bootImage.Architecture);
             // The driver source path is "<OSName><separator><Architecture>".
             // CreateInjectChangesnode later combines it with the expansion directory to find .inf
             // files.
-            bootImagePackageXml = bootImagePackageXml.Replace("%DRIVER_PACKAGE_SOURCE_PATH%", cabDriverInfo.OSName + Path.DirectorySeparatorChar + cabDriverInfo.Architecture).Replace("%RELATIVETO%", relativeTo);
+            bootImagePackageXml = bootImagePackageXml.Replace("%DRIVER_PACKAGE_SOURCE_PATH%", SecurityElement.Escape(cabDriverInfo.OSName + Path.DirectorySeparatorChar + cabDriverInfo.Architecture)).Replace("%RELATIVETO%", relativeTo);
             // The new WIM goes to "<parent>\<arch>\OEM_BOOT_IMAGE_<arch>.wim". PkgPath is stored
             // on bootImage so that later steps can find it.
             bootImage.PkgPath = Path.Combine(NewImageParentDirectory, bootImage.Architecture) + Path.DirectorySeparatorChar + "OEM_BOOT_IMAGE_" + bootImage.Architecture + ".wim";
@@ -446,8 +448,8 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
             // MinOsVersion is the driver OS version with 4 added to the major number and the minor
             // number kept. For example, driver OS 6.1 gives 10.1.
             bootImagePackageXml = bootImagePackageXml.Replace("%MIN_OS_VERSION%", new Version(cabDriverInfo.OSVersion.Major + 4, cabDriverInfo.OSVersion.Minor).ToString());
-            bootImagePackageXml = bootImagePackageXml.Replace("%NEW_BOOT_IMAGE_PATH%", bootImage.PkgPath);
-            bootImagePackageXml = bootImagePackageXml.Replace("%BOOT_IMAGE_PACKAGE_SOURCE_PATH%", bootImage.PkgSourcePath);
+            bootImagePackageXml = bootImagePackageXml.Replace("%NEW_BOOT_IMAGE_PATH%", SecurityElement.Escape(bootImage.PkgPath));
+            bootImagePackageXml = bootImagePackageXml.Replace("%BOOT_IMAGE_PACKAGE_SOURCE_PATH%", SecurityElement.Escape(bootImage.PkgSourcePath));
 
             Log.Write(LogLevelEnum.Normal, "OSDLIB-CBP02", String.Format("Boot image package xml information"));
             Log.Write(LogLevelEnum.Normal, "OSDLIB-CBP02", String.Format("Boot image name: {0}", bootImage.Name));
@@ -457,8 +459,8 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
             Log.Write(LogLevelEnum.Normal, "OSDLIB-CBP02", String.Format("Boot image package path: {0}", bootImage.PkgPath));
 
             XmlDocument bootImagePackageXmlNode = new XmlDocument();
-            // The values are substituted without XML escaping. A name, description or path that
-            // contains "<" or "&" makes LoadXml throw here.
+            // The description and paths are XML escaped. A name that contains "<" or "&" makes
+            // LoadXml throw here.
             bootImagePackageXmlNode.LoadXml(bootImagePackageXml);
             Log.Write(LogLevelEnum.Warning, "OSDLIB-CBP03", "Successfully created package Xml");
             return bootImagePackageXmlNode;
@@ -891,7 +893,7 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
 
             List<BootImage> bootImages = new List<BootImage>();
             // includeAll is true so that images with unreadable properties are still matched by
-            // name. A null entry added in that case would throw at SourceName.
+            // name.
             GetBootImages(bootImages, true);
 
             List<BootImage> outputList = new List<BootImage>();
