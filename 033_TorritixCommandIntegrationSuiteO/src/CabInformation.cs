@@ -146,7 +146,7 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
             // entry in list order, or null when none qualifies.
             foreach (CabDriverInformation cabDriverInformation in CabDriverInformationList)
             {
-                if (bootImage.Architecture.Equals(cabDriverInformation.Architecture, StringComparison.InvariantCultureIgnoreCase) && (bootImage.OSVersion.Major != cabDriverInformation.OSVersion.Major ))
+                if (bootImage.Architecture.Equals(cabDriverInformation.Architecture, StringComparison.InvariantCultureIgnoreCase) && (bootImage.OSVersion.Major == cabDriverInformation.OSVersion.Major ))
                     return cabDriverInformation;
             }
             return null;
