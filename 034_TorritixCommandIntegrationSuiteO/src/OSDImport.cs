@@ -1954,6 +1954,7 @@ namespace Torritix.CommandIntegrationSuite.OSDMLLib
                 // Catalog entries whose path contains ".." are dropped before the paths are
                 // updated. This keeps the download locations under the base location.
                 cabInfoMain.DriverPackages.ForEach((driverpack => { if (!driverpack.Path.Contains("..")) { packages.Add(driverpack); } }));
+                cabInfoMain.DriverPackages.RemoveAll(driverpack => driverpack.Path.Contains(".."));
 
                 DriverLibraryCatalog catalog = new DriverLibraryCatalog();
                 catalog.UpdateDriverCabPaths(packages);
