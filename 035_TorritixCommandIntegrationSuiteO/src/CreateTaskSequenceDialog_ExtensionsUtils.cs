@@ -53,7 +53,8 @@ namespace Torritix.CommandIntegrationSuite.OsdTaskSequence
         /// <summary>
         /// Returns whichever object is non-null when the other is null. Versions compare
         /// numerically per component, so "4.10" beats "4.2". On equal versions obj2 is kept. A
-        /// Version string that cannot be parsed throws.
+        /// missing or empty Version ranks lowest; any other Version string that cannot be parsed
+        /// throws.
         /// </summary>
         IResultObject GetRecent(IResultObject obj1, IResultObject obj2)
         {
@@ -68,8 +69,10 @@ namespace Torritix.CommandIntegrationSuite.OsdTaskSequence
             {
                 return obj2;
             }
-            System.Version ver1 = new Version(IntegrationKitUtilities.GetROStringProperty(obj1, "Version"));
-            System.Version ver2 = new Version(IntegrationKitUtilities.GetROStringProperty(obj2, "Version"));
+            string str1 = IntegrationKitUtilities.GetROStringProperty(obj1, "Version");
+            string str2 = IntegrationKitUtilities.GetROStringProperty(obj2, "Version");
+            System.Version ver1 = string.IsNullOrEmpty(str1) ? new Version(0, 0) : new Version(str1);
+            System.Version ver2 = string.IsNullOrEmpty(str2) ? new Version(0, 0) : new Version(str2);
 
             if (ver1 > ver2)
             {
