@@ -52,6 +52,7 @@ namespace Torritix.CommandIntegrationSuite.OsdTaskSequence.Dialogs
         }
 
         public TaskSequenceForm(ConnectionManagerBase connectionManager)
+            : base(connectionManager, null, null, null)
         {
             Load += TaskSequenceForm_Load;
         }
