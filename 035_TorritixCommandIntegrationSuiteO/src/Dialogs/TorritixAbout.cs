@@ -31,6 +31,8 @@ namespace Torritix.CommandIntegrationSuite.OsdTaskSequence.Dialogs
         public TorritixAbout()
         {
             InitializeComponent();
+            textBoxFormHeader.TextChanged -= textBoxFormHeader_TextChanged;
+            textBoxFormHeader.Click += textBoxFormHeader_TextChanged;
 			SetupCustomProperties();
         }
 
