@@ -450,10 +450,11 @@ namespace RcsServices
             var process = new Process() { StartInfo = GetProcessStartInfo(command) };
 
             process.Start();
+            process.StandardInput.Close();
 
-            // Standard output is drained before waiting so the child cannot block on a full pipe
+            // Standard output is drained asynchronously so the child cannot block on a full pipe
             // while this side waits for it to exit.
-            process.StandardOutput.ReadToEnd();
+            process.BeginOutputReadLine();
 
             // The wait result is not checked; if the tool is still running after 120000 ms (two
             // minutes), reading ExitCode throws InvalidOperationException, which callers treat the
@@ -632,9 +633,9 @@ namespace RcsServices
             }
             foreach (X509Extension extensionObject in cert.Extensions)
             {
-                // The extension is recognised by its localized friendly name, so a different
-                // display language can cause the match to fail.
-                if (extensionObject.Oid.FriendlyName == "Enhanced Key Usage")
+                // The extension is recognised by its Enhanced Key Usage OID value, which does not
+                // depend on the display language.
+                if (extensionObject.Oid.Value == "2.5.29.37")
                 {
                     foreach (var usageOID in (extensionObject as X509EnhancedKeyUsageExtension).EnhancedKeyUsages)
                     {
