@@ -25,14 +25,15 @@ namespace RcsServices
         public string GetCertificateThumbprint(string certificateFilePath, SecureString certificatePassword)
         {
             X509Certificate2Collection certificates  = new X509Certificate2Collection();
-            // PersistKeySet keeps the private key stored after import; the password is turned into
+            // The private key is not persisted and is released once the thumbprint is read; the password is turned into
             // a plain string here, so a null SecureString fails before the import.
-            certificates.Import(certificateFilePath, certificatePassword.ToUnsecureString(), X509KeyStorageFlags.PersistKeySet);
+            certificates.Import(certificateFilePath, certificatePassword.ToUnsecureString(), X509KeyStorageFlags.DefaultKeySet);
 
             // A pfx holding several certificates is refused, since it is unclear which thumbprint
             // the caller wants.
             if (certificates.Count > 1)
             {
+                ReleaseCertificates(certificates);
                 throw new InvalidOperationException("Expected one certificate in pfx file but found more than one; cannot determine which cert to use for thumbprint");
             }
 
@@ -40,7 +41,9 @@ namespace RcsServices
 
             if (certEnumerator.MoveNext())
             {
-                return certEnumerator.Current.Thumbprint;
+                string thumbprint = certEnumerator.Current.Thumbprint;
+                ReleaseCertificates(certificates);
+                return thumbprint;
             }
             // Reached only when the file holds no certificates.
             return null;
@@ -115,6 +118,14 @@ namespace RcsServices
                 return RcsReturnCodes.Invalid;
             }
             return RcsReturnCodes.Success;
+        }
+
+        private static void ReleaseCertificates(X509Certificate2Collection certificates)
+        {
+            foreach (X509Certificate2 certificate in certificates)
+            {
+                certificate.Reset();
+            }
         }
 
         private string ParseLogText(string logFilePath)
