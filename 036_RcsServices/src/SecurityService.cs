@@ -187,7 +187,7 @@ namespace RcsServices
             var completeNamespaceSecurityDescriptor = GetNamespaceSecurityDescriptor(namespaceSecurity);
             var sddlForUserAccessToNamespace = GetAllowOrDenyAccessSDDL(user, added);
 
-            string userSid = FindUserSid(sddlForUserAccessToNamespace);
+            string userSid = ";" + FindUserSid(sddlForUserAccessToNamespace) + ")";
             if (completeNamespaceSecurityDescriptor.Contains(userSid))
             {
                 var currentUserDescriptor = GetCurrentUserDescriptor(completeNamespaceSecurityDescriptor, userSid);
@@ -226,8 +226,8 @@ namespace RcsServices
         /// <returns>Updated namespace security descriptor</returns>
         string AddOrReplaceUserPartOfCompleteSecurityDescriptor(string completeNamespaceDescriptor, string userDescriptor)
         {
-            var userSid = FindUserSid(userDescriptor);
-            // Contains is a plain substring search on the SID text.
+            var userSid = ";" + FindUserSid(userDescriptor) + ")";
+            // Contains is a plain substring search on the SID text with its entry delimiters.
             if (completeNamespaceDescriptor.Contains(userSid))
             {
                 return ReplaceWithUserDescriptor(completeNamespaceDescriptor, userDescriptor, userSid);
