@@ -405,10 +405,9 @@ namespace RcsServices
 
                 foreach (ManagementObject mo in searcher.Get())
                 {
-                    // The comparison ignores case. Any exception other than ManagementException,
-                    // for example from an instance without ElementName, also ends the search with
-                    // null.
-                    if (mo.GetPropertyValue("ElementName").ToString().ToLower() == tlsProfileData.ProfileName.ToLower())
+                    // The comparison ignores case. An instance without ElementName is skipped. Any
+                    // exception other than ManagementException also ends the search with null.
+                    if (mo.GetPropertyValue("ElementName")?.ToString().ToLower() == tlsProfileData.ProfileName.ToLower())
                     {
                         // Return only the instance where the TLS Profile name matches with the profile name
                         return mo;
