@@ -120,7 +120,7 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API.ProvisioningComm
                 // 'isSuccess' must be evaluated along with 'requiredCommand'.
                 isUndoSuccessful = isUndoSuccessful && (isSuccess || !requiredCommand);
                 
-                if (isUndoSuccessful)
+                if (!isUndoSuccessful)
                 {
                     break;
                 }
