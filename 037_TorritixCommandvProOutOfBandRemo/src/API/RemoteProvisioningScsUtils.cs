@@ -205,6 +205,10 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
         {
             foreach (KeyValuePair<ScsFileName, ScsFileInformation> entry in _reqFileInfo)
             {
+                if (!entry.Value.InZip)
+                {
+                    continue;
+                }
                 if (entry.Value.RequiresVersion)
                 {
                     RemoteProvisioningSCSZipProcessingReturnCodes retVal = VerifyProductVersion(entry, versionScs);
@@ -257,9 +261,9 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
                 try
                 {
                     X509Certificate x509Certificate = X509Certificate.CreateFromSignedFile(entry.Value.ExtractedPath);
-                    if (x509Certificate.GetHashCode() == 0)
+                    if (x509Certificate.GetHashCode() == 0 || !IsSigned(entry.Value.ExtractedPath))
                     {
-                        Log.Write(LogLevelEnum.Trace, "RPSU-VPS01", "MSI file was not signed.");
+                        Log.Write(LogLevelEnum.Trace, "RPSU-VPS01", "MSI file signature could not be verified.");
                         return RemoteProvisioningSCSZipProcessingReturnCodes.MSIFileSignatureVerificationFailed;
                     }
                 }
@@ -362,7 +366,7 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
         // All files in zip is necessary for provisining is return true else false
         private bool VerifyAllFilesAreInzip()
         {
-            return _reqFileInfo.Values.Count(kv => kv.InZip) == _reqFileInfo.Count;
+            return _reqFileInfo.All(kv => kv.Value.InZip || kv.Key == ScsFileName.DatabaseToolExeConfig || kv.Key == ScsFileName.RcsUtilsExeConfig);
         }
 
         /// <summary>
