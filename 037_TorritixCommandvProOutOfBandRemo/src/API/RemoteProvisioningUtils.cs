@@ -70,10 +70,11 @@ namespace Torritix.Command.vProOutOfBand.RemoteProvisioning.API
 
                     // Both streams are read to the end before waiting, so the timeout only starts
                     // counting once the process has closed its output.
+                    var stdErrTask = p.StandardError.ReadToEndAsync();
                     string stdOut = p.StandardOutput.ReadToEnd();
-                    // Standard error is read only after standard output ends; a child that fills
-                    // the error pipe first can block both processes.
-                    string stdErr = p.StandardError.ReadToEnd();
+                    // Standard error is read at the same time as standard output, so neither pipe
+                    // can fill up and block the process.
+                    string stdErr = stdErrTask.GetAwaiter().GetResult();
                     p.WaitForExit(timeoutPeriod);
 
                     // Reading ExitCode throws if the process has not exited within the timeout;
