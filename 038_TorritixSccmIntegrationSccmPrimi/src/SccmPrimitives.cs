@@ -98,8 +98,8 @@ namespace Torritix.SccmIntegration.SccmPrimitives
             // The name is matched with LIKE, so its wildcards are neutralised by wrapping them in
             // brackets: backslash is doubled first so later replacements are not re-escaped, and
             // '[' must be bracketed before '%' and '_' add brackets of their own. A single quote
-            // is doubled to stay inside the string literal. Example: "a_b%" becomes "a[_]b[%]".
-            packageName = packageName.Replace("\\", "\\\\").Replace("[", "[[]").Replace("%", "[%]").Replace("_", "[_]").Replace("'", "''");
+            // is backslash-escaped to stay inside the string literal. Example: "a_b%" becomes "a[_]b[%]".
+            packageName = packageName.Replace("\\", "\\\\").Replace("[", "[[]").Replace("%", "[%]").Replace("_", "[_]").Replace("'", "\\'");
 
             string wmiQuery = string.Format("SELECT * FROM {0} WHERE Name LIKE '{1}'", PackageTypeToClassName(packageType), packageName);
             IResultObject packageCollection = connection.QueryProcessor.ExecuteQuery(wmiQuery);
