@@ -177,7 +177,11 @@ namespace SccmServices.ConfigMgrWmiApi
 
             var obj = GetFirstOrDefaultResult(query: q);
             // Get() loads the full object, including lazy properties, before it is wrapped. With
-            // no match, obj is null and this call throws.
+            // no match, obj is null and nothing is returned.
+            if (obj == null)
+            {
+                return null;
+            }
             obj.Get();
 
             return DcmObjectWrapper.WrapExistingConfigurationItem(item: obj);
