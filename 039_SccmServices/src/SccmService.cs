@@ -2691,7 +2691,7 @@ namespace SccmServices
 					smsOperations.Connect(mofFileData.ServerName, mofFileData.ServerUserName, mofFileData.ServerPassword);
 
 					//Create hw inventory class.
-					if (ImportHWInventoryClass(fileContent, mofFileData.SiteCode))
+					if (ImportHWInventoryClass(fileContent, string.IsNullOrWhiteSpace(siteCode) ? mofFileData.SiteCode : siteCode))
 					{
 						this._logger.Log(LogLevelEnum.Info, "SS-IMC01", $"Successfully imported mof file");
 						success = SccmReturnCodes.Success;
