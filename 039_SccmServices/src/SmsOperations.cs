@@ -121,6 +121,7 @@ namespace SccmServices
                 {
                     _logger.Log(LogLevelEnum.Error, "SI-C02", @"Error: Exception encountered while trying to connect to server: " + server);
                     _logger.Log(LogLevelEnum.Error, e, "SI-CA02");
+                    Dispose();
                     throw;
                 }
             }
@@ -197,6 +198,8 @@ namespace SccmServices
         /// added in front of each quote. A null value stays null.
         /// </summary>
         private static string EscapeWqlString(string value) => value?.Replace(@"\", @"\\").Replace("'", @"\'");
+
+        private static string EscapeWqlLikePattern(string value) => value?.Replace("[", "[[]").Replace("_", "[_]").Replace("%", "[%]");
 
         internal bool CreateOOBCollection(ServiceContracts.Sccm.SccmCollectionData collectionData, OobCollectionType collectionType)
         {
@@ -344,10 +347,18 @@ namespace SccmServices
 
                 collection.ExecuteMethod("AddMembershipRule", addMembershipRuleParams);
 
-                var collectionID = collection["CollectionID"].StringValue;
+                try
+                {
+                    var collectionID = collection["CollectionID"].StringValue;
 
-                // Force a full collection evaluation every 7 days
-                UpdateCollectionRefreshSchedule(_connection, collectionID);
+                    // Force a full collection evaluation every 7 days
+                    UpdateCollectionRefreshSchedule(_connection, collectionID);
+                }
+                catch (Exception e)
+                {
+                    _logger.Log(LogLevelEnum.Error, "SI-AMRTC01", @"Exception encountered while trying to set the refresh schedule of the collection");
+                    _logger.Log(LogLevelEnum.Error, e, "SI-AMRTC01");
+                }
             }
             catch
             {
@@ -889,6 +900,7 @@ namespace SccmServices
             }
             catch (Exception)
             {
+                throw;
             }
 
             return packageID;
@@ -912,7 +924,7 @@ namespace SccmServices
                 throw new ArgumentNullException();
             }
 
-            string query = string.Format(FORMAT_QUERY_HW_INVENTORYCLASS_BY_NAME, EscapeWqlString(classID));
+            string query = string.Format(FORMAT_QUERY_HW_INVENTORYCLASS_BY_NAME, EscapeWqlString(EscapeWqlLikePattern(classID)));
             if (!_connection.IsQueryValid(query))
             {
                 throw new ArgumentException();
@@ -938,7 +950,7 @@ namespace SccmServices
         {
             try
             {
-                var query = string.Format(FORMAT_QUERY_HW_INVENTORYCLASS_BY_NAME, EscapeWqlString(hwInventoryClassName));
+                var query = string.Format(FORMAT_QUERY_HW_INVENTORYCLASS_BY_NAME, EscapeWqlString(EscapeWqlLikePattern(hwInventoryClassName)));
                 var results = _connection.QueryProcessor.ExecuteQuery(query);
                 foreach (IResultObject hwInvResult in results)
                 {
