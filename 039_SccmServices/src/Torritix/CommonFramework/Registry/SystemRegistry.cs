@@ -263,7 +263,7 @@ namespace Torritix.CommonFramework.Registry
             }
             else
             {
-                using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                 {
                     if (key is null) { throw new SystemException("Registry Key Path Invalid"); }
                     return new List<string>(key.GetSubKeyNames());
@@ -288,7 +288,7 @@ namespace Torritix.CommonFramework.Registry
             }
             else
             {
-                using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                 {
                     if (key is null) { throw new SystemException("Registry Key Path Invalid"); }
                     return new List<string>(key.GetValueNames());
@@ -320,7 +320,7 @@ namespace Torritix.CommonFramework.Registry
 
             else
             {
-                using (RegistryKey key = root.OpenSubKey(regLoc.Key, true))
+                using (RegistryKey key = root.OpenSubKey(regLoc.Key, false))
                     return key.GetValueKind(regLoc.Value);
             }
         }
