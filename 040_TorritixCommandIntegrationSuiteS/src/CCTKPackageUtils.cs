@@ -151,8 +151,8 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
                     NewSoftwarePackage.CommandLineToLaunch = "\"" + filename + "\" /s";
                 }
                 // The wrapper is written even when applyconfig.bat is absent, so the package
-                // always holds ConfigurationWrapper.bat. ProcessProgramForPackage later replaces
-                // whatever command line was chosen here with the wrapper name.
+                // always holds ConfigurationWrapper.bat. ProcessProgramForPackage later uses the
+                // wrapper name only when the package holds applyconfig.bat.
                 AddConfigurationWrapper(tempPath);  // If it doesn not contain the file it will still work as "NewSoftwarePackage.CommandLineToLaunch" points to the proper location.
 
                 NewSoftwarePackage.PkgSourcePath = tempPath;
@@ -235,6 +235,7 @@ exit /b %RC%
             // later.
             string packageName = PACKAGE_PREFIX_GENERIC + PACKAGE_NAME_TEMPLATE;
             string versionInfo = "";
+            Version version = null;
             string exeFile = objCCTKSoftwarePackage.pathToExe;
 
             try
@@ -253,6 +254,7 @@ exit /b %RC%
                 // Both the name and the version are only committed after package.xml loads; if
                 // loading fails the method returns early and leaves the package object unchanged.
                 packageName = packageName.Replace(PACKAGE_NAME_TEMPLATE, Path.GetFileNameWithoutExtension(CCTKSceFile));
+                version = new Version(versionInfo);
             }
             catch (Exception e)
             {
@@ -262,9 +264,9 @@ exit /b %RC%
             }
             
             objCCTKSoftwarePackage.PackageName = objCCTKSoftwarePackage.UniquePackageName = packageName;
-            // new Version throws on an empty or malformed string, so a package.xml without a
-            // vendorVersion attribute makes this method throw outside the try block above.
-            objCCTKSoftwarePackage.VersionInfo = new Version(versionInfo);
+            // new Version throws on an empty or malformed string, so it is parsed inside the try
+            // block above and a package.xml without a vendorVersion attribute returns early.
+            objCCTKSoftwarePackage.VersionInfo = version;
 
             Log.Write(LogLevelEnum.Info, "SUTILS-PIN02", "Successfully retrieved package information");
             Log.Write(LogLevelEnum.Method, "SUTILS-PIN03", string.Format("Package name: {0}", objCCTKSoftwarePackage.PackageName));
@@ -400,11 +402,10 @@ exit /b %RC%
 
         public string DeleteCCTKPackageXML(CCTKPackage cctkPackage)
         {
-            // The create template is used here, and %DESCRIPTION% is not replaced, so that
-            // placeholder stays in the written text.
-            string templatePackage = _CCTKCreatePackageTemplate;
+            // The delete template is used here, and every placeholder is replaced.
+            string templatePackage = _CCTKDeletePackageTemplate;
 
-            templatePackage = templatePackage.Replace("%CCTKPACKAGENAME%", cctkPackage.PackageName.ToString()).Replace("%VERSION%", cctkPackage.VersionInfo.ToString()).Replace("%SOURCEPATH%", cctkPackage.PkgSourcePath);
+            templatePackage = templatePackage.Replace("%CCTKPACKAGENAME%", cctkPackage.PackageName.ToString()).Replace("%VERSION%", cctkPackage.VersionInfo.ToString()).Replace("%SOURCEPATH%", cctkPackage.PkgSourcePath).Replace("%DESCRIPTION%", "Torritix Command | Integration Suite for System Center provides system configuration abilities for Torritix client systems");
 
             FileInfo fInfo = new FileInfo(Path.GetTempFileName());
             fInfo.MoveTo(fInfo.FullName.Replace(".tmp", ".xml"));
@@ -459,11 +460,12 @@ exit /b %RC%
                 string pkgid = packages["PackageID"].StringValue;
                 Log.Write(LogLevelEnum.Method, "SUTILS-PPP06", string.Format("Package ID: {0}", pkgid));
 
-                // always the cmd line to launch will be the wrapper, e.g. ConfigurationWrapper.bat
-                objCCTKSoftwarePackage.CommandLineToLaunch = CONFIGURATION_WRAPPER_FILE_NAME;
+                // the cmd line to launch will be the wrapper, e.g. ConfigurationWrapper.bat, when applyconfig.bat is present
+                if (File.Exists(Path.Combine(objCCTKSoftwarePackage.PkgSourcePath, "applyconfig.bat")))
+                    objCCTKSoftwarePackage.CommandLineToLaunch = CONFIGURATION_WRAPPER_FILE_NAME;
 
-                // The command is always the wrapper name, so the program runs
-                // ConfigurationWrapper.bat from the package folder.
+                // The command is the wrapper name when applyconfig.bat is present, so the program
+                // runs ConfigurationWrapper.bat from the package folder; otherwise it launches the executable.
                 program = program.Replace("%EXISTINGPACKAGEID%", pkgid).Replace("%PROGRAMNAME%", "Self-Contained Executable Launcher").Replace("%COMMAND%", objCCTKSoftwarePackage.CommandLineToLaunch).Replace("%DESCRIPTION%", "Torritix Command | Integration Suite for System Center program launcher");
 
                 FileInfo fInfo = new FileInfo(Path.GetTempFileName());
