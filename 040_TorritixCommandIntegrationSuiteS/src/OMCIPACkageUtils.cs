@@ -72,6 +72,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
 
             string packageName = PACKAGENAMETEMPLATE;
             string vendorVersion = "";
+            Version versionInfo = null;
 
             // The checkbox choice is stored before the archive is opened. Work() can then report
             // the MOF import outcome even if reading the archive fails later.
@@ -176,6 +177,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
                     // example, version 1.2 gives "DCM-Package_x86_x64_1.2". If the attribute is
                     // absent, the name ends with "_".
                     packageName = packageName.Replace("%DELLVERSION%", dspVersion);
+                    versionInfo = new Version(vendorVersion);
                 }
             }
             catch (Exception exc)
@@ -189,7 +191,7 @@ namespace Torritix.CommandIntegrationSuite.SccmUtils
             // The name serves both as the display name and as the unique name. GetOMCIPacakges and
             // IsPackagePresent match existing packages by this name.
             objOMCISoftwarePackage.PackageName = objOMCISoftwarePackage.UniquePackageName = packageName;
-            objOMCISoftwarePackage.VersionInfo = new Version(vendorVersion);
+            objOMCISoftwarePackage.VersionInfo = versionInfo;
             // The program runs the installer by file name only, with the /s switch. This works
             // because Work() copies the executable into the root of the package source folder.
             objOMCISoftwarePackage.CommandLineToLaunch = Path.GetFileName(objOMCISoftwarePackage.pathToExe) + " /s";
