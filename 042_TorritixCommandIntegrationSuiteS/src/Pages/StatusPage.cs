@@ -75,9 +75,9 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
 
             if (ApplicationImportStatusChanged != null)
             {
-                // Delegate.Combine appends to the service's existing callback, so each call with a
-                // handler set adds it again and earlier handlers fire again on later imports.
-                SoftwareGalleryService.Instance.StatusCallback = (ApplicationImportCallback)Delegate.Combine(SoftwareGalleryService.Instance.StatusCallback, ApplicationImportStatusChanged);
+                // The handler is removed from the service's existing callback before being
+                // appended, so it is registered only once across calls.
+                SoftwareGalleryService.Instance.StatusCallback = (ApplicationImportCallback)Delegate.Combine(Delegate.Remove(SoftwareGalleryService.Instance.StatusCallback, ApplicationImportStatusChanged), ApplicationImportStatusChanged);
             }
 
             SccmReturnCodes sccmReturnCodes;
@@ -144,8 +144,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
                 Message = "Software Gallery has completed."
             });
             
-            // Invokes ApplicationImportStatusChanged directly; it throws NullReferenceException if
-            // no handler was assigned.
+            // Invokes ApplicationImportStatusChanged if a handler was assigned.
             UpdateApplicationImportStatus(info);
             AddToStatusPageDataSource(new StatusPageData
             {
@@ -178,8 +177,8 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
         internal void UpdateApplicationImportStatus(ApplicationImportData importData)
         {
             ApplicationImport info = new ApplicationImport(importData);
-            // Throws NullReferenceException if ApplicationImportStatusChanged is null.
-            ApplicationImportStatusChanged(info);
+            // Does nothing if ApplicationImportStatusChanged is null.
+            ApplicationImportStatusChanged?.Invoke(info);
         }
 
         internal void UpdateApplicationSyncStatus(ApplicationSyncData importData)
@@ -207,9 +206,9 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
 
             if (ApplicationSyncStatusChanged != null)
             {
-                // Same accumulation as the import path: each call with a handler set appends it to
-                // SyncStatusCallback again.
-                SoftwareGalleryService.Instance.SyncStatusCallback = (ApplicationSyncCallback)Delegate.Combine(SoftwareGalleryService.Instance.SyncStatusCallback, ApplicationSyncStatusChanged);
+                // Same as the import path: the handler is removed before being appended, so it is
+                // registered in SyncStatusCallback only once.
+                SoftwareGalleryService.Instance.SyncStatusCallback = (ApplicationSyncCallback)Delegate.Combine(Delegate.Remove(SoftwareGalleryService.Instance.SyncStatusCallback, ApplicationSyncStatusChanged), ApplicationSyncStatusChanged);
             }
 
             SccmReturnCodes sccmReturnCodes;
