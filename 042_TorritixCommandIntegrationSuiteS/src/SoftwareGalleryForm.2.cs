@@ -118,7 +118,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
         /// <param name="status">The status.</param>
         private void DownloadStatusUpdated( Download status )
         {
-            Log.Write( LogLevelEnum.Debug, "SGFDC-DSU01", $"Download status update to: {status.Status}" );
+            Log.Write( LogLevelEnum.Debug, "SGFDC-DSU01", $"Download status update to: {status?.Status}" );
             // set Ui
             if( InvokeRequired )
             {
