@@ -291,9 +291,9 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
                     _appName,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
-                // Closing from Initialize, which the constructor calls, happens before the form is
+                // Initialize is called from the constructor, so closing waits until the form is
                 // shown.
-                Close();
+                Shown += (sender, args) => Close();
             }
         }
 
