@@ -109,9 +109,14 @@ namespace Torritix.ConfigMgr.SoftwareGalleryApi
             return softwareGalleryApplication != null && this.Id == softwareGalleryApplication.Id;
         }
 
+        public override int GetHashCode()
+        {
+            return this.Id.GetHashCode();
+        }
+
         /// <summary>
-        /// This takes an argument instead of overriding object.GetHashCode, so hash-based
-        /// collections do not use it.
+        /// This takes an argument and hashes the given instance; hash-based collections use the
+        /// parameterless override above.
         /// </summary>
         public int GetHashCode(SoftwareGalleryApplication softwareGalleryApplication)
         {
