@@ -176,16 +176,15 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
                     DeleteTaskSequence(taskSequenceName);
                 }
 
-                // The package name comes from the second and third dash-separated parts of the
-                // sequence name. Example: "EMA-HOST1-Win-Configure v2" gives
-                // "EMA-HOST1-Win-Package v2". A name with fewer than three parts throws
-                // IndexOutOfRangeException, and a dash inside the endpoint or OS part shifts the
-                // parts.
+                // The package name comes from the dash-separated parts between the first and the
+                // last part of the sequence name. Example: "EMA-HOST1-Win-Configure v2" gives
+                // "EMA-HOST1-Win-Package v2". A name with fewer than two parts throws
+                // ArgumentOutOfRangeException.
                 string[] tasksequenneparts = taskSequenceName.Split('-');
 
                 string emapackagename;
 
-                emapackagename = VProAmtConfigMgrObjectNames.ConstructVProObjectName("EMA-" + tasksequenneparts[1] + "-" + tasksequenneparts[2] + "-" + "Package", taskSequenceVersion);
+                emapackagename = VProAmtConfigMgrObjectNames.ConstructVProObjectName("EMA-" + string.Join("-", tasksequenneparts, 1, tasksequenneparts.Length - 2) + "-" + "Package", taskSequenceVersion);
 
                 // The package version must match the task sequence version exactly; a package of
                 // any other version does not satisfy this check.
