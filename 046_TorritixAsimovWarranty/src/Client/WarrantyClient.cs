@@ -315,12 +315,17 @@ namespace Torritix.Asimov.Warranty.Client
                 try
                 {
                     result = serviceCall.Invoke(apiKey, arg);
+                    statusCode = HttpStatusCode.OK;
                 }
                 catch (HttpException e)
                 {
-                    // A 401 moves on to the next key; if all keys are rejected, the last result
-                    // stays with status OK.
-                    if (IsExceptionBecauseKeyRejected(e)) continue;
+                    // A 401 moves on to the next key; if all keys are rejected, the empty result
+                    // is returned with the rejection status.
+                    if (IsExceptionBecauseKeyRejected(e))
+                    {
+                        statusCode = (HttpStatusCode)e.GetHttpCode();
+                        continue;
+                    }
 
                     statusCode = (HttpStatusCode)e.GetHttpCode();
                     result = new T();
