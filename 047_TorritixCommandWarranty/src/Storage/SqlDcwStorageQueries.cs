@@ -73,10 +73,10 @@ namespace Torritix.Command.Warranty.Storage
                     tmpWhereClause = @"where e.EndDate > GetDate() and e.EndDate is not null";
                     break;
                 case DcwFilter.WarrantyExpiringIn30Days:
-                    // The EndDate cutoff is 30 days before now. For example, when the query runs
-                    // on day 40, warranties ending after day 10 match, including ones that have
-                    // already expired.
-                    tmpWhereClause = @"where e.EndDate > GetDate()-30 and e.EndDate is not null";
+                    // The EndDate must fall between now and 30 days from now. For example, when the
+                    // query runs on day 40, warranties ending after day 40 and before day 70 match,
+                    // excluding ones that have already expired.
+                    tmpWhereClause = @"where e.EndDate > GetDate() and e.EndDate < GetDate()+30 and e.EndDate is not null";
                     break;
                 case DcwFilter.ExpiredWarranty:
                     tmpWhereClause = @"where e.EndDate < GetDate() and e.EndDate is not null";
