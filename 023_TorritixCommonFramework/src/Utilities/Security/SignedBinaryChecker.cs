@@ -353,7 +353,7 @@ namespace Utilities.Security
                 if (_unionChoice == UnionChoice.File)
                 {
                     WINTRUST_FILE_INFO info = new WINTRUST_FILE_INFO();
-                    Marshal.PtrToStructure(_infoStruct, info);
+                    info = (WINTRUST_FILE_INFO)Marshal.PtrToStructure(_infoStruct, typeof(WINTRUST_FILE_INFO));
                     info.Dispose();
                     Marshal.DestroyStructure(_infoStruct, typeof(WINTRUST_FILE_INFO));
                 }
