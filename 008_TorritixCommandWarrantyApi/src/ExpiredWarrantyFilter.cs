@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Torritix.Command.Warranty.Data;
 
 namespace Torritix.Command.Warranty.Api
@@ -21,7 +22,7 @@ namespace Torritix.Command.Warranty.Api
                 // expired.
                 var filteredEntitlements = asset.Entitlements.Where(ent => ent.EndDate < DateTime.Now).ToList();
 
-                var asset_new = asset;
+                var asset_new = ShallowCopy(asset);
                 asset_new.Entitlements = filteredEntitlements;
 
                 if (asset_new.Entitlements.Count > 0)
@@ -31,6 +32,11 @@ namespace Torritix.Command.Warranty.Api
             }
 
             return externalFilteredAssets;
+        }
+
+        private static DcwAsset ShallowCopy(DcwAsset asset)
+        {
+            return (DcwAsset)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
         }
     }
 }
