@@ -43,5 +43,24 @@ namespace Warranty.Tests
                 Assert.Equal("edge", Assert.Single(result[0].Entitlements).ItemNumber);
             }
         }
+
+        [Fact]
+        public void EachFilterLeavesTheCallersAssetsForTheNext()
+        {
+            var asset = new DcwAsset
+            {
+                ServiceTag = "T1",
+                Entitlements = new List<DcwEntitlement>
+                {
+                    new DcwEntitlement { ItemNumber = "live", EndDate = DateTime.Now.AddDays(10) },
+                    new DcwEntitlement { ItemNumber = "ended", EndDate = DateTime.Now.AddDays(-10) }
+                }
+            };
+
+            Assert.Equal("live", Assert.Single(Assert.Single(new ActiveWarrantyFilter().Filter(new[] { asset })).Entitlements).ItemNumber);
+            Assert.Equal("ended", Assert.Single(Assert.Single(new ExpiredWarrantyFilter().Filter(new[] { asset })).Entitlements).ItemNumber);
+            Assert.Equal("live", Assert.Single(Assert.Single(new WarrantyExpiringInThirtyDaysFilter().Filter(new[] { asset })).Entitlements).ItemNumber);
+            Assert.Equal(2, asset.Entitlements.Count);
+        }
     }
 }
