@@ -93,5 +93,15 @@ namespace SvcFactory.Tests
                 Assert.Equal(thisMachine, isPrimary);
             }
         }
+
+        [Fact]
+        public void PrimarySiteCheckIgnoresTheLetterCaseOfTheSiteServerName()
+        {
+            using (new StandInSite(primarySiteServer: StandInSite.LocalFqdn.ToUpperInvariant()))
+            {
+                Assert.Equal(IsLocalPrimarySiteReturnCodes.Success, EnvironmentConfig.IsLocalPrimarySite(out bool isPrimary));
+                Assert.True(isPrimary);
+            }
+        }
     }
 }
