@@ -54,5 +54,28 @@ namespace Console.Tests
                 Assert.Contains("Setup: ERROR: ", site.Output);
             }
         }
+
+        [Fact]
+        public void PatchesApplyInTheOrderOfTheirVersions()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "patch-" + Guid.NewGuid().ToString("N"));
+            string source = Directory.CreateDirectory(Path.Combine(folder, "source")).FullName;
+            string target = Directory.CreateDirectory(Path.Combine(folder, "target")).FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(source, "Settings.xml"), Setting("1.0"));
+                File.WriteAllText(Path.Combine(source, "Settings_Upgrade_1.9_Change.xml"), Setting("1.9"));
+                File.WriteAllText(Path.Combine(source, "Settings_Upgrade_1.10_Change.xml"), Setting("1.10"));
+
+                Assert.True(new ApplyPatchXML().PatchUp("Settings.xml", target, source, "No", "1.0"));
+                Assert.Contains("<value>1.10</value>", File.ReadAllText(Path.Combine(target, "Settings.xml")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static string Setting(string value) => "<settings><setting><name>Mode</name><value>" + value + "</value></setting></settings>";
     }
 }
