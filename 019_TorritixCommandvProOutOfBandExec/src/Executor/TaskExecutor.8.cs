@@ -588,15 +588,14 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor {
                     Log.Write(LogLevelEnum.DEBUG, "EXECUT-GSD3", "Executing a graceful OS shutdown via WMI...");
                     uint returnValue = PowerStateChange(connection.NetworkAddress, connection.WinUsername, connection.SecureWinPassword, "Shutdown");
 
-                    // Return value 2 ends with an error and no hard power-off. Return value 1
-                    // escalates to the AMT power-off. Any other value leaves result true and is
-                    // reported as success.
+                    // Return value 2 ends with an error and no hard power-off. Any other non-zero
+                    // value escalates to the AMT power-off; 0 leaves result true.
                     if (returnValue == 2) {
                         result = false;
                         taskResults.ResultCode = Data.Tasks.TaskResultCode.ERR_EXEC;
                         taskResults.ResultDescription = Properties.ResultDescription.Default.OS_SHUTDOWN_ERROR;
                         Log.Write(LogLevelEnum.ERROR, "EXECUT-GSD4", "Unknown error encountered during gracefulShutdown at network address: " + connection.NetworkAddress);
-                    } else if (returnValue == 1) {
+                    } else if (returnValue != 0) {
                         Log.Write(LogLevelEnum.DEBUG, "EXECUT-GSD5", "WMI graceful OS shutdown failed; typically it fails because the OS is unresponsive or the client OS credentials are invalid; a hard shutdown is required");
                         doHardPowerOff = true;
                     }
