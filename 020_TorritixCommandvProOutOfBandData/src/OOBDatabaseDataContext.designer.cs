@@ -470,6 +470,10 @@ namespace Torritix.Command.vProOutOfBand.Data
             {
                 if ((this._Fk_task_id != value))
                 {
+                    if (this._Torritix_OOBTasks.HasLoadedOrAssignedValue)
+                    {
+                        throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+                    }
                     this.SendPropertyChanging();
                     this._Fk_task_id = value;
                     this.SendPropertyChanged("Fk_task_id");
