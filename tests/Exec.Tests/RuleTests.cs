@@ -71,6 +71,35 @@ namespace Exec.Tests
         }
 
         [Fact]
+        public void OnFirmwareBeforeElevenSettingsWithoutALegacyNameAreListedApart()
+        {
+            Site site = new Site(Pc1);
+            site.Change(Pc1, "CIM_SoftwareIdentity", i => (string)i["InstanceID"] == "AMT FW Core Version", "VersionString", "10.0.50");
+            var bios = new ConfigureBIOS { Reboot = false };
+            bios.SelectedBIOSAttributes.Add("FastBoot", "Enabled");
+            bios.SelectedBIOSAttributes.Add("TurboMode", "Enabled");
+            int id = site.Create(bios, Pc1);
+
+            site.Run();
+
+            string unavailable = site.Storage.GetTaskResults(id, Pc1).ResultUnavailableAttributes;
+            Assert.Equal(new[] { "FastBoot", "TurboMode" }, unavailable.Split(new[] { ", " }, System.StringSplitOptions.None).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void BiosPasswordRequestsThisBiosCannotTakeChangeNothing()
+        {
+            Site site = new Site(Pc1);
+            site.Change(Pc1, "CIM_BIOSAttribute", a => (string)a["AttributeName"] == "AdminPassword", "AttributeName", "OtherPassword");
+            int rules = site.Create(new ConfigureBIOSPassword { PasswordLowerCaseRequiredSet = true, PasswordLowerCaseRequired = true, Reboot = false }, Pc1);
+            int clear = site.Create(new ConfigureBIOSPassword { AdminPasswordClear = true, Reboot = false }, Pc1);
+
+            site.Run();
+
+            Assert.All(new[] { rules, clear }, id => Assert.Equal(TaskResultCode.NoChange, site.Storage.GetTaskResults(id, Pc1).ResultCode));
+        }
+
+        [Fact]
         public void AUefiBootListIsLeftAsItIs()
         {
             Site site = new Site(Pc1);
