@@ -85,6 +85,41 @@ namespace Indications.Tests
         }
 
         [Fact]
+        public void PagedEventsKeepToTheSenderAndMessageIdAsked()
+        {
+            foreach (string sender in new[] { "amt-page1.lab.test", "amt-page2.lab.test" })
+            {
+                for (int i = 1; i <= 3; i++)
+                {
+                    Assert.True(f.Api.AddEvent(sender, "PAGE" + i, "page " + i, DateTime.Now, 1, 2));
+                }
+            }
+
+            List<EventObject> first = f.Api.GetEventsWithPaging(0, 0, 2, sender: "amt-page2.lab.test");
+            Assert.Equal(new[] { "PAGE1", "PAGE2" }, first.Select(e => e.MessageId));
+            Assert.All(first, e => Assert.Equal("amt-page2.lab.test", e.Sender));
+            EventObject next = f.Api.GetEventsWithPaging(first[0].EventId, first[1].EventId, 2, sender: "amt-page2.lab.test").Single();
+            Assert.Equal(("PAGE3", "amt-page2.lab.test"), (next.MessageId, next.Sender));
+            Assert.Equal("amt-page1.lab.test", f.Api.GetEventsWithPaging(0, 0, 5, "PAGE2", "amt-page1.lab.test").Single().Sender);
+        }
+
+        [Fact]
+        public void ASubscriptionSavedWithAPolicyThatDoesNotExistKeepsItsStatuses()
+        {
+            f.Subscribe("Kept", "amt-kept.lab.test");
+            try
+            {
+                f.WaitForStatus("Kept", StatusTypes.PendingRetry);
+                Assert.False(f.Api.SaveSubscription(new SubscriptionObject { Name = "Kept", Policy = "Nowhere", Clients = new List<string> { "amt-kept.lab.test" } }));
+                Assert.Single(f.Api.GetAllStatusesBySubscription("Kept"));
+            }
+            finally
+            {
+                f.Api.SaveSubscription(f.Api.GetSubscriptionByName("Kept"));
+            }
+        }
+
+        [Fact]
         public void AClientThatDoesNotAnswerIsLeftToRetry()
         {
             f.Subscribe("Gone", "amt-gone.lab.test");
