@@ -113,8 +113,8 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         }
 
         /// <summary>
-        /// Takes the text after "RegEx:", collapses doubled backslashes to one, removes every ']'
-        /// and then unescapes the result.
+        /// Takes the text after "RegEx:", collapses doubled backslashes to one, removes the closing
+        /// ']' and then unescapes the result.
         /// </summary>
         private string GetRegularExpression(string attribute)
         {
@@ -126,7 +126,11 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 substr = reg.Replace(attribute, @"\");
                 substr = substr.Substring(
                     attribute.IndexOf(DELIMITER) + DELIMITER.Length);
-                regExValue = Regex.Unescape(substr.Replace("]", string.Empty));
+                if (substr.EndsWith("]"))
+                {
+                    substr = substr.Substring(0, substr.Length - 1);
+                }
+                regExValue = Regex.Unescape(substr);
             }
             
             return regExValue;
