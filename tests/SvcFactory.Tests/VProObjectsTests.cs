@@ -71,5 +71,24 @@ namespace SvcFactory.Tests
                 Assert.Equal(new[] { "EMA-Site1-Win-Configure" }, site.Names("SMS_TaskSequencePackage"));
             }
         }
+
+        [Fact]
+        public void AnEmaTaskSequenceFindsThePackageOfAnEndpointGroupWithADashInItsName()
+        {
+            using (var site = new StandInSite())
+            {
+                string agent = Directory.CreateDirectory(Path.Combine(site.Folder, "agent")).FullName;
+                File.WriteAllText(Path.Combine(agent, "EmaAgent.exe"), "agent");
+                File.WriteAllText(Path.Combine(agent, "EmaAgent.msh"), "mesh");
+                StandInSite.PutEmaConfigTool("16.0.4.1");
+                var package = new VProAmtConfigMgrEMAPackage();
+                var taskSequences = new VProAmtConfigMgrEMATaskSequences();
+
+                package.CreateVProAmtPackage(2, ScsVersion, false, package.ConstructVProAmtPackageName(2, "Lab-East", "Win", "42"), "42", agent);
+                taskSequences.CreateVProAmtConfigureTaskSequence(2, ScsVersion, taskSequences.ConstructVProAmtTaskSequenceName(VProAmtConfigMgrEMATaskSequencesTypes.Configure, 2, "Lab-East", "Win", "42"));
+
+                Assert.Equal(new[] { "EMA-Lab-East-Win-Configure v2" }, site.Names("SMS_TaskSequencePackage"));
+            }
+        }
     }
 }
