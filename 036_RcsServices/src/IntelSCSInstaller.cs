@@ -257,15 +257,17 @@ namespace RcsServices
             };
 
             process.Start();
-            // Standard output is read to the end before waiting, so a child that fills the
-            // redirected pipe cannot block the wait.
-            string strOutput = process.StandardOutput.ReadToEnd();
+            process.StandardInput.Close();
+            // Standard output is read while waiting, so a child that fills the redirected pipe
+            // cannot block the wait, and a child that stalls cannot outlast the timeout.
+            var outputTask = process.StandardOutput.ReadToEndAsync();
 
             // The WaitForExit result is ignored. If the timeout passes with the process still
             // running, reading ExitCode throws.
             process.WaitForExit(INSTALL_INTEL_SCS_TIMEOUT);
 
             int exitCode = process.ExitCode;
+            string strOutput = outputTask.Result;
             if (exitCode != 0)
             {
                 string message = "Failed to install Intel SCS software. " + string.Format("Exit code = {0}. Output = {1}", exitCode, strOutput);
@@ -392,11 +394,13 @@ namespace RcsServices
             };
 
             process.Start();
-            string strOutput = process.StandardOutput.ReadToEnd();
+            process.StandardInput.Close();
+            var outputTask = process.StandardOutput.ReadToEndAsync();
 
             process.WaitForExit(RUN_INTEL_DATABASETOOL_TIMEOUT);
 
             int exitCode = process.ExitCode;
+            string strOutput = outputTask.Result;
             if (exitCode != 0)
             {
                 // Exit code 113 means the key file already exists and is reported separately from
@@ -479,11 +483,13 @@ namespace RcsServices
             };
 
             process.Start();
-            string strOutput = process.StandardOutput.ReadToEnd();
+            process.StandardInput.Close();
+            var outputTask = process.StandardOutput.ReadToEndAsync();
 
             process.WaitForExit(INSTALL_INTEL_SCS_TIMEOUT);
 
             int exitCode = process.ExitCode;
+            string strOutput = outputTask.Result;
             if (exitCode != 0)
             {
                 string message = "Failed to upgrade Intel SCS software. " + string.Format("Exit code = {0}. Output = {1}", exitCode, strOutput);
