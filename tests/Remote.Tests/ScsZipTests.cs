@@ -53,6 +53,16 @@ namespace Remote.Tests
         }
 
         [Fact]
+        public void AZipWithoutTheOptionalConfigFilesGetsPastTheFileCheck()
+        {
+            string zip = Zip(ScsFiles.Where(f => !f.EndsWith(".config")).ToArray());
+
+            // It stops at the next step, the installer MSI's product version, as a whole zip does here.
+            Assert.Equal(RemoteProvisioningSCSZipProcessingReturnCodes.ErrorEncounteredWhileTryingToParseMsiProdVer,
+                         Process(zip, Path.Combine(Root, "extract"), Path.Combine(Root, "output"), out _));
+        }
+
+        [Fact]
         public void EachFaultOfTheZipHasItsOwnCode()
         {
             string extract = Path.Combine(Root, "extract"), output = Path.Combine(Root, "output");
