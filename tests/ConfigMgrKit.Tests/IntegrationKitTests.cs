@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using System.Xml;
 using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
 using Microsoft.ConfigurationManagement.ManagementProvider;
@@ -96,6 +97,35 @@ namespace ConfigMgrKit.Tests
         }
 
         [Fact]
+        public void AFailedConnectionLeavesTheInstalledComponentsCacheAsItWas()
+        {
+            string cacheFile = Path.Combine(_dir, SccmObjectInstaller.INSTALLEDCOMPONENTSCACHEFILENAME);
+            const string cache = "<InstallationLog><Folder ID=\"Earlier\" /></InstallationLog>";
+            File.WriteAllText(cacheFile, cache);
+            Registry.SetValue(ConfigMgrKey + @"\AdminUI\Connection", "Server", "cm-without-provider");
+
+            string logReturn;
+            new SccmObjectInstaller().InstallComponentsFromXmlFile(WriteConfig("<Folders />"), _dir, out logReturn);
+
+            Assert.Equal(cache, File.ReadAllText(cacheFile));
+        }
+
+        [Fact]
+        public void DeletePackageDeletesTheVersionAskedForWhenAnotherSharesTheName()
+        {
+            string source = Directory.CreateDirectory(Path.Combine(_dir, "source")).FullName;
+            WqlConnectionManager connection = IntegrationKitUtilities.Connect(Dns.GetHostName(), null, null);
+            var utilities = new IntegrationKitUtilities();
+            utilities.CreatePackage(connection, "Kit Tool", "", source, "Torritix", "1.0");
+            utilities.CreatePackage(connection, "Kit Tool", "", source, "Torritix", "2.0");
+
+            Assert.True(utilities.DeletePackage(connection, "Kit Tool", IntegrationKitUtilities.PackageType.SWDPackage, "2.0"));
+
+            Assert.Null(IntegrationKitUtilities.GetPackageByName(connection, "Kit Tool", IntegrationKitUtilities.PackageType.SWDPackage, "2.0"));
+            Assert.NotNull(IntegrationKitUtilities.GetPackageByName(connection, "Kit Tool", IntegrationKitUtilities.PackageType.SWDPackage, "1.0"));
+        }
+
+        [Fact]
         public void TaskSequenceLoadedFromXmlIsSavedInAPackageAndItsStepsReadBack()
         {
             var xml = new XmlDocument();
@@ -145,6 +175,16 @@ namespace ConfigMgrKit.Tests
             Assert.Contains("'argsLine' parameter was null", output);
             Assert.Contains("'workingDirectory' parameter was null", output);
             Assert.Contains("Running command line: /bin/true", output);
+        }
+
+        [Fact]
+        public void RunExeStopsAProgramThatOutlivesItsTimeout()
+        {
+            string output = null;
+            Task<int> run = Task.Run(() => RunCommandLine.RunExe("/bin/sleep", null, "20", 1, out output));
+
+            Assert.True(run.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Contains("exceeded the extended timeout", output);
         }
 
         [Fact]
