@@ -133,6 +133,28 @@ namespace ConfigMgr.Tests
         }
 
         [Fact]
+        public void RemoveHWInventoryClass_LeavesAClassWhoseIdDiffersOnlyWhereTheMofIdHasUnderscores()
+        {
+            var mof = new MofFileData { ServerName = "localhost", SiteCode = "TST" };
+            using (WqlConnectionManager provider = Provider())
+            {
+                IResultObject other = provider.CreateInstance("SMS_InventoryClass");
+                other["SMSClassID"].StringValue = "TORRITIX|DCISXDISCOVERYXINFO|1.0";
+                other.Put();
+            }
+
+            Assert.False(_service.DoesHWInventoryClassInMofExists(mof));
+            Assert.Equal(SccmReturnCodes.Success, _service.ImportHWInventoryClass(mof));
+            Assert.Equal(SccmReturnCodes.Success, _service.RemoveHWInventoryClass(mof));
+
+            using (WqlConnectionManager provider = Provider())
+            {
+                Assert.Equal(new[] { "TORRITIX|DCISXDISCOVERYXINFO|1.0" },
+                    provider.QueryProcessor.ExecuteQuery("SELECT * FROM SMS_InventoryClass").Select(c => c["SMSClassID"].StringValue));
+            }
+        }
+
+        [Fact]
         public void CreateApplication_FromACatalogEntry_StoresItWithItsRequirements()
         {
             var app = new SystemsManagementCatalogApplication
