@@ -1056,15 +1056,15 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
             bootImage.PkgPath = newBootImagePath;
 
             bootImagePackageXml = bootImagePackageXml.Replace("%NAME%", bootImage.Name);
-            bootImagePackageXml = bootImagePackageXml.Replace("%DESCRIPTION%", description);
+            bootImagePackageXml = bootImagePackageXml.Replace("%DESCRIPTION%", SecurityElement.Escape(description));
             bootImagePackageXml = bootImagePackageXml.Replace("%DRIVER_VERSION%", driverLibraryManifest.Version);
             bootImagePackageXml = bootImagePackageXml.Replace("%ARCHITECTURE%", bootImage.Architecture);
             bootImagePackageXml = bootImagePackageXml.Replace("%DRIVER_PACKAGE_SOURCE_PATH%", 
-                                                              cabDriverInfo.OSName + Path.DirectorySeparatorChar + cabDriverInfo.Architecture).Replace("%RELATIVETO%", relativeTo);
+                                                              SecurityElement.Escape(cabDriverInfo.OSName + Path.DirectorySeparatorChar + cabDriverInfo.Architecture)).Replace("%RELATIVETO%", relativeTo);
             bootImagePackageXml = bootImagePackageXml.Replace("%BOOT_IMAGE_VERSION%", bootImage.OSVersion.ToString());
             bootImagePackageXml = bootImagePackageXml.Replace("%MIN_OS_VERSION%", osVersion.ToString());
-            bootImagePackageXml = bootImagePackageXml.Replace("%NEW_BOOT_IMAGE_PATH%", bootImage.PkgPath);
-            bootImagePackageXml = bootImagePackageXml.Replace("%BOOT_IMAGE_PACKAGE_SOURCE_PATH%", bootImage.PkgSourcePath);
+            bootImagePackageXml = bootImagePackageXml.Replace("%NEW_BOOT_IMAGE_PATH%", SecurityElement.Escape(bootImage.PkgPath));
+            bootImagePackageXml = bootImagePackageXml.Replace("%BOOT_IMAGE_PACKAGE_SOURCE_PATH%", SecurityElement.Escape(bootImage.PkgSourcePath));
 
             Log.Write(LogLevelEnum.Normal, "OSDLIB-CBP02", String.Format("Boot image package xml information"));
             Log.Write(LogLevelEnum.Normal, "OSDLIB-CBP02", String.Format("Boot image name: {0}", bootImage.Name));
@@ -1195,9 +1195,9 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
                 string[] infFiles = Directory.GetFiles(Path.Combine(completeDestinationDirectory, Utilities.GetXmlAttribute(driverCabNode, "PackageSourcePath")), "*.inf", SearchOption.AllDirectories);
                 foreach (string infFile in infFiles)
                 {
-                    // The file paths are inserted without XML escaping, so a path that contains
-                    // "&" breaks the fragment parse below.
-                    inputXml.Append(IMPORT_DRIVER_XML_TEMPLATE.Replace("%DRIVER_SOURCE_PATH%", infFile));
+                    // The file paths are XML escaped, so a path that contains "&" still parses
+                    // in the fragment below.
+                    inputXml.Append(IMPORT_DRIVER_XML_TEMPLATE.Replace("%DRIVER_SOURCE_PATH%", SecurityElement.Escape(infFile)));
                     activityMessage = string.Format("Injecting drivers into boot image: {0}", infFile);
                     Log.Write(LogLevelEnum.Normal, "OSDLIB-CICN05", activityMessage);
                     OSDActivity.Write(activityMessage, OSDActivity.DriverLibraryImportCategories.WinPE);
