@@ -98,6 +98,19 @@ namespace Osd.Tests
         }
 
         [Fact]
+        public void OnlyWinPEModeAsksForTheFullAdministratorRole()
+        {
+            using (var site = new StandInSite(FullAdministrator.Replace("Full Administrator", "Read-only Analyst")))
+            {
+                RunWizard(site, out string winPE, "--dialog-id", "WinPEDriverLibraryImport", "--do", "RuntimePermissionsForm.cancelButton");
+                Assert.True(winPE.Contains("DialogResult: None") && !winPE.Contains("nextBtn"), winPE);
+
+                RunWizard(site, out string system, "--timeout", "5", "--do", "DriverLibraryImportForm.nextBtn?");
+                Assert.True(system.Contains("nextBtn: ") && !system.Contains("RuntimePermissionsForm"), system);
+            }
+        }
+
+        [Fact]
         public void WinPEModeListsTheBootImagesAndTakesTheOneChosen()
         {
             const string bootImages = @",

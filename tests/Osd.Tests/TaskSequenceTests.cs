@@ -39,6 +39,28 @@ namespace Osd.Tests
         }
 
         [Fact]
+        public void APackageWithoutAVersionDoesNotStopTheCreation()
+        {
+            string packages = @", ""SMS_Package"": { ""instances"": [
+  { ""PackageID"": ""TST00010"", ""Name"": ""CCTK-Configure 4.2"", ""Version"": ""4.2"", ""PkgSourcePath"": ""cctk"" },
+  { ""PackageID"": ""TST00011"", ""Name"": ""CCTK-Configure"", ""Version"": """", ""PkgSourcePath"": ""cctk"" } ] }";
+            using (var site = new StandInSite(packages))
+            {
+                string templateFile = Path.Combine(site.Directory, "template.xml");
+                File.WriteAllText(templateFile, Template);
+                File.WriteAllText(Path.Combine(site.Directory, "config.xml"), Config);
+                var config = new XmlDocument();
+                config.Load(Path.Combine(site.Directory, "config.xml"));
+                using (var dialog = new CreateDialog(IntegrationKitUtilities.Connect(Dns.GetHostName(), null, null), config, templateFile))
+                {
+                    dialog.Create(false);
+
+                    Assert.Equal("Torritix Deployment", dialog.CreatedTaskSequencePackage["Name"].StringValue);
+                }
+            }
+        }
+
+        [Fact]
         public void TheTaskSequenceIsCreatedFromTheTemplateWithTheConfigurationPackage()
         {
             string cctk = Path.Combine(Path.GetTempPath(), "cctk-" + Guid.NewGuid().ToString("N"));
