@@ -108,5 +108,20 @@ class CM_Monitor : SMS_Class_Template { [SMS_Report(TRUE), key] string Name; };"
                 Assert.Equal(package["PackageID"], site.Instances("SMS_DistributionPoint").Single()["PackageID"]);
             }
         }
+
+        [Fact]
+        public void ConfigurePackageWithoutApplyConfigLaunchesItsExecutable()
+        {
+            using (var site = new ConsoleSite())
+            {
+                string sce = site.Exe("Bios.exe", ("package.xml", @"<SoftwareComponent vendorVersion=""4.1.0"" />"), ("cctk.exe", "tool"));
+
+                int exit = site.RunConsole("Torritix.CommandIntegrationSuite.FenveDex.dll", ConfigureWizard,
+                    "--do", "ImportPackageForm.textBoxCCTKFile=" + sce, "--do", "ImportPackageForm.buttonOK", "--do", "ResultsForm.buttonClose");
+
+                Assert.True(exit == 0, site.Output);
+                Assert.Equal("\"Bios.exe\" /s", (string)site.Instances("SMS_Program").Single()["CommandLine"]);
+            }
+        }
     }
 }
