@@ -61,7 +61,7 @@ namespace Gui.Tests
         [Fact]
         public void ATaskToRunNowIsRunByTheExecutionExeBesideTheGui()
         {
-            string gui = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "015_TorritixCommandvProOutOfBandGUI", "bin", "Debug"));
+            string gui = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "Torritix.Command.vProOutOfBand.GUI", "bin", "Debug"));
             AppDomain domain = AppDomain.CreateDomain("GUI", null, new AppDomainSetup
             {
                 ApplicationBase = gui,
