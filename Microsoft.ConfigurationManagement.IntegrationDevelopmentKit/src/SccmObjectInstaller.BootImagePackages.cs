@@ -257,11 +257,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                                                 IntegrationKitUtilities.ContainerItemType itemType)
         {
             XmlNode folderNode = IntegrationKitUtilities.GetXmlNode(packageNode, "./Folder");
+            //we now need this ID always - even if we are creating new packages - because we will need the ID later to reference the object
             String pkgId = IntegrationKitUtilities.GetXmlAttribute(packageNode, "ID");
             if (folderNode != null)
             {
-                //we now need this ID always - even if we are creating new packages - because we will need the ID later to reference the object
-                pkgId = IntegrationKitUtilities.GetXmlAttribute(packageNode, "ID");
                 //IF we are actually adding the node to an existing folder, execute the specified action.
                 String packageObjectId = IntegrationKitUtilities.GetObjectInstanceID(packageObject, itemType);
                 String folderAction = IntegrationKitUtilities.GetXmlAttribute(folderNode, "Action");
