@@ -34,7 +34,7 @@ namespace Torritix.Command.Warranty.Api
             return externalFilteredAssets;
         }
 
-        private static DcwAsset ShallowCopy(DcwAsset asset)
+        internal static DcwAsset ShallowCopy(DcwAsset asset)
         {
             return (DcwAsset)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Torritix.Command.Warranty.Data;
 
 namespace Torritix.Command.Warranty.Api
@@ -22,7 +21,7 @@ namespace Torritix.Command.Warranty.Api
                 // expired.
                 var filteredEntitlements = asset.Entitlements.Where(ent => ent.EndDate < DateTime.Now).ToList();
 
-                var asset_new = ShallowCopy(asset);
+                var asset_new = ActiveWarrantyFilter.ShallowCopy(asset);
                 asset_new.Entitlements = filteredEntitlements;
 
                 if (asset_new.Entitlements.Count > 0)
@@ -32,11 +31,6 @@ namespace Torritix.Command.Warranty.Api
             }
 
             return externalFilteredAssets;
-        }
-
-        private static DcwAsset ShallowCopy(DcwAsset asset)
-        {
-            return (DcwAsset)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
         }
     }
 }
