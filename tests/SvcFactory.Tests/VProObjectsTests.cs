@@ -54,10 +54,7 @@ namespace SvcFactory.Tests
         {
             using (var site = new StandInSite())
             {
-                string agent = Directory.CreateDirectory(Path.Combine(site.Folder, "agent")).FullName;
-                File.WriteAllText(Path.Combine(agent, "EmaAgent.exe"), "agent");
-                File.WriteAllText(Path.Combine(agent, "EmaAgent.msh"), "mesh");
-                StandInSite.PutEmaConfigTool("16.0.4.1");
+                string agent = EmaAgentFolder(site);
                 var package = new VProAmtConfigMgrEMAPackage();
                 var taskSequences = new VProAmtConfigMgrEMATaskSequences();
                 string packageName = package.ConstructVProAmtPackageName(1, "Site1", "Win", "42");
@@ -77,10 +74,7 @@ namespace SvcFactory.Tests
         {
             using (var site = new StandInSite())
             {
-                string agent = Directory.CreateDirectory(Path.Combine(site.Folder, "agent")).FullName;
-                File.WriteAllText(Path.Combine(agent, "EmaAgent.exe"), "agent");
-                File.WriteAllText(Path.Combine(agent, "EmaAgent.msh"), "mesh");
-                StandInSite.PutEmaConfigTool("16.0.4.1");
+                string agent = EmaAgentFolder(site);
                 var package = new VProAmtConfigMgrEMAPackage();
                 var taskSequences = new VProAmtConfigMgrEMATaskSequences();
 
@@ -89,6 +83,15 @@ namespace SvcFactory.Tests
 
                 Assert.Equal(new[] { "EMA-Lab-East-Win-Configure v2" }, site.Names("SMS_TaskSequencePackage"));
             }
+        }
+
+        private static string EmaAgentFolder(StandInSite site)
+        {
+            string agent = Directory.CreateDirectory(Path.Combine(site.Folder, "agent")).FullName;
+            File.WriteAllText(Path.Combine(agent, "EmaAgent.exe"), "agent");
+            File.WriteAllText(Path.Combine(agent, "EmaAgent.msh"), "mesh");
+            StandInSite.PutEmaConfigTool("16.0.4.1");
+            return agent;
         }
     }
 }
