@@ -467,10 +467,8 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
         }
 
         /// <summary>
-        /// Returns true only when the image already records at least one driver version and every
-        /// recorded version is below the cab version. An image with no recorded versions returns
-        /// false with an empty message, so callers cannot tell that case apart from a failure by
-        /// the message alone.
+        /// Returns true when the image records no driver versions yet, or when every recorded
+        /// version is below the cab version, as the manifest overload allows.
         /// </summary>
         public bool AreDriversAllowedInBootImage(BootImage bootImage, CabInformation cabInformation, out string returnMessage)
         {
@@ -524,6 +522,10 @@ namespace Torritix.CommandIntegrationSuite.OSDLib
                     {
                         isSuccess = true;
                     }
+                }
+                else
+                {
+                    isSuccess = true;
                 }
             }
             catch (Exception ex)

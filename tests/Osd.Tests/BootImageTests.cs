@@ -46,5 +46,21 @@ namespace Osd.Tests
                 Assert.Equal("WinPE-A07-WINPE10-x64", import.BootImageUtilities.GenerateBootImageName("A07", "WINPE10_A07", "x64"));
             }
         }
+
+        [Fact]
+        public void ACabIsAllowedIntoABootImageWithNoDriverVersionsOrOnlyOlderOnes()
+        {
+            using (new StandInSite(BootImages))
+            {
+                BootImageUtils utils = new OSDImport().BootImageUtilities;
+                var cab = new CabInformation(StandInSite.Data("WinPE10-x64-A07.cab")) { Version = "A07" };
+
+                Assert.True(utils.AreDriversAllowedInBootImage(new BootImage("Boot image (x64)", "x64"), cab, out string message));
+                Assert.Equal(string.Empty, message);
+                Assert.True(utils.AreDriversAllowedInBootImage(new BootImage("Boot image (x64)", "x64") { TorritixDriverVersionList = { "A05" } }, cab, out message));
+                Assert.False(utils.AreDriversAllowedInBootImage(new BootImage("Boot image (x86)", "x86") { TorritixDriverVersionList = { "A09" } }, cab, out message));
+                Assert.NotEqual(string.Empty, message);
+            }
+        }
     }
 }
