@@ -106,8 +106,8 @@ namespace SccmServices.ConfigMgrWmiApi.CimObjects
         }
 
         /// <summary>
-        /// Everything is built by the base constructor, so the instance it creates is of the base
-        /// class name.
+        /// Everything is built by the base constructor, which creates an instance of this class's
+        /// own WMI class, SMS_GlobalCondition.
         /// </summary>
         internal GlobalCondition(Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager connection) : base(connection, ClassName) { }
 
