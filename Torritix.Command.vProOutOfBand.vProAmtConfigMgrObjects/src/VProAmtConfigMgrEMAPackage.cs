@@ -110,21 +110,22 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
             string EMAExeFilePath = null)
         {
             // This flag is only set after every step below succeeds, so the finally block cleans
-            // up after any exception thrown before that point.
+            // up after any exception thrown between the argument validation and that point.
             bool emaPackageCreatedSuccessfully = false;
+            bool argumentsValidated = false;
 
             try
             {
                 Log.Write(LogLevelEnum.Information, "VPACMP-CVAP01", "Creating EMA package in ConfigMgr.");
                 
-                // Validation runs inside the try block, so bad arguments also start the cleanup of
-                // packageName in the finally block, which can delete an existing package by that
-                // name.
+                // Bad arguments leave argumentsValidated false, so the finally block does not
+                // clean up an existing package of this name.
                 this.ValidateCreateVProAmtPackageArguments(
                     packageVersion,
                     intelScsVersion,
                     useEMAExeFileCarriedByApp,
                     EMAExeFilePath);
+                argumentsValidated = true;
 
                 // An existing package of the same name is deleted, together with its source files,
                 // and then created again. This is logged as an error but does not stop the run.
@@ -166,7 +167,7 @@ namespace Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects
             }
             finally
             {
-                if (!emaPackageCreatedSuccessfully)
+                if (!emaPackageCreatedSuccessfully && argumentsValidated)
                 {
                     // Cleanup runs after the catch block has already rethrown. If cleanup itself
                     // throws, that exception replaces the original one.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security;
+using Newtonsoft.Json.Linq;
 using ServiceContracts.Security;
 using Torritix.Command.vProOutOfBand.vProAmtConfigMgrObjects;
 using Xunit;
@@ -66,6 +67,23 @@ namespace SvcFactory.Tests
 
                 Assert.Equal(new[] { "EMA-Site1-Win-Package" }, site.Names("SMS_Package"));
                 Assert.Equal(new[] { "EMA-Site1-Win-Configure" }, site.Names("SMS_TaskSequencePackage"));
+            }
+        }
+
+        [Fact]
+        public void AnEmaPackageMadeAgainFromAMissingFolderIsRefusedAndTheOldOneStays()
+        {
+            using (var site = new StandInSite())
+            {
+                string agent = EmaAgentFolder(site);
+                var package = new VProAmtConfigMgrEMAPackage();
+                string packageName = package.ConstructVProAmtPackageName(1, "Site1", "Win", "42");
+                package.CreateVProAmtPackage(1, ScsVersion, false, packageName, "42", agent);
+
+                Assert.Throws<ArgumentException>(() => package.CreateVProAmtPackage(1, ScsVersion, false, packageName, "42", Path.Combine(site.Folder, "missing")));
+                Assert.Equal(new[] { packageName }, site.Names("SMS_Package"));
+                string source = (string)JObject.Parse(File.ReadAllText(site.RepositoryFile))["namespaces"]["root\\sms\\site_ABC"]["SMS_Package"]["instances"][0]["PkgSourcePath"];
+                Assert.True(File.Exists(Path.Combine(source, "EmaAgent.exe")));
             }
         }
 
