@@ -156,7 +156,7 @@ namespace Torritix.Command.vProOutOfBand.KaceUtils
         private uint GetAddressAsUInt32(string ipAddress)
         {
             string[] segments = ipAddress.Split(new char[] {'.'});
-            if (segments.Count() > 4)
+            if ((segments.Count() > 4) || ipAddress.Contains(":"))
             {
                 return 0U;
             }

@@ -21,6 +21,7 @@ namespace Core.Tests
     public class KaceDiscoveryTests : IDisposable
     {
         private static readonly string Machines = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-machines.json");
+        private readonly string _machines = Path.GetTempFileName();
         private readonly InventoryServer _server;
         private readonly int _port;
 
@@ -31,13 +32,15 @@ namespace Core.Tests
             probe.Start();
             _port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            _server = new InventoryServer(_port, Machines);
+            File.Copy(Machines, _machines, true);
+            _server = new InventoryServer(_port, _machines);
             _server.Start();
         }
 
         public void Dispose()
         {
             _server.Dispose();
+            File.Delete(_machines);
         }
 
         /// <summary>
@@ -80,6 +83,21 @@ namespace Core.Tests
             (systems, errors, _) = Retrieve(true, "10.20.0.1", "not an address");
             Assert.Empty(systems);
             Assert.IsType<ArgumentException>(errors.Single());
+        }
+
+        [Fact]
+        public void AMachineWithAnIPv6AddressIsReportedAndTheMachinesAfterItToo()
+        {
+            new KACESetUp().Save("127.0.0.1:" + _port, "admin", "kace-admin".ToSecureString());
+            File.WriteAllText(_machines, File.ReadAllText(Machines).Replace("10.20.1.40", "fd00::1:40"));
+
+            var (systems, errors, _) = Retrieve();
+            Assert.Empty(errors);
+            Assert.Equal(new[] { "BR-0201.branch.example", "DESK-0101.corp.example", "LAP-0103.corp.example" }, systems.Select(s => s.HostName).OrderBy(n => n));
+
+            (systems, errors, _) = Retrieve(true, "10.20.0.1", "10.20.0.255");
+            Assert.Empty(errors);
+            Assert.Equal("DESK-0101.corp.example", systems.Single().HostName);
         }
 
         [Fact]
