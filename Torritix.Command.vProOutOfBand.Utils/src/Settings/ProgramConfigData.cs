@@ -255,7 +255,7 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
                 // original kind and data.
                 List<string> passwordList = new List<string>() { REGISTRY_VALUE_BELRELIA_AMT_ADMIN_USER_PASSWORD, REGISTRY_VALUE_BELRELIA_AMT_PROV_TRUSTED_CERT_PFX_FILE_PASSWORD, REGISTRY_VALUE_BELRELIA_MEBX_PASSWORD, REGISTRY_VALUE_BELRELIA_RCS_ADMIN_USER_PASSWORD };
                 RegistryKey _HKLMRegistryKey = Registry.LocalMachine.OpenSubKey(@"Software\Torritix\CommandIntelvProOutOfBand\RemoteProvisioning");
-                RegistryKey _HKCURegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Torritix\CommandIntelvProOutOfBand\RemoteProvisioning");
+                RegistryKey _HKCURegistryKey = Registry.CurrentUser.CreateSubKey(@"Software\Torritix\CommandIntelvProOutOfBand\RemoteProvisioning");
                 string[] ValueNames = _HKLMRegistryKey.GetValueNames();
                 foreach (string ValueName in ValueNames)
                 {
