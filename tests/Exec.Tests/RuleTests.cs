@@ -1,7 +1,13 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using ServiceContracts.Security;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
+using Torritix.Command.vProOutOfBand.Utils.Settings;
 using Xunit;
 
 namespace Exec.Tests
@@ -84,6 +90,50 @@ namespace Exec.Tests
 
             string unavailable = site.Storage.GetTaskResults(id, Pc1).ResultUnavailableAttributes;
             Assert.Equal(new[] { "FastBoot", "TurboMode" }, unavailable.Split(new[] { ", " }, System.StringSplitOptions.None).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void OnFirmwareBeforeElevenThePendingValuesAreVerifiedUnderTheLegacyNamesAndValues()
+        {
+            Site site = new Site(Pc1);
+            // The attribute tables, WakeOnLan called WOL with the values Off/On before firmware 11.
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bios-" + Guid.NewGuid().ToString("N"))).FullName;
+            Assembly utils = typeof(ProgramConfigData).Assembly;
+            XDocument.Load(utils.GetManifestResourceStream(ProgramConfigData.ResourcesMasterFile)).Save(Path.Combine(folder, ProgramConfigData.PrimaryFileName));
+            XDocument child = XDocument.Load(utils.GetManifestResourceStream(ProgramConfigData.ResourcesChildFile));
+            XElement wol = child.Descendants("ATTRIBUTE").Single(a => (string)a.Attribute("NAME") == "WakeOnLan");
+            wol.SetAttributeValue("NAME", "WOL");
+            wol.Elements("VALUE").Select(v => v.Attribute("NAME")).ToList().ForEach(n => n.Value = n.Value == "Enabled" ? "On" : "Off");
+            child.Save(Path.Combine(folder, ProgramConfigData.ChildFileName));
+            const string Key = @"HKEY_LOCAL_MACHINE\Software\Torritix\CommandIntelvProOutOfBand";
+            Registry.SetValue(Key, ProgramConfigData.ExternalBiosAttributesConfig, folder);
+            try
+            {
+                site.Change(Pc1, "CIM_SoftwareIdentity", i => (string)i["InstanceID"] == "AMT FW Core Version", "VersionString", "10.0.50");
+                site.Change(Pc1, "CIM_BIOSAttribute", a => (string)a["AttributeName"] == "WakeOnLan", "PossibleValues", new JArray("Off", "On"));
+                site.Change(Pc1, "CIM_BIOSAttribute", a => (string)a["AttributeName"] == "WakeOnLan", "CurrentValue", "On");
+                // A change still pending from before would turn Wake On LAN off again at the next boot.
+                site.Change(Pc1, "CIM_BIOSAttribute", a => (string)a["AttributeName"] == "WakeOnLan", "PendingValue", "Off");
+                site.Change(Pc1, "CIM_BIOSAttribute", a => (string)a["AttributeName"] == "WakeOnLan", "AttributeName", "WOL");
+                var bios = new ConfigureBIOS { Reboot = false };
+                bios.SelectedBIOSAttributes.Add("WakeOnLan", "Enabled");
+                bios.SelectedBIOSAttributes.Add("BootListView", "UEFI");
+                int id = site.Create(bios, Pc1);
+
+                site.Run();
+
+                Assert.Equal("UEFI", Attribute(site, "BootListView", "PendingValue"));
+                TaskResults results = site.Storage.GetTaskResults(id, Pc1);
+                Assert.Equal((TaskResultCode.Error, "The BIOS settings could not be verified after they were set"), (results.ResultCode, results.ResultDescription));
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Torritix\CommandIntelvProOutOfBand", true))
+                {
+                    key.DeleteValue(ProgramConfigData.ExternalBiosAttributesConfig);
+                }
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

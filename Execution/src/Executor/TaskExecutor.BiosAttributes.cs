@@ -320,7 +320,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         /// Compares each requested value with the setting's pending value, the value waiting to be
         /// applied. The comparison ignores case.
         /// </summary>
-        private static void VerifyBIOSAttributes(Connection.Connection connection, ConfigureBIOS configuration, TaskResults taskResults)
+        private static void VerifyBIOSAttributes(IWSManClient wsmanClient, Connection.Connection connection, ConfigureBIOS configuration, TaskResults taskResults)
         {
             ICollection<BIOSAttribute> tempbiosAttributes = EnumerateBIOSAttributes(connection, taskResults);
             
@@ -335,14 +335,14 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             foreach (KeyValuePair<string, string> attrValue in configuration.SelectedBIOSAttributes)
             {
                 // A setting this client does not report is skipped without changing the result
-                // code.
-                BIOSElements bIOSAttribute = GetBIOSAttributeProperties(tempbiosAttributes, attrValue.Key);
+                // code. The name and value are those SetBIOSAttributes wrote for this firmware.
+                BIOSElements bIOSAttribute = GetBIOSAttributeProperties(tempbiosAttributes, GetAttributeNameBasedOnFirmwareCheck(wsmanClient, attrValue.Key));
 
                 if (bIOSAttribute != null)
                 {
                     if (!string.IsNullOrEmpty(bIOSAttribute.PendingValues))
                     {
-                        if (bIOSAttribute.PendingValues.ToLower().Equals(attrValue.Value.ToLower()))
+                        if (bIOSAttribute.PendingValues.ToLower().Equals(GetAttributeValueBasedOnFirmwareCheck(wsmanClient, attrValue.Key, attrValue.Value).ToLower()))
                         {
                             Log.Write(LogLevelEnum.Info, "EXECUT-VBA3", "Verification SUCCEEDED for BIOS attribute: {0} = {1}",
                                 attrValue.Key, attrValue.Value);

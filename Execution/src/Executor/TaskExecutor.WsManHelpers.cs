@@ -721,7 +721,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                             // success, so a failed setting is never followed by a restart.
                             if (taskResults.ResultCode == TaskResultCode.RESULT_SUCCESSFUL)
                             {
-                                VerifyBIOSAttributes(connection, configuration, taskResults);
+                                VerifyBIOSAttributes(wsmanClient, connection, configuration, taskResults);
                                 if (taskResults.ResultCode == TaskResultCode.RESULT_SUCCESSFUL)
                                 {
                                     if (configuration.Reboot)
