@@ -107,8 +107,11 @@ namespace InstallUtilDLL
 
         private void MigrateSetting(string regKey, XmlDocument xMLDoc, string xmlNodeName, bool migrateToWOW6432RegistryLocation)
         {
-            // A setting missing from the XML throws here on a null node, which ends the whole loop
-            // in the caller.
+            // A setting missing from the XML is skipped, so the caller goes on to the next name.
+            if (GetXmlNode(xMLDoc, "/ProgramSettings/Setting[Name='" + xmlNodeName + "']") == null)
+            {
+                return;
+            }
             string set_XmlNode_Value = GetNodeValue(xMLDoc, xmlNodeName);
             string set_XmlNode_Type_Value = GetNodeType(xMLDoc, xmlNodeName);
             if (string.Equals(set_XmlNode_Type_Value.Trim().ToLower(), "bool"))

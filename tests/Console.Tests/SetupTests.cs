@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using InstallUtilDLL;
 using Microsoft.ConfigurationManagement.AdminConsole;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Console.Tests
@@ -72,6 +73,31 @@ namespace Console.Tests
             }
             finally
             {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ASettingMissingFromTheSettingsFileLeavesTheOthersToMigrate()
+        {
+            const string Key = @"SOFTWARE\Torritix\vPro AMT Plugin";
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "Settings.xml"), "<ProgramSettings>" +
+                    "<Setting><Name>TLS</Name><Value>false</Value><Type>bool</Type></Setting>" +
+                    "<Setting><Name>LogLevel</Name><Value>Verbose</Value><Type>string</Type></Setting></ProgramSettings>");
+
+                new MigrateSettings().MigrateAllSettings(Key, folder, "Settings.xml", "Kerberos, TLS, LogLevel", "No", "9.9");
+
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Key))
+                {
+                    Assert.Equal(new object[] { 0, "Verbose", "9.9" }, new[] { key.GetValue("TLS"), key.GetValue("LogLevel"), key.GetValue("ProductVersion") });
+                }
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(Key, false);
                 Directory.Delete(folder, true);
             }
         }
