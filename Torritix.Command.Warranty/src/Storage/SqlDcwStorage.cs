@@ -390,7 +390,7 @@ namespace Torritix.Command.Warranty.Storage
                 using (var command = new SqlCommand(query, DatabaseSqlConnection))
                 {
                     command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_SERVICETAG, dcwAsset.ServiceTag);
-                    command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_BUID, dcwAsset.Buid);
+                    command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_BUID, (object)dcwAsset.Buid ?? DBNull.Value);
                     command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_PRODUCTID, dcwAsset.ProductId);
                     command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_COUNTRYLOOKUPCODE, dcwAsset.CountryLookupCode);
                     command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LOB, dcwAsset.Lob);
