@@ -105,9 +105,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                             }
                         }
 
-                        // The query matches on the value taken from the OEM file. If that value
-                        // still includes a directory, it will not equal a bare INF file name.
-                        query = "Select * From SMS_Driver Where DriverINFFile=\'" + EscapeWqlValue(infFile) + "\'";
+                        // The query matches on the file name of the value taken from the OEM
+                        // file, since drivers store the bare INF file name.
+                        query = "Select * From SMS_Driver Where DriverINFFile=\'" + EscapeWqlValue(Path.GetFileName(infFile)) + "\'";
                         Log.Write(LogLevelEnum.Trace, "IKU-GMD07", "Running query: " + query);
                         driver = ExecuteNullableQuery(connection, query);
                         if (driver == null)
