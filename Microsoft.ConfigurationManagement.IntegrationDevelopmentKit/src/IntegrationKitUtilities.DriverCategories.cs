@@ -132,7 +132,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                 // Only the first token containing ".cat" is kept. For example,
                                 // "a\b.cat, PV.cat" becomes "a\b.cat". Path.Combine below then
                                 // discards the source directory when the token is rooted, such as
-                                // "C:\...\x.cat".
+                                // "C:\...\x.cat"; existing drivers are checked for its file name.
                                 foreach (string t in catTokens)
                                 {
                                     if (t.ToLower().Contains(".cat"))
@@ -220,7 +220,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                         // The file name taken from the source INF or OEM is applied to every
                         // candidate's source folder. A candidate whose catalog has a different
                         // name is skipped, not compared.
-                        string existingCatPath = Path.Combine(existingDriverPath, catalogFile);
+                        string existingCatPath = Path.Combine(existingDriverPath, Path.GetFileName(catalogFile));
                         if (!File.Exists(existingCatPath))
                         {
                             Log.Write(LogLevelEnum.Debug, "IKU-GMD20", "Could not get the path to the existing file to hash : " + existingCatPath);

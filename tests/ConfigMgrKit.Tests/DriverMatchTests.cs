@@ -38,5 +38,10 @@ namespace ConfigMgrKit.Tests
             Assert.Equal(7, IntegrationKitUtilities.GetROIntegerProperty(driver, "CI_ID"));
         }
 
+        [Fact]
+        public void AnOemDriverDoesNotMatchADriverWithAnotherCatalog()
+        {
+            Assert.Null(MatchOemDriver("catalog 1.4"));
+        }
     }
 }
