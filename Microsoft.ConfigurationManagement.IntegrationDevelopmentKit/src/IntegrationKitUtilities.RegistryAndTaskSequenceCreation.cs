@@ -209,15 +209,14 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                         Int64 subkeyLastWriteTime;
                         string subkeyString = String.Empty;
 
-                        // Index 0 is read first. An ERROR_SUCCESS here records that single name
-                        // and stops without asking for index 1. Only when this first call returns
-                        // ERROR_MORE_DATA is the loop below used to walk the remaining indices.
+                        // Index 0 is read first. An ERROR_SUCCESS here records that name and asks
+                        // for index 1; the loop below then walks the remaining indices.
                         returnCode = RegEnumKeyEx(hKey, currentIndex, subkeyName, ref subkeyNameLength, 0, subkeyClass, ref subkeyClassLength, out subkeyLastWriteTime);
                         if (returnCode == ERROR_SUCCESS)
                         {
                             // Read the first subkey
                             Log.Write(LogLevelEnum.Debug, "IKU-GRSK08", "GetRegistrySubKeys: RegEnumKeyEx return code is ERROR_SUCCESS (" + returnCode.ToString() + ")");
-                            Log.Write(LogLevelEnum.Debug, "IKU-GRSK09", "GetRegistrySubKeys: Only one subkey found.");
+                            Log.Write(LogLevelEnum.Debug, "IKU-GRSK09", "GetRegistrySubKeys: First subkey found.");
                             if (subkeyNameLength > 0)
                             {
                                 subkeyString = subkeyName.ToString();
@@ -229,17 +228,18 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                             {
                                 Log.Write(LogLevelEnum.Warning, "IKU-GRSK12", "GetRegistrySubKeys: ERROR - Subkey found but length returned was 0");
                             }
-
+                            subkeyNameLength = 255;
+                            subkeyClassLength = 260;
+                            currentIndex++;
+                            returnCode = RegEnumKeyEx(hKey, currentIndex, subkeyName, ref subkeyNameLength, 0, subkeyClass, ref subkeyClassLength, out subkeyLastWriteTime);
                         }
-                        else
                         {
-                            // The loop continues only while calls keep returning ERROR_MORE_DATA.
-                            // Any other code ends it, including ERROR_SUCCESS from a later index
-                            // and ERROR_NO_MORE_ITEMS.
-                            while (returnCode == ERROR_MORE_DATA)
+                            // The loop continues while calls return ERROR_SUCCESS or ERROR_MORE_DATA.
+                            // Any other code ends it, including ERROR_NO_MORE_ITEMS.
+                            while ((returnCode == ERROR_SUCCESS) || (returnCode == ERROR_MORE_DATA))
                             {
                                 // Read the next subkey
-                                Log.Write(LogLevelEnum.Debug, "IKU-GRSK13", "GetRegistrySubKeys: RegEnumKeyEx return code is ERROR_MORE_DATA (" + returnCode.ToString() + ")");
+                                Log.Write(LogLevelEnum.Debug, "IKU-GRSK13", "GetRegistrySubKeys: RegEnumKeyEx return code is " + returnCode.ToString());
                                 Log.Write(LogLevelEnum.Debug, "IKU-GRSK14", "GetRegistrySubKeys: Current Index: " + currentIndex.ToString());
                                 if (subkeyNameLength > 0)
                                 {
@@ -251,12 +251,12 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                 else {
                                     Log.Write(LogLevelEnum.Warning, "IKU-GRSK17", "GetRegistrySubKeys: Subkey found but length returned was 0");
                                 }
-                                // The name length is an in/out parameter that the call overwrites
-                                // with the length it actually read. It is reset to the 255 buffer
-                                // size before every call; otherwise a short name would shrink the
-                                // buffer for the next subkey. The class length is not reset
-                                // between calls.
+                                // The name and class lengths are in/out parameters that the call
+                                // overwrites with the length it actually read. They are reset to
+                                // the buffer sizes before every call; otherwise a short name or an
+                                // empty class would shrink the buffer for the next subkey.
                                 subkeyNameLength = 255;
+                                subkeyClassLength = 260;
                                 currentIndex++;
 
                                 // When we call RegEnumKeyEx with a currentIndex that's out of bounds, we will receive an error return code.
