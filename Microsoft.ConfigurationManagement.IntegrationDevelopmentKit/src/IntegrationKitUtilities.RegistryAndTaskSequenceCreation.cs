@@ -446,10 +446,10 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                         Log.Write(LogLevelEnum.Debug, "IKU-GRDV7", "GetRegistryDwordValue: Querying for value of '" + valueName + "'");
 
                         uint keyValue = 0x0000;                     // uint == DWORD == 32-bit unsigned integer (0 to 4,294,967,295)
-                        Int32 valueDataLength = 1;
+                        Int32 valueDataLength = 4;
                         RegistryKeyType regType = RegistryKeyType.String;
 
-                        returnCode = RegQueryDwordValueEx(hKey, valueName, System.IntPtr.Zero, ref regType, keyValue, ref valueDataLength);
+                        returnCode = RegQueryDwordValueEx(hKey, valueName, System.IntPtr.Zero, ref regType, ref keyValue, ref valueDataLength);
                         if (returnCode != ERROR_SUCCESS)
                         {
                             Log.Write(LogLevelEnum.Warning, "IKU-GRDV08", "GetRegistryDwordValue: ERROR - RegQueryValueEx return code was : " + returnCode.ToString());

@@ -131,17 +131,13 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             ref Int32 DataSize
                 );
 
-        /// <summary>
-        /// Data is passed by value with [Out], so the DWORD the API writes is not seen by the
-        /// caller.
-        /// </summary>
         [DllImport("advapi32.dll", EntryPoint = "RegQueryValueEx", SetLastError = true)]
         public static extern int RegQueryDwordValueEx(
                     UIntPtr hKey,
                     string ValueName,
                     IntPtr Reserved,
             ref RegistryKeyType Type,
-            [Out] UInt32 Data,
+            ref UInt32 Data,
             ref Int32 DataSize
                 );
 
