@@ -80,16 +80,16 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         public static extern int RegQueryInfoKey(
                     UIntPtr hKey,
                     byte[] lpClass,
-                    IntPtr? lpcbClass,
-                    IntPtr? lpReserved,
+                    IntPtr lpcbClass,
+                    IntPtr lpReserved,
                     out UInt32 lpcSubKeys,
-                    IntPtr? lpcbMaxSubKeyLen,
-                    IntPtr? lpcbMaxClassLen,
+                    IntPtr lpcbMaxSubKeyLen,
+                    IntPtr lpcbMaxClassLen,
                     out IntPtr lpcValues,
-                    IntPtr? lpcbMaxValueNameLen,
-                    IntPtr? lpcbMaxValueLen,
-                    IntPtr? lpcbSecurityDescriptor,
-                    IntPtr? lpftLastWriteTime
+                    IntPtr lpcbMaxValueNameLen,
+                    IntPtr lpcbMaxValueLen,
+                    IntPtr lpcbSecurityDescriptor,
+                    IntPtr lpftLastWriteTime
                  );
 
 
