@@ -53,8 +53,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         /// </summary>
         private static long DriverImportStatusCode = 0xA401000E;
         public const string SUPPORTED_OS_WINPE_AND_FULL_OS = "WinPEandFullOS";
-        public const string SUPPORTED_OS_WINPE = "FullOS";
-        public const string SUPPORTED_OS_FULL_OS = "WinPE";
+        public const string SUPPORTED_OS_WINPE = "WinPE";
+        public const string SUPPORTED_OS_FULL_OS = "FullOS";
 
         #endregion Variables
 
