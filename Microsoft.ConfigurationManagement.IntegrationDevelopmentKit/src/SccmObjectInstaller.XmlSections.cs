@@ -169,9 +169,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                         }
 
                         // This flag is true when the compiler tool must be used. It is set when
-                        // the mof, good or bad folder is missing, when the watch times out, or
-                        // when the copy throws. It stays false when the wbem folder itself is
-                        // missing.
+                        // the mof, good or bad folder is missing, when the watch times out, when
+                        // the file leaves the mof folder for neither result folder, or when the
+                        // copy throws. It stays false when the wbem folder itself is missing.
                         bool goFileFound = false;
                         string windir = Environment.GetFolderPath(Environment.SpecialFolder.System);
 
@@ -321,13 +321,13 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
                                             Log.Write(LogLevelEnum.ERROR, "SOI-PMF26", "The MOF compiler flagged the MOF file as bad. The file is located at " + wmiBadDir + fiMofFile.Name);
                                             return InstallerReturnValue.Error;
                                         }
-                                    }
-                                    else
-                                    {
-                                        Log.Write(LogLevelEnum.DEBUG, "SOI-PMF27", "The MOF compiler removed the MOF file from " + wmiMofDir + " but never placed it in the 'good' or 'bad' directory.");
-                                        Log.Write(LogLevelEnum.DEBUG, "SOI-PMF27", "If there are problems using the imported component, you should investigate the reason why this occurred.");
-                                        Log.Write(LogLevelEnum.DEBUG, "SOI-PMF27", "Trying to use mofcomp.exe instead.");
-                                        goFileFound = true;
+                                        else
+                                        {
+                                            Log.Write(LogLevelEnum.DEBUG, "SOI-PMF27", "The MOF compiler removed the MOF file from " + wmiMofDir + " but never placed it in the 'good' or 'bad' directory.");
+                                            Log.Write(LogLevelEnum.DEBUG, "SOI-PMF27", "If there are problems using the imported component, you should investigate the reason why this occurred.");
+                                            Log.Write(LogLevelEnum.DEBUG, "SOI-PMF27", "Trying to use mofcomp.exe instead.");
+                                            goFileFound = true;
+                                        }
                                     }
                                 }
                             }
