@@ -500,7 +500,7 @@ namespace Torritix.Command.Warranty.Storage
                     insertCommand.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_SERVICELEVELCODE, entitlement.ServiceLevelCode);
                     insertCommand.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_ENTITLEMENTTYPE, entitlement.EntitlementType);
                     insertCommand.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_SERVICEPROVIDER, entitlement.ServiceProvider);
-                    insertCommand.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LASTUPDATED, entitlement.LastUpdated);
+                    insertCommand.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LASTUPDATED, (object)entitlement.LastUpdated ?? DBNull.Value);
                     insertCommand.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LASTRETRIEVAL, entitlement.LastRetrieval.ToString());
                     // ExecuteNonQuery
                     insertCommand.ExecuteNonQuery();
