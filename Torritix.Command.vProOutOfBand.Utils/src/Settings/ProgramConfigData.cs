@@ -253,7 +253,7 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
             {
                 // Only these subkey values are re-protected. Any other value is copied with its
                 // original kind and data.
-                List<string> passwordList = new List<string>() { REGISTRY_VALUE_BELRELIA_AMT_ADMIN_USER_PASSWORD, REGISTRY_VALUE_BELRELIA_AMT_PROV_TRUSTED_CERT_PFX_FILE_PASSWORD, REGISTRY_VALUE_BELRELIA_MEBX_PASSWORD, REGISTRY_VALUE_BELRELIA_RCS_ADMIN_USER_PASSWORD };
+                List<string> passwordList = new List<string>() { REGISTRY_VALUE_BELRELIA_AMT_ADMIN_USER_PASSWORD, REGISTRY_VALUE_BELRELIA_AMT_PROV_TRUSTED_CERT_PFX_FILE_PASSWORD, REGISTRY_VALUE_BELRELIA_AMT_PROV_SELF_SIGNED_CERT_PFX_FILE_PASSWORD, REGISTRY_VALUE_BELRELIA_MEBX_PASSWORD, REGISTRY_VALUE_BELRELIA_RCS_ADMIN_USER_PASSWORD };
                 RegistryKey _HKLMRegistryKey = Registry.LocalMachine.OpenSubKey(@"Software\Torritix\CommandIntelvProOutOfBand\RemoteProvisioning");
                 RegistryKey _HKCURegistryKey = Registry.CurrentUser.CreateSubKey(@"Software\Torritix\CommandIntelvProOutOfBand\RemoteProvisioning");
                 string[] ValueNames = _HKLMRegistryKey.GetValueNames();
@@ -288,6 +288,8 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
                                         BelreLiaAmtAdminUserPassword = password; break;
                                     case REGISTRY_VALUE_BELRELIA_AMT_PROV_TRUSTED_CERT_PFX_FILE_PASSWORD:
                                         BelreLiaAmtProvTrustedCertPfxFilePwd = password; break;
+                                    case REGISTRY_VALUE_BELRELIA_AMT_PROV_SELF_SIGNED_CERT_PFX_FILE_PASSWORD:
+                                        BelreLiaAmtProvSelfSignedCertPfxFilePwd = password; break;
                                     case REGISTRY_VALUE_BELRELIA_MEBX_PASSWORD:
                                         BelreLiaMebxPassword = password; break;
                                     case REGISTRY_VALUE_BELRELIA_RCS_ADMIN_USER_PASSWORD:
