@@ -175,18 +175,18 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             try
             {
                 // We're going to try to get a handle into the specified registry key
-                RegistryKeyAccess accessType = RegistryKeyAccess.AllAccess;
+                RegistryKeyAccess accessType = RegistryKeyAccess.EnumerateSubKeys;
                 if (is64Bit)
                 {
                     // Read the 64-bit part of the registry
-                    Log.Write(LogLevelEnum.Debug, "IKU-GRSK3", "GetRegistrySubKeys: Access type is RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_64KEY");
-                    accessType = RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_64KEY;
+                    Log.Write(LogLevelEnum.Debug, "IKU-GRSK3", "GetRegistrySubKeys: Access type is RegistryKeyAccess.EnumerateSubKeys | RegistryKeyAccess.KEY_WOW64_64KEY");
+                    accessType = RegistryKeyAccess.EnumerateSubKeys | RegistryKeyAccess.KEY_WOW64_64KEY;
                 }
                 else
                 {
                     // Read the 32-bit part of the registry, explicitly		
-                    Log.Write(LogLevelEnum.Debug, "IKU-GRSK04", "GetRegistrySubKeys: Access type is RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_32KEY");
-                    accessType = RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_32KEY;
+                    Log.Write(LogLevelEnum.Debug, "IKU-GRSK04", "GetRegistrySubKeys: Access type is RegistryKeyAccess.EnumerateSubKeys | RegistryKeyAccess.KEY_WOW64_32KEY");
+                    accessType = RegistryKeyAccess.EnumerateSubKeys | RegistryKeyAccess.KEY_WOW64_32KEY;
                 }
 
                 int returnCode = RegOpenKeyEx(hive, keyName, 0, accessType, ref hKey);
@@ -332,18 +332,18 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             try
             {
                 // We're going to try to get a handle into the specified registry key
-                RegistryKeyAccess accessType = RegistryKeyAccess.AllAccess;
+                RegistryKeyAccess accessType = RegistryKeyAccess.QueryValue;
                 if (is64Bit)
                 {
                     // Read the 64-bit part of the registry	
-                    Log.Write(LogLevelEnum.Debug, "IKU-GRSV3", "GetRegistryStringValue: Access type is RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_64KEY");
-                    accessType = RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_64KEY;
+                    Log.Write(LogLevelEnum.Debug, "IKU-GRSV3", "GetRegistryStringValue: Access type is RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_64KEY");
+                    accessType = RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_64KEY;
                 }
                 else
                 {
                     // Read the 32-bit part of the registry, explicitly		
-                    Log.Write(LogLevelEnum.Debug, "IKU-GRSV04", "GetRegistryStringValue: Access type is RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_32KEY");
-                    accessType = RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_32KEY;
+                    Log.Write(LogLevelEnum.Debug, "IKU-GRSV04", "GetRegistryStringValue: Access type is RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_32KEY");
+                    accessType = RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_32KEY;
                 }
                 int returnCode = RegOpenKeyEx(hive, keyName, 0, accessType, ref hKey);
                 Log.Write(LogLevelEnum.Debug, "IKU-GRSV05", "GetRegistryStringValue: RegOpenKeyEx Result code = " + returnCode.ToString());
@@ -422,18 +422,18 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             try
             {
                 // We're going to try to get a handle into the specified registry key
-                RegistryKeyAccess accessType = RegistryKeyAccess.AllAccess;
+                RegistryKeyAccess accessType = RegistryKeyAccess.QueryValue;
                 if (is64Bit)
                 {
                     // Read the 64-bit part of the registry	
-                    Log.Write(LogLevelEnum.Debug, "IKU-GRDV3", "GetRegistryDwordValue: Access type is RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_64KEY");
-                    accessType = RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_64KEY;
+                    Log.Write(LogLevelEnum.Debug, "IKU-GRDV3", "GetRegistryDwordValue: Access type is RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_64KEY");
+                    accessType = RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_64KEY;
                 }
                 else
                 {
                     // Read the 32-bit part of the registry, explicitly		
-                    Log.Write(LogLevelEnum.Debug, "IKU-GRDV04", "GetRegistryDwordValue: Access type is RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_32KEY");
-                    accessType = RegistryKeyAccess.AllAccess | RegistryKeyAccess.KEY_WOW64_32KEY;
+                    Log.Write(LogLevelEnum.Debug, "IKU-GRDV04", "GetRegistryDwordValue: Access type is RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_32KEY");
+                    accessType = RegistryKeyAccess.QueryValue | RegistryKeyAccess.KEY_WOW64_32KEY;
                 }
                 int returnCode = RegOpenKeyEx(hive, keyName, 0, accessType, ref hKey);
                 Log.Write(LogLevelEnum.Debug, "IKU-GRDV05", "GetRegistryDwordValue: RegOpenKeyEx Result code = " + returnCode.ToString());
