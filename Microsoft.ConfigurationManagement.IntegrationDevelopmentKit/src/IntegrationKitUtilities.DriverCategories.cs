@@ -382,9 +382,13 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         {
             try
             {
-                // No null check is done on the instance. An unknown CI_ID fails on the next line,
-                // and only an SmsException is caught here.
+                // A CI_ID that does not resolve to an instance is logged and changes nothing.
                 IResultObject driver = connection.GetInstance("SMS_Driver.CI_ID=" + driverId);
+                if (driver == null)
+                {
+                    Log.Write(LogLevelEnum.Debug, "IKU-ED02", "Could not get an instance of the driver, ID # " + driverId);
+                    return;
+                }
                 driver["IsEnabled"].BooleanValue = enableDriver;
                 // AutoCommit makes Put write the change to the provider immediately. Failures are
                 // logged and not reported to the caller.

@@ -43,5 +43,13 @@ namespace ConfigMgrKit.Tests
         {
             Assert.Null(MatchOemDriver("catalog 1.4"));
         }
+
+        [Fact]
+        public void EnablingADriverThatIsNotOnTheSiteDoesNotThrow()
+        {
+            WqlConnectionManager connection = IntegrationKitUtilities.Connect(Dns.GetHostName(), null, null);
+
+            IntegrationKitUtilities.EnableDriver(connection, 8, true);
+        }
     }
 }
