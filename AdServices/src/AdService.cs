@@ -27,11 +27,21 @@ namespace AdServices
         }
 
         /// <summary>
-        /// Leaves the logger null. Every method that logs then throws a NullReferenceException, and
-        /// that can happen inside a catch block.
+        /// Discards every log entry, so the methods still return their codes without a logger.
         /// </summary>
-        public AdService()
+        public AdService() : this(new DiscardingLogger())
         {
+        }
+
+        private sealed class DiscardingLogger : IProvisioningLogger
+        {
+            public void Log(LogLevelEnum level, string prefix, string message)
+            {
+            }
+
+            public void Log(LogLevelEnum level, Exception exception, string prefix)
+            {
+            }
         }
 
         /// <summary>
