@@ -405,7 +405,7 @@ namespace Torritix.Command.Warranty.Storage
                     {
                         command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_SHIPDATE, dcwAsset.ShipDate);
                     }
-                    command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LASTUPDATED, dcwAsset.LastUpdated);
+                    command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LASTUPDATED, (object)dcwAsset.LastUpdated ?? DBNull.Value);
                     command.Parameters.AddWithValue(SqlDcwStorageQueries.PARAMETER_LASTRETRIEVAL, dcwAsset.LastRetrieval.ToString());
                     // ExecuteNonQuery
                     command.ExecuteNonQuery();
