@@ -613,6 +613,7 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery
             // Setting DataSource to the type gives the grid its columns before any row is added.
             _statusPage.StatusPageDataSource.DataSource = typeof( StatusPageData );
             dataGridViewStatusDetails.DataSource = _statusPage.StatusPageDataSource;
+            _statusPage.Owner = this;
             _statusPage.AddToStatusPageDataSource( new StatusPageData { DateTime = DateTime.Now, Message = "Start time of Software Gallery." } );
         }
 

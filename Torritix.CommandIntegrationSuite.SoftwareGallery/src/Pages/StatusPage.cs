@@ -29,6 +29,12 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
         internal StatusPageData Data { get; } = new StatusPageData();
 
         /// <summary>
+        /// The form whose grid shows StatusPageDataSource. Entries that the worker thread adds are
+        /// added on the form's thread, as the grid's updates must be.
+        /// </summary>
+        internal Control Owner { get; set; }
+
+        /// <summary>
         /// Callback delegate for receiving realtime updates from Software Gallery.
         /// </summary>
         internal ApplicationImportCallback ApplicationImportStatusChanged;
@@ -159,6 +165,12 @@ namespace Torritix.CommandIntegrationSuite.SoftwareGallery.Pages
         /// </summary>
         internal void AddToStatusPageDataSource(StatusPageData statusPageData)
         {
+            if (Owner != null && Owner.InvokeRequired)
+            {
+                Owner.Invoke(new Action<StatusPageData>(AddToStatusPageDataSource), new object[] { statusPageData });
+                return;
+            }
+
             List<StatusPageData> statusPageDataList = new List<StatusPageData> { statusPageData };
 
             if (StatusPageDataSource != null)
