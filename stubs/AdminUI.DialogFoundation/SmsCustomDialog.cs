@@ -1,6 +1,6 @@
 // Stand-in for the ConfigMgr console's dialog foundation (AdminUI.DialogFoundation): the form an
 // extension dialog derives from. The console (or its stand-in host) gives it the connection, the
-// form and page data, and calls Initialize before showing it.
+// form and page data, and calls Initialize(assembly, formData, pageData) before showing it.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -19,10 +19,12 @@ namespace Microsoft.ConfigurationManagement.AdminConsole
             set { Text = value; }
         }
 
-        /// <summary>Called by the console with the extension's assembly and its form and page data.</summary>
+        /// <summary>
+        /// Called by the console with the extension's assembly and its form and page data. The
+        /// parameterless Initialize is the dialog's own: a dialog that has one calls it itself.
+        /// </summary>
         public virtual bool Initialize(Assembly assembly, SmsFormData formData, SmsPageData pageData)
         {
-            Initialize();
             return true;
         }
 
